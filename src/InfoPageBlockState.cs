@@ -1,0 +1,14 @@
+using UnityEngine;
+
+[System.Serializable]
+public class InfoPageBlockState{
+	public Vector2 mouseDownPosition;
+	public Vector2 mouseUpPosition;
+	public bool clicked;
+	public bool selected;
+	public HTMLBlock htmlBlock;
+
+	public InfoPageBlockState(HTMLBlock _htmlBlock){
+		htmlBlock = _htmlBlock;
+	}
+}

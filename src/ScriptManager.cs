@@ -1,0 +1,15 @@
+using System;
+using UnityEngine;
+using System.Xml.Schema;
+using System.Xml.Serialization;
+
+
+/// <summary>
+/// ExecuteInEditMode lets Unity call its messages outside play mode too.
+/// </summary>
+[System.Serializable]
+[ExecuteInEditMode]
+public class ScriptManager : MonoBehaviour
+{
+	public virtual void Main(){}
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+[ExecuteInEditMode]
+public class SpriteManager : MonoBehaviour
+{
+    public virtual void Main()
+    {
+    }
+}

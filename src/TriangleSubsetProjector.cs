@@ -1,0 +1,12 @@
+using System;
+
+[System.Serializable]
+public class TriangleSubsetProjector : UnityEngine.MonoBehaviour
+{
+	/// <summary>
+	/// Empty body; the component has no behaviour.
+	/// </summary>
+	public virtual void Main()
+	{
+	}
+}

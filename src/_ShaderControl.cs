@@ -1,0 +1,24 @@
+using UnityEngine;
+using System;
+using Boo.Lang;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class _ShaderControl : MonoBehaviour
+{
+    public  int maxShaderLOD = 200;
+    public  Texture2D specularRamp;
+    public  Texture2D fresnelRamp;
+    private  int ms;
+    private  int fps;
+    private  int step;
+
+    public virtual  void Awake()
+    {
+    }
+
+    public virtual  void Update()
+    {
+    }
+}

@@ -1,0 +1,31 @@
+using Boo.Lang;
+using System;
+using UnityEngine;
+
+/// <summary>
+/// GUI base whose hit tests always report false; subclasses override IsMouseOver and IsTouchOver.
+/// </summary>
+[System.Serializable]
+[AddComponentMenu("Teltatix Assets NG/Base Classes/GUIBase")]
+public class kGUIBase : kModifiedInput
+{
+	//----------------------------------------------------------------------
+	//-- Methods -----------------------------------------------------------
+	//----------------------------------------------------------------------
+	// PUBLIC
+	//----------------------------------------------------------------------
+	public override bool IsMouseOver() {
+		return false;
+	}
+
+	public override bool IsTouchOver() {
+		return false;
+	}
+
+	public override void Main() {
+	}
+
+	//----------------------------------------------------------------------
+	// PRIVATE
+	//----------------------------------------------------------------------
+}
