@@ -13,7 +13,7 @@ public class CameraSensorInterface : kAsset
 	// HIERARCHY METHODS
     //=====================================================	
 
-	public override void Start()
+	public virtual void Start()
 	{
 		/*
 		 * Create a dummy camera input transform
@@ -30,7 +30,7 @@ public class CameraSensorInterface : kAsset
 		}
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{	
 	}
 }

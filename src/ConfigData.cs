@@ -7,7 +7,7 @@ using System.Collections;
 /// </summary>
 public class ConfigData : kAsset {
 	
-	public override void Start () {
+	public virtual void Start () {
 	}
 
 
@@ -17,7 +17,7 @@ public class ConfigData : kAsset {
 	}
 	
 	
-	public override void Update () {
+	public virtual void Update () {
 	}
 
 

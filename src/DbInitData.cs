@@ -21,7 +21,7 @@ using RTLService;
 [System.Serializable]
 public class DbInitData : kAsset
 {
-    public override void Start()
+    public virtual void Start()
     {
     }
 
@@ -51,11 +51,11 @@ public class DbInitData : kAsset
         StartCoroutine(LoadDbinit());
     }
 
-    public override void Update()
+    public virtual void Update()
     {
     }
 
-    public override void SetPassedDbinitString(string jsonString)
+    public virtual void SetPassedDbinitString(string jsonString)
     {
         passedDbinitString = jsonString;
     }
@@ -225,7 +225,7 @@ public class DbInitData : kAsset
     /// "settings" and "controls" keys into dbinit one by one. It returns the same object it was
     /// given, now changed.
     /// </summary>
-    protected override JsonData MergeAdditiveDbInit(JsonData dbinit)
+    protected virtual JsonData MergeAdditiveDbInit(JsonData dbinit)
     {
         allAdditiveDbInit = new JsonData[0];
         JsonData data = null;
@@ -345,7 +345,7 @@ public class DbInitData : kAsset
         intoJson[fromKvp.Key] = fromKvp.Value;
     }
 
-    protected override void AddJsonDictionaryKey(JsonData json, string key)
+    protected virtual void AddJsonDictionaryKey(JsonData json, string key)
     {
         if (json.GetJsonType() == JsonType.Object)
         {
@@ -361,7 +361,7 @@ public class DbInitData : kAsset
     /// different, non-empty button, that button's action is fired first, so the passed choice still
     /// takes effect once. The passed configuration, not dbinit, becomes the active one.
     /// </summary>
-    protected override JsonData MergeDbinit(JsonData dbinit)
+    protected virtual JsonData MergeDbinit(JsonData dbinit)
     {
         TemplateEventActionData eventAction = null;
         string startButton = null;
@@ -434,7 +434,7 @@ public class DbInitData : kAsset
         base.EndInitialization();
     }
 
-    public override void SetLoaderFadeOutDelay(float _delay)
+    public virtual void SetLoaderFadeOutDelay(float _delay)
     {
         loaderFadeOutDelay = _delay;
     }
@@ -442,7 +442,7 @@ public class DbInitData : kAsset
     /// <summary>
     /// Returns null for empty input or invalid JSON. Callers treat null as a format error.
     /// </summary>
-    public override JsonData GetDbinit(string dataString)
+    public virtual JsonData GetDbinit(string dataString)
     {
         if (!kUtils.StringEmpty(dataString))
         {

@@ -71,7 +71,7 @@ public class EventGUI : kWindow
 	
 	private bool haveSpaceOnLeft = true;
 	
-	public override void Reset()
+	public virtual void Reset()
 	{
 		closable = false;
 		titleAlign = WindowTitleAlign.Center;
@@ -97,7 +97,7 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override void UpdateDeprecated()
+	public virtual void UpdateDeprecated()
 	{
 		int i = default(int);
 		int j = default(int);
@@ -123,7 +123,7 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override void AddSecondaryFunction(int menuIndex, int itemIndex, Texture2D enabledIcon, Texture2D disabledIcon, HorizontalAlign align, int targetMenuIndex)
+	public virtual void AddSecondaryFunction(int menuIndex, int itemIndex, Texture2D enabledIcon, Texture2D disabledIcon, HorizontalAlign align, int targetMenuIndex)
 	{
 		// Only Left and Right are allowed; any value other than Right becomes Left.
 		if (align != HorizontalAlign.Right)
@@ -133,7 +133,7 @@ public class EventGUI : kWindow
 		menu[menuIndex].AddSecondaryFunction(itemIndex, enabledIcon, disabledIcon, align, targetMenuIndex);
 	}
 	
-	public override void AddSecondaryFunction(int menuIndex, Texture2D enabledIcon, Texture2D disabledIcon, HorizontalAlign align, int targetMenuIndex)
+	public virtual void AddSecondaryFunction(int menuIndex, Texture2D enabledIcon, Texture2D disabledIcon, HorizontalAlign align, int targetMenuIndex)
 	{
 		int i = default(int);
 		i = 0;
@@ -144,7 +144,7 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override void AddSecondaryFunction(int menuIndex, HorizontalAlign align, int targetMenuIndex)
+	public virtual void AddSecondaryFunction(int menuIndex, HorizontalAlign align, int targetMenuIndex)
 	{
 		int i = default(int);
 		i = 0;
@@ -155,7 +155,7 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override int GetSubMenuDepth()
+	public virtual int GetSubMenuDepth()
 	{
 		int depth = 0;
 		int maxDepth = 10;
@@ -210,7 +210,7 @@ public class EventGUI : kWindow
 		return depth;
 	}
 	
-	public override void Start()
+	public virtual void Start()
 	{
 		if (Application.isPlaying)
 		{
@@ -220,7 +220,7 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override void InitPanels(int panelCount)
+	public virtual void InitPanels(int panelCount)
 	{
 		int i = default(int);
 		i = 0;
@@ -241,7 +241,7 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override void PreparePanels()
+	public virtual void PreparePanels()
 	{
 		int i = default(int);
 		i = 0;
@@ -258,7 +258,7 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override void ShowPanel(Rect parentRect, int height, int menuIndex, int menuItemIndex, int _depth)
+	public virtual void ShowPanel(Rect parentRect, int height, int menuIndex, int menuItemIndex, int _depth)
 	{
 		int i = default(int);
 		int j = default(int);
@@ -343,7 +343,7 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override void HidePanel(int menuIndex, int depth)
+	public virtual void HidePanel(int menuIndex, int depth)
 	{
 		int i = default(int);
 		if (eventGUIPanels[depth].enabled)
@@ -396,12 +396,12 @@ public class EventGUI : kWindow
 		base.Show();
 	}
 	
-	public override void SetMenuIndex(object[] @params)
+	public virtual void SetMenuIndex(object[] @params)
 	{
 		menuIndex = RuntimeServices.UnboxInt32(@params[0]);
 	}
 	
-	public override void HideMenuItem(object[] @params)
+	public virtual void HideMenuItem(object[] @params)
 	{
 		int m = RuntimeServices.UnboxInt32(@params[0]);
 		int i = default(int);
@@ -428,17 +428,17 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override void SetActiveChangeDelay(float _activeChangeDelay)
+	public virtual void SetActiveChangeDelay(float _activeChangeDelay)
 	{
 		activeChangeDelay = _activeChangeDelay;
 	}
 	
-	public override float GetActiveChangeDelay()
+	public virtual float GetActiveChangeDelay()
 	{
 		return activeChangeDelay;
 	}
 	
-	public override void OnGUIStart()
+	public virtual void OnGUIStart()
 	{
 		int i = menuIndex;
 		int j = default(int);
@@ -489,7 +489,7 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override void OnGUIMenuChange()
+	public virtual void OnGUIMenuChange()
 	{
 		int h = menuIndex;
 		int i = default(int);
@@ -603,7 +603,7 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override string GetXMLText(XMLNode node, string attributeName)
+	public virtual string GetXMLText(XMLNode node, string attributeName)
 	{
 		if (!k.data.IsRightToLeft())
 		{
@@ -617,12 +617,12 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override string GetRawXMLText(XMLNode node, string attributeName)
+	public virtual string GetRawXMLText(XMLNode node, string attributeName)
 	{
 		return node.attributes[attributeName];
 	}
 	
-	public override int[] SetArrayValue(int[] array, int index, int value)
+	public virtual int[] SetArrayValue(int[] array, int index, int value)
 	{
 		int i = default(int);
 		if (index < ((Array)array).Length)
@@ -653,7 +653,7 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override void LoadkXMLData()
+	public virtual void LoadkXMLData()
 	{
 		int m = default(int);
 		int i = default(int);
@@ -745,14 +745,14 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override void StartEvent(int m, int i)
+	public virtual void StartEvent(int m, int i)
 	{
 		int j = default(int);
-		int k = default(int);
+		int k1 = default(int);
 		if (menu[m].settings.menuHandlerObject)
 		{
 			object[] @params = new object[] { m, i, menu[m].menuItems[i].active, null };
-			this.k.events.SendMsg(menu[m].settings.menuHandlerObject, menu[m].settings.menuHandlerFunction, @params);
+			k.events.SendMsg(menu[m].settings.menuHandlerObject, menu[m].settings.menuHandlerFunction, @params);
 		}
 		else if (menu[m].menuItems[i].active)
 		{
@@ -767,7 +767,7 @@ public class EventGUI : kWindow
 			}
 			if (!kUtils.StringEmpty(menu[m].menuItems[i].GetLinkId()))
 			{
-				this.k.links.OpenLink(menu[m].menuItems[i].GetLinkId());
+				k.links.OpenLink(menu[m].menuItems[i].GetLinkId());
 			}
 		}
 		else
@@ -784,21 +784,21 @@ public class EventGUI : kWindow
 		}
 		if (menu[m].settings.subMenuSettings.closeOnAction)
 		{
-			k = 0;
-			while (k < ((Array)menu).Length)
+			k1 = 0;
+			while (k1 < ((Array)menu).Length)
 			{
 				j = 0;
-				while (j < ((Array)menu[k].menuItems).Length)
+				while (j < ((Array)menu[k1].menuItems).Length)
 				{
-					menu[k].menuItems[j].settings.subMenuSettings.expanded = false;
+					menu[k1].menuItems[j].settings.subMenuSettings.expanded = false;
 					j++;
 				}
-				k++;
+				k1++;
 			}
 		}
 	}
 	
-	public override void UpdateSecondaryFunctions()
+	public virtual void UpdateSecondaryFunctions()
 	{
 		int i = default(int);
 		int j = default(int);
@@ -957,7 +957,7 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override string PrepareFileUrl(string url)
+	public virtual string PrepareFileUrl(string url)
 	{
 		if (url.IndexOf(kConstants.PROTOCOL_FILE) != 0 && url.IndexOf(kConstants.PROTOCOL_HTTP) != 0)
 		{
@@ -969,7 +969,7 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override IEnumerator LoadEditorXML()
+	public virtual IEnumerator LoadEditorXML()
 	{
 		editorXMLString = "loading";
 		string url = null;
@@ -1014,7 +1014,7 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override void LockButtons(object[] @params)
+	public virtual void LockButtons(object[] @params)
 	{
 		bool locked = RuntimeServices.UnboxBoolean(@params[0]);
 		buttonsLocked = locked;
@@ -1027,7 +1027,7 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override GUIStyle GetMenuItemButtonStyle(GUIStyle buttonStyle, EventGUIMenuItemSettingsData settings)
+	public virtual GUIStyle GetMenuItemButtonStyle(GUIStyle buttonStyle, EventGUIMenuItemSettingsData settings)
 	{
 		if (settings.horizontalAlign == HorizontalAlign.Left)
 		{
@@ -1078,7 +1078,7 @@ public class EventGUI : kWindow
 		return buttonStyle;
 	}
 	
-	public override Vector2 DrawMenuContent(int m, Rect rect, Rect callWindowRect)
+	public virtual Vector2 DrawMenuContent(int m, Rect rect, Rect callWindowRect)
 	{
 		float maxWindowWidth = contentRect.width;
 		if (menu[m].settings.minimizeWidth)
@@ -1514,17 +1514,17 @@ public class EventGUI : kWindow
 	
 	private bool collapseModeVisible = false;
 	
-	public override void SetCollapseModeVisible(object[] @params)
+	public virtual void SetCollapseModeVisible(object[] @params)
 	{
 		collapseModeVisible = RuntimeServices.UnboxBoolean(@params[0]);
 	}
 	
-	public override void SetCollapseModeVisible(bool _modeVisible)
+	public virtual void SetCollapseModeVisible(bool _modeVisible)
 	{
 		collapseModeVisible = _modeVisible;
 	}
 	
-	public override void SetCollapseMode(TextGameWindowMode _mode)
+	public virtual void SetCollapseMode(TextGameWindowMode _mode)
 	{
 		collapseMode = _mode;
 	}
@@ -1552,7 +1552,7 @@ public class EventGUI : kWindow
 		}
 	}
 	
-	public override void Content(Rect rect, bool isRTL, Event @event)
+	protected override void Content(Rect rect, bool isRTL, Event @event)
 	{
 		GUI.BeginGroup(rect);
 		int menuI = default(int);
@@ -1582,7 +1582,7 @@ public class EventGUI : kWindow
 		guiHierarchyEventGUI = (GUIHierarchyEventGUI)_guiHierarchyWindow.gameObject.GetComponent(typeof(GUIHierarchyEventGUI));
 	}
 	
-	public override void DeactivateMenuItemByLinkId(string _linkId)
+	public virtual void DeactivateMenuItemByLinkId(string _linkId)
 	{
 		int i = default(int);
 		int itemI = -1;
@@ -1621,12 +1621,12 @@ public class EventGUI : kWindow
 		LoadkXMLData();
 	}
 	
-	public override void OnSkinChanged(object[] @params)
+	public virtual void OnSkinChanged(object[] @params)
 	{
 		linkTexture = k.skinManager.LoadTextureFromSkin(RuntimeServices.op_Addition(RuntimeServices.op_Addition(kConstants.HELP_IMAGE_PREFIX, " ToolButton "), kConstants.TB_ID_RELATED));
 	}
 	
-	public override void OnOpenRelatedDialogClosed(object[] @params)
+	public virtual void OnOpenRelatedDialogClosed(object[] @params)
 	{
 		object param = @params[0];
 		if (!(param is string))

@@ -114,7 +114,7 @@ public class GUIHierarchyButton : GUIHierarchyImage, IPointerEnterHandler, IPoin
 		}
 	}
 
-	public override void  BeforeUpdateAutoLayout()
+	public virtual void  BeforeUpdateAutoLayout()
 	{
 	}
 
@@ -136,48 +136,48 @@ public class GUIHierarchyButton : GUIHierarchyImage, IPointerEnterHandler, IPoin
 		base.UpdateLayoutOrientation();
 	}
 
-	public override void  OnClick()
+	public virtual void  OnClick()
 	{
 	}
 
-	public override void  OnPointerEnter()
+	public virtual void  OnPointerEnter()
 	{
 		this.SetHoverState(true);
 	}
 
-	public override void  OnPointerExit()
+	public virtual void  OnPointerExit()
 	{
 		this.SetHoverState(false);
 	}
 
-	public override void  SetClickCallbackObject(GameObject _callbackObject)
+	public virtual void  SetClickCallbackObject(GameObject _callbackObject)
 	{
 		// Each call appends one listener. The same object registered twice receives every event
 		// twice, because duplicates are kept.
 		clickCallbackObjects = clickCallbackObjects.Concat(new []{_callbackObject}).ToArray();
 	}
 
-	public override void  SetPointerEnterCallbackObject(GameObject _callbackObject)
+	public virtual void  SetPointerEnterCallbackObject(GameObject _callbackObject)
 	{
 		pointerEnterCallbackObjects = pointerEnterCallbackObjects.Concat(new []{_callbackObject}).ToArray();
 	}
 
-	public override void  SetPointerExitCallbackObject(GameObject _callbackObject)
+	public virtual void  SetPointerExitCallbackObject(GameObject _callbackObject)
 	{
 		pointerExitCallbackObjects = pointerExitCallbackObjects.Concat(new []{_callbackObject}).ToArray();
 	}
 
-	public override void  SetPointerDownCallbackObject(GameObject _callbackObject)
+	public virtual void  SetPointerDownCallbackObject(GameObject _callbackObject)
 	{
 		pointerDownCallbackObjects = pointerDownCallbackObjects.Concat(new []{_callbackObject}).ToArray();
 	}
 
-	public override void  SetPointerUpCallbackObject(GameObject _callbackObject)
+	public virtual void  SetPointerUpCallbackObject(GameObject _callbackObject)
 	{
 		pointerUpCallbackObjects = pointerUpCallbackObjects.Concat(new []{_callbackObject}).ToArray();
 	}
 
-	public override void  SetCallbackFunction(string functionName, object[] @params, GameObject target)
+	public virtual void  SetCallbackFunction(string functionName, object[] @params, GameObject target)
 	{
 	}
 
@@ -186,7 +186,7 @@ public class GUIHierarchyButton : GUIHierarchyImage, IPointerEnterHandler, IPoin
 	/// Argument passed to each receiver's OnButtonClick: the event data, this button and an empty
 	/// third slot.
 	/// </summary>
-	public override object[] GetClickCallbackParameters(PointerEventData eventData)
+	public virtual object[] GetClickCallbackParameters(PointerEventData eventData)
 	{
 		return new object[] {eventData, this, null};
 	}
@@ -237,7 +237,7 @@ public class GUIHierarchyButton : GUIHierarchyImage, IPointerEnterHandler, IPoin
 		return height;
 	}
 
-	public override void  OnPointerClick(PointerEventData eventData)
+	public virtual void  OnPointerClick(PointerEventData eventData)
 	{
 		if ((eventData != null))
 		{
@@ -271,7 +271,7 @@ public class GUIHierarchyButton : GUIHierarchyImage, IPointerEnterHandler, IPoin
 		}
 	}
 
-	public override void  OnPointerDown(PointerEventData eventData)
+	public virtual void  OnPointerDown(PointerEventData eventData)
 	{
 		// Unlike OnPointerClick, this does not check the manager for null before using it.
 		manager.RegisterPointerDown(this, eventData);
@@ -281,7 +281,7 @@ public class GUIHierarchyButton : GUIHierarchyImage, IPointerEnterHandler, IPoin
 		}
 	}
 
-	public override void  OnPointerUp(PointerEventData eventData)
+	public virtual void  OnPointerUp(PointerEventData eventData)
 	{
 		for (var i = 0; (i < pointerUpCallbackObjects.Length); i++)
 		{
@@ -289,7 +289,7 @@ public class GUIHierarchyButton : GUIHierarchyImage, IPointerEnterHandler, IPoin
 		}
 	}
 
-	public override void  OnPointerEnter(PointerEventData eventData)
+	public virtual void  OnPointerEnter(PointerEventData eventData)
 	{
 		if (((eventData != null) && (eventData.button != PointerEventData.InputButton.Left)))
 		{
@@ -301,7 +301,7 @@ public class GUIHierarchyButton : GUIHierarchyImage, IPointerEnterHandler, IPoin
 		}
 	}
 
-	public override void  OnPointerExit(PointerEventData eventData)
+	public virtual void  OnPointerExit(PointerEventData eventData)
 	{
 		if (((eventData != null) && (eventData.button != PointerEventData.InputButton.Left)))
 		{
@@ -314,7 +314,7 @@ public class GUIHierarchyButton : GUIHierarchyImage, IPointerEnterHandler, IPoin
 	}
 
 
-	public override void  PassOnPointerDown(object[] @params)
+	public virtual void  PassOnPointerDown(object[] @params)
 	{
 		// params follows the layout sent by the forwarders: [0] event data, [1] the sending
 		// button.
@@ -325,7 +325,7 @@ public class GUIHierarchyButton : GUIHierarchyImage, IPointerEnterHandler, IPoin
 		}
 	}
 
-	public override void  PassOnPointerUp(object[] @params)
+	public virtual void  PassOnPointerUp(object[] @params)
 	{
 		var eventData = ((PointerEventData)(@params[0]));
 		var guiHierarchyButton = ((GUIHierarchyButton)(@params[1]));
@@ -334,7 +334,7 @@ public class GUIHierarchyButton : GUIHierarchyImage, IPointerEnterHandler, IPoin
 		}
 	}
 
-	public override void  PassOnPointerEnter(object[] @params)
+	public virtual void  PassOnPointerEnter(object[] @params)
 	{
 		var eventData = ((PointerEventData)(@params[0]));
 		var guiHierarchyButton = ((GUIHierarchyButton)(@params[1]));
@@ -343,7 +343,7 @@ public class GUIHierarchyButton : GUIHierarchyImage, IPointerEnterHandler, IPoin
 		}
 	}
 
-	public override void  PassOnPointerExit(object[] @params)
+	public virtual void  PassOnPointerExit(object[] @params)
 	{
 		var eventData = ((PointerEventData)(@params[0]));
 		var guiHierarchyButton = ((GUIHierarchyButton)(@params[1]));

@@ -154,7 +154,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
     /// tracks waterMarkVisibility. In fade-in mode it ramps from 0 to 1 over time. Otherwise it is
     /// held at 0. It does nothing unless both the logo and its canvas group exist.
     /// </summary>
-    public override void UpdateWaterMarkLogo()
+    public virtual void UpdateWaterMarkLogo()
     {
         if ((((UnityEngine.Object)waterMarkLogo) != ((UnityEngine.Object)null) && (((UnityEngine.Object)waterMarkLogo.canvasGroup) != ((UnityEngine.Object)null))))
         {
@@ -251,7 +251,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
         PlayAnimationClip(animationClipOpen, transitionDuration);
     }
 
-    public override void Hide()
+    public virtual void Hide()
     {
         PlayAnimationClip(animationClipClose, transitionDuration);
     }
@@ -365,7 +365,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
     /// Only clips that are unset are filled from the asset database, so clips assigned in the
     /// inspector take precedence.
     /// </summary>
-    public override void GetAnimationClips()
+    public virtual void GetAnimationClips()
     {
         if (((((UnityEngine.Object)manager) && ((UnityEngine.Object)manager.assetDatabase)) && (manager.assetDatabase.animationClips != null)))
         {
@@ -544,7 +544,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
     /// The ScrollRect uses an Image plus a Mask to clip the button row. The mask graphic is hidden,
     /// so only the clipping takes effect.
     /// </summary>
-    public override GUIHierarchyControlBarScrollRect CreateGUIHierarchyControlBarScrollRect(string name, Transform parent)
+    public virtual GUIHierarchyControlBarScrollRect CreateGUIHierarchyControlBarScrollRect(string name, Transform parent)
     {
         RectTransform rTransform = manager.CreateUIElement(name, parent);
         GUIHierarchyControlBarScrollRect newControlBarScrollRect = (GUIHierarchyControlBarScrollRect)(rTransform.gameObject.AddComponent(typeof(GUIHierarchyControlBarScrollRect)));
@@ -584,17 +584,17 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
 
     protected bool hoverState;
 
-    public override void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
+    public virtual void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
     {
         layoutDefault = _layoutDefault;
     }
 
-    public override bool GetHoverState()
+    public virtual bool GetHoverState()
     {
         return hoverState;
     }
 
-    public override void SetHoverState(bool _hoverState)
+    public virtual void SetHoverState(bool _hoverState)
     {
         hoverState = _hoverState;
     }
@@ -604,7 +604,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
         base.SetupAutoLayout();
     }
 
-    public override void BeforeUpdateAutoLayout()
+    public virtual void BeforeUpdateAutoLayout()
     {}
 
     /// <summary>
@@ -637,7 +637,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
     // Overrides the standard function, with custom code, for initializing 
     // GUI Elements inside the GUI Hierarchy Control Bar
     // </Summary>
-    public override void InitializeButtons()
+    public virtual void InitializeButtons()
     {
         // The button list is rebuilt from kControlButtons. Any earlier buttons array is dropped
         // without being destroyed.
@@ -675,7 +675,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
         AddRectTransformOrder(controlButtonRectTransformOrder);
     }
 
-    public override void AddButton(ControlButtonStruct _controlButtonStruct)
+    public virtual void AddButton(ControlButtonStruct _controlButtonStruct)
     {
         buttons = (GUIHierarchyControlButton[])(RuntimeServices.AddArrays(typeof(GUIHierarchyControlButton), buttons, new GUIHierarchyControlButton[] {CreateButton(_controlButtonStruct)}));
     }
@@ -684,7 +684,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
     /// The index comes from the button count before this button is appended, so the first button
     /// gets index 0.
     /// </summary>
-    public override GUIHierarchyControlButton CreateButton(ControlButtonStruct _controlButtonStruct)
+    public virtual GUIHierarchyControlButton CreateButton(ControlButtonStruct _controlButtonStruct)
     {
         return CreateButton((("button_" + manager.GetIndex(buttons.Length, 2)) + ("(" + _controlButtonStruct.id + ")")), controlButtonsWrapper.transform, _controlButtonStruct);
     }
@@ -693,7 +693,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
     // Overrides the standard function, with custom code, for creating 
     // GUI Elements inside the GUI Hierarchy Control Bar
     // </Summary>
-    public override GUIHierarchyControlButton CreateButton(string name, Transform parent, ControlButtonStruct _controlButtonStruct)
+    public virtual GUIHierarchyControlButton CreateButton(string name, Transform parent, ControlButtonStruct _controlButtonStruct)
     {
         // This returns null when there is no manager, and AddButton then appends that null.
         if ((((UnityEngine.Object)manager)))
@@ -861,7 +861,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
     // <Summary>
     // Adds a Control Icon to the Control Bar's array of icons
     // </Summary>
-    public override void AddIcon(GUIHierarchyIcon icon)
+    public virtual void AddIcon(GUIHierarchyIcon icon)
     {
         icons = (GUIHierarchyIcon[])(RuntimeServices.AddArrays(typeof(GUIHierarchyIcon), icons, new GUIHierarchyIcon[] {icon}));
         icon.SetParent(controlIconsWrapper.rectTransform);
@@ -871,7 +871,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
     /// <summary>
     /// Each icon's iconOrder is used directly as its sibling index within the icon wrapper.
     /// </summary>
-    public override void UpdateIconSiblingIndex()
+    public virtual void UpdateIconSiblingIndex()
     {
         int i = 0;
         for (i = 0; i < icons.Length; i++)
@@ -885,7 +885,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
     /// Every entry with a matching iconId is removed, and the rest keep their order. The icon's
     /// GameObject and parent are left unchanged.
     /// </summary>
-    public override void RemoveIcon(GUIHierarchyIcon icon)
+    public virtual void RemoveIcon(GUIHierarchyIcon icon)
     {
         int i = 0;
         GUIHierarchyIcon[] updatedIcons = new GUIHierarchyIcon[0];
@@ -905,7 +905,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
     // Overrides the standard function, with custom code, for initializing 
     // GUI Elements inside the GUI Hierarchy Control Bar
     // </Summary>
-    public override void InitializeIcons()
+    public virtual void InitializeIcons()
     {
         // The icon list is rebuilt from kControlIcons. The layout default then positions the icons
         // before the logo is created.
@@ -936,7 +936,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
         AddRectTransformOrder(controIconRectTransformOrder);
     }
 
-    public override void AddIcon(ControlIconStruct _controlIconStruct)
+    public virtual void AddIcon(ControlIconStruct _controlIconStruct)
     {
         icons = (GUIHierarchyIcon[])(RuntimeServices.AddArrays(typeof(GUIHierarchyIcon), icons, new GUIHierarchyIcon[] {CreateIcon(_controlIconStruct)}));
     }
@@ -946,7 +946,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
     /// default hides the watermark logo. That keeps it out of GetControlIconsWidthSum, which counts
     /// only active objects.
     /// </summary>
-    public override GUIHierarchyControlIcon CreateControlBarLogo()
+    public virtual GUIHierarchyControlIcon CreateControlBarLogo()
     {
         RectTransform rTransform = manager.CreateUIElement("controlBarLogo", controlIconsWrapper.transform);
         GUIHierarchyControlIcon newControlIcon = (GUIHierarchyControlIcon)(rTransform.gameObject.AddComponent(typeof(GUIHierarchyControlIcon)));
@@ -975,7 +975,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
         return newControlIcon;
     }
 
-    public override GUIHierarchyControlIcon CreateIcon(ControlIconStruct _controlIconStruct)
+    public virtual GUIHierarchyControlIcon CreateIcon(ControlIconStruct _controlIconStruct)
     {
         if ((((UnityEngine.Object)manager)))
         {
@@ -1020,12 +1020,12 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
         return null;
     }
 
-    public override bool IsMouseOver()
+    public virtual bool IsMouseOver()
     {
         return hoverState;
     }
 
-    public override void OnDrag(PointerEventData eventData)
+    public virtual void OnDrag(PointerEventData eventData)
     {
         if (!(((object)eventData) == null))
         {
@@ -1039,7 +1039,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
     // <Summary>
     // Handles this objects Unity on pointer enter, for IPointerEnterHandler
     // </Summary>
-    public override void OnPointerEnter(PointerEventData eventData)
+    public virtual void OnPointerEnter(PointerEventData eventData)
     {
         SetHoverState(true);
         if (((UnityEngine.Object)manager != (UnityEngine.Object)null))
@@ -1052,7 +1052,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
     // <Summary>
     // Handles this objects Unity on pointer exit, for IPointerExitHandler
     // </Summary>
-    public override void OnPointerExit(PointerEventData eventData)
+    public virtual void OnPointerExit(PointerEventData eventData)
     {
         SetHoverState(false);
         if (((UnityEngine.Object)manager != (UnityEngine.Object)null))
@@ -1065,7 +1065,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
     // <Summary>
     // Handles this objects Unity on pointer click, for IPointerClickHandler
     // </Summary>
-    public override void OnPointerClick(PointerEventData eventData)
+    public virtual void OnPointerClick(PointerEventData eventData)
     {
         if (((UnityEngine.Object)manager != (UnityEngine.Object)null))
         {
@@ -1077,7 +1077,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
     /// <summary>
     /// Unlike the other pointer handlers, this one does not check for a null manager.
     /// </summary>
-    public override void OnPointerDown(PointerEventData eventData)
+    public virtual void OnPointerDown(PointerEventData eventData)
     {
         manager.RegisterPointerDown(this, eventData);
     }
@@ -1089,7 +1089,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
     /// <summary>
     /// Only active buttons are counted, and their widths come from the current rect.
     /// </summary>
-    public override float GetButtonsWidthSum()
+    public virtual float GetButtonsWidthSum()
     {
         buttonsWidthSum = 0;
         int i = 0;
@@ -1112,7 +1112,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
     /// of the sum. Example: icons 60 and 40 wide, separator 10, logo 50 gives 160. With no visible
     /// icons it gives 50.
     /// </summary>
-    public override float GetControlIconsWidthSum()
+    public virtual float GetControlIconsWidthSum()
     {
         iconsWidthSum = 0;
         int i = 0;
@@ -1166,7 +1166,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
     /// shrinks to 0. If the buttons are 450 wide, scrolling is off and the filler is set to (800 -
     /// 450) / skinSize.
     /// </summary>
-    public override void UpdateControlButtonsScrollRect(bool needUpdate)
+    public virtual void UpdateControlButtonsScrollRect(bool needUpdate)
     {
         if ((((UnityEngine.Object)controlButtonsScrollRect != (UnityEngine.Object)null) && ((UnityEngine.Object)controlIconsWrapper != (UnityEngine.Object)null)))
         {
@@ -1241,7 +1241,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
 
     public LayoutElement flexibleSpaceLayoutElementComponent;
 
-    public override void HideThumbnails()
+    public virtual void HideThumbnails()
     {
         int i = 0;
         for (i = 0; i < buttons.Length; i++)

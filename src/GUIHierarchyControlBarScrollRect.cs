@@ -80,12 +80,12 @@ public class GUIHierarchyControlBarScrollRect : GUIHierarchyMask, IDragHandler
 	/**************************
 	MANAGER PUBLIC
 	***************************/
-	public override void SetControlBar(GUIHierarchyControlBar _controlBar)
+	public virtual void SetControlBar(GUIHierarchyControlBar _controlBar)
 	{
 		this.controlBar = _controlBar;	
 	}
 	
-	public override void SetScrollRectShadow(bool _scrollRectShadow)
+	public virtual void SetScrollRectShadow(bool _scrollRectShadow)
 	{
 		this.scrollRectShadow = _scrollRectShadow;
 		if (this.scrollSpaceLeft.gameObject.activeSelf!=_scrollRectShadow || this.scrollSpaceRight.gameObject.activeSelf!=_scrollRectShadow) this.shadowChange = true;
@@ -96,7 +96,7 @@ public class GUIHierarchyControlBarScrollRect : GUIHierarchyMask, IDragHandler
 	/**************************
 	SELF PUBLIC
 	***************************/	
-	public override void UpdateDrag()
+	public virtual void UpdateDrag()
 	{
 		int i = 0;
 		if (this.wrapper != null) {
@@ -218,7 +218,7 @@ public class GUIHierarchyControlBarScrollRect : GUIHierarchyMask, IDragHandler
 		if (!this.manager.LeftMouseButtonDown()) this.dragging = false;
 	}
 	
-	public override void OnDrag(PointerEventData eventData)
+	public virtual void OnDrag(PointerEventData eventData)
 	{
 		// This follows the event's own dragging flag. Thumbnails are hidden so they do not trail a
 		// scroll.

@@ -64,7 +64,7 @@ public class GUIHierarchyControlButton : GUIHierarchyButton, IPointerEnterHandle
 	/**************************
 	OTHERS PUBLIC
 	***************************/
-	public override void ShowThumbnail()
+	public virtual void ShowThumbnail()
 	{
 		if (this.thumbnail != null) {
 			this.thumbnail.SetPosition(this.rectTransform);
@@ -73,7 +73,7 @@ public class GUIHierarchyControlButton : GUIHierarchyButton, IPointerEnterHandle
 		}
 	}
 	
-	public override void HideThumbnail()
+	public virtual void HideThumbnail()
 	{
 		if (this.thumbnail != null) {
 			this.thumbnail.Hide();
@@ -84,7 +84,7 @@ public class GUIHierarchyControlButton : GUIHierarchyButton, IPointerEnterHandle
 		}
 	}
 	
-	public override void UpdateThumbnail()
+	public virtual void UpdateThumbnail()
 	{
 		if (this.thumbnail != null) {
 			// Pressing the left mouse button cancels a pending thumbnail.
@@ -107,7 +107,7 @@ public class GUIHierarchyControlButton : GUIHierarchyButton, IPointerEnterHandle
 		base.SetManager();
 	}
 	
-	public override void SetControlBar(GUIHierarchyControlBar _controlBar)
+	public virtual void SetControlBar(GUIHierarchyControlBar _controlBar)
 	{
 		this.controlBar = _controlBar;	
 	}
@@ -216,7 +216,7 @@ public class GUIHierarchyControlButton : GUIHierarchyButton, IPointerEnterHandle
 		base.UpdateLayoutOrientation();
 	}
 	
-	public override void UpdateText()
+	public virtual void UpdateText()
 	{
 		
 	}
@@ -231,7 +231,7 @@ public class GUIHierarchyControlButton : GUIHierarchyButton, IPointerEnterHandle
 		kService.events.DoControlButtonClick(this.controlButtonStruct, k.controlButtons.GetCurrentButton());
 	}
 	
-	public override void OnButtonClick(object[] @params)
+	public virtual void OnButtonClick(object[] @params)
 	{
 		PointerEventData eventData = (PointerEventData)RuntimeServices.Coerce(@params[0], typeof(PointerEventData));
 		GUIHierarchyButton button = (GUIHierarchyButton)RuntimeServices.Coerce(@params[1], typeof(GUIHierarchyButton));
@@ -256,7 +256,7 @@ public class GUIHierarchyControlButton : GUIHierarchyButton, IPointerEnterHandle
 
 	}
 	
-	public override void StartThumbnailShowTimer()
+	public virtual void StartThumbnailShowTimer()
 	{
 		// No thumbnail is offered for a button that is already active.
 		if (this.thumbnail != null && !this.controlButtonStruct.state) this.thumbnailShowTime = Time.time + kService.controlBar.thumbnailDelay;

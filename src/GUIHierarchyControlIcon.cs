@@ -55,7 +55,7 @@ public class GUIHierarchyControlIcon : GUIHierarchyIcon
 		base.SetManager();
 	}
 	
-	public override void SetControlBar(GUIHierarchyControlBar _controlBar)
+	public virtual void SetControlBar(GUIHierarchyControlBar _controlBar)
 	{
 		this.controlBar = _controlBar;	
 	}

@@ -139,7 +139,7 @@ public class GUIHierarchyCornerButton : GUIHierarchyButton, IPointerEnterHandler
     /// from that edge. Right and Top negate the offset so that a positive value always moves the
     /// button inward.
     /// </summary>
-    public override void UpdateRectTransformSettings()
+    public virtual void UpdateRectTransformSettings()
     {
         HorizontalCornerButtonAlign cornerButtonAlignHorizontal = cornerButton.horizontalAlign;
         VerticalCornerButtonAlign cornerButtonAlignVertical = cornerButton.verticalAlign;
@@ -277,7 +277,7 @@ public class GUIHierarchyCornerButton : GUIHierarchyButton, IPointerEnterHandler
         base.SetManager();
     }
     
-    public override void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
+    public virtual void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
     {
         layoutDefault = _layoutDefault;
     }
@@ -323,7 +323,7 @@ public class GUIHierarchyCornerButton : GUIHierarchyButton, IPointerEnterHandler
         }
     }
     
-    public override void OnButtonClick(object[] @params)
+    public virtual void OnButtonClick(object[] @params)
     {
         object eventDataParam = (@params[0]);
         if (!(eventDataParam is PointerEventData))

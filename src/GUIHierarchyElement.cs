@@ -33,17 +33,17 @@ public class GUIHierarchyElement : MonoBehaviour
     
     public bool forceUpdateAutoLayout = false;
     
-    protected bool initialized = false;
+    public bool initialized = false;
     
     protected GUIHierarchyManager manager = null;
     
     protected VerticalLayoutGroup verticalLayoutGroup = null;
     
-    protected HorizontalLayoutGroup horizontalLayoutGroup = null;
+    public HorizontalLayoutGroup horizontalLayoutGroup = null;
     
-    protected LayoutElement layoutElement = null;
+    public LayoutElement layoutElement = null;
     
-    protected CanvasGroup canvasGroup = null;
+    public CanvasGroup canvasGroup = null;
     
     protected GUIHierarchyElementLayoutGroupSettings baseVerticalLayoutGroupSettings = null;
     
@@ -77,13 +77,13 @@ public class GUIHierarchyElement : MonoBehaviour
     
     protected bool isConcealed = false;
     
-    protected GUIHierarchyElementLayoutGroupSettings layoutGroupSettings = null;
+    public GUIHierarchyElementLayoutGroupSettings layoutGroupSettings = null;
     
-    protected GUIHierarchyElementLayoutElementSettings layoutElementSettings = null;
+    public GUIHierarchyElementLayoutElementSettings layoutElementSettings = null;
     
-    protected ContentSizeFitter contentSizeFitter = null;
+    public ContentSizeFitter contentSizeFitter = null;
     
-    protected Vector3[] worldCorners = new Vector3[4];
+    public Vector3[] worldCorners = new Vector3[4];
     
     protected GUIHierarchyElementAnimationStateData[] animationStateDatas = new GUIHierarchyElementAnimationStateData[0];
     
@@ -1472,7 +1472,7 @@ public class GUIHierarchyElement : MonoBehaviour
         PlayAnimationClip(animationClip, duration);
     }
     
-    protected virtual void PlayAnimationClip( AnimationClip animationClip )
+    public virtual void PlayAnimationClip( AnimationClip animationClip )
     {
         PlayAnimationClip(animationClip, animationClip.length);
     }
@@ -1564,7 +1564,7 @@ public class GUIHierarchyElement : MonoBehaviour
         animationStatesFreezed = true;
     }
     
-    protected virtual void UpdateAnimationStates()
+    public virtual void UpdateAnimationStates()
     {
         if(animationComponent != null){
             // Thaws automatically once the element is visible, unless a timed thaw is pending.

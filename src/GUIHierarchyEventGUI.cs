@@ -53,7 +53,7 @@ public class GUIHierarchyEventGUI : GUIHierarchyWindow
         UpdateMenus();
     }
     
-    public override void UpdateMenus()
+    public virtual void UpdateMenus()
     {
         int i;
         for (i = (0); i < menu.Length; i++)
@@ -193,7 +193,7 @@ public class GUIHierarchyEventGUI : GUIHierarchyWindow
         base.EndContentChange();
     }
     
-    public override void SetMenuIndex(int _menuIndex)
+    public virtual void SetMenuIndex(int _menuIndex)
     {
         menuIndex = _menuIndex;
         if (menuIndex < menu.Length)
@@ -202,7 +202,7 @@ public class GUIHierarchyEventGUI : GUIHierarchyWindow
         }
     }
     
-    public override void SetMenuData(EventGUIMenuData[] _menu)
+    public virtual void SetMenuData(EventGUIMenuData[] _menu)
     {
         menuDataSet = true;
         menuData = _menu;
@@ -220,7 +220,7 @@ public class GUIHierarchyEventGUI : GUIHierarchyWindow
     /// Calling it again while menus exist appends more menus, while the initialize loop only covers
     /// the first menuData.Length.
     /// </summary>
-    public override GUIHierarchyEventGUIMenu CreateMenu()
+    public virtual GUIHierarchyEventGUIMenu CreateMenu()
     {
         int i;
         for (i = (0); i < menuData.Length; i++)
@@ -234,7 +234,7 @@ public class GUIHierarchyEventGUI : GUIHierarchyWindow
         return null;
     }
     
-    public override GUIHierarchyEventGUIMenu CreateMenu(string name, Transform parent, EventGUIMenuData menuData)
+    public virtual GUIHierarchyEventGUIMenu CreateMenu(string name, Transform parent, EventGUIMenuData menuData)
     {
         RectTransform rectTransform = manager.CreateUIElement(name, parent, null);
         GUIHierarchyEventGUIMenu result = ((GUIHierarchyEventGUIMenu) rectTransform.gameObject.AddComponent(typeof(GUIHierarchyEventGUIMenu)));
@@ -246,7 +246,7 @@ public class GUIHierarchyEventGUI : GUIHierarchyWindow
         return result;
     }
     
-    public override GUIHierarchyEventGUI AddSubMenu(GUIHierarchyEventGUIMenuItem menuItem)
+    public virtual GUIHierarchyEventGUI AddSubMenu(GUIHierarchyEventGUIMenuItem menuItem)
     {
         // The submenu is parented to this window's parent, not to this window, so it is not
         // clipped by this window's content. Its name joins this object's name, "_subMenu_" and the
@@ -285,7 +285,7 @@ public class GUIHierarchyEventGUI : GUIHierarchyWindow
         HideSubmenus();
     }
     
-    public override void HideSubmenus()
+    public virtual void HideSubmenus()
     {
         int i;
         for (i = (0); i < subMenus.Length; i++)
@@ -317,7 +317,7 @@ public class GUIHierarchyEventGUI : GUIHierarchyWindow
         }
     }
     
-    public override void ShowSubMenu(GUIHierarchyEventGUIMenuItem menuItem)
+    public virtual void ShowSubMenu(GUIHierarchyEventGUIMenuItem menuItem)
     {
         int i;
         for (i = (0); i < subMenus.Length; i++)
@@ -330,7 +330,7 @@ public class GUIHierarchyEventGUI : GUIHierarchyWindow
         }
     }
     
-    public override void ShowSubMenu(GUIHierarchyEventGUI subMenu)
+    public virtual void ShowSubMenu(GUIHierarchyEventGUI subMenu)
     {
         int i;
         for (i = (0); i < subMenus.Length; i++)

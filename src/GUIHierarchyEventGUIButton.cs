@@ -35,7 +35,7 @@ public class GUIHierarchyEventGUIButton : GUIHierarchyButton, IPointerEnterHandl
     /// Visibility is reset to 1 every frame, so any other value set elsewhere lasts at most one
     /// frame.
     /// </summary>
-    public override void UpdateVisibilityChange()
+    public virtual void UpdateVisibilityChange()
     {
         visibility = 1;
     }
@@ -75,7 +75,7 @@ public class GUIHierarchyEventGUIButton : GUIHierarchyButton, IPointerEnterHandl
         base.SetManager();
     }
     
-    public override void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
+    public virtual void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
     {
         layoutDefault = _layoutDefault;
     }

@@ -38,7 +38,7 @@ public class GUIHierarchyEventGUIMenu : GUIHierarchyWindowContent
 	/// An entry is hidden while its label text is empty and shown again once it has text;
 	/// separators are recomputed only when some hidden flag actually changed.
 	/// </summary>
-	public override void UpdateMenu()
+	public virtual void UpdateMenu()
 	{
 		int num;
 		num = 0;
@@ -113,7 +113,7 @@ public class GUIHierarchyEventGUIMenu : GUIHierarchyWindowContent
 		CreateMenuItems();
 	}
 	
-	public override void CreateMenuItems()
+	public virtual void CreateMenuItems()
 	{
 		// Stops at the shorter of menuItems and menuItemsOrder, so extra entries in either array
 		// are ignored; menuItemsOrder holds indices into menuItems.
@@ -181,7 +181,7 @@ public class GUIHierarchyEventGUIMenu : GUIHierarchyWindowContent
 	/// visible A, B, C: C's separator is off, B's and A's are on. Also switches each item's
 	/// GameObject on or off to match its hidden flag.
 	/// </summary>
-	public override void UpdateEndSeparators()
+	public virtual void UpdateEndSeparators()
 	{
 		bool flag;
 		flag = true;
@@ -247,12 +247,12 @@ public class GUIHierarchyEventGUIMenu : GUIHierarchyWindowContent
 		base.UpdateLayoutOrientation();
 	}
 	
-	public override void SetGUIHierarchyEventGUI(GUIHierarchyEventGUI _guiHierarchyEventGUI)
+	public virtual void SetGUIHierarchyEventGUI(GUIHierarchyEventGUI _guiHierarchyEventGUI)
 	{
 		guiHierarchyEventGUI = _guiHierarchyEventGUI;
 	}
 	
-	public override void OnButtonClick(object[] @params)
+	public virtual void OnButtonClick(object[] @params)
 	{
 		System.Object o;
 		o = @params[0];

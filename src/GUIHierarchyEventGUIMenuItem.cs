@@ -56,7 +56,7 @@ public class GUIHierarchyEventGUIMenuItem : GUIHierarchyImage
 		UpdateMenuItem();
 	}
 	
-	public override void UpdateMenuItem()
+	public virtual void UpdateMenuItem()
 	{
 		// The lookup runs each frame only until it succeeds.
 		if (menuItemIndex >= 0)
@@ -298,7 +298,7 @@ public class GUIHierarchyEventGUIMenuItem : GUIHierarchyImage
 		OnSkinSizeChange(kGlobals.skinSize);
 	}
 	
-	public override void AddSecondaryFunction(EventGUIMenuItemSecondaryFunctionData secondaryFunction, HorizontalAlign alignment)
+	public virtual void AddSecondaryFunction(EventGUIMenuItemSecondaryFunctionData secondaryFunction, HorizontalAlign alignment)
 	{
 		// Only functions whose alignment matches this pass are created; Center-aligned ones never
 		// match either pass.
@@ -357,12 +357,12 @@ public class GUIHierarchyEventGUIMenuItem : GUIHierarchyImage
 		base.UpdateLayoutOrientation();
 	}
 	
-	public override void SetGUIHierarchyEventGUI(GUIHierarchyEventGUI _guiHierarchyEventGUI)
+	public virtual void SetGUIHierarchyEventGUI(GUIHierarchyEventGUI _guiHierarchyEventGUI)
 	{
 		guiHierarchyEventGUI = _guiHierarchyEventGUI;
 	}
 	
-	public override void SetGUIHierarchyEventGUIMenu(GUIHierarchyEventGUIMenu _guiHierarchyEventGUIMenu)
+	public virtual void SetGUIHierarchyEventGUIMenu(GUIHierarchyEventGUIMenu _guiHierarchyEventGUIMenu)
 	{
 		guiHierarchyEventGUIMenu = _guiHierarchyEventGUIMenu;
 	}

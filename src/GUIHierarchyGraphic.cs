@@ -14,7 +14,7 @@ public class GUIHierarchyGraphic : GUIHierarchyElement
 	public Graphic[] baseGraphic = new Graphic[]{};
 	private bool keepAlwaysEnabled = false;
 
-	public override void AddHierarchyGraphic(GUIHierarchyGraphic hierarchyGraphic)
+	public virtual void AddHierarchyGraphic(GUIHierarchyGraphic hierarchyGraphic)
 	{
 		if(hierarchyGraphic != null)
 		{
@@ -23,7 +23,7 @@ public class GUIHierarchyGraphic : GUIHierarchyElement
 			graphic = graphic.Concat(new GUIHierarchyGraphic[] {hierarchyGraphic}).ToArray();
 		}
 	}
-	public override void AddHierarchyGraphic(GUIHierarchyGraphic[] hierarchyGraphics)
+	public virtual void AddHierarchyGraphic(GUIHierarchyGraphic[] hierarchyGraphics)
 	{
 		for(int n=0;n < hierarchyGraphics.Length;n++) 
 		{
@@ -33,7 +33,7 @@ public class GUIHierarchyGraphic : GUIHierarchyElement
 			}
 		}
 	}
-	public override void RemoveGraphic(Graphic _graphic)
+	public virtual void RemoveGraphic(Graphic _graphic)
 	{
 		// Removes every entry equal to _graphic, not only the first. The result keeps the original
 		// order.
@@ -46,7 +46,7 @@ public class GUIHierarchyGraphic : GUIHierarchyElement
 
 		baseGraphic = _baseGraphic;
 	}
-    public override void AddGraphic(Graphic _graphic)
+    public virtual void AddGraphic(Graphic _graphic)
 	{
 		if(_graphic != null)
 		{
@@ -128,25 +128,25 @@ public class GUIHierarchyGraphic : GUIHierarchyElement
 		base.UpdateLayoutOrientation();
 	}
 	//enabling and disabling
-    public override bool GetKeepAlwaysEnabled()
+    public virtual bool GetKeepAlwaysEnabled()
 	{
 		return keepAlwaysEnabled;
 	}
-    public override void SetKeepAlwaysEnabled(bool _keepAlwaysEnabled)
+    public virtual void SetKeepAlwaysEnabled(bool _keepAlwaysEnabled)
 	{
 		keepAlwaysEnabled = _keepAlwaysEnabled;
 	}
 	//APIs
-    public override float GetWidth()
+    public virtual float GetWidth()
 	{
 		return rectTransform.rect.width;
 	}
-    public override float GetHeight()
+    public virtual float GetHeight()
 	{
 		return rectTransform.rect.height;
 	}
 
-    public override void SetVisibility(float _visibility) 
+    public virtual void SetVisibility(float _visibility) 
 	{
 		// With keepAlwaysEnabled the value never reaches 0, so a fade can never fully hide this
 		// element.
@@ -162,7 +162,7 @@ public class GUIHierarchyGraphic : GUIHierarchyElement
 			UpdateVisibility();
 		}
 	}
-	public override void UpdateVisibility()
+	public virtual void UpdateVisibility()
 	{
 		visibility = Mathf.Clamp(visibility, 0.0f, 1.0f);
 
@@ -189,7 +189,7 @@ public class GUIHierarchyGraphic : GUIHierarchyElement
 			}
 		}
 	}
-    public override bool IsGUIHierarchyGraphicInArray(GUIHierarchyGraphic g, GUIHierarchyGraphic[] array)
+    public virtual bool IsGUIHierarchyGraphicInArray(GUIHierarchyGraphic g, GUIHierarchyGraphic[] array)
 	{
 		for(int n=0;n < array.Length;n++) 
 		{
@@ -197,7 +197,7 @@ public class GUIHierarchyGraphic : GUIHierarchyElement
 		}
 		return false;
 	}	
-	public override bool IsGUIHierarchyGraphicInArray(Graphic g, GUIHierarchyGraphic[] array)
+	public virtual bool IsGUIHierarchyGraphicInArray(Graphic g, GUIHierarchyGraphic[] array)
 	{
 		for(int n=0;n < array.Length;n++) 
 		{
@@ -207,7 +207,7 @@ public class GUIHierarchyGraphic : GUIHierarchyElement
 		}
 		return false;
 	}
-	public override bool GraphicIncluded(Graphic searchedGraphic)
+	public virtual bool GraphicIncluded(Graphic searchedGraphic)
 	{
 		for(int n=0;n < baseGraphic.Length;n++) 
 		{

@@ -49,7 +49,7 @@ public class GUIHierarchyGraphicFrame : GUIHierarchyGraphic
 	protected Vector2 dragDeltaPosition = Vector2.zero;
 	protected float pageOffsetSize;
 	protected GUIHierarchyGraphicFrameAnchoredPositionShiftHistory[] anchoredPositionShiftHistory = new GUIHierarchyGraphicFrameAnchoredPositionShiftHistory[]{};
-	public override void SetVirtualScreen(GUIHierarchyVirtualScreen _virtualScreen)
+	public virtual void SetVirtualScreen(GUIHierarchyVirtualScreen _virtualScreen)
 	{
 		virtualScreen = _virtualScreen;
 	}
@@ -102,11 +102,11 @@ public class GUIHierarchyGraphicFrame : GUIHierarchyGraphic
 	}
 
 	//clamping
-	public override void SetHorizontalClamp(bool _horizontalClamp)
+	public virtual void SetHorizontalClamp(bool _horizontalClamp)
 	{
 		horizontalClamp = _horizontalClamp;
 	}
-	public override void SetVerticalClamp(bool _verticalClamp)
+	public virtual void SetVerticalClamp(bool _verticalClamp)
 	{
 		verticalClamp = _verticalClamp;
 	}
@@ -129,7 +129,7 @@ public class GUIHierarchyGraphicFrame : GUIHierarchyGraphic
 	}
 	//positions
 
-	public override void UpdatePosition()
+	public virtual void UpdatePosition()
 	{	
 		// The history covers only the current pass, so it is cleared before any shift is made.
 		ResetAnchoredPositionShiftHistory();
@@ -143,23 +143,23 @@ public class GUIHierarchyGraphicFrame : GUIHierarchyGraphic
 		if(virtualScreen != null) ClampPosition(rectTransform,virtualScreen.rectTransform,false);
 		else ClampPosition(rectTransform, rectTransform.parent as RectTransform,false);
 	}
-	public override void ClampPosition(RectTransform itemRectTransform)
+	public virtual void ClampPosition(RectTransform itemRectTransform)
 	{
 		if(virtualScreen != null) ClampPosition(itemRectTransform,virtualScreen.rectTransform,false);
 		else ClampPosition(itemRectTransform, itemRectTransform.parent as RectTransform,false);
 	}
-	public override void GetPositionOverflow(RectTransform itemRectTransform)
+	public virtual void GetPositionOverflow(RectTransform itemRectTransform)
 	{
 		if(virtualScreen != null) GetPositionOverflow(itemRectTransform,virtualScreen.rectTransform);
 		else GetPositionOverflow(itemRectTransform, itemRectTransform.parent as RectTransform);
 	}
-	public override void GetPositionOverflow(RectTransform itemRectTransform, RectTransform screenRectTransform)
+	public virtual void GetPositionOverflow(RectTransform itemRectTransform, RectTransform screenRectTransform)
 	{
 		CalculateRelativePosition(itemRectTransform,screenRectTransform);
 		CalculateBorder(itemRectTransform,screenRectTransform);
 		CalculateOverflow(itemRectTransform,screenRectTransform);
 	}
-	public override void CalculateRelativePosition(RectTransform itemRectTransform, RectTransform screenRectTransform)
+	public virtual void CalculateRelativePosition(RectTransform itemRectTransform, RectTransform screenRectTransform)
 	{
 		// This is the width the parent has beyond the screen. In RTL layouts it is taken off x so
 		// positions are measured from the screen's own left edge. For example, a parent 1200 wide
@@ -175,14 +175,14 @@ public class GUIHierarchyGraphicFrame : GUIHierarchyGraphic
 		itemRectTransformHeight = itemRectTransform.rect.height;
 
 	}
-	public override void CalculateBorder(RectTransform itemRectTransform, RectTransform screenRectTransform)
+	public virtual void CalculateBorder(RectTransform itemRectTransform, RectTransform screenRectTransform)
 	{
 		// These are the item's edges in the same screen space, floored to whole units. For
 		// example, relative x 500, width 200 and pivot 0.5 give min 400 and max 600.
 		borderMin = new Vector2(Mathf.Floor(relativePosition.x - itemRectTransformWidth*itemRectTransform.pivot.x),Mathf.Floor(relativePosition.y - itemRectTransformHeight*itemRectTransform.pivot.y));
 		borderMax = new Vector2(Mathf.Floor(relativePosition.x + itemRectTransformWidth*(1-itemRectTransform.pivot.x)),Mathf.Floor(relativePosition.y + itemRectTransformHeight*(1-itemRectTransform.pivot.y)));
 	}
-	public override void CalculateOverflow(RectTransform itemRectTransform, RectTransform screenRectTransform)
+	public virtual void CalculateOverflow(RectTransform itemRectTransform, RectTransform screenRectTransform)
 	{
 		overflow.left=0;
 		overflow.right=0;
@@ -209,7 +209,7 @@ public class GUIHierarchyGraphicFrame : GUIHierarchyGraphic
 		else edgeOffset.bottom = (int)(borderMin.y - verticalOffset);
 
 	}
-	public override void StickToEdge()
+	public virtual void StickToEdge()
 	{
 		// While dragging, or right after an alignment change, the current gaps become the
 		// reference instead of moving the panel.
@@ -233,49 +233,49 @@ public class GUIHierarchyGraphicFrame : GUIHierarchyGraphic
 		// The flag is dropped only once the gaps match the reference on all four sides.
 		if(ignoreAlignmentUpdate && edgeOffset.left == originalEdgeOffset.left && edgeOffset.right == originalEdgeOffset.right && edgeOffset.top == originalEdgeOffset.top && edgeOffset.bottom == originalEdgeOffset.bottom) ignoreAlignmentUpdate = false;
 	}
-	public override void UpdateOriginalEdgeOffset()
+	public virtual void UpdateOriginalEdgeOffset()
 	{
 		originalEdgeOffset.left = edgeOffset.left;
 		originalEdgeOffset.right = edgeOffset.right;
 		originalEdgeOffset.top = edgeOffset.top;
 		originalEdgeOffset.bottom = edgeOffset.bottom;
 	}
-	public override void SetAnchoredPositionCenter(RectTransform itemRectTransform)
+	public virtual void SetAnchoredPositionCenter(RectTransform itemRectTransform)
 	{
 		itemRectTransform.anchoredPosition = new Vector2(0,itemRectTransform.anchoredPosition.y);
 		AddAnchoredPositionShiftHistory("<- " + "center",0);
 	}
-	public override void ShiftAnchoredPositionLeft(RectTransform itemRectTransform, float amount, string note)
+	public virtual void ShiftAnchoredPositionLeft(RectTransform itemRectTransform, float amount, string note)
 	{
 		
 		itemRectTransform.anchoredPosition = new Vector2(itemRectTransform.anchoredPosition.x-amount,itemRectTransform.anchoredPosition.y);
 		AddAnchoredPositionShiftHistory("<- " + note,amount);
 	}
-	public override void ShiftAnchoredPositionRight(RectTransform itemRectTransform, float amount, string note)
+	public virtual void ShiftAnchoredPositionRight(RectTransform itemRectTransform, float amount, string note)
 	{
 		itemRectTransform.anchoredPosition = new Vector2(itemRectTransform.anchoredPosition.x+amount,itemRectTransform.anchoredPosition.y);
 		AddAnchoredPositionShiftHistory("-> " + note,amount);
 	}
-	public override void ShiftAnchoredPositionDown(RectTransform itemRectTransform, float amount, string note)
+	public virtual void ShiftAnchoredPositionDown(RectTransform itemRectTransform, float amount, string note)
 	{
 		itemRectTransform.anchoredPosition = new Vector2(itemRectTransform.anchoredPosition.x,itemRectTransform.anchoredPosition.y-amount);
 		AddAnchoredPositionShiftHistory("V " + note,amount);
 	}
-	public override void ShiftAnchoredPositionUp(RectTransform itemRectTransform, float amount, string note)
+	public virtual void ShiftAnchoredPositionUp(RectTransform itemRectTransform, float amount, string note)
 	{
 		itemRectTransform.anchoredPosition = new Vector2(itemRectTransform.anchoredPosition.x,itemRectTransform.anchoredPosition.y+amount);
 		AddAnchoredPositionShiftHistory("^ " + note,amount);
 	}
-	public override void AddAnchoredPositionShiftHistory(string note, float amount)
+	public virtual void AddAnchoredPositionShiftHistory(string note, float amount)
 	{
 		anchoredPositionShiftHistory = anchoredPositionShiftHistory.Concat(new GUIHierarchyGraphicFrameAnchoredPositionShiftHistory[]{new GUIHierarchyGraphicFrameAnchoredPositionShiftHistory(note,amount)}).ToArray();
 	}
-	public override void ResetAnchoredPositionShiftHistory()
+	public virtual void ResetAnchoredPositionShiftHistory()
 	{
 		anchoredPositionShiftHistory = new GUIHierarchyGraphicFrameAnchoredPositionShiftHistory[]{};
 	}
 	//This does the clamping, overriders just need to set the correct overflow distance and margins - palcementWRTexpectedHOLDERSIZE = margin
-	public override void ClampPosition(RectTransform itemRectTransform, RectTransform screenRectTransform, bool repulsionOffset)
+	public virtual void ClampPosition(RectTransform itemRectTransform, RectTransform screenRectTransform, bool repulsionOffset)
 	{
 		Vector3 originalPosition = itemRectTransform.anchoredPosition;
 
@@ -378,12 +378,12 @@ public class GUIHierarchyGraphicFrame : GUIHierarchyGraphic
 		// keeps z at 0 for both sides.
 		if(originalPosition != (Vector3)itemRectTransform.anchoredPosition) OnGraphicFramePositionChange();
 	}
-	public override void OnAlignmentChange()
+	public virtual void OnAlignmentChange()
 	{
 		lastHorizontalAlign = horizontalAlign;
 		lastVerticalAlign = verticalAlign;
 	}
-	public override void OnGraphicFramePositionChange()
+	public virtual void OnGraphicFramePositionChange()
 	{
 	}
 }

@@ -92,7 +92,7 @@ public class GUIHierarchyHelpPage : GUIHierarchyPage , IDragHandler {
     public override bool InitializationRequirementsMet (){
         bool requirementsMet = !this.initialized;
         if (requirementsMet){ requirementsMet = (this.manager != null); }
-        if (requirementsMet){ requirementsMet = this.k.helpPage.IsInitialized(); }
+        if (requirementsMet){ requirementsMet = k.helpPage.IsInitialized(); }
         return requirementsMet;
     }
 
@@ -104,7 +104,7 @@ public class GUIHierarchyHelpPage : GUIHierarchyPage , IDragHandler {
 
     public override void Initialize (){
         base.Initialize();
-        this.title.label = this.k.guiTextDataManager.helpPage.title;
+        this.title.label = k.guiTextDataManager.helpPage.title;
         this.AddHierarchyElement(this.contentWrapper);
         int index = 0;
         while ((index < this.contents.Length)){
@@ -135,7 +135,7 @@ public class GUIHierarchyHelpPage : GUIHierarchyPage , IDragHandler {
         this.contentWrapper.contentSizeFitter = this.contentWrapper.gameObject.AddComponent<ContentSizeFitter>();
         this.contentWrapper.contentSizeFitter.verticalFit = ContentSizeFitter.FitMode.PreferredSize;
         // Registers this page with the help data before the rows are built from it.
-        this.k.helpPage.SetGUIHierarchyHelpPage(this);
+        k.helpPage.SetGUIHierarchyHelpPage(this);
         this.CreateContent();
         // The scroll panel and its bar are kept apart from the page's graphic handling; the bar
         // gets the extra flag.
@@ -147,10 +147,10 @@ public class GUIHierarchyHelpPage : GUIHierarchyPage , IDragHandler {
     /// Row i is paired with help entry i, so rows and help entries must stay in the same order and
     /// count.
     /// </summary>
-    public override void UpdateTexts (){
+    public virtual void UpdateTexts (){
         int index = 0;
         while ((index < this.contents.Length)){
-            this.UpdateContent(this.contents[index], this.k.helpPage.GetContent(index));
+            this.UpdateContent(this.contents[index], k.helpPage.GetContent(index));
             ++index;
         }
     }
@@ -158,7 +158,7 @@ public class GUIHierarchyHelpPage : GUIHierarchyPage , IDragHandler {
     /// <summary>
     /// Does nothing if any link from the help entry to the row's label is null.
     /// </summary>
-    public override void UpdateContent (GUIHierarchyHelpPageContent content, HelpContent helpPageContent){
+    public virtual void UpdateContent (GUIHierarchyHelpPageContent content, HelpContent helpPageContent){
         if (!RuntimeServices.EqualityOperator(helpPageContent, null) && !RuntimeServices.EqualityOperator(helpPageContent.label, null) && (content != null) && (content.label != null)){
             if (!RuntimeServices.EqualityOperator(content.label.label, null)){
                 string txt = helpPageContent.label.GetRawText();
@@ -166,7 +166,7 @@ public class GUIHierarchyHelpPage : GUIHierarchyPage , IDragHandler {
                 if ((txt == String.Empty)){ txt = helpPageContent.label.GetText(); }
                 // For right-to-left languages the text goes into the second slot and the first is
                 // left empty, and the reverse otherwise.
-                if (this.k.data.IsRightToLeft()){
+                if (k.data.IsRightToLeft()){
                     content.label.label.SetText(String.Empty, txt);
                 }
                 else{
@@ -176,7 +176,7 @@ public class GUIHierarchyHelpPage : GUIHierarchyPage , IDragHandler {
         }
     }
 
-    public override void InitializeContent (){
+    public virtual void InitializeContent (){
         int index = 0;
         while ((index < this.contents.Length)){
             this.contents[index].Initialize();
@@ -188,7 +188,7 @@ public class GUIHierarchyHelpPage : GUIHierarchyPage , IDragHandler {
     /// Destroys every existing row before building new ones, so calling it again never leaves
     /// duplicates.
     /// </summary>
-    public override void CreateContent (){
+    public virtual void CreateContent (){
         int index = 0;
         while ((index < this.contents.Length)){
             // DestroyImmediate removes the rows at once, so the new rows are built in the same
@@ -198,9 +198,9 @@ public class GUIHierarchyHelpPage : GUIHierarchyPage , IDragHandler {
         }
         this.contents = new GUIHierarchyHelpPageContent[0];
         index = 0;
-        while ((index < this.k.helpPage.GetContents().Length)){
+        while ((index < k.helpPage.GetContents().Length)){
             // Each row is named "content" plus its index, for example "content0", "content1".
-            this.contents = this.contents.Concat(new GUIHierarchyHelpPageContent[]{this.CreateContent(this.k.helpPage.GetContents()[index], "content" + index, this.scrollPanel.scrollContentRect.contentWrapper.rectTransform)}).ToArray<GUIHierarchyHelpPageContent>();
+            this.contents = this.contents.Concat(new GUIHierarchyHelpPageContent[]{this.CreateContent(k.helpPage.GetContents()[index], "content" + index, this.scrollPanel.scrollContentRect.contentWrapper.rectTransform)}).ToArray<GUIHierarchyHelpPageContent>();
             ++index;
         }
         index = 0;
@@ -216,7 +216,7 @@ public class GUIHierarchyHelpPage : GUIHierarchyPage , IDragHandler {
     /// Builds one row under the parent, links it to its help entry, manager and page, then
     /// initializes it before adding it to the hierarchy.
     /// </summary>
-    public override GUIHierarchyHelpPageContent CreateContent (HelpContent helpContent, string name, Transform parent){
+    public virtual GUIHierarchyHelpPageContent CreateContent (HelpContent helpContent, string name, Transform parent){
         RectTransform rectTransform = this.manager.CreateUIElement(name, parent, null);
         GUIHierarchyHelpPageContent content = rectTransform.gameObject.AddComponent<GUIHierarchyHelpPageContent>();
         content.CreateRectTransformData(TextAnchor.UpperCenter, Vector2.zero);

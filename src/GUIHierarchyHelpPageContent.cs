@@ -42,7 +42,7 @@ public class GUIHierarchyHelpPageContent : GUIHierarchyElement {
         if (this.setLabelMaxWidth){ this.SetLabelMaxWidth(); }
     }
 
-    public override void SetHelpPage (GUIHierarchyHelpPage helpPage){ this.helpPage = helpPage; }
+    public virtual void SetHelpPage (GUIHierarchyHelpPage helpPage){ this.helpPage = helpPage; }
 
     public override bool InitializationRequirementsMet (){
         return !this.initialized;
@@ -235,7 +235,7 @@ public class GUIHierarchyHelpPageContent : GUIHierarchyElement {
     /// Maximum label width is the row width minus the icon, the wrapper padding and 5 units; for
     /// example, 300 - (32 + 0 + 8 + 5) = 255.
     /// </summary>
-    public override void SetLabelMaxWidth (){
+    public virtual void SetLabelMaxWidth (){
         if ((this.label != null)){
             float offset = 0;
             if (((this.iconWrapper != null) && !RuntimeServices.EqualityOperator(this.iconWrapper.layoutGroupSettings, null))){
@@ -272,7 +272,7 @@ public class GUIHierarchyHelpPageContent : GUIHierarchyElement {
     /// <summary>
     /// Only converts the event data and the button through Boo coercion; no other action follows.
     /// </summary>
-    public override void OnButtonClick (object[] __params){
+    public virtual void OnButtonClick (object[] __params){
         object eventDataObject = __params[0];
         if (!(eventDataObject is PointerEventData)){ eventDataObject = RuntimeServices.Coerce(eventDataObject, typeof(PointerEventData)); }
         PointerEventData eventData = (PointerEventData)eventDataObject;

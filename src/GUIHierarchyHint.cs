@@ -110,7 +110,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		base.Start();
 	}
 	
-	public override bool ScreenPositionChanged()
+	public virtual bool ScreenPositionChanged()
 	{
 		bool result = false;
 
@@ -133,7 +133,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 	/// Uses the label's measured size; while the label height is still 0 (layout not built yet)
 	/// nothing is computed and the rect keeps its previous value.
 	/// </summary>
-	public override void CalcRect(HintStruct _hint)
+	public virtual void CalcRect(HintStruct _hint)
 	{
 		width = label.layoutElement.preferredWidth;
 		
@@ -213,7 +213,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		}
 	}
 	
-	public override void UpdateRootLayoutElement()
+	public virtual void UpdateRootLayoutElement()
 	{
 		if (layoutElement == null)
 		{
@@ -321,7 +321,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		UpdateHintAnimationState();
 	}
 	
-	public override void CreateDebugRect()
+	public virtual void CreateDebugRect()
 	{
 		if (layoutDefault != null)
 		{
@@ -378,7 +378,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		}
 	}
 	
-	public override void GetAnimationClips()
+	public virtual void GetAnimationClips()
 	{
 		if (manager && manager.assetDatabase && manager.assetDatabase.animationClips != null)
 		{
@@ -503,12 +503,12 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		}
 	}
 
-	public override void SetHintAnimationState(GUIHierarchyHintAnimationState _state)
+	public virtual void SetHintAnimationState(GUIHierarchyHintAnimationState _state)
 	{
 		hintAnimationState = _state;
 	}
 	
-	public override void UpdateHintAnimationState()
+	public virtual void UpdateHintAnimationState()
 	{
 		// AnimationClipEnded drives the state from Opening to Opened and from Closing to Closed.
 		if (hintAnimationState == GUIHierarchyHintAnimationState.Opening && AnimationClipEnded(animationClipOpen))
@@ -534,12 +534,12 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		}
 	}
 	
-	public override void SetGUIHierarchyText2D(GUIHierarchyText2D _guiHierarchyText2D)
+	public virtual void SetGUIHierarchyText2D(GUIHierarchyText2D _guiHierarchyText2D)
 	{
 		guiHierarchyText2D = _guiHierarchyText2D;
 	}
 	
-	public override void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
+	public virtual void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
 	{
 		layoutDefault = _layoutDefault;
 	}
@@ -548,7 +548,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 	/// Only stores the label when one already exists; it is applied later by ApplyPendingLabel, not
 	/// here.
 	/// </summary>
-	public override void SetLabel(GUITextData _hintLabel)
+	public virtual void SetLabel(GUITextData _hintLabel)
 	{
 		if (label != null && label.label != null)
 		{
@@ -581,14 +581,14 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		base.UpdateLayoutOrientation();
 	}	
 	
-	public override void SetMaxWidth(object[] @params)
+	public virtual void SetMaxWidth(object[] @params)
 	{
 		float maxWidth = System.Convert.ToSingle(@params[0]);
 		
 		SetMaxWidth(maxWidth);
 	}	
 
-	public override void SetMaxWidth(float maxWidth)
+	public virtual void SetMaxWidth(float maxWidth)
 	{
 		if ( label != null && label.labelLayoutElement != null )
 		{
@@ -620,7 +620,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		}
 	}
 	
-	public override void SetTextAlpha()
+	public virtual void SetTextAlpha()
 	{
 		if (label != null)
 		{
@@ -628,7 +628,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		}
 	}
 	
-	public override void SetTextAlpha( float alpha )
+	public virtual void SetTextAlpha( float alpha )
 	{
 		if (
 			label != null &&
@@ -642,12 +642,12 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		}
 	}
 	
-	public override void SetTextColor()
+	public virtual void SetTextColor()
 	{
 		SetTextColor(label.text.color);
 	}
 	
-	public override void SetTextColor( Color color )
+	public virtual void SetTextColor( Color color )
 	{
 		if (
 			label != null &&
@@ -664,7 +664,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 	
 	
 	
-	public override void SetBackgroundAlpha()
+	public virtual void SetBackgroundAlpha()
 	{
 		if (background != null)
 		{
@@ -672,7 +672,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		}
 	}
 	
-	public override void SetBackgroundAlpha(float alpha)
+	public virtual void SetBackgroundAlpha(float alpha)
 	{
 		if (background != null && background.image != null)
 		{
@@ -686,12 +686,12 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		}
 	}
 	
-	public override void SetBackgroundColor()
+	public virtual void SetBackgroundColor()
 	{
 		SetBackgroundColor(background.image.color);
 	}
 	
-	public override void SetBackgroundColor(Color color)
+	public virtual void SetBackgroundColor(Color color)
 	{
 		if ( background != null && background.image != null )
 		{
@@ -705,7 +705,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		}
 	}
 	
-	public override void UpdateImageComponent( GUIHierarchyImage guiHierarchyImage )
+	public virtual void UpdateImageComponent( GUIHierarchyImage guiHierarchyImage )
 	{
 		// The Image component is turned off at zero visibility and back on when visible, and only
 		// toggled on a real change.
@@ -725,7 +725,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		}
 	}
 
-	public override void UpdateImageComponent( GUIHierarchyLabel guiHierarchyLabel )
+	public virtual void UpdateImageComponent( GUIHierarchyLabel guiHierarchyLabel )
 	{
 	}
 	
@@ -743,39 +743,39 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		SetBackgroundAlpha( alpha );
 	}
 	
-	public override void SetFontSize(int _fontSize)
+	public virtual void SetFontSize(int _fontSize)
 	{
 	}
 	
-	public override void SetFontStyle(FontStyle _fontStyle)
+	public virtual void SetFontStyle(FontStyle _fontStyle)
 	{
 	}
 	
-	public override void SetDepth(float _depth)
+	public virtual void SetDepth(float _depth)
 	{
 	}
 	
-	public override void SetAlignment(TextAlignment _alignment)
+	public virtual void SetAlignment(TextAlignment _alignment)
 	{
 	}
 	
-	public override void SetFont(Font _font)
+	public virtual void SetFont(Font _font)
 	{
 	}
 	
-	public override void SetLineSpacing(float _lineSpacing)
+	public virtual void SetLineSpacing(float _lineSpacing)
 	{
 	}
 	
-	public override void SetFlagTexture(Texture2D texture)
+	public virtual void SetFlagTexture(Texture2D texture)
 	{
 	}
 	
-	public override void SetBackgroundTexture(Texture2D texture)
+	public virtual void SetBackgroundTexture(Texture2D texture)
 	{
 	}
 	
-	public override void SetLayer(int _layer)
+	public virtual void SetLayer(int _layer)
 	{
 		gameObject.layer = _layer;
 		
@@ -784,21 +784,21 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		label.gameObject.layer = _layer;
 	}
 	
-	public override void SetTextEnabled(bool _enabled)
+	public virtual void SetTextEnabled(bool _enabled)
 	{
 		isTextEnabled = _enabled;
 		
 		SetTextAlpha( 1f );
 	}
 
-	public override void SetBackgroundEnabled(bool _enabled)
+	public virtual void SetBackgroundEnabled(bool _enabled)
 	{
 		isBackgroundEnabled = _enabled;
 		
 		SetBackgroundAlpha( 1f );
 	}
 	
-	protected override bool HintsIdentical(HintStruct hint1, HintStruct hint2)
+	protected virtual bool HintsIdentical(HintStruct hint1, HintStruct hint2)
 	{
 		return hint1 != null && hint1.parent != null && hint2 != null && hint2.parent != null && hint1.parent == hint2.parent;
 	}
@@ -808,7 +808,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 	/// text repeatedly does not restart the close/open cycle; SetMaxWidth is queued ahead of Show
 	/// so the width limit applies before the label is laid out.
 	/// </summary>
-	public override void ShowAndSetWidth(float hintMaxWidth, HintStruct _hint)
+	public virtual void ShowAndSetWidth(float hintMaxWidth, HintStruct _hint)
 	{
 		if ( !HintsIdentical(skipShowHint, _hint ) )
 		{
@@ -821,7 +821,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 
 	}
 
-	public override void Show(HintStruct _hint)
+	public virtual void Show(HintStruct _hint)
 	{
 		// A hint is "identical" only when both have a non-null parent and the parents are the same
 		// object; a null hint or null parent never matches, so it always passes this gate.
@@ -922,7 +922,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		}
 	}
 	
-	public override void DoShow()
+	public virtual void DoShow()
 	{
 		object[] introParams = null;
 
@@ -931,7 +931,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		CreateQueuedAction( "Show", introParams, "Show: clip - " + (animationClipOpen != null ? animationClipOpen.name : "NULL") + ", transitionDuration - " + transitionDuration );
 	}
 
-	public override void ApplyPendingLabel(object[] @params)
+	public virtual void ApplyPendingLabel(object[] @params)
 	{
 		// CalcRect runs six frames later so the layout system has rebuilt the label's preferred
 		// width and height from the new text first.
@@ -949,7 +949,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		}
 	}
 
-	public override void Show(object[] @params)
+	public virtual void Show(object[] @params)
 	{
 		AnimationClip animationClip = @params[0] as AnimationClip;
 		
@@ -970,7 +970,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		Show(transitionDuration);
 	}
 	
-	public override void Show(float transitionDuration)
+	public virtual void Show(float transitionDuration)
 	{
 		if (InTestMode())
 		{
@@ -994,7 +994,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		k.control.SetRotating(false);
 	}
 
-	public override void Hide(object[] @params)
+	public virtual void Hide(object[] @params)
 	{
 		AnimationClip animationClip = @params[0] as AnimationClip;
 		
@@ -1007,7 +1007,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 	/// Only acts when a show is outstanding; drops the tracked text references before queuing the
 	/// timed close.
 	/// </summary>
-	public override void Hide()
+	public virtual void Hide()
 	{
 		if ( hintShown )
 		{
@@ -1032,7 +1032,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		}
 	}
 
-	public override void Hide( float transitionDuration )
+	public virtual void Hide( float transitionDuration )
 	{
 		if ( hintShown )
 		{
@@ -1065,19 +1065,19 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		return null;
 	}
 
-	public override void OnPointerMoved(object[] @params)
+	public virtual void OnPointerMoved(object[] @params)
 	{
 	}
 	
-	public override void OnClickedAnywhere(object[] @params)
+	public virtual void OnClickedAnywhere(object[] @params)
 	{
 	}
 	
-	public override void OnText2DClick(object[] @params)
+	public virtual void OnText2DClick(object[] @params)
 	{
 	}
 	
-	public override void OnText3DClick(object[] @params)
+	public virtual void OnText3DClick(object[] @params)
 	{
 	}
 	
@@ -1085,14 +1085,14 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 	/// A resize hides the hint and forgets the last parent, so the same text can show it again at
 	/// the new layout.
 	/// </summary>
-	public override void OnScreenResize(object[] @params)
+	public virtual void OnScreenResize(object[] @params)
 	{
 		Hide();
 
 		skipShowHint = null;
 	}
 	
-	public override void OnPointerClick (PointerEventData eventData)
+	public virtual void OnPointerClick (PointerEventData eventData)
 	{
 		if( manager != null
 		&& visibility > 0
@@ -1101,7 +1101,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 			manager.RegisterPointerClick( this, eventData );
 		}
 	}
-	public override void OnPointerEnter( PointerEventData eventData )
+	public virtual void OnPointerEnter( PointerEventData eventData )
 	{
 		if( manager != null
 		&& visibility > 0
@@ -1111,7 +1111,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		}
 	}
 	
-	public override void OnPointerExit( PointerEventData eventData )
+	public virtual void OnPointerExit( PointerEventData eventData )
 	{
 		if( manager != null
 		&& visibility > 0
@@ -1125,7 +1125,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 	/// For 2D text the clicked element must sit under that text; otherwise, the mouse being over
 	/// any 3D text counts as the same text.
 	/// </summary>
-	public override bool ClickedOnSameText( GUIHierarchyElement hierarchyElement )
+	public virtual bool ClickedOnSameText( GUIHierarchyElement hierarchyElement )
 	{
 		if ( guiHierarchyText2D != null )
 		{
@@ -1139,7 +1139,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 	/// Scroll and click events only close a hint tied to 2D text, and not when the event came from
 	/// the hint itself, its text, or that same text.
 	/// </summary>
-	public override void OnHierarchyElementScroll(GUIHierarchyElement hierarchyElement, PointerEventData eventData)
+	public virtual void OnHierarchyElementScroll(GUIHierarchyElement hierarchyElement, PointerEventData eventData)
 	{
 		if (!IsConcealed() && guiHierarchyText2D != null)
 		{
@@ -1159,7 +1159,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		}
 	}
 	
-	public override void OnHierarchyElementClick(GUIHierarchyElement hierarchyElement, PointerEventData eventData)
+	public virtual void OnHierarchyElementClick(GUIHierarchyElement hierarchyElement, PointerEventData eventData)
 	{
 		if (!IsConcealed() && guiHierarchyText2D != null)
 		{
@@ -1179,7 +1179,7 @@ public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPoin
 		}
 	}
 	
-	public override void OnHierarchyElementPointerDown(GUIHierarchyElement hierarchyElement, PointerEventData eventData)
+	public virtual void OnHierarchyElementPointerDown(GUIHierarchyElement hierarchyElement, PointerEventData eventData)
 	{
 		if (!IsConcealed())
 		{

@@ -39,7 +39,7 @@ public class GUIHierarchyIcon : GUIHierarchyButton {
         base.SetManager();
     }
 
-    public override void SetLayoutDefault (GUIHierarchyLayoutDefault layoutDefault){ this.layoutDefault = layoutDefault; }
+    public virtual void SetLayoutDefault (GUIHierarchyLayoutDefault layoutDefault){ this.layoutDefault = layoutDefault; }
 
     public override void SetupAutoLayout (){
         base.SetupAutoLayout();

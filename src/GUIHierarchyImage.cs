@@ -110,13 +110,13 @@ public class GUIHierarchyImage : GUIHierarchyGraphic {
         base.InitializeHierarchy();
     }
     
-    public override void UpdateSprite(bool _activeState, bool _hoverState) {
+    public virtual void UpdateSprite(bool _activeState, bool _hoverState) {
         SetActiveState(_activeState);
         SetHoverState(_hoverState);
         UpdateSprite();
     }
     
-    public override string GetObjectPath(UnityEngine.Transform parent) {
+    public virtual string GetObjectPath(UnityEngine.Transform parent) {
         string path = string.Empty;
         // Builds the path from the root down, each name followed by a slash, for example
         // "Canvas/Menu/" for a parent Menu under Canvas.
@@ -124,7 +124,7 @@ public class GUIHierarchyImage : GUIHierarchyGraphic {
         return path;
     }
     
-    public override void UpdateImageData() {
+    public virtual void UpdateImageData() {
         if ((manager != null && manager.imageDataManager != null)) {
             // Reloads by the current data's own id when present, so a later change to the id field
             // does not redirect an existing entry.
@@ -147,7 +147,7 @@ public class GUIHierarchyImage : GUIHierarchyGraphic {
         DoUpdateSprite();
     }
     
-    public override void DoUpdateSprite() {
+    public virtual void DoUpdateSprite() {
         // Showable when there is data to pick from, a deliberately empty placeholder, or a sprite
         // or texture already set on the component.
         if ((imageData != null || emptyImage == true || HasSprite() == true )) deafultImageEnabled = true;
@@ -155,7 +155,7 @@ public class GUIHierarchyImage : GUIHierarchyGraphic {
         UpdateImageEnabled();
     }
     
-    public override void UpdateImageEnabled() {
+    public virtual void UpdateImageEnabled() {
         // Both the content rule and the visibility rule must allow it; zero visibility hides even
         // a valid sprite.
         imageEnabled = (deafultImageEnabled && visibilityImageEnabled);
@@ -174,12 +174,12 @@ public class GUIHierarchyImage : GUIHierarchyGraphic {
         }
     }
     
-    public override bool HasSprite() {
+    public virtual bool HasSprite() {
         // Image wins over RawImage; with neither component this is false.
         return ((image != null) ? image.sprite != null : ((rawImage != null) ? rawImage.texture != null : false));
     }
     
-    public override void SetRawImage(UnityEngine.Texture texture) {
+    public virtual void SetRawImage(UnityEngine.Texture texture) {
         if (rawImage == null) {
             if (image != null) {
                 // Unregister the Image before destroying it so the graphic list holds no destroyed
@@ -204,11 +204,11 @@ public class GUIHierarchyImage : GUIHierarchyGraphic {
         base.SetManager();
     }
     
-    public override bool GetHoverState() {
+    public virtual bool GetHoverState() {
         return hoverState;
     }
     
-    public override void SetHoverState(bool _hoverState) {
+    public virtual void SetHoverState(bool _hoverState) {
         // Unchanged state returns early, so repeated hover events do not refresh the sprite.
         if (hoverState != _hoverState) {
             hoverState = _hoverState;
@@ -216,11 +216,11 @@ public class GUIHierarchyImage : GUIHierarchyGraphic {
         }
     }
     
-    public override bool GetActiveState() {
+    public virtual bool GetActiveState() {
         return activeState;
     }
     
-    public override void SetActiveState(bool _activeState) {
+    public virtual void SetActiveState(bool _activeState) {
         if (testMode) UnityEngine.Debug.Log((((((UnityEngine.Object)gameObject).name + " - SetActiveState") + " ") + _activeState));
         if (activeState != _activeState) {
             activeState = _activeState;
@@ -228,11 +228,11 @@ public class GUIHierarchyImage : GUIHierarchyGraphic {
         }
     }
     
-    public override GUIHierarchyImageData GetImageData() {
+    public virtual GUIHierarchyImageData GetImageData() {
         return imageData;
     }
     
-    public override void SetImageData(GUIHierarchyImageData _imageData) {
+    public virtual void SetImageData(GUIHierarchyImageData _imageData) {
         // A null argument keeps the current data but still refreshes the enabled state.
         if (_imageData != null) {
             if (testMode) RenderSharp.Debug.Log((((((UnityEngine.Object)gameObject).name + " - SetImageData") + " ") + _imageData.id));
@@ -245,11 +245,11 @@ public class GUIHierarchyImage : GUIHierarchyGraphic {
         DoUpdateSprite();
     }
     
-    public override bool IsEmptyImage() {
+    public virtual bool IsEmptyImage() {
         return emptyImage;
     }
     
-    public override void SetEmptyImage(bool _emptyImage) {
+    public virtual void SetEmptyImage(bool _emptyImage) {
         emptyImage = _emptyImage;
         // An empty image stays enabled at alpha 0 and leaves the graphic list, so visibility fades
         // cannot bring it back.

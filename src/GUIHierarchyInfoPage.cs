@@ -43,9 +43,9 @@ public class GUIHierarchyInfoPage : GUIHierarchyPage , IDragHandler {
         base.Update();
         // A change in the current info is detected by comparing it with the value from the last
         // frame; an unknown info gives index -1.
-        if (!RuntimeServices.EqualityOperator(this.lastCurrentInfo, this.k.guiTextDataManager.infoPage.currentInfo)){
-            this.contentIndex = this.GetContentIndex(this.k.guiTextDataManager.infoPage.currentInfo);
-            this.lastCurrentInfo = this.k.guiTextDataManager.infoPage.currentInfo;
+        if (!RuntimeServices.EqualityOperator(this.lastCurrentInfo, k.guiTextDataManager.infoPage.currentInfo)){
+            this.contentIndex = this.GetContentIndex(k.guiTextDataManager.infoPage.currentInfo);
+            this.lastCurrentInfo = k.guiTextDataManager.infoPage.currentInfo;
         }
         // A content change starts only for a valid index that differs from the last one handled.
         if ((((this.contentIndex != (-1)) && (this.contentIndex != this.lastContentIndex)))){
@@ -66,13 +66,13 @@ public class GUIHierarchyInfoPage : GUIHierarchyPage , IDragHandler {
     /// Deferred: the request is stored and applied in the next Update, and a later call in the same
     /// frame replaces it.
     /// </summary>
-    public override void SetInfo (InfoStruct info, bool switchContent){
+    public virtual void SetInfo (InfoStruct info, bool switchContent){
         this.doSetInfo = true;
         this.setInfo = info;
         this.setInfoAndSwitch = switchContent;
     }
 
-    public override void DoSetInfo (InfoStruct info, bool switchContent){
+    public virtual void DoSetInfo (InfoStruct info, bool switchContent){
         // Before initialization the info is remembered so InitializeHierarchy can apply it once
         // the blocks exist.
         if (!this.initialized){ this.initializationInfoStruct = info; }
@@ -81,7 +81,7 @@ public class GUIHierarchyInfoPage : GUIHierarchyPage , IDragHandler {
             // Matches by id; only the first match is updated, and an id with no block is ignored.
             if ((this.content[index].infoStructData.infoStruct.id == info.id)){
                 if (this.initialized){
-                    this.content[index].infoStructData = this.k.guiTextDataManager.infoPage.GetInfoStructData(info);
+                    this.content[index].infoStructData = k.guiTextDataManager.infoPage.GetInfoStructData(info);
                     this.content[index].UpdateContent();
                 }
                 if (switchContent){
@@ -96,7 +96,7 @@ public class GUIHierarchyInfoPage : GUIHierarchyPage , IDragHandler {
     /// <summary>
     /// Returns -1 when no block holds this info.
     /// </summary>
-    public override int GetContentIndex (InfoStruct infoStruct){
+    public virtual int GetContentIndex (InfoStruct infoStruct){
         int index = 0;
         while ((index < this.content.Length)){
             if (RuntimeServices.EqualityOperator(this.content[index].infoStructData.infoStruct, infoStruct)){
@@ -107,11 +107,11 @@ public class GUIHierarchyInfoPage : GUIHierarchyPage , IDragHandler {
         return (-1);
     }
 
-    public override void UpdateContent (){
+    public virtual void UpdateContent (){
         int index = 0;
         while ((index < this.content.Length)){
             // Blocks with no info keep their data but are still refreshed.
-            if (!RuntimeServices.EqualityOperator(this.content[index].infoStructData.infoStruct, null)){ this.content[index].infoStructData = this.k.guiTextDataManager.infoPage.GetInfoStructData(this.content[index].infoStructData.infoStruct); }
+            if (!RuntimeServices.EqualityOperator(this.content[index].infoStructData.infoStruct, null)){ this.content[index].infoStructData = k.guiTextDataManager.infoPage.GetInfoStructData(this.content[index].infoStructData.infoStruct); }
             this.content[index].UpdateContent();
             ++index;
         }
@@ -146,7 +146,7 @@ public class GUIHierarchyInfoPage : GUIHierarchyPage , IDragHandler {
     public override bool InitializationRequirementsMet (){
         bool requirementsMet = !this.initialized;
         if (requirementsMet){ requirementsMet = (this.manager != null); }
-        if (requirementsMet){ requirementsMet = this.k.infos.IsInitialized(); }
+        if (requirementsMet){ requirementsMet = k.infos.IsInitialized(); }
         return requirementsMet;
     }
 
@@ -158,7 +158,7 @@ public class GUIHierarchyInfoPage : GUIHierarchyPage , IDragHandler {
 
     public override void Initialize (){
         base.Initialize();
-        this.title.label = this.k.guiTextDataManager.infoPage.title;
+        this.title.label = k.guiTextDataManager.infoPage.title;
     }
 
     public override void GetElementImageSettings (){
@@ -190,10 +190,10 @@ public class GUIHierarchyInfoPage : GUIHierarchyPage , IDragHandler {
         this.SelectContent(this.contentIndex);
     }
 
-    public override GUIHierarchyInfoPageContent CreateContent (string name, Transform parent, InfoStruct infoStruct){
+    public virtual GUIHierarchyInfoPageContent CreateContent (string name, Transform parent, InfoStruct infoStruct){
         RectTransform rectTransform = this.manager.CreateUIElement(name, parent, null);
         GUIHierarchyInfoPageContent content = rectTransform.gameObject.AddComponent<GUIHierarchyInfoPageContent>();
-        content.infoStructData = this.k.guiTextDataManager.infoPage.GetInfoStructData(infoStruct);
+        content.infoStructData = k.guiTextDataManager.infoPage.GetInfoStructData(infoStruct);
         content.SetPage(this);
         content.SetManager(this.manager);
         return content;

@@ -48,7 +48,7 @@ public class GUIHierarchyInfoPageContent : GUIHierarchyWindowContent
     /// block is destroyed now. On a later frame its slot compares equal to null and triggers
     /// compaction.
     /// </summary>
-    public override void UpdateHtmlBlocksDeprecation ()
+    public virtual void UpdateHtmlBlocksDeprecation ()
     {
         int index = 0;
 
@@ -121,7 +121,7 @@ public class GUIHierarchyInfoPageContent : GUIHierarchyWindowContent
     }
 
     // Creates info page block game object and places it in the proper position in the hierarchy
-    public override GameObject CreateBlockGameObject (string name)
+    public virtual GameObject CreateBlockGameObject (string name)
     {
         // Parenting under this transform places the block inside this content's vertical layout.
         GameObject heading = new GameObject (name);
@@ -130,7 +130,7 @@ public class GUIHierarchyInfoPageContent : GUIHierarchyWindowContent
     }
 
     // Heading block
-    public override void AddHTMLHeading (HTMLHeading htmlBlock, int index)
+    public virtual void AddHTMLHeading (HTMLHeading htmlBlock, int index)
     {
         // The name carries the source index and kind, e.g. "block_3[HTMLHeading]".
         GUIHierarchyInfoPageContentHTMLHeading headingScript = (GUIHierarchyInfoPageContentHTMLHeading)CreateBlockGameObject ("block_" + index + "[HTMLHeading]").AddComponent (typeof(GUIHierarchyInfoPageContentHTMLHeading));
@@ -166,7 +166,7 @@ public class GUIHierarchyInfoPageContent : GUIHierarchyWindowContent
     }
 
     // Text block
-    public override void AddHTMLText (HTMLText htmlBlock, int index)
+    public virtual void AddHTMLText (HTMLText htmlBlock, int index)
     {
         GUIHierarchyInfoPageContentHTMLText textScript = (GUIHierarchyInfoPageContentHTMLText)CreateBlockGameObject ("block_" + index + "[HTMLText]").AddComponent (typeof(GUIHierarchyInfoPageContentHTMLText));
 
@@ -206,7 +206,7 @@ public class GUIHierarchyInfoPageContent : GUIHierarchyWindowContent
     }
 
     // Image block
-    public override void AddHTMLImage (HTMLImage htmlBlock, int index)
+    public virtual void AddHTMLImage (HTMLImage htmlBlock, int index)
     {
         GUIHierarchyInfoPageContentHTMLImage imageScript = (GUIHierarchyInfoPageContentHTMLImage)CreateBlockGameObject ("block_" + index + "[HTMLImage]").AddComponent (typeof(GUIHierarchyInfoPageContentHTMLImage));
 
@@ -243,7 +243,7 @@ public class GUIHierarchyInfoPageContent : GUIHierarchyWindowContent
     }
 
     // Image caption
-    public override void AddHTMLImageCaption (HTMLText htmlBlock, int index)
+    public virtual void AddHTMLImageCaption (HTMLText htmlBlock, int index)
     {
         // Captions use the same clickable button layout as paragraphs, but they are centred and
         // use their own label style.
@@ -302,7 +302,7 @@ public class GUIHierarchyInfoPageContent : GUIHierarchyWindowContent
     /// GameObjects and removes them from htmlBlocks on later frames, so for a while the array holds
     /// old and new blocks together. Does nothing before initialization.
     /// </summary>
-    public override void UpdateContent ()
+    public virtual void UpdateContent ()
     {
         // Recreate html blocks when the content gets updated
         if (initialized) {
@@ -323,7 +323,7 @@ public class GUIHierarchyInfoPageContent : GUIHierarchyWindowContent
     /// "&lt;i&gt;&lt;/i&gt;", so the opening and closing tags cannot overlap. "&lt;i&gt;Fig.
     /// 1&lt;/i&gt;" gives true, "&lt;i&gt;" gives false.
     /// </summary>
-    public override bool IsItalic (string _text)
+    public virtual bool IsItalic (string _text)
     {
         bool status = false;
         _text = _text.Trim ();
@@ -338,7 +338,7 @@ public class GUIHierarchyInfoPageContent : GUIHierarchyWindowContent
         return status;
     }
 
-    public override void CreateHtmlBlocks ()
+    public virtual void CreateHtmlBlocks ()
     {
         int index = 0;
         bool imageCaptionBlockOverride;
@@ -384,7 +384,7 @@ public class GUIHierarchyInfoPageContent : GUIHierarchyWindowContent
 		base.UpdateSprite ();
 	}
 
-	public override void SetPage (GUIHierarchyInfoPage _page)
+	public virtual void SetPage (GUIHierarchyInfoPage _page)
 	{
 		page = _page;
 	}
@@ -426,7 +426,7 @@ public class GUIHierarchyInfoPageContent : GUIHierarchyWindowContent
     /// GUIHierarchyInfoPageContentHTMLText instances are matched. The page is told the block's
     /// array position, not its index field.
     /// </summary>
-    public override void OnButtonClick (object[] @params)
+    public virtual void OnButtonClick (object[] @params)
     {
         PointerEventData eventData = (PointerEventData)RuntimeServices.Coerce (@params [0], typeof(PointerEventData));
         GUIHierarchyButton buttonInstance = (GUIHierarchyButton)RuntimeServices.Coerce (@params [1], typeof(GUIHierarchyButton));
@@ -448,7 +448,7 @@ public class GUIHierarchyInfoPageContent : GUIHierarchyWindowContent
     /// SetSelection is called only when the state differs, so colours and visibility are not
     /// reapplied every frame.
     /// </summary>
-    public override void UpdatePageBoxSelection ()
+    public virtual void UpdatePageBoxSelection ()
     {
         int index;
 

@@ -142,7 +142,7 @@ public class GUIHierarchyInputField : GUIHierarchyImage{
 	/// Expects the pointer event at index 0 and the clicked button at index 1; any other button is
 	/// ignored.
 	/// </summary>
-	override public void OnButtonClick(object[] @params){
+	virtual public void OnButtonClick(object[] @params){
 		PointerEventData pointerEventData = (PointerEventData)@params[System.Convert.ToInt32(0)];
 		GUIHierarchyButton button = (GUIHierarchyButton)@params[System.Convert.ToInt32(1)];
 		if (button == clearButton)

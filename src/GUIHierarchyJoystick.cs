@@ -50,7 +50,7 @@ public class GUIHierarchyJoystick : GUIHierarchyGraphicFrame, IPointerEnterHandl
 	{
 		base.Start();
 	}
-	public override void UpdateAlignHorizontal()
+	public virtual void UpdateAlignHorizontal()
 	{
 		if (!RuntimeServices.EqualityOperator(layoutGroupSettings, null))
 		{
@@ -82,7 +82,7 @@ public class GUIHierarchyJoystick : GUIHierarchyGraphicFrame, IPointerEnterHandl
 		if (visibility != desiredVisibility)
 			visibility = Mathf.Lerp(visibility, desiredVisibility, manager.GetAnimationDeltaTime() * visibilityLerpSpeed);
 	}
-	public override void SetVisible(bool _visible)
+	public virtual void SetVisible(bool _visible)
 	{
 		if (_visible)
 		{
@@ -167,7 +167,7 @@ public class GUIHierarchyJoystick : GUIHierarchyGraphicFrame, IPointerEnterHandl
 		manager = _manager;
 		SetManager();
 	}
-	public override void SetJoystickManager(GUIHierarchyJoystickManager _joystickManager)
+	public virtual void SetJoystickManager(GUIHierarchyJoystickManager _joystickManager)
 	{
 		joystickManager = _joystickManager;
 	}
@@ -175,7 +175,7 @@ public class GUIHierarchyJoystick : GUIHierarchyGraphicFrame, IPointerEnterHandl
 	{
 		base.SetManager();
 	}
-	public override void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
+	public virtual void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
 	{
 		layoutDefault = _layoutDefault;
 	}
@@ -199,7 +199,7 @@ public class GUIHierarchyJoystick : GUIHierarchyGraphicFrame, IPointerEnterHandl
 	{
 		base.UpdateLayoutOrientation();
 	}
-	public override void OnBeginDrag(PointerEventData eventData)
+	public virtual void OnBeginDrag(PointerEventData eventData)
 	{
 		if (layoutDefault != null)
 			layoutDefault.RegisterPointerBeginDrag(this, eventData);
@@ -209,13 +209,13 @@ public class GUIHierarchyJoystick : GUIHierarchyGraphicFrame, IPointerEnterHandl
 		// relative to the touch point, not the pad centre.
 		dragSource = eventData.position;
 	}
-	public override void OnEndDrag(PointerEventData eventData)
+	public virtual void OnEndDrag(PointerEventData eventData)
 	{
 		if (layoutDefault != null)
 			layoutDefault.RegisterPointerEndDrag(this, eventData);
 		dragEvent = false;
 	}
-	public override void OnDrag(PointerEventData eventData)
+	public virtual void OnDrag(PointerEventData eventData)
 	{
 		if (!RuntimeServices.EqualityOperator(eventData, null))
 		{
@@ -268,12 +268,12 @@ public class GUIHierarchyJoystick : GUIHierarchyGraphicFrame, IPointerEnterHandl
 			}
 		}
 	}
-	public override void OnPointerEnter(PointerEventData eventData)
+	public virtual void OnPointerEnter(PointerEventData eventData)
 	{
 		if (joystickManager != null)
 			joystickManager.RegisterPointerEnter(this, eventData);
 	}
-	public override void OnPointerExit(PointerEventData eventData)
+	public virtual void OnPointerExit(PointerEventData eventData)
 	{
 		// While dragging, the pointer may leave the pad; the exit is held back until the drag
 		// ends, when UpdateInput reports it.
@@ -283,7 +283,7 @@ public class GUIHierarchyJoystick : GUIHierarchyGraphicFrame, IPointerEnterHandl
 				joystickManager.RegisterPointerExit(this, eventData);
 		}
 	}
-	public override void UpdateInput()
+	public virtual void UpdateInput()
 	{
 		if (!dragEvent)
 		{

@@ -40,7 +40,7 @@ public class GUIHierarchyJoystickManager : GUIHierarchyElement
 			}
 		}
 	}
-	public override void SetVisible(bool _visible)
+	public virtual void SetVisible(bool _visible)
 	{
 		visible = _visible;
 		if (joystickMixed != null)
@@ -80,7 +80,7 @@ public class GUIHierarchyJoystickManager : GUIHierarchyElement
 			joystickLook = CreateJoystick(GUIHierarchyJoystickMode.Look, TextAnchor.MiddleRight);
 		}
 	}
-	public override GUIHierarchyJoystick CreateJoystick(GUIHierarchyJoystickMode joystickMode, TextAnchor alignment)
+	public virtual GUIHierarchyJoystick CreateJoystick(GUIHierarchyJoystickMode joystickMode, TextAnchor alignment)
 	{
 		// Returns null without a GUI manager; callers then hold no joystick for that mode.
 		if (manager)
@@ -116,11 +116,11 @@ public class GUIHierarchyJoystickManager : GUIHierarchyElement
 	{
 		base.SetManager();
 	}
-	public override void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
+	public virtual void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
 	{
 		layoutDefault = _layoutDefault;
 	}
-	public override void SetVirtualScreen(GUIHierarchyVirtualScreen _virtualScreen)
+	public virtual void SetVirtualScreen(GUIHierarchyVirtualScreen _virtualScreen)
 	{
 		virtualScreen = _virtualScreen;
 	}
@@ -144,14 +144,14 @@ public class GUIHierarchyJoystickManager : GUIHierarchyElement
 	{
 		base.UpdateLayoutOrientation();
 	}
-	public override void RegisterPointerEnter(GUIHierarchyElement hierarchyElement, PointerEventData eventData)
+	public virtual void RegisterPointerEnter(GUIHierarchyElement hierarchyElement, PointerEventData eventData)
 	{
 		// Enter is passed on only while visible; exit is always passed on so an earlier enter is
 		// never left without its exit.
 		if (visible)
 			layoutDefault.RegisterPointerEnter(this, eventData);
 	}
-	public override void RegisterPointerExit(GUIHierarchyElement hierarchyElement, PointerEventData eventData)
+	public virtual void RegisterPointerExit(GUIHierarchyElement hierarchyElement, PointerEventData eventData)
 	{
 		layoutDefault.RegisterPointerExit(this, eventData);
 	}

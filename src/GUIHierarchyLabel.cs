@@ -59,15 +59,15 @@ public class GUIHierarchyLabel : GUIHierarchyGraphic{
 				UpdateText();
 		UpdateTextTransition();
 	}
-	override public void SetMaxWidth(float _maxWidth){
+	virtual public void SetMaxWidth(float _maxWidth){
 		// Takes effect on the layout element only at the next UpdateLabelLayoutElement.
 		pendingLabelLayoutElementMaxWidth = _maxWidth;
 		maxWidth = _maxWidth;
 	}
-	override public void SetFixWidth(float _fixWidth){
+	virtual public void SetFixWidth(float _fixWidth){
 		fixWidth = _fixWidth;
 	}
-	override public void CalculateSize(){
+	virtual public void CalculateSize(){
 		var textGenerationSettings = default(TextGenerationSettings);
 		// Height is unbounded so the generator reports the full wrapped height; width is capped
 		// both here and in the result.
@@ -105,7 +105,7 @@ public class GUIHierarchyLabel : GUIHierarchyGraphic{
 	override public void InitializeHierarchy(){
 		base.InitializeHierarchy();
 	}
-	override public void UpdateFontData(){
+	virtual public void UpdateFontData(){
 		// Font data given through UseCustomFontData is kept; otherwise it is refreshed from the
 		// skin's font database by id.
 		if ((fontData != null) && (System.Convert.ToString(fontData.id) != null)){
@@ -114,7 +114,7 @@ public class GUIHierarchyLabel : GUIHierarchyGraphic{
 			UpdateText();
 		}
 	}
-	override public void UseCustomFontData(){
+	virtual public void UseCustomFontData(){
 		usingCustomFontData = System.Convert.ToBoolean(1);
 	}
 	override public void UpdateSprite(){
@@ -130,7 +130,7 @@ public class GUIHierarchyLabel : GUIHierarchyGraphic{
 		base.UpdateAutoLayout();
 		UpdateText();
 	}
-	override public void UpdateTextTransition(){
+	virtual public void UpdateTextTransition(){
 		if (transitionInProgress){
 			transitionProgress = Mathf.Min(transitionProgress, System.Convert.ToSingle(1));
 			// Example: 5 strings at progress 0.5 gives index 2; at progress 1 the index equals the
@@ -146,7 +146,7 @@ public class GUIHierarchyLabel : GUIHierarchyGraphic{
 			}
 		}
 	}
-	override public void CreateTransitionStrings(){
+	virtual public void CreateTransitionStrings(){
 		int i = 0;
 		// Only runs when there is old text that differs; a first text set from empty gets no
 		// animation.
@@ -176,7 +176,7 @@ public class GUIHierarchyLabel : GUIHierarchyGraphic{
 			}
 		}
 	}
-	override public void UpdateText(){
+	virtual public void UpdateText(){
 		if (text != null && manager != null && fontData != null && label != null){
 			text.text = label.text;
 			if (fontData.font != null)
@@ -209,7 +209,7 @@ public class GUIHierarchyLabel : GUIHierarchyGraphic{
 	override public void UpdateLayoutOrientation(){
 		base.UpdateLayoutOrientation();
 	}
-	override public void UpdateLabelLayoutElement(){
+	virtual public void UpdateLabelLayoutElement(){
 		labelLayoutElement.maxWidth = pendingLabelLayoutElementMaxWidth;
 		needRTLUpdate = System.Convert.ToBoolean(0);
 		allowLayoutUpdate = System.Convert.ToBoolean(0);
@@ -290,7 +290,7 @@ public class GUIHierarchyLabel : GUIHierarchyGraphic{
 				textUpdateCallbackElement.SetUpdateAutoLayout(System.Convert.ToBoolean(1));
 		}
 	}
-	override public void SetTextUpdateCallbackElement(GUIHierarchyElement _textUpdateCallbackElement){
+	virtual public void SetTextUpdateCallbackElement(GUIHierarchyElement _textUpdateCallbackElement){
 		textUpdateCallbackElement = _textUpdateCallbackElement;
 	}
 }

@@ -422,7 +422,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		lastFullScreen = fullScreen;
 	}
 
-	public override void GetWorldCanvasGroups ()
+	public virtual void GetWorldCanvasGroups ()
 	{
 		int i;
 		worldCanvasGroups = new CanvasGroup[0];
@@ -445,12 +445,12 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		k.events.AddToReceivers(gameObject, MessageSendingMethod.Send, false);
 	}
 	
-	public override void LateUpdate ()
+	public virtual void LateUpdate ()
 	{
 		UpdateVirtualScreen();
 	}
 
-	public override void UpdateWorldCanvases ()
+	public virtual void UpdateWorldCanvases ()
 	{
 		if(virtualScreen!=null){
 			int i;
@@ -514,7 +514,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 
-	public override void UpdateFullscreenSettings ()
+	public virtual void UpdateFullscreenSettings ()
 	{
 		fullScreenSettings.screenshotSettings = kGlobals.screenshot;
 		fullScreenSettings.drawToolSettings = kGlobals.drawing;
@@ -558,7 +558,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		forceFullScreenChange = false;
 	}
 	
-	public override kAnimationPlayer GetCurrentAnimationPlayer ()
+	public virtual kAnimationPlayer GetCurrentAnimationPlayer ()
 	{
 		int i;
 		// The first enabled animation player found wins. The players are collected once in Awake,
@@ -569,7 +569,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return null;
 	}
 
-	public override bool GetCurrentAnimationPlayerFullScreenSettings ()
+	public virtual bool GetCurrentAnimationPlayerFullScreenSettings ()
 	{
 		// When an animation player becomes enabled, any earlier user preference is dropped so the
 		// player's fullscreen setting applies.
@@ -581,7 +581,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return false;
 	}
 	
-	public override void UpdateFullscreen ()
+	public virtual void UpdateFullscreen ()
 	{
 		// Reacts only to a change in kGlobals.fullScreen, not its value. The bars are therefore
 		// not toggled again every frame.
@@ -604,7 +604,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 
-	public override void UpdateInitialization ()
+	public virtual void UpdateInitialization ()
 	{
 		// Runs once, on the first frame the service reports it is initialized. The skin index is
 		// applied only after the layout exists.
@@ -619,7 +619,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 	/**
 	 * Performs layout initialization.
 	 */
-	public override void InitializeLayout ()
+	public virtual void InitializeLayout ()
 	{
 		if(fullScreenSettings.disableOnInitialization)
 			SetFullScreen(false);
@@ -644,7 +644,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 	 * initialized, so we need to callback when we have properly initialized and
 	 * show stuff we need to show.
 	 */
-	public override void UpdateShowItem ()
+	public virtual void UpdateShowItem ()
 	{
 		if(showItem.controlBar)
 		{
@@ -693,7 +693,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 
-	public override void SetText2DAlpha (float _text2DAlpha)
+	public virtual void SetText2DAlpha (float _text2DAlpha)
 	{
 		text2DAlpha = _text2DAlpha;
 	}
@@ -701,13 +701,13 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 	/// <summary>
 	/// This takes its argument from the event system, where params[0] has to be a bool.
 	/// </summary>
-	public override void SetFullScreen (object[] @params)
+	public virtual void SetFullScreen (object[] @params)
 	{
 		bool _fullScreen = (bool)@params[0];
 		SetFullScreen(_fullScreen);
 	}
 	
-	public override void SetFullScreen (bool _fullScreen){
+	public virtual void SetFullScreen (bool _fullScreen){
 		fullScreen = _fullScreen;
 		if(toolBar)
 			if(fullScreen)
@@ -724,7 +724,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 	/**
 	 * Creates new canvas data.
 	 */
-	public override GUIHierarchyCanvasData CreateCanvasData (string _id, GUIHierarchyElement[] _transferedElements){
+	public virtual GUIHierarchyCanvasData CreateCanvasData (string _id, GUIHierarchyElement[] _transferedElements){
 		GUIHierarchyCanvasData existingCanvasData = manager.GetCanvasData(manager.canvas);
 
 		// The main canvas is placed at order 1, and each new canvas at the canvas count plus 1.
@@ -778,7 +778,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 	/**
 	 * Transfer elements from this layout to the new canvas.
 	 */
-	public override void TransferElements (GUIHierarchyCanvasData canvasData, GUIHierarchyElement[] transferedElements){
+	public virtual void TransferElements (GUIHierarchyCanvasData canvasData, GUIHierarchyElement[] transferedElements){
 		bool _transformOnVirtualScreen = false;
 		bool _transformOnVirtualScreenBase = false;
 		Transform _transformParent = null;
@@ -818,7 +818,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 	/**
 	 * Update sync from orginal GUI Hierarchy. 
 	 */
-	public override void UpdateCanvasData (){
+	public virtual void UpdateCanvasData (){
 		int i = 0;
 		for(i=0;i<manager.canvasData.Length;i++)
 		{
@@ -847,7 +847,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 
-	public override void UpdateVirtualScreenBase ()
+	public virtual void UpdateVirtualScreenBase ()
 	{
 		if(virtualScreenBaseReference==null)
 		{
@@ -876,7 +876,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 
-	public override void UpdateVirtualScreen (){
+	public virtual void UpdateVirtualScreen (){
 		if(virtualScreenBase&&virtualScreen&&controlBar && toolBar)
 		{
 			int i;
@@ -940,7 +940,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 	/**
 	 * Update the current page.
 	 */
-	public override void UpdatePageType (){
+	public virtual void UpdatePageType (){
 		if(kGlobals.pageId!=lastPageId)
 		{
 			string _pageId = kGlobals.pageId;
@@ -971,7 +971,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 	/**
 	 * Update the buttons of the current page.
 	 */
-	public override void UpdateCurrentPage (){
+	public virtual void UpdateCurrentPage (){
 		if(currentPage!=null){
 			int i;
 			for(i=0;i<pages.Length;i++)
@@ -992,7 +992,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 	/**
 	 * Shows a page and sets the currentPage instance.
 	 */
-	public override void ShowPage (PageType pageType){
+	public virtual void ShowPage (PageType pageType){
 		switch (pageType) {
 			case PageType.Settings:
 				settingsPage.Show();
@@ -1016,7 +1016,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 
-	public override void HidePage (PageType pageType){
+	public virtual void HidePage (PageType pageType){
 		switch (pageType) {
 			case PageType.Settings:
 				settingsPage.Hide();
@@ -1035,15 +1035,15 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 
-	public override bool IsMouseOverText2D(){
+	public virtual bool IsMouseOverText2D(){
 		return false;
 	}
 
-	public override bool IsMouseOverText3D(){
+	public virtual bool IsMouseOverText3D(){
 		return false;
 	}
 
-	public override bool IsMouseOverWindow()
+	public virtual bool IsMouseOverWindow()
 	{
 		int i;
 		for(i=0;i<guiHierarchyWindows.Length;i++)
@@ -1052,7 +1052,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return false;
 	}
 
-	public override bool IsMouseOverPage()
+	public virtual bool IsMouseOverPage()
 	{
 		return (settingsPage.IsMouseOver()||relatedPage.IsMouseOver()||infoPage.IsMouseOver()||helpPage.IsMouseOver());
 	}
@@ -1071,7 +1071,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 	/* -------------------------------------------
 	 * UPDATE LAYOUT SETTINGS
 	 * ------------------------------------------- */
-	public override void UpdateLayoutAppearanceSettings (){
+	public virtual void UpdateLayoutAppearanceSettings (){
 		/* ----------------------------------------------
 		 * SIDE BAR
 		 * ---------------------------------------------- */
@@ -1413,7 +1413,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		base.UpdateLayoutOrientation ();
 	}
 	
-	public override bool GetVRMode ()
+	public virtual bool GetVRMode ()
 	{
 		return vrMode;
 	}
@@ -1422,36 +1422,36 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 	 * CUSTOM WINDOWS
 	 * ---------------------------------------------- */
 	
-	public override void GetCustomWindows ()
+	public virtual void GetCustomWindows ()
 	{customWindows = (kCustomWindow[])FindObjectsOfType(typeof(kCustomWindow));}
 	
-	public override void GetGUIHierarchyWindows ()
+	public virtual void GetGUIHierarchyWindows ()
 	{guiHierarchyWindows = (GUIHierarchyWindow[])FindObjectsOfType(typeof(GUIHierarchyWindow));}
 	
 	/* ----------------------------------------------
 	 * TEXT 2D
 	 * ---------------------------------------------- */
 	
-	public override void GetText2Ds ()
+	public virtual void GetText2Ds ()
 	{text2Ds = k.textManager.text2Ds;}
 	
 	/* ----------------------------------------------
 	 * WINDOW CANVAS
 	 * ---------------------------------------------- */
 	
-	public override GUIHierarchyCanvasData GetSideBarCanvas ()
+	public virtual GUIHierarchyCanvasData GetSideBarCanvas ()
 	{return sideBarCanvas;}
-	public override GUIHierarchyCanvasData GetWindowCanvas ()
+	public virtual GUIHierarchyCanvasData GetWindowCanvas ()
 	{return windowCanvas;}
 
 	/* ----------------------------------------------
 	 * GUI HIERARCHY ELEMENTS
 	 * ---------------------------------------------- */
 	
-	public override RawImage GetFaderImage ()
+	public virtual RawImage GetFaderImage ()
 	{return faderImage;}
 
-	public override RawImage CreateFaderImage(){
+	public virtual RawImage CreateFaderImage(){
 		GUIHierarchyElement _faderImage = manager.CreateGUIHierarchyElement("faderImage", (Transform)rectTransform);
 		_faderImage.CreateRectTransformData(TextAnchor.MiddleCenter, Vector2.zero);
 
@@ -1462,7 +1462,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return faderImage;
 	}
 
-	public override void CreateGUIHierarchyText2Ds (){
+	public virtual void CreateGUIHierarchyText2Ds (){
 		int i, j;
 		GUIHierarchyText2D _guiHierarchyText2D = null;
 
@@ -1496,11 +1496,11 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		for(j=0;j<guiHierarchyText2Ds.Length;j++) guiHierarchyText2Ds[j].SetGUIHierarchyHint(guiHierarchyHint);
 	}
 	
-	public override GUIHierarchyText2D CreateGUIHierarchyText2D (kText2D text2D){
+	public virtual GUIHierarchyText2D CreateGUIHierarchyText2D (kText2D text2D){
 		return CreateGUIHierarchyText2D(text2D, false);
 	}
 
-	public override GUIHierarchyText2D CreateGUIHierarchyText2D (kText2D text2D, bool isMirror){
+	public virtual GUIHierarchyText2D CreateGUIHierarchyText2D (kText2D text2D, bool isMirror){
 		if(manager){
 			Transform _parent = (!isMirror)?inactiveText2DWrapper.transform:text2DMirrorWrapper.transform;
 			RectTransform _guiHierarchyText2D = manager.CreateUIElement(text2D.name+((!isMirror)?string.Empty:"_mirror"), _parent, null);
@@ -1518,7 +1518,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return null;
 	}
 	
-	public override GUIHierarchyHint CreateGUIHierarchyHint (){
+	public virtual GUIHierarchyHint CreateGUIHierarchyHint (){
 		if(manager){
 			RectTransform _guiHierarchyHint = manager.CreateUIElement("hint", hintWrapper.transform, null);
 			GUIHierarchyHint _guiHierarchyHintScript = (GUIHierarchyHint)_guiHierarchyHint.gameObject.AddComponent(typeof(GUIHierarchyHint));
@@ -1535,7 +1535,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return null;
 	}
 
-	public override void CreateGUIHierarchyWindows ()
+	public virtual void CreateGUIHierarchyWindows ()
 	{
 		int i, j;
 		for(i=0;i<guiHierarchyWindows.Length;i++)
@@ -1558,7 +1558,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 
-	public override GUIHierarchyWindow CreateGUIHierarchyWindow (string name, Transform parent){
+	public virtual GUIHierarchyWindow CreateGUIHierarchyWindow (string name, Transform parent){
 		return null;
 	}
 
@@ -1594,7 +1594,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 	/**
 	 * Updates windows marked missing references.
 	 */
-	public override void UpdateMissingReferenceGUIHierarchyWindows (){
+	public virtual void UpdateMissingReferenceGUIHierarchyWindows (){
 		if(virtualScreen!=null && virtualScreen.rectTransform != null && windowCanvas!=null && windowCanvas.canvas!=null){
 			int i;
 			for(i=0;i<missingReferenceGUIHierarchyWindows.Length;i++){
@@ -1611,11 +1611,11 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 	 * missing a virtualScreen or canvas reference, possibly because it was created AFTER the main
 	 * references exist (dynamically at runtime for instance).
 	 */
-	public override void AddMissingReferenceGUIHierarchyWindow (GUIHierarchyWindow missingReferenceGUIHierarchyWindow){
+	public virtual void AddMissingReferenceGUIHierarchyWindow (GUIHierarchyWindow missingReferenceGUIHierarchyWindow){
 		missingReferenceGUIHierarchyWindows = missingReferenceGUIHierarchyWindows.AddArrays(new GUIHierarchyWindow[]{missingReferenceGUIHierarchyWindow});
 	}
 
-	public override void CreateGUIHierarchyWindow (kCustomWindow customWindow){
+	public virtual void CreateGUIHierarchyWindow (kCustomWindow customWindow){
 		string customWindowType = customWindow.GetType().ToString();
 		if(manager!=null && customWindow!=null)
 		{
@@ -1691,7 +1691,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 
-	public override GUIHierarchyVirtualScreen CreateVirtualScreen (){
+	public virtual GUIHierarchyVirtualScreen CreateVirtualScreen (){
 		if(virtualScreenBase==null)
 			virtualScreenBase = manager.CreateGUIHierarchyElement("virtualScreenBase", this.transform);
 		virtualScreenBase.CreateRectTransformData(TextAnchor.MiddleCenter, Vector2.zero);
@@ -1708,7 +1708,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return _guiHierarchyVirtualScreenScript;
 	}
 	
-	public override GUIHierarchyToolBar CreateToolBar (){
+	public virtual GUIHierarchyToolBar CreateToolBar (){
 		RectTransform _guiHierarchyToolBarScript = manager.CreateUIElement("toolBar", transform, null);
 		GUIHierarchyToolBar _guiHierarchyToolBar = (GUIHierarchyToolBar)_guiHierarchyToolBarScript.gameObject.AddComponent(typeof(GUIHierarchyToolBar));
 		_guiHierarchyToolBar.rectTransform = _guiHierarchyToolBarScript;
@@ -1721,7 +1721,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return _guiHierarchyToolBar;
 	}
 	
-	public override GUIHierarchySettingsPage CreateSettingsPage (){
+	public virtual GUIHierarchySettingsPage CreateSettingsPage (){
 		if(manager){
 			RectTransform _guiHierarchySettingsPage = manager.CreateUIElement("page[Settings]", pagesWrapper.transform, null);
 			GUIHierarchySettingsPage _guiHierarchySettingsPageScript = (GUIHierarchySettingsPage)_guiHierarchySettingsPage.gameObject.AddComponent(typeof(GUIHierarchySettingsPage));
@@ -1744,7 +1744,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return null;
 	}
 	
-	public override GUIHierarchyRelatedPage CreateRelatedPage (){
+	public virtual GUIHierarchyRelatedPage CreateRelatedPage (){
 		if(manager){
 			RectTransform _guiHierarchyRelatedPage = manager.CreateUIElement("page[Related]", pagesWrapper.transform, null);
 			GUIHierarchyRelatedPage _guiHierarchyRelatedPageScript = (GUIHierarchyRelatedPage)_guiHierarchyRelatedPage.gameObject.AddComponent(typeof(GUIHierarchyRelatedPage));
@@ -1766,7 +1766,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return null;
 	}
 	
-	public override GUIHierarchyInfoPage CreateInfoPage (){
+	public virtual GUIHierarchyInfoPage CreateInfoPage (){
 		if(manager){
 			RectTransform _guiHierarchyInfoPage = manager.CreateUIElement("page[Info]", pagesWrapper.transform, null);
 			GUIHierarchyInfoPage _guiHierarchyInfoPageScript = (GUIHierarchyInfoPage)_guiHierarchyInfoPage.gameObject.AddComponent(typeof(GUIHierarchyInfoPage));
@@ -1791,7 +1791,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return null;
 	}
 	
-	public override GUIHierarchyHelpPage CreateHelpPage (){
+	public virtual GUIHierarchyHelpPage CreateHelpPage (){
 		if(manager){
 			RectTransform _guiHierarchyHelpPage = manager.CreateUIElement("page[Help]", pagesWrapper.transform, null);
 			GUIHierarchyHelpPage _guiHierarchyHelpPageScript = (GUIHierarchyHelpPage)_guiHierarchyHelpPage.gameObject.AddComponent(typeof(GUIHierarchyHelpPage));
@@ -1813,7 +1813,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return null;
 	}
 	
-	public override GUIHierarchyWindowDrawTool CreateDrawTool (){
+	public virtual GUIHierarchyWindowDrawTool CreateDrawTool (){
 		if(manager){
 			RectTransform _guiHierarchyWindowDrawTool = manager.CreateUIElement("drawTool", virtualScreen.transform, null);
 			GUIHierarchyWindowDrawTool _guiHierarchyWindowDrawToolScript = (GUIHierarchyWindowDrawTool)_guiHierarchyWindowDrawTool.gameObject.AddComponent(typeof(GUIHierarchyWindowDrawTool));
@@ -1848,7 +1848,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return null;
 	}
 
-	public override GUIHierarchyWindowDrawToolPanel CreateDrawToolPanel (GUIHierarchyWindowDrawTool newGUIHierarchyDrawTool, GUIHierarchyWindowDrawToolPanelType type){
+	public virtual GUIHierarchyWindowDrawToolPanel CreateDrawToolPanel (GUIHierarchyWindowDrawTool newGUIHierarchyDrawTool, GUIHierarchyWindowDrawToolPanelType type){
 		if(manager){
 			RectTransform _guiHierarchyWindowDrawToolPanelWrapper = manager.CreateUIElement("drawToolPanel_"+type.ToString(), newGUIHierarchyDrawTool.panelWrapper.transform, null);
 			GUIHierarchyWindowDrawToolPanel _guiHierarchyWindowDrawToolPanelScript = (GUIHierarchyWindowDrawToolPanel)_guiHierarchyWindowDrawToolPanelWrapper.gameObject.AddComponent(typeof(GUIHierarchyWindowDrawToolPanel));
@@ -1868,7 +1868,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return null;
 	}
 
-	public override GUIHierarchyPopupMenu CreatePopupMenu (){
+	public virtual GUIHierarchyPopupMenu CreatePopupMenu (){
 		if(manager){
 			RectTransform _guiHierarchyPopupMenu = manager.CreateUIElement("popupMenu", (popupMenuWrapper!=null)?popupMenuWrapper.transform:virtualScreenBase.transform, null);
 			GUIHierarchyPopupMenu _guiHierarchyPopupMenuScript = (GUIHierarchyPopupMenu)_guiHierarchyPopupMenu.gameObject.AddComponent(typeof(GUIHierarchyPopupMenu));
@@ -1893,7 +1893,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 	 * JOYSTICK MANAGER
 	 * ---------------------------------------------- */
 	
-	public override GUIHierarchyJoystickManager CreateJoystickManager (){
+	public virtual GUIHierarchyJoystickManager CreateJoystickManager (){
 		if(manager){
 			RectTransform _guiHierarchyJoystickManager = manager.CreateUIElement("joystickManager", virtualScreenBase.transform, null);
 			GUIHierarchyJoystickManager _guiHierarchyJoystickManagerScript = (GUIHierarchyJoystickManager)_guiHierarchyJoystickManager.gameObject.AddComponent(typeof(GUIHierarchyJoystickManager));
@@ -1911,7 +1911,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 	 * THUMBNAIL MANAGER
 	 * ---------------------------------------------- */
 	
-	public override GUIHierarchyThumbnailManager CreateThumbnailManager (){
+	public virtual GUIHierarchyThumbnailManager CreateThumbnailManager (){
 		if(manager){
 			RectTransform _guiHierarchyThumbnailManager = manager.CreateUIElement("thumbnailManager", virtualScreenBase.transform, null);
 			GUIHierarchyThumbnailManager _guiHierarchyThumbnailManagerScript = (GUIHierarchyThumbnailManager)_guiHierarchyThumbnailManager.gameObject.AddComponent(typeof(GUIHierarchyThumbnailManager));
@@ -1925,7 +1925,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return null;
 	}
 
-	public override GUIHierarchySideBar CreateSideBar (string name){
+	public virtual GUIHierarchySideBar CreateSideBar (string name){
 		if(manager){
 			RectTransform _guiHierarchySideBar = manager.CreateUIElement(name, virtualScreen.transform, null);
 			GUIHierarchySideBar _guiHierarchySideBarScript = (GUIHierarchySideBar)_guiHierarchySideBar.gameObject.AddComponent(typeof(GUIHierarchySideBar));
@@ -1946,7 +1946,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return null;
 	}
 
-	public override GUIHierarchyWaterMarkWrapper CreateWaterMarkWrapper ()
+	public virtual GUIHierarchyWaterMarkWrapper CreateWaterMarkWrapper ()
 	{
 		RectTransform waterMarkWrapperRect = manager.CreateUIElement("waterMarkWrapper", transform, null);
 		GUIHierarchyWaterMarkWrapper waterMarkWrapper = (GUIHierarchyWaterMarkWrapper)(waterMarkWrapperRect.gameObject.AddComponent(typeof(GUIHierarchyWaterMarkWrapper)));
@@ -1963,7 +1963,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return waterMarkWrapper;
 	}
 
-	public override GUIHierarchyControlIcon CreateWaterMarkLogo ()
+	public virtual GUIHierarchyControlIcon CreateWaterMarkLogo ()
 	{
 		waterMarkWrapper = CreateWaterMarkWrapper();
 		waterMarkWrapper.horizontalAlign = HorizontalAlign.Right;
@@ -2001,7 +2001,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return waterMarkLogo;
 	}
 	
-	public override GUIHierarchyControlBar CreateControlBar (){
+	public virtual GUIHierarchyControlBar CreateControlBar (){
 		RectTransform _guiHierarchyControlBarScript = manager.CreateUIElement("controlBar", transform, null);
 		GUIHierarchyControlBar _guiHierarchyControlBar = (GUIHierarchyControlBar)_guiHierarchyControlBarScript.gameObject.AddComponent(typeof(GUIHierarchyControlBar));
 		_guiHierarchyControlBar.rectTransform = _guiHierarchyControlBarScript;
@@ -2015,7 +2015,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return _guiHierarchyControlBar;
 	}
 
-	public override void UpdateFadeScreens (){
+	public virtual void UpdateFadeScreens (){
 		int i;
 
 		animatedFadeScreenAlpha = 0;
@@ -2060,7 +2060,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		currentFadeScreenAlpha = Mathf.Sqrt(Mathf.Max(animatedFadeScreenAlpha, transitionFadeScreenAlpha));
 	}
 
-	public override void UpdateText2DWrapperCanvasGroups ()
+	public virtual void UpdateText2DWrapperCanvasGroups ()
 	{vrMode = kGlobals.vr||kGlobals.split;
 		/* ----------------------------------------------
 		 * TEXT 2D WRAPPER
@@ -2125,7 +2125,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 
-	public override void UpdateLinesAlpha (float _alpha)
+	public virtual void UpdateLinesAlpha (float _alpha)
 	{
 		if(linesAlpha != _alpha)
 		{
@@ -2136,7 +2136,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 
-	public override void UpdateWindowWrapperCanvasGroup ()
+	public virtual void UpdateWindowWrapperCanvasGroup ()
 	{
 		/* ----------------------------------------------
 		 * WINDOW WRAPPER
@@ -2188,7 +2188,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 				manager.GetAnimationDeltaTime()*3);
 	}
 
-	public override void ResetDrawToolImage ()
+	public virtual void ResetDrawToolImage ()
 	{
 		Debug.Log(gameObject.name+" - ResetDrawToolImage"+string.Empty);
 		// The texture is the size of the screen at reset time. It has to be reset when the screen
@@ -2201,7 +2201,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 			drawToolImage.SetRawImage((Texture)drawToolRenderTexture);
 	}
 
-	public override bool IntersectingActiveText2DIndexesIncludes (int index)
+	public virtual bool IntersectingActiveText2DIndexesIncludes (int index)
 	{
 		int i;
 		// When updateOnlyIntersectingDepth is false, every index counts as intersecting. All
@@ -2214,7 +2214,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return true;
 	}
 	
-	public override bool AddIntersectingActiveText2D (GUIHierarchyText2D[] text2Ds, int index)
+	public virtual bool AddIntersectingActiveText2D (GUIHierarchyText2D[] text2Ds, int index)
 	{
 		int i;
 		// Refuses duplicates, so a pair found from both sides is added once. The index array stays
@@ -2225,7 +2225,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return true;
 	}
 
-	public override void UpdateText2DIntersection ()
+	public virtual void UpdateText2DIntersection ()
 	{
 		int i;
 		int j;
@@ -2256,7 +2256,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 	
-	public override bool Text2DIntersection (GUIHierarchyText2D text1, GUIHierarchyText2D text2){
+	public virtual bool Text2DIntersection (GUIHierarchyText2D text1, GUIHierarchyText2D text2){
 		if(text1!=null&&text1.textButton!=null&&text2!=null&&text2.textButton!=null)
 		{
 			textRect1 = text1.GetRect();
@@ -2293,7 +2293,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return false;
 	}
 	
-	public override void UpdateText2DDepth (){
+	public virtual void UpdateText2DDepth (){
 		int i;
 		int j;
 		int h;
@@ -2385,7 +2385,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 	
-	public override void UpdateText2DSiblingIndex ()
+	public virtual void UpdateText2DSiblingIndex ()
 	{
 		int i;
 		int index = text2DDepthOrder.Length-1;
@@ -2399,7 +2399,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 	
-	public override void UpdateText2DActivation (){
+	public virtual void UpdateText2DActivation (){
 		int i;
 		// Pending activation requests are applied in batches only when any exist. This avoids
 		// rebuilding arrays every frame.
@@ -2454,7 +2454,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 	
-	public override bool IsGUIHierarchyText2DInArray (GUIHierarchyText2D text2D, GUIHierarchyText2D[] array){
+	public virtual bool IsGUIHierarchyText2DInArray (GUIHierarchyText2D text2D, GUIHierarchyText2D[] array){
 		int i;
 		for(i=0;i<array.Length;i++)
 			if(text2D.gameObject == array[i].gameObject)
@@ -2462,7 +2462,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		return false;
 	}
 	
-	public override GUIHierarchyText2D[] RemoveGUIHierarchyText2DFromArray (GUIHierarchyText2D text2D, GUIHierarchyText2D[] array){
+	public virtual GUIHierarchyText2D[] RemoveGUIHierarchyText2DFromArray (GUIHierarchyText2D text2D, GUIHierarchyText2D[] array){
 		int i;
 		GUIHierarchyText2D[] newGUIHierarchyText2D = new GUIHierarchyText2D[0];
 		for(i=0;i<array.Length;i++)
@@ -2475,7 +2475,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 	/// A label can be queued to activate and deactivate in the same frame. The newer request
 	/// removes the opposite one, so the last call wins.
 	/// </summary>
-	public override void RegisterText2DActive (GUIHierarchyText2D text2D, bool _active){
+	public virtual void RegisterText2DActive (GUIHierarchyText2D text2D, bool _active){
 		if(_active){
 			if(IsGUIHierarchyText2DInArray(text2D, text2DToDeactivate))
 				text2DToDeactivate = RemoveGUIHierarchyText2DFromArray(text2D, text2DToDeactivate);
@@ -2488,7 +2488,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 
-	public override void SetWindowAlpha (params object[] @params){
+	public virtual void SetWindowAlpha (params object[] @params){
 		Debug.Log(gameObject.name+" - SetWindowAlpha "+@params[0]);
 		windowAlphaInterpolation = 0f;
 		desiredWindowAlpha = System.Convert.ToSingle(@params[0]);
@@ -2509,7 +2509,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 	
-	public override void UpdateWindowAlpha (){
+	public virtual void UpdateWindowAlpha (){
 		// The lerp factor grows after it is used, so the first step returns the start value. It
 		// stops once Mathf.Lerp clamps to the target at 1. A speed of 0 is allowed only because
 		// SetWindowAlpha snaps in that case.
@@ -2520,19 +2520,19 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 	
-	public override void ForceUpdateAutoLayoutOnWindows (params object[] @params){
+	public virtual void ForceUpdateAutoLayoutOnWindows (params object[] @params){
 		int i;
 		for(i=0;i<guiHierarchyWindows.Length;i++) if(guiHierarchyWindows[i].IsActive()) guiHierarchyWindows[i].UpdateAutoLayout();
 		if(popupMenu!=null) popupMenu.UpdateAutoLayout();
 		if(drawTool!=null) drawTool.UpdateAutoLayout();
 	}
 	
-	public override void ForceUpdateAutoLayoutOnPages (params object[] @params){
+	public virtual void ForceUpdateAutoLayoutOnPages (params object[] @params){
 		int i;
 		for(i=0;i<pages.Length;i++) if(pages[i].IsActive()) pages[i].UpdateAutoLayout();
 	}
 	
-	public override void ArrangeWindows (params object[] @params){
+	public virtual void ArrangeWindows (params object[] @params){
 		GUIHierarchyWindow guiHierarchyWindow = (GUIHierarchyWindow)@params[0];
 		if(guiHierarchyWindow!=null && windowCanvas!=null && guiHierarchyWindow.rectTransform.parent==windowCanvas.virtualScreenBase.transform)
 		{
@@ -2544,7 +2544,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 	
-	public override void RegisterScroll (params object[] @params){
+	public virtual void RegisterScroll (params object[] @params){
 		// These overloads unpack event-system messages, where params[0] is the element and
 		// params[1] is the pointer data.
 		GUIHierarchyElement _guiHierarchyElement = (GUIHierarchyElement)@params[0];
@@ -2552,43 +2552,43 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		RegisterScroll(_guiHierarchyElement, _eventData);
 	}
 	
-	public override void RegisterPointerClick (params object[] @params){
+	public virtual void RegisterPointerClick (params object[] @params){
 		GUIHierarchyElement _guiHierarchyElement = (GUIHierarchyElement)@params[0];
 		PointerEventData _eventData = (PointerEventData)@params[1];
 		RegisterPointerClick(_guiHierarchyElement, _eventData);
 	}
 	
-	public override void RegisterPointerEnter (params object[] @params){
+	public virtual void RegisterPointerEnter (params object[] @params){
 		GUIHierarchyElement _guiHierarchyElement = (GUIHierarchyElement)@params[0];
 		PointerEventData _eventData = (PointerEventData)@params[1];
 		RegisterPointerEnter(_guiHierarchyElement, _eventData);
 	}
 	
-	public override void RegisterPointerExit (params object[] @params){
+	public virtual void RegisterPointerExit (params object[] @params){
 		GUIHierarchyElement _guiHierarchyElement = (GUIHierarchyElement)@params[0];
 		PointerEventData _eventData = (PointerEventData)@params[1];
 		RegisterPointerExit(_guiHierarchyElement, _eventData);
 	}
 	
-	public override void RegisterPointerBeginDrag (params object[] @params){
+	public virtual void RegisterPointerBeginDrag (params object[] @params){
 		GUIHierarchyElement _guiHierarchyElement = (GUIHierarchyElement)@params[0];
 		PointerEventData _eventData = (PointerEventData)@params[1];
 		RegisterPointerBeginDrag(_guiHierarchyElement, _eventData);
 	}
 	
-	public override void RegisterPointerDown (params object[] @params){
+	public virtual void RegisterPointerDown (params object[] @params){
 		GUIHierarchyElement _guiHierarchyElement = (GUIHierarchyElement)@params[0];
 		PointerEventData _eventData = (PointerEventData)@params[1];
 		RegisterPointerDown(_guiHierarchyElement, _eventData);
 	}
 	
-	public override void RegisterPointerEndDrag (params object[] @params){
+	public virtual void RegisterPointerEndDrag (params object[] @params){
 		GUIHierarchyElement _guiHierarchyElement = (GUIHierarchyElement)@params[0];
 		PointerEventData _eventData = (PointerEventData)@params[1];
 		RegisterPointerEndDrag(_guiHierarchyElement, _eventData);
 	}
 	
-	public override void RegisterPointerClick (GUIHierarchyElement hierarchyElement, PointerEventData eventData){
+	public virtual void RegisterPointerClick (GUIHierarchyElement hierarchyElement, PointerEventData eventData){
 		AddDebugRect(hierarchyElement, Color.yellow, 1f);
 		
 		if(currentPage!=null)
@@ -2601,17 +2601,17 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 			guiHierarchyHint.OnHierarchyElementClick(hierarchyElement, eventData);
 	}
 	
-	public override void RegisterScroll (GUIHierarchyElement hierarchyElement, PointerEventData eventData){
+	public virtual void RegisterScroll (GUIHierarchyElement hierarchyElement, PointerEventData eventData){
 		if(guiHierarchyHint!=null)
 			guiHierarchyHint.OnHierarchyElementScroll(hierarchyElement, eventData);
 	}
 	
-	public override void RegisterPointerEnter (GUIHierarchyElement hierarchyElement, PointerEventData eventData){
+	public virtual void RegisterPointerEnter (GUIHierarchyElement hierarchyElement, PointerEventData eventData){
 		AddDebugRect(hierarchyElement, Color.red, 0f);
 		SetMouseOver(hierarchyElement, true);
 	}
 	
-	public override void RegisterPointerExit (GUIHierarchyElement hierarchyElement, PointerEventData eventData){
+	public virtual void RegisterPointerExit (GUIHierarchyElement hierarchyElement, PointerEventData eventData){
 		RemoveDebugRect(hierarchyElement, Color.red);
 		SetMouseOver(hierarchyElement, false);
 	}
@@ -2619,7 +2619,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 	/**
 	 * Sets mouseOverGUI on/off based on mouse enter/leave events on visible GUI elements.
 	 */
-	public override void SetMouseOver (GUIHierarchyElement hierarchyElement, bool mouseOver){
+	public virtual void SetMouseOver (GUIHierarchyElement hierarchyElement, bool mouseOver){
 		int i;
 		bool mouseOverHandled = false;
 		// Events from the virtual screen itself are ignored, so the empty screen area never counts
@@ -2695,17 +2695,17 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		DEBUGhierarchyElement = hierarchyElement;
 	}
 	
-	public override void RegisterPointerBeginDrag (GUIHierarchyElement hierarchyElement, PointerEventData eventData){
+	public virtual void RegisterPointerBeginDrag (GUIHierarchyElement hierarchyElement, PointerEventData eventData){
 		AddDebugRect(hierarchyElement, Color.green, 0f);
 	}
 	
-	public override void RegisterPointerDown (GUIHierarchyElement hierarchyElement, PointerEventData eventData){
+	public virtual void RegisterPointerDown (GUIHierarchyElement hierarchyElement, PointerEventData eventData){
 		AddDebugRect(hierarchyElement, Color.green, 0f);
 		if(guiHierarchyHint!=null)
 			guiHierarchyHint.OnHierarchyElementPointerDown(hierarchyElement, eventData);
 	}
 	
-	public override void RegisterPointerEndDrag (GUIHierarchyElement hierarchyElement, PointerEventData eventData){
+	public virtual void RegisterPointerEndDrag (GUIHierarchyElement hierarchyElement, PointerEventData eventData){
 		RemoveDebugRect(hierarchyElement, Color.green);
 	}
 	
@@ -2726,7 +2726,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 	
-	public override void UpdateCustomWindows (){
+	public virtual void UpdateCustomWindows (){
 		int i;
 		// Runs only when the window manager holds more windows than are known. AddWindow skips any
 		// that are already known.
@@ -2738,7 +2738,7 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 		}
 	}
 		
-public override void AddWindow (kCustomWindow _customWindow)
+public virtual void AddWindow (kCustomWindow _customWindow)
 	{
 		int i;
 		bool customWindowExists = false;
@@ -2760,23 +2760,23 @@ public override void AddWindow (kCustomWindow _customWindow)
 		}
 	}
 	
-	public override void UpdateGUIHierarchyWindow (kCustomWindow _customWindow){
+	public virtual void UpdateGUIHierarchyWindow (kCustomWindow _customWindow){
 		_customWindow.UpdateGUIHierarchyWindow();
 	}
 
-	public override void AddDebugRect(GUIHierarchyElement hierarchyElement, Color color, float timeToLive){
+	public virtual void AddDebugRect(GUIHierarchyElement hierarchyElement, Color color, float timeToLive){
 	}
 
-	public override void AddDebugRect(GUIHierarchyElement hierarchyElement, Rect rect, Color color, float timeToLive){
+	public virtual void AddDebugRect(GUIHierarchyElement hierarchyElement, Rect rect, Color color, float timeToLive){
 	}
 
-	public override void AddDebugRect(GUIHierarchyElement hierarchyElement, Vector3[] worldCorners, Color color, float timeToLive){
+	public virtual void AddDebugRect(GUIHierarchyElement hierarchyElement, Vector3[] worldCorners, Color color, float timeToLive){
 	}
 
-	public override void RemoveDebugRect(GUIHierarchyElement hierarchyElement, Color color){
+	public virtual void RemoveDebugRect(GUIHierarchyElement hierarchyElement, Color color){
 	}
 	
-	public override void UpdateIconPositions (GUIHierarchyIcon[] icons, GUIHierarchyElement parentElement){
+	public virtual void UpdateIconPositions (GUIHierarchyIcon[] icons, GUIHierarchyElement parentElement){
 		int i;
 		int j;
 		int iconOrder = 0;
@@ -2811,22 +2811,22 @@ public override void AddWindow (kCustomWindow _customWindow)
 		}
 	}
 	
-	public override void OnPopupMenuHide (params object[] @params){
+	public virtual void OnPopupMenuHide (params object[] @params){
 		if(popupMenu!=null)
 			popupMenu.Hide();
 	}
 	
-	public override void OnPageShow (params object[] @params){
+	public virtual void OnPageShow (params object[] @params){
 		kPage _page = (kPage)@params[0];
 		if(_page!=null) SetPageButton(_page.GetId(), true);
 	}
 	
-	public override void OnPageHide (params object[] @params){
+	public virtual void OnPageHide (params object[] @params){
 		kPage _page = (kPage)@params[0];
 		if(_page!=null) SetPageButton(_page.GetId(), false);
 	}
 	
-	public override void SetPageButton (string pageId, bool _state){
+	public virtual void SetPageButton (string pageId, bool _state){
 		int i;
 		if(toolBar != null){
 			for(i=0;i<toolBar.buttons.Length;i++){
@@ -2849,7 +2849,7 @@ public override void AddWindow (kCustomWindow _customWindow)
 		}
 	}
 
-	public override void OnControlIconClick (params object[] @params){
+	public virtual void OnControlIconClick (params object[] @params){
 		ControlIconStruct controlIconStruct = (ControlIconStruct)@params[0];
 		// Logo clicks are ignored while paused. Each click records an explicit user preference,
 		// fullscreen for the control bar logo and windowed for the watermark logo, and forces the
@@ -2868,16 +2868,16 @@ public override void AddWindow (kCustomWindow _customWindow)
 		}
 	}
 
-	public override void OnReady (params object[] @params)
+	public virtual void OnReady (params object[] @params)
 	{
 		UpdateLayoutAppearanceSettings();
 	}
 
-	public override void OnFullScreen (params object[] @params){
+	public virtual void OnFullScreen (params object[] @params){
 		fullScreen = (bool)@params[0];
 	}
 
-	public override void OnScreenShot (params object[] @params)
+	public virtual void OnScreenShot (params object[] @params)
 	{
 		if(text2DCanvasWorldSpaceCanvasHandler!=null){
 			text2DCanvasWorldSpaceCanvasHandler.SetRenderCamera();
@@ -2889,20 +2889,20 @@ public override void AddWindow (kCustomWindow _customWindow)
 		}
 	}
 
-	public override void OnPopupMenuItemClick (params object[] @params){
+	public virtual void OnPopupMenuItemClick (params object[] @params){
 		PopupMenuItemStruct popupMenuItemStruct = (PopupMenuItemStruct)@params[0];
 		if(popupMenuItemStruct!=null){
 		}
 	}
 
-	public override void OnDrawToolPencilClick (params object[] @params){
+	public virtual void OnDrawToolPencilClick (params object[] @params){
 		bool penSelected = (bool)@params[0];
 		if(penSelected)
 			if(popupMenu!=null)
 				popupMenu.Hide();
 	}
 	
-	public override void UpdateSettingsPageState (){
+	public virtual void UpdateSettingsPageState (){
 		if(settingsPage!=null){
 			int i, j;
 			if(settingsPage.groups.Length>0){
@@ -2928,7 +2928,7 @@ public override void AddWindow (kCustomWindow _customWindow)
 		}
 	}
 
-	public override void ApplySkin (params object[] @params)
+	public virtual void ApplySkin (params object[] @params)
 	{
 		if(toolBar != null){
 			toolBar.UpdateAutoLayout();
@@ -2942,7 +2942,7 @@ public override void AddWindow (kCustomWindow _customWindow)
 		if(popupMenu!=null) popupMenu.UpdateAutoLayout();
 	}
 
-	public override void OnLanguageChanged (params object[] @params)
+	public virtual void OnLanguageChanged (params object[] @params)
 	{
 		int i;
 		for(i=0;i<guiHierarchyText2Ds.Length;i++) 
@@ -2952,7 +2952,7 @@ public override void AddWindow (kCustomWindow _customWindow)
 			   guiHierarchyText2Ds[i].textButton.label.UpdateText();
 	}
 
-	public override void OnSettingClick (params object[] @params)
+	public virtual void OnSettingClick (params object[] @params)
 	{
 		SettingsGroupStruct settingsGroupStruct = @params[0] as SettingsGroupStruct;
 		SettingStruct settingStruct = @params[1] as SettingStruct;

@@ -500,7 +500,7 @@ public class GUIHierarchyManager : MonoBehaviour
 				}
 				// The anchored position has just been written directly, so the base is refreshed
 				// with raw positioning.
-				canvasData[i].virtualScreenBase.SetDynamicRectTransform(RawPosition: true);
+				canvasData[i].virtualScreenBase.SetDynamicRectTransform(true);
 			}
 		}
 	}
@@ -776,7 +776,7 @@ public class GUIHierarchyManager : MonoBehaviour
 			if ((bool)hierarchyButton.icon && hierarchyButton.icon.GetImageData() != null)
 			{
 				RectOffset rectOffset = new RectOffset(0, 0, 0, 0);
-				GUIHierarchyImageSpriteStruct spriteStruct = hierarchyButton.icon.GetImageData().GetSpriteStruct(has4KImageDefinition: false, recurring: false);
+				GUIHierarchyImageSpriteStruct spriteStruct = hierarchyButton.icon.GetImageData().GetSpriteStruct(false, false);
 				if (spriteStruct != null)
 				{
 					rectOffset = hierarchyButton.icon.GetImageData().GetVisualBorder();

@@ -36,7 +36,7 @@ public class GUIHierarchyPage : GUIHierarchyWindow, UnityEngine.EventSystems.IPo
         this.graphicsFromHierarchyElementListQueue = new GUIHierarchyElement[0];
         this.tempGraphicsFromHierarchyElementListQueue = new GUIHierarchyElement[0];
     }
-    public override void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
+    public virtual void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
     {
         this.layoutDefault = _layoutDefault;
         this.layoutDefault.AddMissingReferenceGUIHierarchyWindow(this);
@@ -68,7 +68,7 @@ public class GUIHierarchyPage : GUIHierarchyWindow, UnityEngine.EventSystems.IPo
     /// animatedPivot is stored for left-to-right layouts. In right-to-left layouts its x is
     /// mirrored, so 0.2 becomes 0.8, and y is used as is.
     /// </summary>
-    public override void UpdateAnimatedPivot()
+    public virtual void UpdateAnimatedPivot()
     {
         if ((rectTransform != null))
         {
@@ -92,7 +92,7 @@ public class GUIHierarchyPage : GUIHierarchyWindow, UnityEngine.EventSystems.IPo
             rectTransform.pivot = pivotY;
         }
     }
-    public override void UpdateScrollPanelVisibility()
+    public virtual void UpdateScrollPanelVisibility()
     {
         if ((scrollPanel != null))
         {
@@ -143,7 +143,7 @@ public class GUIHierarchyPage : GUIHierarchyWindow, UnityEngine.EventSystems.IPo
     public override void UpdatePosition()
     {
     }
-    public override float GetTransitionDuration()
+    public virtual float GetTransitionDuration()
     {
         return System.Convert.ToSingle(transitionDuration);
     }
@@ -159,7 +159,7 @@ public class GUIHierarchyPage : GUIHierarchyWindow, UnityEngine.EventSystems.IPo
         base.Hide(System.Convert.ToSingle(this.GetTransitionDuration()));
         shown = System.Convert.ToBoolean(0);
     }
-    public override bool IsShown()
+    public virtual bool IsShown()
     {
         return shown;
     }
@@ -350,7 +350,7 @@ public class GUIHierarchyPage : GUIHierarchyWindow, UnityEngine.EventSystems.IPo
         bodyContent.layoutElementSettings.preferredHeight = 99999;
         bodyContent.SetLayoutElement(bodyContent.layoutElementSettings);
     }
-    public override void SetControl(GUIHierarchyToolButton _toolButton)
+    public virtual void SetControl(GUIHierarchyToolButton _toolButton)
     {
         controllingToolButton = _toolButton;
     }
@@ -359,7 +359,7 @@ public class GUIHierarchyPage : GUIHierarchyWindow, UnityEngine.EventSystems.IPo
     /// is replaced only when at least one element was handled on this pass, so an unchanged queue
     /// is not reallocated.
     /// </summary>
-    public override void UpdateGraphicsFromHierarchyElementListQueue()
+    public virtual void UpdateGraphicsFromHierarchyElementListQueue()
     {
         if (graphicsFromHierarchyElementListQueue.Length > 0)
         {
@@ -392,7 +392,7 @@ public class GUIHierarchyPage : GUIHierarchyWindow, UnityEngine.EventSystems.IPo
     /// and marked as graphic exceptions. An uninitialized element is deferred to the queue instead
     /// of being skipped.
     /// </summary>
-    public override void AddGraphicsFromHierarchyElementList(GUIHierarchyGraphic guiHierarchyGraphic, GUIHierarchyElement guiHierarchyElement)
+    public virtual void AddGraphicsFromHierarchyElementList(GUIHierarchyGraphic guiHierarchyGraphic, GUIHierarchyElement guiHierarchyElement)
     {
         int i= System.Convert.ToInt32(0);
         GUIHierarchyGraphic hierarchyGraphic = null;
@@ -501,7 +501,7 @@ public class GUIHierarchyPage : GUIHierarchyWindow, UnityEngine.EventSystems.IPo
     {
         base.EndContentChange();
     }
-    public override void ResetScroll()
+    public virtual void ResetScroll()
     {
         {
             // Scrolling is reset only when both the panel and its scroll bar exist. Otherwise the
@@ -531,7 +531,7 @@ public class GUIHierarchyPage : GUIHierarchyWindow, UnityEngine.EventSystems.IPo
             CloseButtonClick();
         }
     }
-    public override void CloseButtonClick()
+    public virtual void CloseButtonClick()
     {
         this.Hide();
         // The page is hidden locally, and then control is told by its lowercased id that it is no
@@ -551,7 +551,7 @@ public class GUIHierarchyPage : GUIHierarchyWindow, UnityEngine.EventSystems.IPo
     }
     public override void OnDrag()
     { }
-    public override void OnDrag(object[] @params)
+    public virtual void OnDrag(object[] @params)
     {
         // Forwarded drag events with no arguments are dropped. When present, the first argument
         // must be a PointerEventData.
@@ -561,7 +561,7 @@ public class GUIHierarchyPage : GUIHierarchyWindow, UnityEngine.EventSystems.IPo
             this.OnDrag(eventData: eventData);
         }
     }
-    public override void OnBeginDrag(object[] @params)
+    public virtual void OnBeginDrag(object[] @params)
     {
         if (@params.Length > 0)
         {
@@ -569,7 +569,7 @@ public class GUIHierarchyPage : GUIHierarchyWindow, UnityEngine.EventSystems.IPo
             this.OnBeginDrag(eventData: eventData);
         }
     }
-    public override void OnEndDrag(object[] @params)
+    public virtual void OnEndDrag(object[] @params)
     {
         if (@params.Length > 0)
         {
@@ -577,7 +577,7 @@ public class GUIHierarchyPage : GUIHierarchyWindow, UnityEngine.EventSystems.IPo
             this.OnEndDrag(eventData: eventData);
         }
     }
-    public override void UpdateDrag()
+    public virtual void UpdateDrag()
     {
         // This is recomputed every frame from the last recorded points, so a finished drag keeps
         // its delta until a new drag begins or a close resets it.
@@ -621,7 +621,7 @@ public class GUIHierarchyPage : GUIHierarchyWindow, UnityEngine.EventSystems.IPo
             this.SetDebugLinePosition(position : eventData.position, type : GUIHierarchyElementDebugLineType.To);
         }
     }
-    public override void OnBeginDrag(UnityEngine.EventSystems.PointerEventData eventData)
+    public virtual void OnBeginDrag(UnityEngine.EventSystems.PointerEventData eventData)
     {
         if (eventData != null)
         {
@@ -632,7 +632,7 @@ public class GUIHierarchyPage : GUIHierarchyWindow, UnityEngine.EventSystems.IPo
             this.AddDebugLinePosition(position : eventData.position, type : GUIHierarchyElementDebugLineType.From);
         }
     }
-    public override void OnEndDrag(UnityEngine.EventSystems.PointerEventData eventData)
+    public virtual void OnEndDrag(UnityEngine.EventSystems.PointerEventData eventData)
     {
         if (eventData != null) {
             mouseDragTo = eventData.position;
@@ -651,7 +651,7 @@ public class GUIHierarchyPage : GUIHierarchyWindow, UnityEngine.EventSystems.IPo
             layoutDefault.RegisterPointerExit(this, eventData);
         }
     }
-    public override void OnHierarchyElementClick(GUIHierarchyElement hierarchyElement, UnityEngine.EventSystems.PointerEventData eventData)
+    public virtual void OnHierarchyElementClick(GUIHierarchyElement hierarchyElement, UnityEngine.EventSystems.PointerEventData eventData)
     {
     }
 }

@@ -35,7 +35,7 @@ public class GUIHierarchyPopupMenu : GUIHierarchyWindow, IDragHandler
 		subMenus = new GUIHierarchyPopupMenu[0];
 	}
 	
-	public override void SetLayoutDefault (GUIHierarchyLayoutDefault _layoutDefault)
+	public virtual void SetLayoutDefault (GUIHierarchyLayoutDefault _layoutDefault)
 	{
 		layoutDefault = _layoutDefault;
 		layoutDefault.AddMissingReferenceGUIHierarchyWindow(this);
@@ -101,7 +101,7 @@ public class GUIHierarchyPopupMenu : GUIHierarchyWindow, IDragHandler
 		base.OnWindowAnimationStateOpened();
 	}
 	
-	public override void UpdateItems ()
+	public virtual void UpdateItems ()
 	{
 		int i;
 		bool somethingChanged = false;
@@ -145,7 +145,7 @@ public class GUIHierarchyPopupMenu : GUIHierarchyWindow, IDragHandler
 	/// Shows the given submenu anchored to its parent entry and hides all other submenus, so at
 	/// most one is open.
 	/// </summary>
-	public override void ShowSubMenu (GUIHierarchyPopupMenu subMenu)
+	public virtual void ShowSubMenu (GUIHierarchyPopupMenu subMenu)
 	{
 		int i;
 		for (i = 0; i < subMenus.Length; i++)
@@ -286,7 +286,7 @@ public class GUIHierarchyPopupMenu : GUIHierarchyWindow, IDragHandler
 		CreateItems();
 	}
 	
-	public override void CreateItems ()
+	public virtual void CreateItems ()
 	{
 		int i;
 		for (i = 0; i < items.Length; i++)
@@ -318,11 +318,11 @@ public class GUIHierarchyPopupMenu : GUIHierarchyWindow, IDragHandler
 		}
 	}
 	
-	public override GUIHierarchyPopupMenuItem GetPopupMenuItem (string id)
+	public virtual GUIHierarchyPopupMenuItem GetPopupMenuItem (string id)
 	{
 		if (layoutDefault == null)
 		{
-			layoutDefault = manager.usedLayout;
+			layoutDefault = manager.usedLayout as GUIHierarchyLayoutDefault;
 		}
 		if (layoutDefault != null && layoutDefault.popupMenu != null)
 		{
@@ -334,7 +334,7 @@ public class GUIHierarchyPopupMenu : GUIHierarchyWindow, IDragHandler
 		}
 	}
 	
-	public override GUIHierarchyPopupMenuItem GetPopupMenuItem (GUIHierarchyPopupMenu parentPopupMenu, string id)
+	public virtual GUIHierarchyPopupMenuItem GetPopupMenuItem (GUIHierarchyPopupMenu parentPopupMenu, string id)
 	{
 		int i;
 		for (i = 0; i < parentPopupMenu.items.Length; i++)
@@ -348,7 +348,7 @@ public class GUIHierarchyPopupMenu : GUIHierarchyWindow, IDragHandler
 		return null;
 	}
 	
-	public override GUIHierarchyPopupMenuItem CreateItem (GUIPopupMenuTextSubMenuItemData popupMenuTextSubMenuItemData, string name, Transform parent, bool createSeparator)
+	public virtual GUIHierarchyPopupMenuItem CreateItem (GUIPopupMenuTextSubMenuItemData popupMenuTextSubMenuItemData, string name, Transform parent, bool createSeparator)
 	{
 		RectTransform newObject = manager.CreateUIElement(name, parent, null);
 		GUIHierarchyPopupMenuItem component = (GUIHierarchyPopupMenuItem)newObject.gameObject.AddComponent(typeof(GUIHierarchyPopupMenuItem));
@@ -365,7 +365,7 @@ public class GUIHierarchyPopupMenu : GUIHierarchyWindow, IDragHandler
 		return component;
 	}
 	
-	public override GUIHierarchyPopupMenuItem CreateItem (GUIPopupMenuTextItemData popupMenuTextItemData, string name, Transform parent, bool createSeparator)
+	public virtual GUIHierarchyPopupMenuItem CreateItem (GUIPopupMenuTextItemData popupMenuTextItemData, string name, Transform parent, bool createSeparator)
 	{
 		RectTransform newObject = manager.CreateUIElement(name, parent, null);
 		GUIHierarchyPopupMenuItem component = (GUIHierarchyPopupMenuItem)newObject.gameObject.AddComponent(typeof(GUIHierarchyPopupMenuItem));
@@ -383,7 +383,7 @@ public class GUIHierarchyPopupMenu : GUIHierarchyWindow, IDragHandler
 		return component;
 	}
 	
-	public override GUIHierarchyPopupMenu CreatePopupSubMenu (GUIPopupMenuTextItemData popupMenuTextItemData)
+	public virtual GUIHierarchyPopupMenu CreatePopupSubMenu (GUIPopupMenuTextItemData popupMenuTextItemData)
 	{
 		if (manager)
 		{
@@ -459,7 +459,7 @@ public class GUIHierarchyPopupMenu : GUIHierarchyWindow, IDragHandler
 		}
 	}
 	
-	public override void UpdateSizes ()
+	public virtual void UpdateSizes ()
 	{
 		if (!gotSizes && body != null)
 		{
@@ -671,7 +671,7 @@ public class GUIHierarchyPopupMenu : GUIHierarchyWindow, IDragHandler
 		base.OnLanguageChanged(@params);
 	}
 	
-	public override void OnPopupMenuItemClick (object[] @params)
+	public virtual void OnPopupMenuItemClick (object[] @params)
 	{
 		object value = @params[0];
 		if (!(value is PopupMenuItemStruct))
@@ -697,23 +697,23 @@ public class GUIHierarchyPopupMenu : GUIHierarchyWindow, IDragHandler
 		}
 	}
 	
-	public override void OnScreenResize (object[] @params)
+	public virtual void OnScreenResize (object[] @params)
 	{
 	}
 	
-	public override void OnScreenOrientationChanged (object[] @params)
+	public virtual void OnScreenOrientationChanged (object[] @params)
 	{
 	}
 	
 	/// <summary>
 	/// Closed before a camera change because its screen position would no longer match.
 	/// </summary>
-	public override void OnBeforeCameraChange (object[] @params)
+	public virtual void OnBeforeCameraChange (object[] @params)
 	{
 		Hide();
 	}
 	
-	public override void OnRightClicked (object[] @params)
+	public virtual void OnRightClicked (object[] @params)
 	{
 	}
 	
@@ -721,7 +721,7 @@ public class GUIHierarchyPopupMenu : GUIHierarchyWindow, IDragHandler
 	/// Long press opens only top-level menus, after the scene has started, and only if long press
 	/// is enabled.
 	/// </summary>
-	public override void OnLongClicked (object[] @params)
+	public virtual void OnLongClicked (object[] @params)
 	{
 		if (kGlobals.sceneStarted && k.popupMenu.popupOnLongClick && parentPopupMenu == null)
 		{
@@ -743,7 +743,7 @@ public class GUIHierarchyPopupMenu : GUIHierarchyWindow, IDragHandler
 		return base.IsMouseOver();
 	}
 	
-	public override void OpenMenu (ClickPosition clickPosition)
+	public virtual void OpenMenu (ClickPosition clickPosition)
 	{
 		// Pointer coordinates are screen pixels; dividing by the canvas scale gives canvas units.
 		// On a world-space canvas the point is projected through the canvas camera instead.
@@ -773,7 +773,7 @@ public class GUIHierarchyPopupMenu : GUIHierarchyWindow, IDragHandler
 	{
 	}
 	
-	public override void OnHierarchyElementClick (GUIHierarchyElement hierarchyElement, PointerEventData eventData)
+	public virtual void OnHierarchyElementClick (GUIHierarchyElement hierarchyElement, PointerEventData eventData)
 	{
 		if (windowShown)
 		{

@@ -32,7 +32,7 @@ public class GUIHierarchyPopupMenuButton : GUIHierarchyButton, IPointerEnterHand
 	/// Keeps this visibility equal to 1 minus the popup's, so a fully shown popup (1) leaves the
 	/// button at 0. With no layout, no popup or a concealed popup, the button is fully visible.
 	/// </summary>
-	public override void UpdateVisibilityChange()
+	public virtual void UpdateVisibilityChange()
 	{
 		if (layoutDefault != null && layoutDefault.popupMenu != null && !layoutDefault.popupMenu.IsConcealed())
 		{
@@ -82,7 +82,7 @@ public class GUIHierarchyPopupMenuButton : GUIHierarchyButton, IPointerEnterHand
 		base.SetManager();
 	}
 
-	public override void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
+	public virtual void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
 	{
 		layoutDefault = _layoutDefault;
 	}

@@ -35,12 +35,12 @@ public class GUIHierarchyPopupMenuItem : GUIHierarchyGraphic
 		iconId = string.Empty;
 	}
 	
-	public override void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
+	public virtual void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
 	{
 		layoutDefault = _layoutDefault;
 	}
 	
-	public override GUIHierarchyLayoutDefault GetLayoutDefault()
+	public virtual GUIHierarchyLayoutDefault GetLayoutDefault()
 	{
 		return layoutDefault;
 	}
@@ -69,7 +69,7 @@ public class GUIHierarchyPopupMenuItem : GUIHierarchyGraphic
 		}
 	}
 
-	public override void UpdateButtons()
+	public virtual void UpdateButtons()
 	{
 		UpdateButton(button);
 		UpdateButton(iconButton);
@@ -79,7 +79,7 @@ public class GUIHierarchyPopupMenuItem : GUIHierarchyGraphic
 		UpdateButton(subMenuButton);
 	}
 
-	public override void UpdateButton(GUIHierarchyPopupMenuItemButton button)
+	public virtual void UpdateButton(GUIHierarchyPopupMenuItemButton button)
 	{
 		if (button != null)
 		{
@@ -317,7 +317,7 @@ public class GUIHierarchyPopupMenuItem : GUIHierarchyGraphic
 		AddHierarchyGraphic(separator);
 	}
 
-	public override GUIHierarchyPopupMenuItemButton CreateButton(GUIHierarchyPopupMenuItemButtonType type, string postFix)
+	public virtual GUIHierarchyPopupMenuItemButton CreateButton(GUIHierarchyPopupMenuItemButtonType type, string postFix)
 	{
 		// Buttons go under the wrapper when it exists, otherwise directly under this item.
 		RectTransform rectTransform = manager.CreateUIElement("button" + postFix, buttonWrapper ? buttonWrapper.transform : transform, null);
@@ -347,7 +347,7 @@ public class GUIHierarchyPopupMenuItem : GUIHierarchyGraphic
 		return button;
 	}
 
-	public override GUIHierarchyPopupMenuItemSlider CreateSlider()
+	public virtual GUIHierarchyPopupMenuItemSlider CreateSlider()
 	{
 		RectTransform rectTransform = manager.CreateUIElement("slider", buttonWrapper ? buttonWrapper.transform : transform, null);
 		GUIHierarchyPopupMenuItemSlider slider = rectTransform.gameObject.AddComponent(typeof(GUIHierarchyPopupMenuItemSlider)) as GUIHierarchyPopupMenuItemSlider;
@@ -362,17 +362,17 @@ public class GUIHierarchyPopupMenuItem : GUIHierarchyGraphic
 		return slider;
 	}
 
-	public override void SetParentPopupMenuItem(GUIHierarchyPopupMenuItem _parentPopupMenuItem)
+	public virtual void SetParentPopupMenuItem(GUIHierarchyPopupMenuItem _parentPopupMenuItem)
 	{
 		parentPopupMenuItem = _parentPopupMenuItem;
 	}
 
-	public override GUIHierarchyPopupMenuItem GetParentPopupMenuItem()
+	public virtual GUIHierarchyPopupMenuItem GetParentPopupMenuItem()
 	{
 		return parentPopupMenuItem;
 	}
 
-	public override void SetIconImageData(GUIHierarchyImageData imageData)
+	public virtual void SetIconImageData(GUIHierarchyImageData imageData)
 	{
 		if (iconButton && iconButton.icon)
 		{
@@ -395,7 +395,7 @@ public class GUIHierarchyPopupMenuItem : GUIHierarchyGraphic
 		base.SetupAutoLayout();
 	}
 
-	public override void BeforeUpdateAutoLayout()
+	public virtual void BeforeUpdateAutoLayout()
 	{
 
 	}
@@ -419,7 +419,7 @@ public class GUIHierarchyPopupMenuItem : GUIHierarchyGraphic
 	/// <summary>
 	/// All three icon types share one Icon region. Any type not listed maps to None.
 	/// </summary>
-	public override PopupMenuItemRegion GetPopupMenuItemRegion(GUIHierarchyPopupMenuItemButtonType type)
+	public virtual PopupMenuItemRegion GetPopupMenuItemRegion(GUIHierarchyPopupMenuItemButtonType type)
 	{
 		PopupMenuItemRegion region = PopupMenuItemRegion.None;
 		
@@ -444,7 +444,7 @@ public class GUIHierarchyPopupMenuItem : GUIHierarchyGraphic
 	/// <summary>
 	/// SubmenuIcon has no submenu region and returns None, as does any type not listed.
 	/// </summary>
-	public override SubmenuItemRegion GetSubmenuItemRegion(GUIHierarchyPopupMenuItemButtonType type)
+	public virtual SubmenuItemRegion GetSubmenuItemRegion(GUIHierarchyPopupMenuItemButtonType type)
 	{
 		SubmenuItemRegion region = SubmenuItemRegion.None;
 		
@@ -486,7 +486,7 @@ public class GUIHierarchyPopupMenuItem : GUIHierarchyGraphic
 	/// Expects the pointer event at index 0 and the clicked button at index 1. The as-casts give
 	/// null for other types, and an array shorter than two throws. Neither value is used below.
 	/// </summary>
-	public override void OnButtonClick(object[] @params)
+	public virtual void OnButtonClick(object[] @params)
 	{
 		PointerEventData eventData = @params[0] as PointerEventData;
 		GUIHierarchyButton button = @params[1] as GUIHierarchyButton;

@@ -13,7 +13,7 @@ public class GUIHierarchyPopupMenuItemButton : GUIHierarchyButton, IPointerEnter
 
 	bool lastActiveState;
 
-	public override void SetItem (GUIHierarchyPopupMenuItem _item) {
+	public virtual void SetItem (GUIHierarchyPopupMenuItem _item) {
 		popupMenuItem = _item;
 	}
 
@@ -47,7 +47,7 @@ public class GUIHierarchyPopupMenuItemButton : GUIHierarchyButton, IPointerEnter
 		}
 	}
 
-	public override void SetParentPopupMenuItem (GUIHierarchyPopupMenuItem _parentPopupMenuItem) {
+	public virtual void SetParentPopupMenuItem (GUIHierarchyPopupMenuItem _parentPopupMenuItem) {
 		parentPopupMenuItem = _parentPopupMenuItem;
 	}
 
@@ -282,7 +282,7 @@ public class GUIHierarchyPopupMenuItemButton : GUIHierarchyButton, IPointerEnter
 		base.UpdateLayoutOrientation();
 	}
 
-	public override PopupMenuItemRegion GetPopupMenuItemRegion (GUIHierarchyPopupMenuItemButtonType type) {
+	public virtual PopupMenuItemRegion GetPopupMenuItemRegion (GUIHierarchyPopupMenuItemButtonType type) {
 		var region = PopupMenuItemRegion.None;
 
 		switch (type) {
@@ -302,7 +302,7 @@ public class GUIHierarchyPopupMenuItemButton : GUIHierarchyButton, IPointerEnter
 		return(region);
 	}
 
-	public override SubmenuItemRegion GetSubmenuItemRegion (GUIHierarchyPopupMenuItemButtonType type) {
+	public virtual SubmenuItemRegion GetSubmenuItemRegion (GUIHierarchyPopupMenuItemButtonType type) {
 		var region = SubmenuItemRegion.None;
 
 		switch (type) {

@@ -2,7 +2,7 @@
 public class GUIHierarchyPopupMenuItemSlider : GUIHierarchySlider {
 	public GUIHierarchyPopupMenuItem popupMenuItem;
 
-	public override void SetItem (GUIHierarchyPopupMenuItem _item) {
+	public virtual void SetItem (GUIHierarchyPopupMenuItem _item) {
 		popupMenuItem = _item;
 	}
 

@@ -104,7 +104,7 @@ public class GUIHierarchyRelatedPage : GUIHierarchyPage, IDragHandler {
 		AddGraphicException(scrollPanel.scrollBar, true);
 	}
 
-	public override GUIHierarchyRelatedPageProject CreateProject (GUIRelatedPageProjectData relatedPageProjectData, string name, Transform parent) {
+	public virtual GUIHierarchyRelatedPageProject CreateProject (GUIRelatedPageProjectData relatedPageProjectData, string name, Transform parent) {
 		var gameObject = manager.CreateUIElement(name, parent, null);
 		var button = (GUIHierarchyRelatedPageProject) gameObject.gameObject.AddComponent(typeof(GUIHierarchyRelatedPageProject));
 		button.relatedPageProjectData = relatedPageProjectData;

@@ -92,12 +92,12 @@ public class GUIHierarchyRelatedPageProject : GUIHierarchyButton, IPointerEnterH
     }
 	
 	//Check for leftover ellipsis from previous text
-    public override bool IsTextEllipsized(string _text)
+    public virtual bool IsTextEllipsized(string _text)
     {
         return (_text.IndexOf("...") > -1);
     }
     
-    public override void UpdateProjectImage()
+    public virtual void UpdateProjectImage()
     {
         // Runs only after Initialize, because guiHierarchyRelatedPageProjectData is created during
         // hierarchy setup.
@@ -316,7 +316,7 @@ public class GUIHierarchyRelatedPageProject : GUIHierarchyButton, IPointerEnterH
 	/// Maps each related type to the badge sprite name. Any type not listed returns an empty
 	/// string.
 	/// </summary>
-	public override string GetSpriteNameByRelatedType(RelatedType relatedType)
+	public virtual string GetSpriteNameByRelatedType(RelatedType relatedType)
 	{
 		string result = string.Empty;
 		
@@ -354,13 +354,13 @@ public class GUIHierarchyRelatedPageProject : GUIHierarchyButton, IPointerEnterH
 		return result;
 	}
 	
-	public override void SetImageAspectRatio(float aspectRatio)
+	public virtual void SetImageAspectRatio(float aspectRatio)
 	{
 		imageAspectRatio = aspectRatio;
 		SetImageAspectRatio();
 	}
 	
-	public override void SetImageAspectRatio()
+	public virtual void SetImageAspectRatio()
 	{
 		float imageHeight = 70f;
 		float imageWidth = 70f;
@@ -396,7 +396,7 @@ public class GUIHierarchyRelatedPageProject : GUIHierarchyButton, IPointerEnterH
 		base.UpdateSprite();
 	}
 	
-	public override void HideEndSeparator()
+	public virtual void HideEndSeparator()
 	{
 		if (endSeparator)
 		{

@@ -93,7 +93,7 @@ public class GUIHierarchyScrollBar : GUIHierarchyGraphic
 		AddHierarchyGraphic(handle);
 	}
 
-	public override void SetupScrollRect()
+	public virtual void SetupScrollRect()
 	{
 		if (scrollRect != null)
 		{
@@ -117,7 +117,7 @@ public class GUIHierarchyScrollBar : GUIHierarchyGraphic
 	/// Builds wrapper, sliding area and handle, reusing any that are already assigned. This needs
 	/// manager to be set beforehand.
 	/// </summary>
-	public override void InitializeScrollBar()
+	public virtual void InitializeScrollBar()
 	{
 		layoutGroupSettings = new GUIHierarchyElementLayoutGroupSettings();
 		layoutGroupSettings.padding = new UnityEngine.RectOffset(0, 4, 6, 6);
@@ -201,7 +201,7 @@ public class GUIHierarchyScrollBar : GUIHierarchyGraphic
 		base.SetManager();
 	}
 
-	public override void SetDisableWhenInvisible(bool _disableWhenInvisible)
+	public virtual void SetDisableWhenInvisible(bool _disableWhenInvisible)
 	{
 		disableWhenInvisible = _disableWhenInvisible;
 	}
@@ -278,7 +278,7 @@ public class GUIHierarchyScrollBar : GUIHierarchyGraphic
 		}
 	}
 
-	public override void OnMove()
+	public virtual void OnMove()
 	{
 		RenderSharp.Debug.Log("OnMove");
 	}

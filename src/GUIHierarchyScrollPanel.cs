@@ -72,7 +72,7 @@ public class GUIHierarchyScrollPanel : GUIHierarchyGraphic
 	/// Always creates a new scroll bar object and copies the panel's settings onto it before it
 	/// initializes. The bar's scrollRect is set only when the content rect already exists.
 	/// </summary>
-	public override void InitializeScrollBar()
+	public virtual void InitializeScrollBar()
 	{
 		UnityEngine.RectTransform scrollBarTransform = manager.CreateUIElement("scrollBar", rectTransform, null);
 		scrollBar = scrollBarTransform.gameObject.AddComponent(typeof(GUIHierarchyScrollBar)) as GUIHierarchyScrollBar;
@@ -85,7 +85,7 @@ public class GUIHierarchyScrollPanel : GUIHierarchyGraphic
 		scrollBar.Initialize();
 	}
 
-	public override void InitializeScrollContent()
+	public virtual void InitializeScrollContent()
 	{
 		if (!scrollContentRect) scrollContentRect = manager.CreateGUIHierarchyScrollRect("scrollContentRect", transform);
 		// Applies a drag delegate that was set before the content existed.
@@ -147,7 +147,7 @@ public class GUIHierarchyScrollPanel : GUIHierarchyGraphic
 		base.UpdateLayoutOrientation();
 	}
 
-	public override void SetDragDelegateObject(UnityEngine.GameObject _dragDelegateObject)
+	public virtual void SetDragDelegateObject(UnityEngine.GameObject _dragDelegateObject)
 	{
 		dragDelegateObject = _dragDelegateObject;
 		// When the content already exists the delegate is passed on now; otherwise
@@ -155,7 +155,7 @@ public class GUIHierarchyScrollPanel : GUIHierarchyGraphic
 		if (scrollContentRect && dragDelegateObject) scrollContentRect.SetDragDelegateObject(_dragDelegateObject);
 	}
 
-	public override void OnMove()
+	public virtual void OnMove()
 	{
 		RenderSharp.Debug.Log("OnMove");
 	}

@@ -142,7 +142,7 @@ public class GUIHierarchyScrollRect: GUIHierarchyMask, IDragHandler, IBeginDragH
 	/// Counters count down once per frame; -1 means idle and 0 fires. A delay of 3 set in SetParent
 	/// fires on the fourth LateUpdate, after parent layout has rebuilt.
 	/// </summary>
-	public override void LateUpdate () {
+	public virtual void LateUpdate () {
 		if (resetContentPositionCounter >= 0) {
 			if (resetContentPositionCounter == 0) {
 				ResetContentPosition();
@@ -169,11 +169,11 @@ public class GUIHierarchyScrollRect: GUIHierarchyMask, IDragHandler, IBeginDragH
 	/// <summary>
 	/// A new call replaces any pending delay instead of adding to it.
 	/// </summary>
-	public override void ResetContentPosition(int updateDelay) {
+	public virtual void ResetContentPosition(int updateDelay) {
 		resetContentPositionCounter = updateDelay;
 	}
 	
-	public override void ResetContentPosition() {
+	public virtual void ResetContentPosition() {
 		if (scrollRect != null && scrollRect.content != null && this.doResetContentPosition) {
 			if (!(this.rectTransform.rect.height > scrollRect.content.rect.height)) {
 				// Content taller than the mask: puts the content top at the mask top. Example:
@@ -194,11 +194,11 @@ public class GUIHierarchyScrollRect: GUIHierarchyMask, IDragHandler, IBeginDragH
 	
 	
 	
-	public override void ClampContentPosition(int updateDelay) {
+	public virtual void ClampContentPosition(int updateDelay) {
 		clampContentPositionCounter = updateDelay;
 	}
 	
-	public override void ClampContentPosition() {
+	public virtual void ClampContentPosition() {
 		if (scrollRect != null && scrollRect.content != null && this.doClampContentPosition) {
 			// Content pivot at middle
 			if (scrollRect.content.pivot.y == 0.5f) {
@@ -243,7 +243,7 @@ public class GUIHierarchyScrollRect: GUIHierarchyMask, IDragHandler, IBeginDragH
 	/// Parameters arrive as (previous, current) by name, but Update passes (currentHeight,
 	/// previousHeight), so _previousHeight holds the new height; the shift is new minus old.
 	/// </summary>
-	public override void UpdateHeightChange(float _previousHeight, float _currentHeight) {
+	public virtual void UpdateHeightChange(float _previousHeight, float _currentHeight) {
 		if (scrollRect != null && scrollRect.content != null && this.doUpdateHeightChange) {
 			
 			float scrollValue = 0;
@@ -290,7 +290,7 @@ public class GUIHierarchyScrollRect: GUIHierarchyMask, IDragHandler, IBeginDragH
 		}
 	}
 	
-	public override void UpdateShadow() {
+	public virtual void UpdateShadow() {
 		
 		// Both shadows and the parent window must exist, so the inner checks below always pass.
 		if (scrollShadowTop && scrollShadowBottom && parentWindow) {
@@ -527,13 +527,13 @@ public class GUIHierarchyScrollRect: GUIHierarchyMask, IDragHandler, IBeginDragH
 		base.UpdateLayoutOrientation();
 	}
 	
-	public override void SetDragDelegateObject(GameObject _dragDelegateObject) {
+	public virtual void SetDragDelegateObject(GameObject _dragDelegateObject) {
 		dragDelegateObject = _dragDelegateObject;
 	}
 	
 	// http://docs.unity3d.com/ScriptReference/UI.ScrollRect.html
 	
-	public override void OnDrag(PointerEventData eventData) {
+	public virtual void OnDrag(PointerEventData eventData) {
 		// The ScrollRect is turned off for any drag that is not left-button, so other buttons
 		// drive other input instead of scrolling.
 		if (manager.LeftMouseButtonDown()) {
@@ -553,7 +553,7 @@ public class GUIHierarchyScrollRect: GUIHierarchyMask, IDragHandler, IBeginDragH
 		}
 	}
 	
-	public override void OnBeginDrag(PointerEventData eventData) {
+	public virtual void OnBeginDrag(PointerEventData eventData) {
 		if (!RuntimeServices.EqualityOperator(eventData, null)) {
 			if (manager.LeftMouseButtonDown() && dragDelegateObject != null) {
 				dragDelegateObject.SendMessage("OnBeginDrag", new PointerEventData[] { eventData, null }, SendMessageOptions.DontRequireReceiver);
@@ -561,7 +561,7 @@ public class GUIHierarchyScrollRect: GUIHierarchyMask, IDragHandler, IBeginDragH
 		}
 	}
 
-	public override void OnEndDrag(PointerEventData eventData) {
+	public virtual void OnEndDrag(PointerEventData eventData) {
 		if (!RuntimeServices.EqualityOperator(eventData, null)) {
 			if (manager.LeftMouseButtonDown() && dragDelegateObject != null) {
 				dragDelegateObject.SendMessage("OnEndDrag", new PointerEventData[] { eventData, null }, SendMessageOptions.DontRequireReceiver);
@@ -569,7 +569,7 @@ public class GUIHierarchyScrollRect: GUIHierarchyMask, IDragHandler, IBeginDragH
 		}
 	}
 
-	public override void OnMove() {
+	public virtual void OnMove() {
 		RenderSharp.Debug.Log("OnMove");
 	}
 }

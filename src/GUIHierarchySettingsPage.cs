@@ -126,7 +126,7 @@ public class GUIHierarchySettingsPage : GUIHierarchyPage, IDragHandler {
         layoutDefault.UpdateSettingsPageState();
 	}
     
-	public override GUIHierarchySettingsPageButton GetSettingsPageButton(string _name)
+	public virtual GUIHierarchySettingsPageButton GetSettingsPageButton(string _name)
     {
         for(int i = 0; i < groups.Length; i++)
         {
@@ -181,7 +181,7 @@ public class GUIHierarchySettingsPage : GUIHierarchyPage, IDragHandler {
         AddGraphicException(scrollPanel.scrollBar, true);
 	}
 	
-	public override GUIHierarchySettingsPageGroup CreateGroup(SettingsGroupStruct settingsGroupStruct, string name, Transform parent)
+	public virtual GUIHierarchySettingsPageGroup CreateGroup(SettingsGroupStruct settingsGroupStruct, string name, Transform parent)
     {
         // Label and data are assigned before Initialize, so the group is complete when it
         // initializes.
@@ -220,7 +220,7 @@ public class GUIHierarchySettingsPage : GUIHierarchyPage, IDragHandler {
     }
     
     //Syncs each group's game object with its visibility and hides the end separator of the last visible group. If any group was turned on or off, the content layout is updated.
-    public override void UpdateEndSeparators()
+    public virtual void UpdateEndSeparators()
     {
         // Always true, so this check means the object is active.
         bool uncertain = true;

@@ -165,7 +165,7 @@ public class GUIHierarchySettingsPageButton : GUIHierarchyButton, IPointerEnterH
     {
         base.OnClick();
         // Passes a setting click on as a setting event as well as running the base click.
-        this.k.events.DoSettingClick(this.settingsGroupStruct, this.settingStruct);
+        k.events.DoSettingClick(this.settingsGroupStruct, this.settingStruct);
     }
 
     public override void OnPointerClick(PointerEventData eventData)
@@ -180,7 +180,7 @@ public class GUIHierarchySettingsPageButton : GUIHierarchyButton, IPointerEnterH
         // Without both structs there is no setting to report, so no event is sent.
         if (settingsGroupStruct != null && settingStruct != null)
         {
-            this.k.events.DoSettingClick(settingsGroupStruct, settingStruct);
+            k.events.DoSettingClick(settingsGroupStruct, settingStruct);
         }
     }
 

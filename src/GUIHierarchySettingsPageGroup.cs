@@ -129,7 +129,7 @@ public class GUIHierarchySettingsPageGroup : GUIHierarchyElement
         this.OnSkinSizeChange(kGlobals.skinSize);
     }
 
-    public override GUIHierarchySettingsPageSlider CreateSettingSlider(SettingStruct settingStruct, string name, Transform parent)
+    public virtual GUIHierarchySettingsPageSlider CreateSettingSlider(SettingStruct settingStruct, string name, Transform parent)
     {
         var pSliderRT = this.manager.CreateUIElement(name, parent, null);
         var pSlider = (GUIHierarchySettingsPageSlider) pSliderRT.gameObject.AddComponent(typeof(GUIHierarchySettingsPageSlider));
@@ -154,7 +154,7 @@ public class GUIHierarchySettingsPageGroup : GUIHierarchyElement
         return pSlider;
     }
 
-    public override GUIHierarchySettingsPageButton CreateSettingButton(SettingStruct settingStruct, string name, Transform parent)
+    public virtual GUIHierarchySettingsPageButton CreateSettingButton(SettingStruct settingStruct, string name, Transform parent)
     {
         var pButtonRT = this.manager.CreateUIElement(name, parent, null);
         var pButton = (GUIHierarchySettingsPageButton) pButtonRT.gameObject.AddComponent(typeof(GUIHierarchySettingsPageButton));
@@ -167,7 +167,7 @@ public class GUIHierarchySettingsPageGroup : GUIHierarchyElement
         {
             // The locale is the id with "Languages_" removed, e.g. "Languages_EN" gives "EN".
             var pLocale = settingStruct.id.Replace("Languages_", string.Empty);
-            if (this.k.audioListener.HasNarration(pLocale)) iconT += " " + kConstants.SETTING_TOGGLE_IMAGE_NARRATED;
+            if (k.audioListener.HasNarration(pLocale)) iconT += " " + kConstants.SETTING_TOGGLE_IMAGE_NARRATED;
         }
 
         pButton = (GUIHierarchySettingsPageButton) this.manager.SetupGUIHierarchyButton(pButton, string.Empty, iconT);

@@ -43,7 +43,7 @@ public class GUIHierarchySettingsPageSlider : GUIHierarchySlider
         // first.
         this.settingStruct.sliderValue = this.transformedValue;
         this.sliderValue = this.transformedValue;
-        this.k.events.DoSettingChange(this.settingsGroupStruct, this.settingStruct, this.settingStruct.sliderValue);
+        k.events.DoSettingChange(this.settingsGroupStruct, this.settingStruct, this.settingStruct.sliderValue);
     }
 
     public override void UpdateTransformedValue()

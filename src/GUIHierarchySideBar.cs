@@ -97,7 +97,7 @@ public class GUIHierarchySideBar : GUIHierarchyGraphicFrame, IPointerDownHandler
 	}
 	
 	// FUNCTIONS - SETUP
-	public override void FollowValues() { /* Should be in all classes instances that have their own Values, except sprites. */
+	public virtual void FollowValues() { /* Should be in all classes instances that have their own Values, except sprites. */
 		if(zoomBar != null)
 			if(k.zoomBar.IsDoingZoom())
 				zoomBar.SetValue(k.zoomBar.GetValue(), k.zoomBar.GetDesiredValue());
@@ -293,7 +293,7 @@ public class GUIHierarchySideBar : GUIHierarchyGraphicFrame, IPointerDownHandler
 			menuButton = CreateGUIHierarchyPopupMenuButton();
 		}
 	}
-	public override GUIHierarchyPopupMenuButton CreateGUIHierarchyPopupMenuButton() {
+	public virtual GUIHierarchyPopupMenuButton CreateGUIHierarchyPopupMenuButton() {
 		RectTransform instButton = manager.CreateUIElement("popupMenuButton", menuButtonWrapper.transform, null);
 		GUIHierarchyPopupMenuButton elem = instButton.gameObject.AddComponent<GUIHierarchyPopupMenuButton>();
 		elem.SetLayoutDefault(layoutDefault);
@@ -335,7 +335,7 @@ public class GUIHierarchySideBar : GUIHierarchyGraphicFrame, IPointerDownHandler
 	/// side, mirrored according to alignment. The panel must be initialized before scrollBar is
 	/// touched.
 	/// </summary>
-	public override GUIHierarchySideBarScrollPanel CreateBar(string name, Transform parent, float size) {
+	public virtual GUIHierarchySideBarScrollPanel CreateBar(string name, Transform parent, float size) {
 		RectTransform instScrollPanel = manager.CreateUIElement(name, parent, null);
 		GUIHierarchySideBarScrollPanel elem = instScrollPanel.gameObject.AddComponent<GUIHierarchySideBarScrollPanel>();
 		elem.orientation = GUIHierarchyScrollPanelOrientation.Vertical;
@@ -375,18 +375,18 @@ public class GUIHierarchySideBar : GUIHierarchyGraphicFrame, IPointerDownHandler
 	/// <summary>
 	/// Requires a neighbour, and the neighbour must have the matching bar. Otherwise this throws.
 	/// </summary>
-	public override void ShowNeighbourBar(GUIHierarchySideBarScrollPanel bar) {
+	public virtual void ShowNeighbourBar(GUIHierarchySideBarScrollPanel bar) {
 		if(bar == zoomBar) neighbour.zoomBar.Show(false);
 		if(bar == contrastBar) neighbour.contrastBar.Show(false);
 	}
-	public override void UpdateValue(float _value, GUIHierarchySideBarScrollPanel bar) {
+	public virtual void UpdateValue(float _value, GUIHierarchySideBarScrollPanel bar) {
 		UpdateValue(_value, bar, false);
 	}
 	/// <summary>
 	/// When passToNeighbour is set, the opposite side's matching bar is shown and moved to the same
 	/// value. The camera or contrast change is applied only once, from this side.
 	/// </summary>
-	public override void UpdateValue(float _value, GUIHierarchySideBarScrollPanel bar, bool passToNeighbour) {
+	public virtual void UpdateValue(float _value, GUIHierarchySideBarScrollPanel bar, bool passToNeighbour) {
 		if(bar == zoomBar) {
 			if(passToNeighbour && neighbour != null && neighbour.zoomBar != null) {
 				neighbour.zoomBar.Show();
@@ -418,10 +418,10 @@ public class GUIHierarchySideBar : GUIHierarchyGraphicFrame, IPointerDownHandler
 		manager = _manager;
 		SetManager();
 	}
-	public override void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault) {
+	public virtual void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault) {
 		layoutDefault = _layoutDefault;
 	}
-	public override void SetNeighbour(GUIHierarchySideBar _neighbour) {
+	public virtual void SetNeighbour(GUIHierarchySideBar _neighbour) {
 		neighbour = _neighbour;
 	}
 	public override void SetManager() {
@@ -455,14 +455,14 @@ public class GUIHierarchySideBar : GUIHierarchyGraphicFrame, IPointerDownHandler
 		if(menuButton != null)
 			menuButton.RevealHierarchy();
 	}
-	public override void OnPointerDown(PointerEventData eventData) {
+	public virtual void OnPointerDown(PointerEventData eventData) {
 		manager.RegisterPointerDown(this, eventData);
 	}
 	/// <summary>
 	/// The branch needs both bars. If either one is missing, the arguments are only stored, even
 	/// after initialization.
 	/// </summary>
-	public override void OnCameraChanged(object[] @params) {
+	public virtual void OnCameraChanged(object[] @params) {
 		if(zoomBar != null && contrastBar != null) {
 			// The argument order is fixed: new camera, old camera, change method, flying data,
 			// fading data. A shorter array throws here.

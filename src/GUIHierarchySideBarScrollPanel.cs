@@ -82,7 +82,7 @@ public class GUIHierarchySideBarScrollPanel : GUIHierarchyScrollPanel, IPointerE
 	}
 	
 	
-	public override void UpdateInput() {
+	public virtual void UpdateInput() {
 		// Dragging keeps renewing the block so outside updates cannot fight the drag.
 		if (onDrag) isUpdatingCounter = 3;
 		
@@ -101,11 +101,11 @@ public class GUIHierarchySideBarScrollPanel : GUIHierarchyScrollPanel, IPointerE
 		}
 	}
 	
-	public override void HideImmediate() {
+	public virtual void HideImmediate() {
 	}
 	
 
-	public override void Hide() {
+	public virtual void Hide() {
 		fadingState = GUIFadingState.FadingOut;
 	}
 	
@@ -117,7 +117,7 @@ public class GUIHierarchySideBarScrollPanel : GUIHierarchyScrollPanel, IPointerE
 		Show(true);
 	}
 
-	public override void Show (bool showNeighbour) {
+	public virtual void Show (bool showNeighbour) {
 		if (testMode) Debug.Log("Show();");
 		
 		base.Show();
@@ -130,7 +130,7 @@ public class GUIHierarchySideBarScrollPanel : GUIHierarchyScrollPanel, IPointerE
 		this.ResetUptimeTimer();
 	}
 	
-	public override void UpdateFadingState() {
+	public virtual void UpdateFadingState() {
 		// Idle timer only runs while the panel is fully shown and not already fading; uptime of
 		// zero or less turns auto hide off.
 		if ((int)(fadingState) == (int)(GUIFadingState.None) && uptime > 0 && !(currentAlpha <= ALPHA_MIN)) {
@@ -213,23 +213,23 @@ public class GUIHierarchySideBarScrollPanel : GUIHierarchyScrollPanel, IPointerE
 		base.SetManager();
 	}
 	
-	public override void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault) {
+	public virtual void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault) {
 		this.layoutDefault = _layoutDefault;
 	}
 	
-	public override void SetSideBar(GUIHierarchySideBar _sideBar) {
+	public virtual void SetSideBar(GUIHierarchySideBar _sideBar) {
 		this.sideBar = _sideBar;
 	}
 
-	public override float GetValue() {
+	public virtual float GetValue() {
 		return (scrollBar != null)?scrollBar.scrollBar.value:0;
 	}
 
-	public override void SetDesiredValue(float _desiredValue) {
+	public virtual void SetDesiredValue(float _desiredValue) {
 		this.desiredValue = _desiredValue;
 	}
 
-	public override void SetValue(float _value, float _desiredValue) {
+	public virtual void SetValue(float _value, float _desiredValue) {
 		// Only a change in the desired value moves the bar and restarts the idle timer; the _value
 		// argument is not used.
 		if (desiredValue != _desiredValue) {
@@ -239,11 +239,11 @@ public class GUIHierarchySideBarScrollPanel : GUIHierarchyScrollPanel, IPointerE
 		desiredValue = _desiredValue;
 	}
 
-	public override void SetValue(float _value) {
+	public virtual void SetValue(float _value) {
 		SetValue (_value, false);
 	}
 	
-	public override void SetValue(float _value, bool inBackground) {
+	public virtual void SetValue(float _value, bool inBackground) {
 		if (scrollBar != null && ScrollControl()) {
 			// Shows the indicator only for a real change on a visible panel; background updates
 			// move the bar silently.
@@ -252,7 +252,7 @@ public class GUIHierarchySideBarScrollPanel : GUIHierarchyScrollPanel, IPointerE
 		}
 	}
 	
-	public override void SetMiddleValue (float _middleValue) {
+	public virtual void SetMiddleValue (float _middleValue) {
 		this.middleValue = _middleValue;
 	}
 	
@@ -272,17 +272,17 @@ public class GUIHierarchySideBarScrollPanel : GUIHierarchyScrollPanel, IPointerE
 		base.UpdateLayoutOrientation();
 	}
 	
-	public override void UpdateValue() {
+	public virtual void UpdateValue() {
 		if (sideBar != null) sideBar.UpdateValue(scrollBar.scrollBar.value, this, passToNeighbour);
 	}
 
-	public override bool SimulateScrollControl() {
+	public virtual bool SimulateScrollControl() {
 		// Always returns false; the flag lets the next left button press in UpdateInput apply
 		// desiredValue.
 		simulateScrollControl = true; return false;
 	}
 
-	public override bool ScrollControl() {
+	public virtual bool ScrollControl() {
 		return (isUpdatingCounter < 0);
 	}
 
@@ -291,7 +291,7 @@ public class GUIHierarchySideBarScrollPanel : GUIHierarchyScrollPanel, IPointerE
 	
 	
 	
-	public override void OnPointerClick(PointerEventData eventData) {
+	public virtual void OnPointerClick(PointerEventData eventData) {
 		if (visible) {
 			// Interaction has begun
 			if (!(RuntimeServices.EqualityOperator(eventData, null))) {
@@ -311,23 +311,23 @@ public class GUIHierarchySideBarScrollPanel : GUIHierarchyScrollPanel, IPointerE
 	}
 
 
-	public override void OnPointerEnter(PointerEventData eventData) {
+	public virtual void OnPointerEnter(PointerEventData eventData) {
 		if (visible && manager != null) manager.RegisterPointerEnter(this, eventData);
 	}
 
-	public override void OnPointerExit(PointerEventData eventData) {
+	public virtual void OnPointerExit(PointerEventData eventData) {
 		if (visible && manager != null) manager.RegisterPointerExit(this, eventData);
 	}
 
-	public override void OnBeginDrag(PointerEventData eventData) {
+	public virtual void OnBeginDrag(PointerEventData eventData) {
 		if (visible && manager != null) manager.RegisterPointerBeginDrag(this, eventData);
 	}
 
-	public override void OnEndDrag(PointerEventData eventData) {
+	public virtual void OnEndDrag(PointerEventData eventData) {
 		if (visible && manager != null) manager.RegisterPointerEndDrag(this, eventData);
 	}
 
-	public override void OnDrag(PointerEventData eventData) {
+	public virtual void OnDrag(PointerEventData eventData) {
 		if (visible) {
 			onDrag = true;
 			if (!(RuntimeServices.EqualityOperator(eventData, null)) && manager.LeftMouseButtonDown()) {

@@ -88,24 +88,24 @@ public class GUIHierarchySlider : GUIHierarchyGraphic
 		}
 	}
 	
-	public override void UpdateSlider()
+	public virtual void UpdateSlider()
 	{
 		UpdateNormalizedValue();
 		UpdateSlider(normalizedValue);
 	}
 	
-	public override void UpdateSlider(float normalizedValue)
+	public virtual void UpdateSlider(float normalizedValue)
 	{
 	}
 	
-	public override void UpdateSettings(float transformedValue)
+	public virtual void UpdateSettings(float transformedValue)
 	{
 		Debug.Log(gameObject.name + " - UpdateSettings" + " sliderValue - " + sliderValue + " transformedValue - " + transformedValue + " GetSettingsValue() - " + GetSettingsValue());
 		
 		OnSliderChange();	
 	}
 	
-	public override void OnSliderChange()
+	public virtual void OnSliderChange()
 	{
 		if(sliderChangeCallbackObjects.Length > 0)
 		{
@@ -118,24 +118,24 @@ public class GUIHierarchySlider : GUIHierarchyGraphic
 		}
 	}
 	
-	public override void SetSliderChangeCallbackObject(UnityEngine.GameObject _sliderChangeCallbackObject)
+	public virtual void SetSliderChangeCallbackObject(UnityEngine.GameObject _sliderChangeCallbackObject)
 	{
 		// Appends without checking for duplicates, so registering the same object twice makes it
 		// receive every notification twice.
 		sliderChangeCallbackObjects = (UnityEngine.GameObject[]) RuntimeServices.AddArrays(typeof(UnityEngine.GameObject), sliderChangeCallbackObjects, new UnityEngine.GameObject[]{_sliderChangeCallbackObject});
 	}
 	
-	public override void UpdateTransformedValue()
+	public virtual void UpdateTransformedValue()
 	{
 		return;
 	}
 	
-	public override void UpdateNormalizedValue()
+	public virtual void UpdateNormalizedValue()
 	{
 		return;
 	}
 	
-	public override float GetSettingsValue()
+	public virtual float GetSettingsValue()
 	{
 		return 0;
 	}
@@ -186,7 +186,7 @@ public class GUIHierarchySlider : GUIHierarchyGraphic
 		UpdateSlider();
 	}
 	
-	public override void SetSliderValue(float _sliderValue)
+	public virtual void SetSliderValue(float _sliderValue)
 	{
 		// In mirrored mode the stored value is flipped, for example 0.3 is placed at 0.7, so the
 		// handle sits at the same logical spot from the right.
@@ -200,7 +200,7 @@ public class GUIHierarchySlider : GUIHierarchyGraphic
 		}
 	}
 	
-	public override float GetSliderValue()
+	public virtual float GetSliderValue()
 	{
 		// On a direction change the raw value is flipped once, keeping the logical value constant.
 		// Reading the value is therefore what applies the switch.
@@ -356,7 +356,7 @@ public class GUIHierarchySlider : GUIHierarchyGraphic
 		sliderInitialized = true;
 	}
 	
-	public override GUIHierarchyElement GetSliderPaddingElement()
+	public virtual GUIHierarchyElement GetSliderPaddingElement()
 	{
 		if(!sliderPadding)
 		{
@@ -435,7 +435,7 @@ public class GUIHierarchySlider : GUIHierarchyGraphic
 		base.UpdateLayoutOrientation();
 	}
 	
-	public override void OnMove()
+	public virtual void OnMove()
     {
     	Debug.Log("OnMove");
     }

@@ -42,14 +42,14 @@ public class GUIHierarchyTable : GUIHierarchyTableElement {
         }
     }
 
-    public override string GetTitle() => title;
+    public virtual string GetTitle() => title;
 
     /// <summary>
     /// Walks the XML tree one child index per level, so {2, 0} means the first child of the third
     /// child. An out-of-range index at any level stops the walk and returns the node reached so
     /// far; an empty path returns the node itself.
     /// </summary>
-    public override XMLNode GetNodeByIndex(XMLNode node, int[] xmlIndexes) {
+    public virtual XMLNode GetNodeByIndex(XMLNode node, int[] xmlIndexes) {
         int[] childNodeIndexes = new int[0];
         if (xmlIndexes.Length > 0 && xmlIndexes[0] < node.children.Length) {
             node = node.children[xmlIndexes[0]];
@@ -59,7 +59,7 @@ public class GUIHierarchyTable : GUIHierarchyTableElement {
         return node;
     }
 
-    public override void SetNode() {
+    public virtual void SetNode() {
         SetNode(GetNodeByIndex(kData.language.dataXML, xmlIndexes));
 
         titleNode = GetNodeByIndex(kData.language.dataXML, titleXMLIndexes);
@@ -70,7 +70,7 @@ public class GUIHierarchyTable : GUIHierarchyTableElement {
         updateAutoLayoutCounter = 2;
     }
 
-    public override void SetNode(XMLNode _node) {
+    public virtual void SetNode(XMLNode _node) {
         // Resets each minimum to its configured width before re-measuring. This assumes
         // columnWidthMinimumById is no longer than columnWidthById, and columnWidthMinimum no
         // longer than columnWidth.
@@ -103,7 +103,7 @@ public class GUIHierarchyTable : GUIHierarchyTableElement {
     /// Processes the inspector's one-shot edit flags. Each flag is cleared before its action runs,
     /// so an action that throws is not retried every frame.
     /// </summary>
-    public override void UpdateEdit() {
+    public virtual void UpdateEdit() {
         if (manager != null) {
             if (edit.setNode) {
                 edit.setNode = false;
@@ -183,14 +183,14 @@ public class GUIHierarchyTable : GUIHierarchyTableElement {
         readyForLayoutUpdate = true;
     }
 
-    public override void CreateDraft() => edit.draft = GetDraft(this, null);
+    public virtual void CreateDraft() => edit.draft = GetDraft(this, null);
 
     /// <summary>
     /// Recursively copies an element into a tree of draft GameObjects. Table children are rows, row
     /// children are cells, and cell children are sub-rows. Each child draft is parented under its
     /// parent draft; the root draft sits beside the table.
     /// </summary>
-    public override GUIHierarchyTableElementDraft GetDraft(GUIHierarchyTableElement guiHierarchyTableElement, GUIHierarchyTableElementDraft draftParent) {
+    public virtual GUIHierarchyTableElementDraft GetDraft(GUIHierarchyTableElement guiHierarchyTableElement, GUIHierarchyTableElementDraft draftParent) {
         GUIHierarchyTableElementDraft draft = (GUIHierarchyTableElementDraft)new GameObject("draft_").AddComponent(typeof(GUIHierarchyTableElementDraft));
         GUIHierarchyTable table = null;
         GUIHierarchyTableRow row = null;
@@ -249,7 +249,7 @@ public class GUIHierarchyTable : GUIHierarchyTableElement {
         return draft;
     }
 
-    public override void SetFontData(GUIHierarchyTableCell cell) {
+    public virtual void SetFontData(GUIHierarchyTableCell cell) {
         GUIFontDatabaseItem guiFontDatabaseItem = GetGUIFontDatabaseItem(cell.fontId);
         if (guiFontDatabaseItem != null && guiFontDatabaseItem.font != null) cell.label.fontData = guiFontDatabaseItem;
     }
@@ -258,7 +258,7 @@ public class GUIHierarchyTable : GUIHierarchyTableElement {
     /// Looks up a font by id among this table's entries; an unknown id yields null, and SetFontData
     /// then leaves the cell's font as it is.
     /// </summary>
-    public override GUIFontDatabaseItem GetGUIFontDatabaseItem(string fontId) {
+    public virtual GUIFontDatabaseItem GetGUIFontDatabaseItem(string fontId) {
         for (int i = 0; i < fontData.Length; ++i)
             if (fontData[i].id == fontId) {
                 if (manager == null) manager = (GUIHierarchyManager)FindObjectOfType(typeof(GUIHierarchyManager));
@@ -272,7 +272,7 @@ public class GUIHierarchyTable : GUIHierarchyTableElement {
     /// The first index picks the row and the rest of the path is passed down to that row. An empty
     /// path or an out-of-range row does nothing.
     /// </summary>
-    public override void SetCellLabel(int[] indexPath, string labelString) {
+    public virtual void SetCellLabel(int[] indexPath, string labelString) {
         int[] newIndexPath = new int[0];
         if (indexPath.Length > 0) {
             for (int i = 1; i < indexPath.Length; ++i) newIndexPath = (int[])RuntimeServices.AddArrays(typeof(int), newIndexPath, new int[] { indexPath[i] });
@@ -375,21 +375,21 @@ public class GUIHierarchyTable : GUIHierarchyTableElement {
     /// Each minimum starts as a copy of its width-by-id entry, including the cells that
     /// FillColumnWidthStructs just appended to it.
     /// </summary>
-    public override void InitializeColumnWidthStructs() {
+    public virtual void InitializeColumnWidthStructs() {
         FillColumnWidthStructs();
         columnWidthMinimumById = new GUIHierarchyTableColumnWidthStruct[columnWidthById.Length];
         for (int i = 0; i < columnWidthById.Length; ++i) columnWidthMinimumById[i] = new GUIHierarchyTableColumnWidthStruct(columnWidthById[i]);
     }
 
-    public override void FillColumnWidthStructs() { for (int i = 0; i < rows.Length; ++i) FillColumnWidthStructs(rows[i]); }
+    public virtual void FillColumnWidthStructs() { for (int i = 0; i < rows.Length; ++i) FillColumnWidthStructs(rows[i]); }
 
-    public override void FillColumnWidthStructs(GUIHierarchyTableRow row) { for (int i = 0; i < row.cells.Length; ++i) FillColumnWidthStructs(row.cells[i]); }
+    public virtual void FillColumnWidthStructs(GUIHierarchyTableRow row) { for (int i = 0; i < row.cells.Length; ++i) FillColumnWidthStructs(row.cells[i]); }
 
     /// <summary>
     /// An empty columnId means the cell takes its width by position, not by id. Sub-row cells are
     /// still searched for ids.
     /// </summary>
-    public override void FillColumnWidthStructs(GUIHierarchyTableCell cell) {
+    public virtual void FillColumnWidthStructs(GUIHierarchyTableCell cell) {
         if (cell.columnId != string.Empty) AddCellToColumn(cell);
         for (int i = 0; i < cell.subRows.Length; ++i) FillColumnWidthStructs(cell.subRows[i]);
     }
@@ -398,7 +398,7 @@ public class GUIHierarchyTable : GUIHierarchyTableElement {
     /// A cell whose id matches no column is ignored. Cells are appended on every call, so filling
     /// again adds duplicates.
     /// </summary>
-    public override void AddCellToColumn(GUIHierarchyTableCell cell) {
+    public virtual void AddCellToColumn(GUIHierarchyTableCell cell) {
         for (int i = 0; i < columnWidthById.Length; ++i)
             if (columnWidthById[i].columnId == cell.columnId) {
                 columnWidthById[i].cells = (GUIHierarchyTableCell[])RuntimeServices.AddArrays(typeof(GUIHierarchyTableCell), columnWidthById[i].cells, new GUIHierarchyTableCell[] { cell });
@@ -438,7 +438,7 @@ public class GUIHierarchyTable : GUIHierarchyTableElement {
         }
     }
 
-    public override void AddRow() {
+    public virtual void AddRow() {
         RectTransform newRow = manager.CreateUIElement("row_" + rows.Length, transform);
         GUIHierarchyTableRow rowScript = (GUIHierarchyTableRow)newRow.gameObject.AddComponent(typeof(GUIHierarchyTableRow));
 
@@ -466,22 +466,22 @@ public class GUIHierarchyTable : GUIHierarchyTableElement {
         rows = (GUIHierarchyTableRow[])RuntimeServices.AddArrays(typeof(GUIHierarchyTableRow), rows, new GUIHierarchyTableRow[] { rowScript });
     }
 
-    public override void UpdateCellLabels() => UpdateCellLabels(rows);
+    public virtual void UpdateCellLabels() => UpdateCellLabels(rows);
 
-    public override void UpdateCellLabels(GUIHierarchyTableCell[] _cells) {
+    public virtual void UpdateCellLabels(GUIHierarchyTableCell[] _cells) {
         for (int i = 0; i < _cells.Length; ++i)
             if (_cells[i].subRows.Length > 0) UpdateCellLabels(_cells[i].subRows);
             else _cells[i].debugLabel = GetDebugLabel(_cells[i].GetXMLIndex());
     }
 
-    public override string GetDebugLabel(int rowIndex) {
+    public virtual string GetDebugLabel(int rowIndex) {
         // Each line of xmlDebugString is the label for the XML index of the same number; indexes
         // outside that range give an empty label.
         string[] xmlLines = xmlDebugString.Split('\n');
         return rowIndex >= 0 && rowIndex < xmlLines.Length ? xmlLines[rowIndex] : string.Empty;
     }
 
-    public override void UpdateCellLabels(GUIHierarchyTableRow[] _rows) { for (int i = 0; i < _rows.Length; ++i) UpdateCellLabels(_rows[i].cells); }
+    public virtual void UpdateCellLabels(GUIHierarchyTableRow[] _rows) { for (int i = 0; i < _rows.Length; ++i) UpdateCellLabels(_rows[i].cells); }
 
     public override int GetChildrenCount() => rows.Length;
 
@@ -545,7 +545,7 @@ public class GUIHierarchyTable : GUIHierarchyTableElement {
         CheckMinimumWidths();
     }
 
-    public override void SetMinimumWidths() {
+    public virtual void SetMinimumWidths() {
         // This holds a reference, not a copy; it is still a valid snapshot because
         // UpdateTableLayout replaces columnWidthMinimum with a new array rather than writing into
         // this one.
@@ -554,7 +554,7 @@ public class GUIHierarchyTable : GUIHierarchyTableElement {
         for (int i = 0; i < columnWidthMinimumById.Length; ++i) lastColumnWidthMinimumById[i] = new GUIHierarchyTableColumnWidthStruct(columnWidthMinimumById[i]);
     }
 
-    public override void CheckMinimumWidths() {
+    public virtual void CheckMinimumWidths() {
         bool doUpdateLayout = false;
         int i = 0;
 
@@ -580,5 +580,5 @@ public class GUIHierarchyTable : GUIHierarchyTableElement {
 
     public override void UpdateLayoutOrientation() => base.UpdateLayoutOrientation();
 
-    public override void Main() { }
+    public virtual void Main() { }
 }

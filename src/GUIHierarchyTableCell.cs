@@ -51,7 +51,7 @@ public class GUIHierarchyTableCell : GUIHierarchyTableElement
 		
 	}
 	
-	public override XMLNode GetNodeByIndex (XMLNode node, int[] xmlIndexes)
+	public virtual XMLNode GetNodeByIndex (XMLNode node, int[] xmlIndexes)
 	{
 		int[] newIndexes = new int[0];int i;
 		XMLNode returnedNode;
@@ -66,7 +66,7 @@ public class GUIHierarchyTableCell : GUIHierarchyTableElement
 		}else{ returnedNode = node; }
 		return returnedNode;
 	}
-	public override void SetNode (XMLNode _node)
+	public virtual void SetNode (XMLNode _node)
 	{
 		node = GetNodeByIndex(_node, xmlIndexes);
 		if(label != null && label.label != null)
@@ -101,7 +101,7 @@ public class GUIHierarchyTableCell : GUIHierarchyTableElement
 		
 		}
 	}
-	public override void UpdateEdit ()
+	public virtual void UpdateEdit ()
 	{
 		if(manager != null)
 		{
@@ -173,7 +173,7 @@ public class GUIHierarchyTableCell : GUIHierarchyTableElement
 			}
 		}
 	}
-	public override float GetMaxSubRowWidth ()
+	public virtual float GetMaxSubRowWidth ()
 	{
 		int i;float returnWidth=0;
 		for(i=0; i<subRows.Length;i++)
@@ -186,7 +186,7 @@ public class GUIHierarchyTableCell : GUIHierarchyTableElement
 		return returnWidth;
 	}
 	
-	public override void SetFontId (string _fontId)
+	public virtual void SetFontId (string _fontId)
 	{
 		// An existing font is never overwritten, and sub-rows are only updated when this cell
 		// takes the new font.
@@ -263,7 +263,7 @@ public class GUIHierarchyTableCell : GUIHierarchyTableElement
 		}
 		SetVerticalLayoutGroup(layoutGroupSettings);
 	}
-	public override void AddSubRow()
+	public virtual void AddSubRow()
 	{
 		// The name uses the count before appending, so indexes start at 0.
 		RectTransform rTemp = manager.CreateUIElement("row_" + subRows.Length, transform);
@@ -288,7 +288,7 @@ public class GUIHierarchyTableCell : GUIHierarchyTableElement
 		}
 		subRows = (GUIHierarchyTableRow[])RuntimeServices.AddArrays(typeof(GUIHierarchyTableRow), subRows, new GUIHierarchyTableRow[]{tableRow});
 	}
-	public override void RemoveSubRow (int removeSubRowIndex)
+	public virtual void RemoveSubRow (int removeSubRowIndex)
 	{
 		if(removeSubRowIndex >= 0 && removeSubRowIndex < subRows.Length)
 		{
@@ -322,7 +322,7 @@ public class GUIHierarchyTableCell : GUIHierarchyTableElement
 		}
 	}
 	
-	public override void SetCellLabel (int[] indexPath, string labelString)
+	public virtual void SetCellLabel (int[] indexPath, string labelString)
 	{
 		if(setCellLabel)
 		{
@@ -352,7 +352,7 @@ public class GUIHierarchyTableCell : GUIHierarchyTableElement
 		}
 	}
 	
-	public override void SetupLabel(string labelString)
+	public virtual void SetupLabel(string labelString)
 	{
 		if(label != null){
 			label.label.SetText(labelString, labelString);
@@ -412,11 +412,11 @@ public class GUIHierarchyTableCell : GUIHierarchyTableElement
 			if(backgroundImageElement != null && label != null && gridImageElement != null){ readyForLayoutUpdate = true; }
 		}
 	}
-	public override float GetTextMinWidth ()
+	public virtual float GetTextMinWidth ()
 	{
 		return textMinWidth;
 	}
-	public override float GetMinimumHeight ()
+	public virtual float GetMinimumHeight ()
 	{
 		// Rows without a layout element count as 0. For example, rows of 20 and 20 against text of
 		// 18 give 40.
@@ -428,7 +428,7 @@ public class GUIHierarchyTableCell : GUIHierarchyTableElement
 		}
 		return Mathf.Max(subRowTotalHeight, textMinHeight);
 	}
-	public override int GetXMLIndex ()
+	public virtual int GetXMLIndex ()
 	{
 		int returnedValue;
 		if(xmlIndexes.Length > 0){
@@ -544,7 +544,7 @@ public class GUIHierarchyTableCell : GUIHierarchyTableElement
 		base.UpdateLayoutOrientation ();
 	}
 	#endregion
-	public override void Main ()
+	public virtual void Main ()
 	{
 	}
 	

@@ -209,7 +209,7 @@ public class GUIHierarchyTableRow : GUIHierarchyTableElement
 		}
 	}
 	
-	public override void SetNode(XMLNode _node)
+	public virtual void SetNode(XMLNode _node)
 	{
 		for(int i=0; i<this.cells.Length; i++)
 		{
@@ -236,7 +236,7 @@ public class GUIHierarchyTableRow : GUIHierarchyTableElement
 		}
 	}
 	
-	public override void UpdateEdit()
+	public virtual void UpdateEdit()
 	{
 		// Edits need a manager to create cells. In edit mode the first GUIHierarchyManager in the
 		// scene is taken, and the edit waits until a later frame.
@@ -274,7 +274,7 @@ public class GUIHierarchyTableRow : GUIHierarchyTableElement
 	/// indexPath[0] picks the cell, and the rest is passed down as that cell's own path. An empty
 	/// path or an out-of-range first index does nothing.
 	/// </summary>
-	public override void SetCellLabel(int[] indexPath, string labelString)
+	public virtual void SetCellLabel(int[] indexPath, string labelString)
 	{
 		int[] nestedIndexPath = new int[0];
 		if(indexPath.Length > 0)
@@ -290,7 +290,7 @@ public class GUIHierarchyTableRow : GUIHierarchyTableElement
 		}
 	}
 	
-	public override void AddCell(int count)
+	public virtual void AddCell(int count)
 	{	
 		for(int i=0; i<count; i++)
 		{
@@ -298,7 +298,7 @@ public class GUIHierarchyTableRow : GUIHierarchyTableElement
 		}
 	}
 	
-	public override void RemoveCell(int removeCellIndex)
+	public virtual void RemoveCell(int removeCellIndex)
 	{
 		if(removeCellIndex >= 0 && removeCellIndex < this.cells.Length)
 		{
@@ -329,7 +329,7 @@ public class GUIHierarchyTableRow : GUIHierarchyTableElement
 	/// <summary>
 	/// Returns null without a manager. Callers that append the result can then hold a null cell.
 	/// </summary>
-	public override GUIHierarchyTableCell CreateCell()
+	public virtual GUIHierarchyTableCell CreateCell()
 	{
 		GUIHierarchyTableCell result;
 		if(this.manager)
@@ -408,7 +408,7 @@ public class GUIHierarchyTableRow : GUIHierarchyTableElement
 		}
 	}
 	
-	public override void SetFontId(string _fontId)
+	public virtual void SetFontId(string _fontId)
 	{
 		for(int i=0; i<this.cells.Length; i++)
 		{
@@ -460,7 +460,7 @@ public class GUIHierarchyTableRow : GUIHierarchyTableElement
 		}
 	}
 	
-	public override float GetMinimumHeight()
+	public virtual float GetMinimumHeight()
 	{
 		// -1 means no cell has a layout element.
 		float maxHeight = -1;
@@ -499,7 +499,7 @@ public class GUIHierarchyTableRow : GUIHierarchyTableElement
 		return -1;
 	}
 	
-	public override float GetTextMinWidth()
+	public virtual float GetTextMinWidth()
 	{
 		rowTextMinWidth = 0;
 		for(int i=0; i<this.cells.Length; i++)

@@ -65,7 +65,7 @@ public class GUIHierarchyTableElement : GUIHierarchyElement
 		this.SetSiblingIndexes();
 	}
 	
-	public override void SetSiblingIndexes()
+	public virtual void SetSiblingIndexes()
 	{
 		this.siblingIndexCounter = 0;
 		
@@ -92,7 +92,7 @@ public class GUIHierarchyTableElement : GUIHierarchyElement
 		}
 	}
 	
-	public override bool IsReadyForLayoutUpdate()
+	public virtual bool IsReadyForLayoutUpdate()
 	{
 		return this.readyForLayoutUpdate;
 	}
@@ -139,7 +139,7 @@ public class GUIHierarchyTableElement : GUIHierarchyElement
 		}
 	}
 	
-	public override void UpdateName()
+	public virtual void UpdateName()
 	{
 		// Builds the editor name from the type and index. A cell uses
 		// "cell_<rowIndex>_<cellIndex>" and gets only the type name until its parent is set.
@@ -164,12 +164,12 @@ public class GUIHierarchyTableElement : GUIHierarchyElement
 	/// <summary>
 	/// Deferred form. A delay of 0 runs on the next Update, and a negative delay never runs.
 	/// </summary>
-	public override void UpdateTableLayout(int delay)
+	public virtual void UpdateTableLayout(int delay)
 	{
 		this.updateTableLayoutCounter = delay; 
 	}
 	
-	public override void UpdateTableLayout()
+	public virtual void UpdateTableLayout()
 	{
 		if(this.gridImageElement != null && this.gridImageElement.image != null)
 		{
@@ -187,13 +187,13 @@ public class GUIHierarchyTableElement : GUIHierarchyElement
 		}
 	}
 	
-	public override void UseDraft (GUIHierarchyTableElementDraft draft, int delay)
+	public virtual void UseDraft (GUIHierarchyTableElementDraft draft, int delay)
 	{
 		this.useDraftItem = draft;
 		this.useDraftCounter = delay;
 	}
 	
-	public override void UseDraft (GUIHierarchyTableElementDraft draft, RectTransform _parentRectTransform, int delay)
+	public virtual void UseDraft (GUIHierarchyTableElementDraft draft, RectTransform _parentRectTransform, int delay)
 	{
 		this.useDraftItem = draft;
 		this.useDraftCounter = delay;
@@ -204,7 +204,7 @@ public class GUIHierarchyTableElement : GUIHierarchyElement
 	/// A value of 0 or less applies the stored draft at once instead of waiting. The stored draft
 	/// must already be set.
 	/// </summary>
-	public override void SetUseDraftCounter(int _useDraftCounter)
+	public virtual void SetUseDraftCounter(int _useDraftCounter)
 	{
 		this.useDraftCounter = _useDraftCounter;
 		if(this.useDraftCounter <= 0)
@@ -213,12 +213,12 @@ public class GUIHierarchyTableElement : GUIHierarchyElement
 		}
 	}
 	
-	public override void SetParentRectTransform(RectTransform _parentRectTransform)
+	public virtual void SetParentRectTransform(RectTransform _parentRectTransform)
 	{
 		this.parentRectTransform = _parentRectTransform;
 	}
 	
-	public override void UseDraft (GUIHierarchyTableElementDraft draft, RectTransform _parentRectTransform)
+	public virtual void UseDraft (GUIHierarchyTableElementDraft draft, RectTransform _parentRectTransform)
 	{
 		this.parentRectTransform = _parentRectTransform;
 		this.UseDraft(draft);
@@ -227,7 +227,7 @@ public class GUIHierarchyTableElement : GUIHierarchyElement
 	/// <summary>
 	/// Copies only the style and size fields. Children are handled by overrides such as the row's.
 	/// </summary>
-	public override void UseDraft (GUIHierarchyTableElementDraft draft)
+	public virtual void UseDraft (GUIHierarchyTableElementDraft draft)
 	{
 		this.type = draft.type;
 		this.index = draft.index;
@@ -241,11 +241,11 @@ public class GUIHierarchyTableElement : GUIHierarchyElement
 		this.UpdateName();
 	}
 	
-	public override void UpdateResources()
+	public virtual void UpdateResources()
 	{
 	}
 	
-	public override Color GetTextColor()
+	public virtual Color GetTextColor()
 	{
 		// Comparison is exact, so a colour equal to Color.clear falls through to the parent.
 		if(this.textColor != Color.clear)
@@ -259,7 +259,7 @@ public class GUIHierarchyTableElement : GUIHierarchyElement
 		return Color.clear;
 	}
 	
-	public override string GetNodeText(XMLNode _node)
+	public virtual string GetNodeText(XMLNode _node)
 	{
 		for(int i=0; i<_node.attributeNames.Length; i++)
 		{
@@ -273,7 +273,7 @@ public class GUIHierarchyTableElement : GUIHierarchyElement
 		return string.Empty;
 	}
 	
-	public override Color GetBackgroundColor()
+	public virtual Color GetBackgroundColor()
 	{
 		if(this.backgroundColor != Color.clear)
 		{
@@ -286,7 +286,7 @@ public class GUIHierarchyTableElement : GUIHierarchyElement
 		return Color.clear;
 	}
 	
-	public override Color GetGridColor()
+	public virtual Color GetGridColor()
 	{
 		if(this.gridColor != Color.clear)
 		{
@@ -304,37 +304,37 @@ public class GUIHierarchyTableElement : GUIHierarchyElement
 		return this.layoutElement;
 	}
 	
-	public override int GetChildrenCount()
+	public virtual int GetChildrenCount()
 	{
 		return 0;
 	}
 	
-	public override float GetPreferredWidth()
+	public virtual float GetPreferredWidth()
 	{
 		return -1;
 	}
 	
-	public override float GetPreferredHeight(bool maximize)
+	public virtual float GetPreferredHeight(bool maximize)
 	{
 		return -1;
 	}
 	
-	public override float GetPreferredHeight()
+	public virtual float GetPreferredHeight()
 	{
 		return -1;
 	}
 	
-	public override float GetColumnWidth(GUIHierarchyTableCell cell, int columnIdex)
+	public virtual float GetColumnWidth(GUIHierarchyTableCell cell, int columnIdex)
 	{
 		return this.cellWidth;
 	}
 	
-	public override float GetColumnWidth(int columnIdex)
+	public virtual float GetColumnWidth(int columnIdex)
 	{
 		return this.cellWidth;
 	}
 	
-	public override int GetIndex(GUIHierarchyTableElement element)
+	public virtual int GetIndex(GUIHierarchyTableElement element)
 	{
 		return -1;
 	}

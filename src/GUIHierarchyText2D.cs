@@ -81,7 +81,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		base.Start();
 	}
 
-	public override bool ScreenPositionChanged() {
+	public virtual bool ScreenPositionChanged() {
 		bool hasChanged = false;
 		// Compared at a tenth of a pixel so sub-0.1 jitter does not count as movement.
 		if(Mathf.Round(screenPosition.x * 10) != Mathf.Round(lastScreenPosition.x * 10) || Mathf.Round(screenPosition.y * 10) != Mathf.Round(lastScreenPosition.y * 10)) {
@@ -91,7 +91,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 	}
 
 	// Gets called from the Update method.
-	public override void UpdatePosition() {
+	public virtual void UpdatePosition() {
 		// Screen coordinates are divided by the canvas scale factor to get local canvas units; a
 		// world-space canvas instead projects through its camera.
 		relativePositionVector3 = new Vector3(screenPosition.x / manager.GetScaleFactor(), screenPosition.y / manager.GetScaleFactor());
@@ -171,7 +171,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		}
 	}
 	
-	public override bool ScaleFactorChanged() {
+	public virtual bool ScaleFactorChanged() {
 		scaleFactorChanged = false;
 		// Reports true only on the first call after a change, since lastScaleFactor is updated on
 		// every call.
@@ -182,11 +182,11 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		return scaleFactorChanged;
 	}
 
-	public override RectOffset GetBackgroundPadding() {
+	public virtual RectOffset GetBackgroundPadding() {
 		return (new RectOffset(defaultBackgroundPadding.left, defaultBackgroundPadding.right, defaultBackgroundPadding.top, defaultBackgroundPadding.bottom));
 	}
 	
-	public override void SetDefaultBackgroundPadding(RectOffset _defaultBackgroundPadding) {
+	public virtual void SetDefaultBackgroundPadding(RectOffset _defaultBackgroundPadding) {
 		defaultBackgroundPadding = _defaultBackgroundPadding;
 
 		if(textButton != null) {
@@ -201,7 +201,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		}
 	}
 
-	public override void UpdateSelectionVisibility() {
+	public virtual void UpdateSelectionVisibility() {
 		if(selection != null) {
 			if(selectionVisibility != selection.visibility) {
 				// Only change the value if the difference is big enough (if it is smaller, just set it to whatever to get exactly to 1 or 0.
@@ -269,11 +269,11 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		return readyToInitialize;
 	}
 	
-	public override void ClearTextToShareSiblingIndexWith() {
+	public virtual void ClearTextToShareSiblingIndexWith() {
 		textsToShareSiblingIndexWith = new GUIHierarchyText2D[0];
 	}
 	
-	public override void AddTextToShareSiblingIndexWith(GUIHierarchyText2D _text2D) {
+	public virtual void AddTextToShareSiblingIndexWith(GUIHierarchyText2D _text2D) {
 		int i = 0;
 		bool found = false;
 		for(i = 0; i < textsToShareSiblingIndexWith.Length; i++) {
@@ -288,7 +288,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		}
 	}
 	
-	public override void RemoveTextToShareSiblingIndexWith(GUIHierarchyText2D _text2D) {
+	public virtual void RemoveTextToShareSiblingIndexWith(GUIHierarchyText2D _text2D) {
 		int i = 0;
 		bool found = false;
 		tempHierarchyText2DArray = new GUIHierarchyText2D[0];
@@ -320,12 +320,12 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		}
 	}
 	
-	public override bool IsMirrorGUIHierarchyText2D() {
+	public virtual bool IsMirrorGUIHierarchyText2D() {
 		return isMirrorGUIHierarchyText2D;
 	}
 
 	// Called when we are checking which text they are connected to
-	public override void SetText2DReference() {
+	public virtual void SetText2DReference() {
 		// Only the main copy registers itself on the text, so the text keeps a reference to it and
 		// not to the mirror.
 		if(text2D != null && isMirrorGUIHierarchyText2D == false) {
@@ -507,7 +507,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		selection.SetLayoutElement(selection.layoutElementSettings);
 	}
 
-	public override void AddSecondaryFunction(Texture2D enabledIcon, Texture2D disabledIcon, HorizontalAlign align, GameObject callbackGameObject) {
+	public virtual void AddSecondaryFunction(Texture2D enabledIcon, Texture2D disabledIcon, HorizontalAlign align, GameObject callbackGameObject) {
 		GUIHierarchyButton secondaryFunctionIcon = manager.CreateGUIHierarchyButton("newSecondaryFunctionIcon_" + secondaryFunctionIcons.Length, rectTransform, string.Empty, "EMPTY");
 		secondaryFunctionIcon.SetClickCallbackObject(callbackGameObject);
 		
@@ -543,7 +543,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		}
 	}
 
-	public override void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault) {
+	public virtual void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault) {
 		layoutDefault = _layoutDefault;
 
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
@@ -567,17 +567,17 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		base.UpdateLayoutOrientation();
 	}
 
-	public override void SetTextButtonCallbackGameObject(GameObject _textButtonCallbackGameObject) {
+	public virtual void SetTextButtonCallbackGameObject(GameObject _textButtonCallbackGameObject) {
 		textButtonCallbackGameObject = _textButtonCallbackGameObject;
 	}
 
-	public override void SetTextAlpha() {
+	public virtual void SetTextAlpha() {
 		if(textButton != null && textButton.label != null) {
 			SetTextAlpha(textButton.label.visibility);
 		}
 	}
 	
-	public override void SetTextAlpha(float alpha) {
+	public virtual void SetTextAlpha(float alpha) {
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
 			mirrorGUIHierarchyText2D.SetTextAlpha(alpha);
 		}
@@ -623,13 +623,13 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		}
 	}
 	
-	public override void SetTextColor() {
+	public virtual void SetTextColor() {
 		if(textButton != null && textButton.label != null && textButton.label.text != null) {
 			SetTextColor(textButton.label.text.color);
 		}
 	}
 	
-	public override void SetTextColor(Color color) {
+	public virtual void SetTextColor(Color color) {
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
 			mirrorGUIHierarchyText2D.SetTextColor(color);
 		}
@@ -643,13 +643,13 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		SetTextAlpha(color.a);
 	}
 
-	public override void SetBackgroundAlpha() {
+	public virtual void SetBackgroundAlpha() {
 		if(textButton != null) {
 			SetBackgroundAlpha(textButton.visibility);
 		}
 	}
 
-	public override void SetBackgroundAlpha(float alpha) {
+	public virtual void SetBackgroundAlpha(float alpha) {
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
 			mirrorGUIHierarchyText2D.SetBackgroundAlpha(alpha);
 		}
@@ -665,13 +665,13 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		UpdateSelectionVisibility();
 	}
 
-	public override void SetBackgroundColor() {
+	public virtual void SetBackgroundColor() {
 		if(textButton != null && textButton.image != null) {
 			SetBackgroundColor(textButton.image.color);
 		}
 	}
 
-	public override void SetBackgroundColor(Color color) {
+	public virtual void SetBackgroundColor(Color color) {
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
 			mirrorGUIHierarchyText2D.SetBackgroundColor(color);
 		}
@@ -698,17 +698,17 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		UpdateSelectionVisibility();
 	}
 
-	public override void SetHint(string _hint) {
+	public virtual void SetHint(string _hint) {
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
 			mirrorGUIHierarchyText2D.SetHint(_hint);
 		}
 	}
 
-	public override void SetHintColor() {
+	public virtual void SetHintColor() {
 		SetHintColor(Color.clear);
 	}
 
-	public override void SetHintColor(Color color) {
+	public virtual void SetHintColor(Color color) {
 		// A hidden hint button keeps a near-zero alpha of 0.01 instead of 0, so it stays active
 		// and can still receive clicks while looking invisible.
 		if(hint != null && useHiddenHintButton == true) {
@@ -733,11 +733,11 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		}
 	}
 	
-	public override void SetSelectionAlpha() {
+	public virtual void SetSelectionAlpha() {
 		SetSelectionAlpha(0);
 	}
 
-	public override void SetSelectionAlpha(float alpha) {
+	public virtual void SetSelectionAlpha(float alpha) {
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
 			mirrorGUIHierarchyText2D.SetSelectionAlpha(alpha);
 		}
@@ -753,23 +753,23 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		}
 	}
 
-	public override void SetFlagAlpha() {
+	public virtual void SetFlagAlpha() {
 	}
 	
-	public override void SetFlagAlpha(float alpha) {
+	public virtual void SetFlagAlpha(float alpha) {
 	}
 
-	public override void SetLinkAlpha() {
+	public virtual void SetLinkAlpha() {
 	}
 	
-	public override void SetLinkAlpha(float alpha) {
+	public virtual void SetLinkAlpha(float alpha) {
 	}
 
-	public override void SetHintAlpha() {
+	public virtual void SetHintAlpha() {
 		SetHintAlpha(0f);
 	}
 
-	public override void SetHintAlpha(float alpha) {
+	public virtual void SetHintAlpha(float alpha) {
 		// Same 0.01 floor as SetHintColor; a value of exactly 0 would deactivate the hint object
 		// below and disable its clicks.
 		if(hint != null && useHiddenHintButton == true) {
@@ -798,19 +798,19 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		}
 	}
 
-	public override void SetMirrorGUIHierarchyText2D() {
+	public virtual void SetMirrorGUIHierarchyText2D() {
 		isMirrorGUIHierarchyText2D = true;
 	}
 	
-	public override void SetMirrorGUIHierarchyText2D(GUIHierarchyText2D _mirrorGUIHierarchyText2D) {
+	public virtual void SetMirrorGUIHierarchyText2D(GUIHierarchyText2D _mirrorGUIHierarchyText2D) {
 		mirrorGUIHierarchyText2D = _mirrorGUIHierarchyText2D;
 	}
 	
-	public override GUIHierarchyText2D GetMirrorGUIHierarchyText2D() {
+	public virtual GUIHierarchyText2D GetMirrorGUIHierarchyText2D() {
 		return mirrorGUIHierarchyText2D;
 	}
 
-	public override void UpdateImageComponent(GUIHierarchyImage guiHierarchyImage) {
+	public virtual void UpdateImageComponent(GUIHierarchyImage guiHierarchyImage) {
 		if(guiHierarchyImage.visibility > 0) {
 			if(guiHierarchyImage.image.enabled == false) {
 				guiHierarchyImage.image.enabled = true;
@@ -822,7 +822,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		}
 	}
 
-	public override float GetVisibility() {
+	public virtual float GetVisibility() {
 		float visibility = 0;
 		// Visibility is the larger of selection and background, so a selected text counts as
 		// visible even with no background.
@@ -835,7 +835,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		return visibility;
 	}
 
-	public override void UpdateImageComponent(GUIHierarchyLabel guiHierarchyLabel) {
+	public virtual void UpdateImageComponent(GUIHierarchyLabel guiHierarchyLabel) {
 		// Labels under the inactive-text wrapper keep their Text enabled even at zero visibility.
 		if(guiHierarchyLabel.visibility > 0 || rectTransform.parent == layoutDefault.inactiveText2DWrapper.transform) {
 			if(guiHierarchyLabel.text.enabled == false) {
@@ -879,7 +879,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		SetHintAlpha();
 	}
 
-	public override void SetFontSize(int _fontSize) {
+	public virtual void SetFontSize(int _fontSize) {
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
 			mirrorGUIHierarchyText2D.SetFontSize(_fontSize);
 		}
@@ -890,26 +890,26 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		}
 	}
 	
-	public override void SetFontStyle(FontStyle _fontStyle) {
+	public virtual void SetFontStyle(FontStyle _fontStyle) {
 	}
 
-	public override void SetDepth(float _depth) {
+	public virtual void SetDepth(float _depth) {
 	}
 
-	public override void SetAlignment(TextAlignment _alignment) {
+	public virtual void SetAlignment(TextAlignment _alignment) {
 	}
 	
-	public override void SetFont(Font _font) {
+	public virtual void SetFont(Font _font) {
 	}
 	
-	public override void SetLineSpacing(float _lineSpacing) {
+	public virtual void SetLineSpacing(float _lineSpacing) {
 		
 	}
 
-	public override void SetFlagTexture(Texture2D texture) {
+	public virtual void SetFlagTexture(Texture2D texture) {
 	}
 	
-	public override void SetLanguageMode(TextLanguageMode _languageMode) {
+	public virtual void SetLanguageMode(TextLanguageMode _languageMode) {
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
 			mirrorGUIHierarchyText2D.SetLanguageMode(_languageMode);
 		}
@@ -926,13 +926,13 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		}
 	}
 	
-	public override void SetBackgroundTexture(Texture2D texture) {
+	public virtual void SetBackgroundTexture(Texture2D texture) {
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
 			mirrorGUIHierarchyText2D.SetBackgroundTexture(texture);
 		}
 	}
 
-	public override void SetLayer(int _layer) {
+	public virtual void SetLayer(int _layer) {
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
 			mirrorGUIHierarchyText2D.SetLayer(_layer);
 		}
@@ -947,7 +947,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		if(selection != null) selection.gameObject.layer = _layer;
 	}
 
-	public override void SetTextEnabled(bool _enabled) {
+	public virtual void SetTextEnabled(bool _enabled) {
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
 			mirrorGUIHierarchyText2D.SetTextEnabled(_enabled);
 		}
@@ -955,7 +955,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		isTextEnabled = _enabled;
 	}
 	
-	public override void SetBackgroundEnabled(bool _enabled) {
+	public virtual void SetBackgroundEnabled(bool _enabled) {
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
 			mirrorGUIHierarchyText2D.SetBackgroundEnabled(_enabled);
 		}
@@ -982,7 +982,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		}
 	}
 	
-	public override void SetSelectionEnabled(bool _enabled) {
+	public virtual void SetSelectionEnabled(bool _enabled) {
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
 			mirrorGUIHierarchyText2D.SetSelectionEnabled(_enabled);
 		}
@@ -990,7 +990,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		isSelectionEnabled = _enabled;
 	}
 	
-	public override void SetFlagEnabled(bool _enabled) {
+	public virtual void SetFlagEnabled(bool _enabled) {
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
 			mirrorGUIHierarchyText2D.SetFlagEnabled(_enabled);
 		}
@@ -998,7 +998,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		isFlagEnabled = _enabled;
 	}
 	
-	public override void SetHintEnabled(bool _enabled) {
+	public virtual void SetHintEnabled(bool _enabled) {
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
 			mirrorGUIHierarchyText2D.SetHintEnabled(_enabled);
 		}
@@ -1006,11 +1006,11 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		isHintEnabled = _enabled;
 	}
 	
-	public override void SetSelectedState(TextSelectedState state) {
+	public virtual void SetSelectedState(TextSelectedState state) {
 		SetSelectedState(state, false);
 	}
 	
-	public override void SetSelectedState(TextSelectedState state, bool forceUpdate) {
+	public virtual void SetSelectedState(TextSelectedState state, bool forceUpdate) {
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
 			mirrorGUIHierarchyText2D.SetSelectedState(state);
 		}
@@ -1039,7 +1039,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		}
 	}
 
-	public override void SetGUIHierarchyHint(GUIHierarchyHint _guiHierarchyHint) {
+	public virtual void SetGUIHierarchyHint(GUIHierarchyHint _guiHierarchyHint) {
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
 			mirrorGUIHierarchyText2D.SetGUIHierarchyHint(_guiHierarchyHint);
 		}
@@ -1047,7 +1047,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		this.guiHierarchyHint = _guiHierarchyHint;
 	}
 	
-	public override void SetText2D(kText2D _text2D) {
+	public virtual void SetText2D(kText2D _text2D) {
 		if(mirrorGUIHierarchyText2D != null && isMirrorGUIHierarchyText2D == false) {
 			mirrorGUIHierarchyText2D.SetText2D(_text2D);
 		}
@@ -1056,7 +1056,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 	}
 
 	// Used to calculate rectangle for main text2d and it's mirror... depending on visibility
-	public override Rect CalculateRect() {
+	public virtual Rect CalculateRect() {
 		Rect _rect = new Rect(0, 0, 0, 0);
 		if(textButton) {
 			if(text2D.GetHiddenState() != TextHiddenState.Hidden) {
@@ -1097,7 +1097,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		return _rect;
 	}
 
-	public override Rect GetRectForHint() {
+	public virtual Rect GetRectForHint() {
 		return GetRect(); // DISABLE HOVER MARGIN
 	}
 	
@@ -1124,7 +1124,7 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		return rect;
 	}
 	
-	public override void OnPointerEnter(PointerEventData eventData) {
+	public virtual void OnPointerEnter(PointerEventData eventData) {
 		// A mirror copy only reports hovers in VR mode, so outside VR a single enter/exit pair
 		// reaches the manager per text.
 		if(layoutDefault.GetVRMode() || !isMirrorGUIHierarchyText2D) {
@@ -1133,20 +1133,20 @@ public class GUIHierarchyText2D : GUIHierarchyElement, IPointerEnterHandler, IPo
 		}
 	}
 	
-	public override void OnPointerExit(PointerEventData eventData) {
+	public virtual void OnPointerExit(PointerEventData eventData) {
 		if(layoutDefault.GetVRMode() || !isMirrorGUIHierarchyText2D) {
 			// If we have a manager, then register it.
 			if (manager != null) manager.RegisterPointerExit(this, eventData);
 		}
     }
 
-    public override void OnPointerEnter(object[] parameters) {
+    public virtual void OnPointerEnter(object[] parameters) {
 	}
 	
-	public override void OnPointerExit(object[] parameters) {
+	public virtual void OnPointerExit(object[] parameters) {
 	}
 
-	public override void OnButtonClick(object[] parameters) {
+	public virtual void OnButtonClick(object[] parameters) {
 		// parameters must hold the PointerEventData at index 0 and the clicked GUIHierarchyButton
 		// at index 1; other shapes throw on the casts.
 		PointerEventData eventData = (PointerEventData)parameters[0];

@@ -98,7 +98,7 @@ public class GUIHierarchyThumbnail : GUIHierarchyGraphic {
 		}
 	}
 	
-	public override void UpdateControlButton() {
+	public virtual void UpdateControlButton() {
 		if (layoutDefault != null && layoutDefault.controlBar != null) {
 			int i = 0;
 			for (i = 0; i < layoutDefault.controlBar.buttons.Length; i++) if (RuntimeServices.EqualityOperator(layoutDefault.controlBar.buttons[i].controlButtonStruct, controlButtonStruct)) {
@@ -150,7 +150,7 @@ public class GUIHierarchyThumbnail : GUIHierarchyGraphic {
 		this.InitializeAnimationStateData();
 	}
 	
-	public override void GetAnimationClips() {
+	public virtual void GetAnimationClips() {
 		if ((bool)manager && (bool)manager.assetDatabase && manager.assetDatabase.animationClips != null) {
 			// Clips set in the Inspector take precedence; only empty slots are filled from the
 			// asset database.
@@ -234,15 +234,15 @@ public class GUIHierarchyThumbnail : GUIHierarchyGraphic {
 		base.SetManager();
 	}
 	
-	public override void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault) {
+	public virtual void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault) {
 		this.layoutDefault = _layoutDefault;
 	}
 	
-	public override void SetVirtualScreen(GUIHierarchyVirtualScreen _virtualScreen) {
+	public virtual void SetVirtualScreen(GUIHierarchyVirtualScreen _virtualScreen) {
 		this.virtualScreen = _virtualScreen;
 	}
 	
-	public override void SetThumbnailManager(GUIHierarchyThumbnailManager _thumbnailManager) {
+	public virtual void SetThumbnailManager(GUIHierarchyThumbnailManager _thumbnailManager) {
 		this.thumbnailManager = _thumbnailManager;
 	}
 	
@@ -266,11 +266,11 @@ public class GUIHierarchyThumbnail : GUIHierarchyGraphic {
 		base.UpdateLayoutOrientation();
 	}
 	
-	public override void RegisterPointerEnter(GUIHierarchyElement hierarchyElement, UnityEngine.EventSystems.PointerEventData eventData) {
+	public virtual void RegisterPointerEnter(GUIHierarchyElement hierarchyElement, UnityEngine.EventSystems.PointerEventData eventData) {
 		layoutDefault.RegisterPointerEnter(this, eventData);
 	}
 	
-	public override void RegisterPointerExit(GUIHierarchyElement hierarchyElement, UnityEngine.EventSystems.PointerEventData eventData) {
+	public virtual void RegisterPointerExit(GUIHierarchyElement hierarchyElement, UnityEngine.EventSystems.PointerEventData eventData) {
 		layoutDefault.RegisterPointerExit(this, eventData);
 	}
 	
@@ -281,7 +281,7 @@ public class GUIHierarchyThumbnail : GUIHierarchyGraphic {
 		base.SetActive(_active);
 	}
 	
-	public override void SetPosition(RectTransform targetRectTransform) {
+	public virtual void SetPosition(RectTransform targetRectTransform) {
 		Vector2 pos = new Vector2();
 		
 		targetRectTransform.GetWorldCorners(worldCorners);
@@ -304,7 +304,7 @@ public class GUIHierarchyThumbnail : GUIHierarchyGraphic {
 		Show(transitionDuration);
 	}
 	
-	public override void Show(float transitionDuration) {
+	public virtual void Show(float transitionDuration) {
 		if (InTestMode()) Debug.Log("Show(transitionDuration : float);");
 		
 		if (!animationClipsGot) GetAnimationClips();
@@ -312,12 +312,12 @@ public class GUIHierarchyThumbnail : GUIHierarchyGraphic {
 		UpdateVisibility();
 	}
 	
-	public override void Hide() {
+	public virtual void Hide() {
 		if (!animationClipsGot) GetAnimationClips();
 		Hide(transitionDuration);
 	}
 	
-	public override void Hide(float transitionDuration) {
+	public virtual void Hide(float transitionDuration) {
 		if (InTestMode()) Debug.Log("Hide(transitionDuration : float);");
 		
 		if (!animationClipsGot) GetAnimationClips();

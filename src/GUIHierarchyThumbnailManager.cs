@@ -62,7 +62,7 @@ public class GUIHierarchyThumbnailManager : GUIHierarchyElement {
 		base.InitializeHierarchy();
 	}
 	
-	public override void AddThumbnail(ControlButtonStruct controlButtonStruct) {
+	public virtual void AddThumbnail(ControlButtonStruct controlButtonStruct) {
 		// In VR headset mode no thumbnails are made.
 		if (!kGlobals.vrHeadsetMode) {
 			thumbnails = (GUIHierarchyThumbnail[])RuntimeServices.AddArrays(typeof(GUIHierarchyThumbnail), thumbnails, new GUIHierarchyThumbnail[] { CreateThumbnail (controlButtonStruct) });
@@ -74,7 +74,7 @@ public class GUIHierarchyThumbnailManager : GUIHierarchyElement {
 		}
 	}
 
-	public override GUIHierarchyThumbnail CreateThumbnail(ControlButtonStruct controlButtonStruct) {
+	public virtual GUIHierarchyThumbnail CreateThumbnail(ControlButtonStruct controlButtonStruct) {
 		// Returns null without a manager, and AddThumbnail then adds that null to the list.
 		if (manager) {
 			GUIHierarchyThumbnail thumbnail = (GUIHierarchyThumbnail) manager.CreateUIElement("thumbnail_" + controlButtonStruct.id, layoutDefault.controlBar.transform, null).gameObject.AddComponent(typeof(GUIHierarchyThumbnail));
@@ -101,11 +101,11 @@ public class GUIHierarchyThumbnailManager : GUIHierarchyElement {
 		base.SetManager();
 	}
 
-	public override void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault) {
+	public virtual void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault) {
 		this.layoutDefault = _layoutDefault;
 	}
 	
-	public override void SetVirtualScreen(GUIHierarchyVirtualScreen _virtualScreen) {
+	public virtual void SetVirtualScreen(GUIHierarchyVirtualScreen _virtualScreen) {
 		this.virtualScreen = _virtualScreen;
 	}
 	
@@ -129,11 +129,11 @@ public class GUIHierarchyThumbnailManager : GUIHierarchyElement {
 		base.UpdateLayoutOrientation();
 	}
 	
-	public override void RegisterPointerEnter(GUIHierarchyElement hierarchyElement, UnityEngine.EventSystems.PointerEventData eventData) {
+	public virtual void RegisterPointerEnter(GUIHierarchyElement hierarchyElement, UnityEngine.EventSystems.PointerEventData eventData) {
 		layoutDefault.RegisterPointerEnter(this, eventData);
 	}
 	
-	public override void RegisterPointerExit(GUIHierarchyElement hierarchyElement, UnityEngine.EventSystems.PointerEventData eventData) {
+	public virtual void RegisterPointerExit(GUIHierarchyElement hierarchyElement, UnityEngine.EventSystems.PointerEventData eventData) {
 		layoutDefault.RegisterPointerExit(this, eventData);
 	}
 	

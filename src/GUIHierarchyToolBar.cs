@@ -136,7 +136,7 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 
 		UpdateMaximumSkinSize ();
 	}
-	public override void UpdateMaximumSkinSize ()
+	public virtual void UpdateMaximumSkinSize ()
 	{
 		if(toolIconsWrapper != null)
 		{
@@ -156,7 +156,7 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 			}
 		}
 	}
-	public override void GetTitleText ()
+	public virtual void GetTitleText ()
 	{
 		if(title && k.toolBar)
 		{
@@ -174,7 +174,7 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 
 		PlayAnimationClip (animationClipOpen, transitionDuration);
 	}
-	public override void Hide ()
+	public virtual void Hide ()
 	{
 		PlayAnimationClip (animationClipClose, transitionDuration);
 	}
@@ -245,7 +245,7 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 
 		InitializeAnimationStateData ();
 	}
-	public override void GetAnimationClips ()
+	public virtual void GetAnimationClips ()
 	{
 		if(manager && manager.assetDatabase && manager.assetDatabase.animationClips != null)
 		{
@@ -428,11 +428,11 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 		manager = _manager;
 		SetManager ();
 	}
-	public override bool GetHoverState ()
+	public virtual bool GetHoverState ()
 	{
 		return hoverState;
 	}
-	public override void SetHoverState (bool _hoverState)
+	public virtual void SetHoverState (bool _hoverState)
 	{
 		hoverState = _hoverState;
 	}
@@ -446,7 +446,7 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 				buttons[index].SetManager (manager);
 		}
 	}
-	public override void SetLayoutDefault (GUIHierarchyLayoutDefault _layoutDefault)
+	public virtual void SetLayoutDefault (GUIHierarchyLayoutDefault _layoutDefault)
 	{
 		layoutDefault = _layoutDefault;
 	}
@@ -454,7 +454,7 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 	{
 		base.SetupAutoLayout ();
 	}
-	public override void BeforeUpdateAutoLayout ()
+	public virtual void BeforeUpdateAutoLayout ()
 	{}
 	public override void UpdateAutoLayout ()
 	{
@@ -481,7 +481,7 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 	/// This rebuilds the button list from scratch from the tool button definitions. The buttons are
 	/// then ordered by their declared order, and their layout positions are refreshed.
 	/// </summary>
-	public override void InitializeButtons ()
+	public virtual void InitializeButtons ()
 	{
 		int index;
 		buttons = new GUIHierarchyIcon[0];
@@ -501,7 +501,7 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 
 		AddRectTransformOrder (rectTransformOrder);
 	}
-	public override GUIHierarchyToolButton GetButton (string id)
+	public virtual GUIHierarchyToolButton GetButton (string id)
 	{
 		for(int index = 0; index < buttons.Length; index++)
 					if(((GUIHierarchyToolButton)buttons[index]).toolButtonStruct.id == id)
@@ -509,18 +509,18 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 
 		return null;
 	}
-	public override void AddButton (ToolButtonStruct _toolButtonStruct)
+	public virtual void AddButton (ToolButtonStruct _toolButtonStruct)
 	{
 		buttons = (GUIHierarchyIcon[])(object)RuntimeServices.AddArrays(typeof(GUIHierarchyIcon), buttons, new GUIHierarchyIcon[]{CreateButton(_toolButtonStruct) as GUIHierarchyIcon});
 	}
-	public override GUIHierarchyToolButton CreateButton (ToolButtonStruct _toolButtonStruct)
+	public virtual GUIHierarchyToolButton CreateButton (ToolButtonStruct _toolButtonStruct)
 	{
 		// The button name joins a padded index with the button id. For example, the third button
 		// with the id "Volume" would be named "button_02(Volume)", assuming GetIndex pads the
 		// index to two digits.
 		return CreateButton("button_" + manager.GetIndex(buttons.Length, 2) + "(" + _toolButtonStruct.id + ")", toolIconsWrapper.transform, _toolButtonStruct);
 	}
-	public override GUIHierarchyToolButton CreateButton (string name, Transform parent, ToolButtonStruct _toolButtonStruct)
+	public virtual GUIHierarchyToolButton CreateButton (string name, Transform parent, ToolButtonStruct _toolButtonStruct)
 	{
 		GUIHierarchyToolButton _iconReturn = null;
 
@@ -593,13 +593,13 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 
 		return _iconReturn;
 	}
-	public override void AddIcon (GUIHierarchyIcon icon)
+	public virtual void AddIcon (GUIHierarchyIcon icon)
 	{
 		buttons = (GUIHierarchyIcon[])(object)RuntimeServices.AddArrays(typeof(GUIHierarchyIcon), buttons, new GUIHierarchyIcon[]{icon});
 		((GUIHierarchyElement)icon).SetParent(toolIconsWrapper.rectTransform);
 		UpdateIconSiblingIndex ();
 	}
-	public override void UpdateIconSiblingIndex ()
+	public virtual void UpdateIconSiblingIndex ()
 	{
 		int index;
 		// Each icon's sibling index is its declared order, so the order values decide the
@@ -607,7 +607,7 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 		for(index = 0; index < buttons.Length; index++)
 			buttons[index].SetSiblingIndex (buttons[index].iconOrder);
 	}
-	public override void RemoveIcon (GUIHierarchyIcon icon)
+	public virtual void RemoveIcon (GUIHierarchyIcon icon)
 	{
 		int index;
 		GUIHierarchyIcon[] buttonsTemp = new GUIHierarchyIcon[0];
@@ -620,7 +620,7 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 
 		buttons = buttonsTemp;
 	}
-	public override void UpdateToolBarDisplayMode ()
+	public virtual void UpdateToolBarDisplayMode ()
 	{
 		// The narrow layout needs both a portrait screen and a bar too small for the icons plus
 		// the full title. A landscape screen always falls back to wide, whatever the bar width.
@@ -734,7 +734,7 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 			}
 		}
 	}
-	public override void UpdateTitleMask ()
+	public virtual void UpdateTitleMask ()
 	{
 		if(titleMask && toolIconsWrapper && closeButton)
 		{
@@ -782,7 +782,7 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 			}
 		}
 	}
-	public override void OnPointerEnter(PointerEventData eventData)
+	public virtual void OnPointerEnter(PointerEventData eventData)
 	{
 		if(eventData != null && eventData.button != PointerEventData.InputButton.Left)
 		{} //Any special action conditions
@@ -792,7 +792,7 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 		if(manager != null)
 			manager.RegisterPointerEnter (this, eventData);
 	}
-	public override void OnPointerExit(PointerEventData eventData)
+	public virtual void OnPointerExit(PointerEventData eventData)
 	{
 		if(eventData != null && eventData.button != PointerEventData.InputButton.Left)
 		{} //Any special action conditions
@@ -802,17 +802,17 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 		if(manager != null)
 			manager.RegisterPointerExit (this, eventData);
 	}
-	public override void OnPointerClick(PointerEventData eventData)
+	public virtual void OnPointerClick(PointerEventData eventData)
 	{
 		if(manager != null)
 			manager.RegisterPointerClick (this, eventData);
 	}
-	public override void OnPointerDown(PointerEventData eventData)
+	public virtual void OnPointerDown(PointerEventData eventData)
 	{
 		// Unlike the other pointer handlers, this one does not check for a missing manager.
 		manager.RegisterPointerDown (this, eventData);
 	}
-	public override void OnButtonClick (object[] @params)
+	public virtual void OnButtonClick (object[] @params)
 	{
         // The parameters are expected as the pointer event followed by the button that was
         // clicked.
@@ -830,13 +830,13 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 		if(buttonClicked == bundleButtonForward)
                     k.service.SendMessageToRenderPlayer ("LoadNextBundle");
 	}
-	public override bool IsMouseOver ()
+	public virtual bool IsMouseOver ()
 	{
 		return hoverState;
 	}
-	public override void OnReady ()
+	public virtual void OnReady ()
 	{}
-	public override void OnLanguageChanged (object[] @params)
+	public virtual void OnLanguageChanged (object[] @params)
 	{
 		// The parameters carry the previous and the new language codes. Only the title text is
 		// refreshed in response.

@@ -31,7 +31,7 @@ public override void Start()
     base.Start();
 }
 
-public override void SetPageControl()
+public virtual void SetPageControl()
 {
     // Ids other than the four page ids mark the control as set at once; the four page ids leave
     // pageControlSet to be changed elsewhere, so Update keeps calling this until that happens.
@@ -108,7 +108,7 @@ public override void Update()
 /// The slider takes a 0..1 position while sliderValue caches the setting's own value, so the two
 /// are set from different sources.
 /// </summary>
-public override void UpdateSlider(float normalizedValue)
+public virtual void UpdateSlider(float normalizedValue)
 {
     if (!RuntimeServices.EqualityOperator(toolButtonStruct, null) && this.slider != null && this.slider.slider != null)
     {
@@ -121,7 +121,7 @@ public override void UpdateSlider(float normalizedValue)
 /// Writes the setting first, then raises the change event with the new value so listeners see the
 /// updated struct.
 /// </summary>
-public override void UpdateSettings(float transformedValue)
+public virtual void UpdateSettings(float transformedValue)
 {
     if (!RuntimeServices.EqualityOperator(toolButtonStruct, null) && this.slider != null && this.slider.slider != null)
     {
@@ -135,7 +135,7 @@ public override void UpdateSettings(float transformedValue)
 /// Maps the slider's 0..1 position into the setting's range; with min 10, max 50 and position 0.25
 /// this gives 10 + 40 * 0.25 = 20.
 /// </summary>
-public override void UpdateTransformedValue()
+public virtual void UpdateTransformedValue()
 {
     if (!RuntimeServices.EqualityOperator(toolButtonStruct, null) && this.slider != null && this.slider.slider != null)
     {
@@ -147,7 +147,7 @@ public override void UpdateTransformedValue()
 /// Inverse of the transformed value: value 20 in 10..50 gives (20 - 10) / 40 = 0.5. If sliderMax
 /// equals sliderMin the float division yields NaN or infinity.
 /// </summary>
-public override void UpdateNormalizedValue()
+public virtual void UpdateNormalizedValue()
 {
     if (!RuntimeServices.EqualityOperator(toolButtonStruct, null) && this.slider != null && this.slider.slider != null)
     {
@@ -155,7 +155,7 @@ public override void UpdateNormalizedValue()
     }
 }
 
-public override float GetSettingsValue()
+public virtual float GetSettingsValue()
 {
     return !RuntimeServices.EqualityOperator(toolButtonStruct, null) ? toolButtonStruct.sliderValue : 0;
 }
@@ -201,7 +201,7 @@ public override void SetManager()
     base.SetManager();
 }
 
-public override void SetToolBar(GUIHierarchyToolBar _toolBar)
+public virtual void SetToolBar(GUIHierarchyToolBar _toolBar)
 {
     this.toolBar = _toolBar;
 }
@@ -234,7 +234,7 @@ public override void UpdateLayoutOrientation()
 public override void OnClick()
 {
     base.OnClick();
-    this.kService.events.DoToolButtonClick(toolButtonStruct);
+    kService.events.DoToolButtonClick(toolButtonStruct);
 }
 
 /// <summary>
@@ -244,7 +244,7 @@ public override void OnClick()
 public override void OnPointerClick(PointerEventData eventData)
 {
     base.OnPointerClick(eventData);
-    this.kService.events.DoToolButtonClick(toolButtonStruct);
+    kService.events.DoToolButtonClick(toolButtonStruct);
     if (this.slider)
     {
         this.slider.SetSliderValue(toolButtonStruct.sliderValue);

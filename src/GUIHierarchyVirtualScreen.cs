@@ -50,7 +50,7 @@ public class GUIHierarchyVirtualScreen : GUIHierarchyImage , IPointerEnterHandle
 	    public override void UpdateAutoLayout () { base.UpdateAutoLayout(); }
 	    public override void ForceUpdateAutoLayout (GUIHierarchyLayoutChangeType changeType) { base.ForceUpdateAutoLayout(changeType); }
 	    public override void UpdateLayoutOrientation () { base.UpdateLayoutOrientation(); }
-	    public override void OnPointerDown(PointerEventData eventData) {
+	    public virtual void OnPointerDown(PointerEventData eventData) {
 			// Real time is used so that pausing or scaling game time does not change the click
 			// window.
 			downTime = Time.realtimeSinceStartup;
@@ -60,22 +60,22 @@ public class GUIHierarchyVirtualScreen : GUIHierarchyImage , IPointerEnterHandle
 	    /// <summary>
 	    /// Every pointer forwarder is a no-op until a manager is set.
 	    /// </summary>
-	    public override void OnScroll(PointerEventData eventData) {
+	    public virtual void OnScroll(PointerEventData eventData) {
 	        if (manager != null) manager.RegisterScroll(this, eventData);
 	    }
 
-	    public override void OnPointerClick(PointerEventData eventData) {
+	    public virtual void OnPointerClick(PointerEventData eventData) {
 			// A click only counts if it comes under one second (unscaled real time) after the last
 			// press, so long presses never reach the manager as clicks.
 			if(manager != null && (Time.realtimeSinceStartup - downTime) < 1)
 	        	manager.RegisterPointerClick(this, eventData);
 	    }
 
-	    public override void OnPointerEnter(PointerEventData eventData) {
+	    public virtual void OnPointerEnter(PointerEventData eventData) {
 	        if (manager != null) manager.RegisterPointerEnter(this, eventData);
 	    }
 
-	    public override void OnPointerExit(PointerEventData eventData) {
+	    public virtual void OnPointerExit(PointerEventData eventData) {
 	        if (manager != null) manager.RegisterPointerExit(this, eventData);
 	    }
 	}

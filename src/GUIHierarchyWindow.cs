@@ -152,10 +152,10 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 
 	protected bool doContentChangeInbound;
 
-	public override void AddContentHierarchyGraphic(GUIHierarchyGraphic hierarchyGraphic) {
+	public virtual void AddContentHierarchyGraphic(GUIHierarchyGraphic hierarchyGraphic) {
 		if (hierarchyGraphic != null) contentGraphic = (GUIHierarchyGraphic[])AddArrays(contentGraphic, new GUIHierarchyGraphic[]{ hierarchyGraphic });
 	}
-	public override void AddContentGraphic(Graphic contentGraphic) {
+	public virtual void AddContentGraphic(Graphic contentGraphic) {
 		if (contentGraphic != null) contentBaseGraphic = (Graphic[])AddArrays(contentBaseGraphic, new Graphic[]{ contentGraphic });
 	}
 
@@ -187,7 +187,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// <summary>
 	/// Finds the kWindow component on the custom window's object that is that custom window itself.
 	/// </summary>
-	public override void GetWindowReference() {
+	public virtual void GetWindowReference() {
 		if (customWindow) {
 			Component[] components = customWindow.gameObject.GetComponents(typeof(kWindow));
 
@@ -247,7 +247,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		}
 	}
 
-	public override void UpdateWindowContentIndex() {
+	public virtual void UpdateWindowContentIndex() {
 		if (windowContentIndex != lastWindowContentIndex) {
 			lastWindowContentIndex = windowContentIndex;
 
@@ -292,7 +292,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// The swap waits for the fade-out to finish and, when the fade-in delay is used, for that
 	/// countdown to finish too.
 	/// </summary>
-	public override void UpdateContentFading() {
+	public virtual void UpdateContentFading() {
 		if (contentChangeState == GUIHierarchyWindowContentChangeState.FadingOut && contentAnimationState == GUIHierarchyContentAnimationState.FadedOut) {
 			if (doContentChangeInbound) {
 				if (useContentFadeInDelay == false || (useContentFadeInDelay && contentFadeInDelay < 0)) {
@@ -318,7 +318,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		}
 	}
 
-	public override void SetAnchorPositionByAlignment() {
+	public virtual void SetAnchorPositionByAlignment() {
 		if (testMode) Debug.Log("horizontalAlign - " + horizontalAlign + " verticalAlign - " + verticalAlign);
 
 		// Nothing is placed unless both axes have an alignment and a virtual screen exists;
@@ -363,7 +363,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		}
 	}
 
-	public override bool IsActive() {
+	public virtual bool IsActive() {
 		// The window counts as active only when it is enabled, not concealed, and its
 		// layoutContainer is active; without a container its own GameObject is used.
 		return enabled && IsConcealed() == false ? layoutContainer != null ? layoutContainer.gameObject.activeSelf : gameObject.activeSelf : false;
@@ -382,7 +382,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		Show(transitionDuration);
 	}
 
-	public override void Show(params object[] @params) {
+	public virtual void Show(params object[] @params) {
 		AnimationClip animationClip = (AnimationClip) @params[0];
 		float transitionDuration = (float) @params[1];
 
@@ -393,7 +393,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// The queued order matters: hide the current window if shown, move the anchor, place the
 	/// window by it, then run the open animation.
 	/// </summary>
-	public override void Show(Vector2 position) {
+	public virtual void Show(Vector2 position) {
 		if (windowShown == false) {
 			if (testMode) Debug.Log(gameObject.name + " - Show " + position.x + " " + position.y);
 
@@ -414,7 +414,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// windowShown guards against a second open while the window is already showing; Hide clears
 	/// it.
 	/// </summary>
-	public override void Show(float transitionDuration) {
+	public virtual void Show(float transitionDuration) {
 		if (windowShown == false) {
 			if (testMode) Debug.Log(gameObject.name + " - Show!!! duration: " + transitionDuration);
 
@@ -442,38 +442,38 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		}
 	}
 
-	public override IEnumerator WaitAndHide(float time) {
+	public virtual IEnumerator WaitAndHide(float time) {
 		yield return new WaitForSeconds(time);
 
 		Hide();
 	}
 
 
-	public override void Hide(params object[] @params) {
+	public virtual void Hide(params object[] @params) {
 		AnimationClip animationClip = (AnimationClip) @params[0];
 		float transitionDuration = (float) @params[1];
 
 		Hide(transitionDuration);
 	}
 
-	public override void Hide() {
+	public virtual void Hide() {
 		Hide(transitionDuration, false);
 	}
 
-	public override void Hide(bool buttonClose) {
+	public virtual void Hide(bool buttonClose) {
 		Hide(transitionDuration, buttonClose);
 	}
 
-	public override void Hide(float transitionDuration) {
+	public virtual void Hide(float transitionDuration) {
 		Hide(transitionDuration, false);
 	}
 
-	public override void Hide(bool _disableAfterHide, bool _closedWithButton) {}
+	public virtual void Hide(bool _disableAfterHide, bool _closedWithButton) {}
 
 	/// <summary>
 	/// windowShown is cleared even when there is no close clip, so a later Show opens it again.
 	/// </summary>
-	public override void Hide(float transitionDuration, bool buttonClose) {
+	public virtual void Hide(float transitionDuration, bool buttonClose) {
 		if (animationClipClose != null) {
 			PlayAnimationClip(animationClipClose, transitionDuration);
 			SetWindowAnimationState(GUIHierarchyWindowAnimationState.Closing);
@@ -491,7 +491,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		windowShown = false;
 	}
 
-	public override bool IsWindowShown() {
+	public virtual bool IsWindowShown() {
 		return windowShown;
 	}
 
@@ -627,11 +627,11 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		}
 	}
 
-	public override void InitializeCustomWindow() {
+	public virtual void InitializeCustomWindow() {
 		customWindow.SetGUIHierarchyWindow(this);
 	}
 
-	public override void AddGraphicException(GUIHierarchyGraphic item) {
+	public virtual void AddGraphicException(GUIHierarchyGraphic item) {
 		AddGraphicException(item, false);
 	}
 
@@ -640,7 +640,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// fade list. With recursive set, the item's own graphics are excluded the same way, after it
 	/// is initialised.
 	/// </summary>
-	public override void AddGraphicException(GUIHierarchyGraphic item, bool recursive) {
+	public virtual void AddGraphicException(GUIHierarchyGraphic item, bool recursive) {
 		if (item != null) {
 			graphicExceptions = (GUIHierarchyGraphic[])AddArrays(graphicExceptions, new GUIHierarchyGraphic[]{ item });
 
@@ -661,15 +661,15 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		}
 	}
 
-	public override kWindow GetWindowSource() {
+	public virtual kWindow GetWindowSource() {
 		return (kWindow) gameObject.GetComponent(typeof(kWindow));
 	}
 
-	public override Transform GetBodyContentTransform() {
+	public virtual Transform GetBodyContentTransform() {
 		return scrollContentWrapper != null ? scrollContentWrapper.transform : bodyContent != null ? bodyContent.transform : null;
 	}
 
-	public override void GetElementImageSettings() {
+	public virtual void GetElementImageSettings() {
 		headerImageId = string.Empty;
 
 		switch (windowType) {
@@ -723,7 +723,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// 5 above and below, plus 5 more on a side with a header or footer. Example: HeaderAndFooter
 	/// gives top 10, bottom 10; Panel gives 5 and 5.
 	/// </summary>
-	public override void SetupContentWrapperPadding() {
+	public virtual void SetupContentWrapperPadding() {
 		contentWrapperPadding = new RectOffset(0, 0, 5, 5);
 		if (HasHeader()) {
 			contentWrapperPadding.top += 5;
@@ -740,7 +740,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		}
 	}
 
-	public override void SetupCoreLayoutGroupSettings() {
+	public virtual void SetupCoreLayoutGroupSettings() {
 		headerLayoutGroupSettings = new GUIHierarchyElementLayoutGroupSettings();
 		headerLayoutGroupSettings.padding = new RectOffset(11, 10, 4, 1);
 		headerLayoutGroupSettings.fixPadding = new RectOffset(0, 4, 0, 0);
@@ -797,35 +797,35 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		if (footer != null) footer.SetVerticalLayoutGroup(footerLayoutGroupSettings);
 	}
 
-	public override void SetScrollableContent(bool _scrollableContent) {
+	public virtual void SetScrollableContent(bool _scrollableContent) {
 		scrollableContent = _scrollableContent;
 	}
 
-	public override bool GetScrollableContent() {
+	public virtual bool GetScrollableContent() {
 		return scrollableContent;
 	}
 
-	public override void SetLayoutDefaultRectTransform(RectTransform _layoutDefaultRectTransform) {
+	public virtual void SetLayoutDefaultRectTransform(RectTransform _layoutDefaultRectTransform) {
 		if (_layoutDefaultRectTransform != null) layoutDefaultRectTransform = _layoutDefaultRectTransform;
 	}
 
-	public override void SetVirtualScreenRectTransform(RectTransform _virtualScreenRectTransform) {
+	public virtual void SetVirtualScreenRectTransform(RectTransform _virtualScreenRectTransform) {
 		if (_virtualScreenRectTransform != null) virtualScreenRectTransform = _virtualScreenRectTransform;
 	}
 
-	public override Canvas GetWindowCanvas() {
+	public virtual Canvas GetWindowCanvas() {
 		return windowCanvas;
 	}
 
-	public override void SetWindowCanvas(Canvas _windowCanvas) {
+	public virtual void SetWindowCanvas(Canvas _windowCanvas) {
 		if (_windowCanvas != null) windowCanvas = _windowCanvas;
 	}
 
-	public override void SetPingNewWindow(bool _pingNewWindow) {
+	public virtual void SetPingNewWindow(bool _pingNewWindow) {
 		pingNewWindow = _pingNewWindow;
 	}
 
-	public override void GetAnimationClips() {
+	public virtual void GetAnimationClips() {
 		if (manager && manager.assetDatabase && manager.assetDatabase.animationClips != null) {
 			if (!animationClipClose) animationClipClose = manager.assetDatabase.animationClips.windowClose;
 			if (!animationClipOpen) animationClipOpen = manager.assetDatabase.animationClips.windowOpen;
@@ -1102,7 +1102,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		}
 	}
 
-	public override GUIHierarchyScrollRect CreateGUIHierarchyScrollRect(string name, Transform parent) {
+	public virtual GUIHierarchyScrollRect CreateGUIHierarchyScrollRect(string name, Transform parent) {
 		RectTransform rectTransform = manager.CreateUIElement(name, parent, null);
 		
 		GUIHierarchyScrollRect guiHierarchyScrollRect = (GUIHierarchyScrollRect) rectTransform.gameObject.AddComponent(typeof(GUIHierarchyScrollRect));
@@ -1135,7 +1135,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// <summary>
 	/// An empty image ID creates no icon.
 	/// </summary>
-	public override void CreateIcon(string iconImageId) {
+	public virtual void CreateIcon(string iconImageId) {
 		if (iconImageId != string.Empty) {
 			if (!iconPadding) iconPadding = manager.CreateGUIHierarchyElement("iconPadding", iconParent);
 
@@ -1205,15 +1205,15 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		base.SetManager();
 	}
 
-	public override void SetGUIHierarchyExtendedLayoutElement(GUIHierarchyExtendedLayoutElement _guiHierarchyExtendedLayoutElement) {
+	public virtual void SetGUIHierarchyExtendedLayoutElement(GUIHierarchyExtendedLayoutElement _guiHierarchyExtendedLayoutElement) {
 		guiHierarchyExtendedLayoutElement = _guiHierarchyExtendedLayoutElement;
 	}
 
-	public override bool GetHoverState() {
+	public virtual bool GetHoverState() {
 		return hoverState;
 	}
 
-	public override void SetHoverState(bool _hoverState) {
+	public virtual void SetHoverState(bool _hoverState) {
 		hoverState = _hoverState;
 	}
 
@@ -1235,7 +1235,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		}
 	}
 
-	public override void UpdateExtendedLayoutElement() {
+	public virtual void UpdateExtendedLayoutElement() {
 		if (guiHierarchyExtendedLayoutElement && guiHierarchyExtendedLayoutElement.enabled) {
 			guiHierarchyExtendedLayoutElement.UpdateReferenceSettings();
 		}
@@ -1247,11 +1247,11 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		UpdateHeight();
 	}
 
-	public override float GetMinimumHeight() {
+	public virtual float GetMinimumHeight() {
 		return -1;
 	}
 
-	public override float GetMinimumContentWidth() {
+	public virtual float GetMinimumContentWidth() {
 		return 0;
 	}
 
@@ -1259,7 +1259,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// Finds the smallest header width, in skin units, that fits the widest side column twice plus
 	/// the centre column; side columns share the header, so only the larger side counts.
 	/// </summary>
-	public override float GetMinimumHeaderWidth() {
+	public virtual float GetMinimumHeaderWidth() {
 		leftContentWidth = 0;
 		centerContentWidth = 0;
 		rightContentWidth = 0;
@@ -1291,7 +1291,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		return ((centerContentWidth + Mathf.Max(leftContentWidth, rightContentWidth) + headerPaddingOffset) / manager.skinSize) + GetContentOuterWidth();
 	}
 
-	public override void UpdateHeaderSize() {
+	public virtual void UpdateHeaderSize() {
 		if (headerContent != null) {
 			float headerWidthResult = GetMinimumHeaderWidth();
 			// width is in layout units, so it is scaled by skinSize before the comparison; the
@@ -1317,7 +1317,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// difference. Example: width 300 to 200 with Right alignment gives widthDiff 50, so x rises by
 	/// 50 and the right edge stays put.
 	/// </summary>
-	public override void UpdateWidthChange(float previousWidth, float currentWidth) {
+	public virtual void UpdateWidthChange(float previousWidth, float currentWidth) {
 		float widthDiff = (previousWidth - currentWidth) * 0.5f;
 
 		if (horizontalAlign == HorizontalAlign.Right) {
@@ -1333,7 +1333,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// This is the vertical version: with Top alignment the centre moves up by half the shrink, so
 	/// the top edge stays fixed.
 	/// </summary>
-	public override void UpdateHeightChange(float previousHeight, float currentHeight) {
+	public virtual void UpdateHeightChange(float previousHeight, float currentHeight) {
 		float heightDiff = (previousHeight - currentHeight) * 0.5f;
 
 		if (verticalAlign == VerticalAlign.Top) {
@@ -1347,7 +1347,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 
 
 
-	public override void UpdateHeight() {
+	public virtual void UpdateHeight() {
 	}
 
 	public override void ForceUpdateAutoLayout(GUIHierarchyLayoutChangeType changeType) {
@@ -1362,15 +1362,15 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		base.UpdateAnimationStates();
 	}
 
-	public override void SetWindowAnimationState(GUIHierarchyWindowAnimationState _state) {
+	public virtual void SetWindowAnimationState(GUIHierarchyWindowAnimationState _state) {
 		windowAnimationState = _state;
 	}
 
-	public override void SetContentAnimationState(GUIHierarchyContentAnimationState _state) {
+	public virtual void SetContentAnimationState(GUIHierarchyContentAnimationState _state) {
 		contentAnimationState = _state;
 	}
 
-	public override void UpdateWindowAnimationState() {
+	public virtual void UpdateWindowAnimationState() {
 		if (windowAnimationState == GUIHierarchyWindowAnimationState.Opening) {
 			if (AnimationClipEnded(animationClipOpen)) {
 				windowAnimationState = GUIHierarchyWindowAnimationState.Opened;
@@ -1391,11 +1391,11 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		}
 	}
 
-	public override void OnWindowAnimationStateOpened() {}
+	public virtual void OnWindowAnimationStateOpened() {}
 
-	public override void OnWindowAnimationStateClosed() {}
+	public virtual void OnWindowAnimationStateClosed() {}
 
-	public override void UpdateContentAnimationState() {
+	public virtual void UpdateContentAnimationState() {
 		if (contentAnimationState == GUIHierarchyContentAnimationState.FadingIn) {
 			if (AnimationClipEnded(animationClipContentFadeIn)) {
 				contentAnimationState = GUIHierarchyContentAnimationState.FadedIn;
@@ -1413,7 +1413,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// The fade-out only plays once the window is fully Opened; in any other state the page swaps
 	/// at once.
 	/// </summary>
-	public override void StartContentChange() {
+	public virtual void StartContentChange() {
 		doContentChangeInbound = true;
 
 		if (windowAnimationState == GUIHierarchyWindowAnimationState.Opened) {
@@ -1426,7 +1426,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		}
 	}
 
-	public override void DoContentChange() {
+	public virtual void DoContentChange() {
 		doContentChangeInbound = false;
 
 		// With a delay and zero content visibility, the fade-in clip is put off for
@@ -1475,11 +1475,11 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		}
 	}
 
-	public override void SetWindowContentIndex(int _windowContentIndex) {
+	public virtual void SetWindowContentIndex(int _windowContentIndex) {
 		windowContentIndex = _windowContentIndex;
 	}
 
-	public override bool IsContentReady(int windowContentIndex) {
+	public virtual bool IsContentReady(int windowContentIndex) {
 		bool result = windowContentIndex >= 0;
 
 		if (result) {
@@ -1493,7 +1493,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// Only the selected page moves under its visible parent; every other page goes under the
 	/// hidden contentContainer. Pages without parents get defaults, with a warning.
 	/// </summary>
-	public override void SelectContent(int windowContentIndex) {
+	public virtual void SelectContent(int windowContentIndex) {
 		int i;
 
 		bool hasContent = false;
@@ -1534,7 +1534,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		if (contentContainer != null) contentContainer.rectTransform.SetSiblingIndex(windowContents.Length);
 	}
 
-	public override void RegisterContent(GUIHierarchyWindowContent content) {
+	public virtual void RegisterContent(GUIHierarchyWindowContent content) {
 		RegisterContent(content, -1);
 	}
 
@@ -1543,7 +1543,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// entry there is replaced. Example: index 3 on an empty array gives [null, null, null,
 	/// content].
 	/// </summary>
-	public override void RegisterContent(GUIHierarchyWindowContent content, int _windowContentIndex) {
+	public virtual void RegisterContent(GUIHierarchyWindowContent content, int _windowContentIndex) {
 		if (content != null) {
 			content.guiHierarchyWindow = this;
 
@@ -1572,17 +1572,17 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		}
 	}
 
-	public override void LateDoContentChange() {
+	public virtual void LateDoContentChange() {
 		if (windowScrollRect != null) windowScrollRect.ResetContentPosition();
 
 		contentChangeState = GUIHierarchyWindowContentChangeState.FadingIn;
 	}
 
-	public override void EndContentChange() {
+	public virtual void EndContentChange() {
 		contentChangeState = GUIHierarchyWindowContentChangeState.None;
 	}
 
-	public override void SetTitle(GUITextData _label) {
+	public virtual void SetTitle(GUITextData _label) {
 		if (title != null && title.label != null) {
 			title.label = _label;
 			titleString = title.label.GetText();
@@ -1593,36 +1593,36 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		}
 	}
 
-	public override void SetTitle() {
+	public virtual void SetTitle() {
 		if (title != null && title.label != null) title.label.SetText(titleString, rawTitleString);
 	}
 
-	public override void SetTitle(string _title) {
+	public virtual void SetTitle(string _title) {
 		SetTitle(_title, string.Empty);
 	}
 	
-	public override void SetTitle(string _title, bool delayChange) {
+	public virtual void SetTitle(string _title, bool delayChange) {
 		SetTitle(_title, string.Empty, delayChange);
 	}
 
-	public override void SetTitle(string _title, string _rawTitle) {
+	public virtual void SetTitle(string _title, string _rawTitle) {
 		SetTitle(_title, _rawTitle, false);
 	}
 
-	public override void SetTitle(string _title, string _rawTitle, bool delayChange) {
+	public virtual void SetTitle(string _title, string _rawTitle, bool delayChange) {
 		titleString = _title;
 		rawTitleString = _rawTitle;
 
 		if (delayChange == false) SetTitle();
 	}
 
-	public override void SetAlign(HorizontalAlign newHorzAlign, VerticalAlign newVertAlign) {
+	public virtual void SetAlign(HorizontalAlign newHorzAlign, VerticalAlign newVertAlign) {
 		horizontalAlign = newHorzAlign;
 		verticalAlign = newVertAlign;
 		UpdateStandardAlign();
 	}
 
-	public override void UpdateStandardAlign() {
+	public virtual void UpdateStandardAlign() {
 		if (horizontalAlign == HorizontalAlign.None) horizontalAlign = HorizontalAlign.Left;
 		if (verticalAlign == VerticalAlign.None) verticalAlign = VerticalAlign.Top;
 	}
@@ -1679,11 +1679,11 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		}
 	}
 
-	public override void CreatePositionAnchor() {
+	public virtual void CreatePositionAnchor() {
 		CreatePositionAnchor("anchor_" + gameObject.name);
 	}
 
-	public override void CreatePositionAnchor(string name) {
+	public virtual void CreatePositionAnchor(string name) {
 		if (testMode) Debug.Log("CreatePositionAnchor " + name + " (" + gameObject.name + ")");
 
 		// No anchor is made without a manager and a window canvas; SetAnchorPosition then does
@@ -1701,7 +1701,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// Fully resets the anchor to a centred, zero-size, unrotated, unscaled rect on the window
 	/// canvas before any new position is applied.
 	/// </summary>
-	public override void UpdatePositionAnchor() {
+	public virtual void UpdatePositionAnchor() {
 		if (positionAnchor != null) {
 			positionAnchor.rectTransform.anchoredPosition = new Vector2(0, 0);
 			positionAnchor.rectTransform.anchoredPosition3D = new Vector3(0, 0, 0);
@@ -1722,7 +1722,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// The anchor takes the rect's size, then its position; SetPositionByAnchor uses that width to
 	/// pick a side.
 	/// </summary>
-	public override void SetAnchorRect(Rect rect) {
+	public virtual void SetAnchorRect(Rect rect) {
 		if (positionAnchor == null) CreatePositionAnchor();
 
 		positionAnchor.rectTransform.sizeDelta = new Vector2(rect.width, rect.height);
@@ -1730,12 +1730,12 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		SetAnchorPosition(new Vector2(rect.x, rect.y));
 	}
 
-	public override void SetAnchorPosition(params object[] @params) {
+	public virtual void SetAnchorPosition(params object[] @params) {
 		Vector2 position = (Vector2) @params[0];
 		SetAnchorPosition(position);
 	}
 
-	public override void SetAnchorPosition(Vector2 position) {
+	public virtual void SetAnchorPosition(Vector2 position) {
 		if (positionAnchor == null) CreatePositionAnchor();
 
 		if (positionAnchor != null) positionAnchor.SetElementPosition(position);
@@ -1759,7 +1759,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// When a reveal countdown is running, the request is also recorded so RevealHierarchy repeats
 	/// the positioning once the layout is visible.
 	/// </summary>
-	public override void SetPositionByAnchor() {
+	public virtual void SetPositionByAnchor() {
 		if (revealCountdown > -1) {
 				setPositionByAnchorOnReveal = true;
 		}
@@ -1784,7 +1784,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		ClampPosition(rectTransform, (virtualScreen != null ? virtualScreen.rectTransform : rectTransform.parent) as RectTransform, true);
 	}
 
-	public override void SetPositionByAnchor(RectTransform itemRectTransform, RectTransform anchorRectTransform, bool isRTL) {
+	public virtual void SetPositionByAnchor(RectTransform itemRectTransform, RectTransform anchorRectTransform, bool isRTL) {
 		// Places the window beside the anchor rect: in RTL its centre sits 2 units left of the
 		// anchor's x minus half the window width; otherwise 6 units right of the anchor's right
 		// edge plus half the window width. Example: anchor x 100, width 40, window width 200 gives
@@ -1822,15 +1822,15 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		RoundAnchoredPosition();
 	}
 
-	public override bool HasHeader() {
+	public virtual bool HasHeader() {
 		return windowType != WindowType.Panel;
 	}
 
-	public override bool HasFooter() {
+	public virtual bool HasFooter() {
 		return windowType == WindowType.HeaderAndFooter || windowType == WindowType.Quiz;
 	}
 
-	public override float GetDesiredWidth() {
+	public virtual float GetDesiredWidth() {
 		float result = 0;
 
 		if (scrollContentWrapper != null) {
@@ -1863,7 +1863,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		return result;
 	}
 
-	public override float GetDesiredHeight() {
+	public virtual float GetDesiredHeight() {
 		float result = 0;
 		
 		if (scrollContentWrapper != null) {
@@ -1894,15 +1894,15 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		return result;
 	}
 
-	public override float GetMaximumHeight() {
+	public virtual float GetMaximumHeight() {
 		return virtualScreenRectTransform != null ? virtualScreenRectTransform.rect.height - (verticalOffset * 2) : -1;
 	}
 
-	public override float GetMaximumWidth() {
+	public virtual float GetMaximumWidth() {
 		return virtualScreenRectTransform != null ? virtualScreenRectTransform.rect.width - (horizontalOffset * 2) : -1;
 	}
 
-	public override float GetContentOuterHeight() {
+	public virtual float GetContentOuterHeight() {
 		bodyLayoutGroupSettings = body.GetBaseHorizontalLayoutGroup();
 
 		float height = 0;
@@ -1927,7 +1927,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// usedSkinSize falls back to 1 without a manager, so the fixPadding division never divides by
 	/// a missing scale.
 	/// </summary>
-	public override float GetContentOuterWidth() {
+	public virtual float GetContentOuterWidth() {
 		usedSkinSize = 1;
 		if (manager != null) usedSkinSize = manager.skinSize;
 
@@ -1956,13 +1956,13 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		if (animationClip == animationClipContentFadeIn || animationClip == animationClipContentFadeOut) currentAnimationStateData.SetBetaNeedsAlpha(false);
 	}
 
-	public override void OnReady () {}
+	public virtual void OnReady () {}
 
 	/// <summary>
 	/// Only the window's close button is handled; closing this way passes true so the hide event
 	/// shows it was closed by button.
 	/// </summary>
-	public override void OnButtonClick(params object[] @params) {
+	public virtual void OnButtonClick(params object[] @params) {
 		PointerEventData pointerEventData = (PointerEventData) @params[0];
 		GUIHierarchyButton button = (GUIHierarchyButton) @params[1];
 		
@@ -1970,18 +1970,18 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	}
 	
 
-	public override void OnLanguageChanged(params object[] @params) {
+	public virtual void OnLanguageChanged(params object[] @params) {
 		string oldLanguageId = (string) @params[0];
 		string languageId = (string) @params[1];
 	}
 
-    public override void OnDrag() {}
+    public virtual void OnDrag() {}
 
     /// <summary>
     /// The origin is floored when the drag starts, and deltas add to it, so the window moves from
     /// whole pixel positions.
     /// </summary>
-    public override void OnPointerDown(PointerEventData eventData) {
+    public virtual void OnPointerDown(PointerEventData eventData) {
 		dragging = true;
 		dragDeltaPosition = Vector2.zero;
 		dragOriginPosition = rectTransform.localPosition;
@@ -1990,11 +1990,11 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		dragOriginPosition.y = Mathf.Floor(dragOriginPosition.y);
 	}
 
-	public override void OnPointerUp(PointerEventData eventData) {
+	public virtual void OnPointerUp(PointerEventData eventData) {
 		dragging = false;
 	}
 
-	public override void OnDrag(PointerEventData eventData) {
+	public virtual void OnDrag(PointerEventData eventData) {
 		manager.FocusWindow(this);
 
 		if (draggable == true && eventData != null && manager.LeftMouseButtonDown() && PointerOverHeader(eventData) && dragging) {
@@ -2023,12 +2023,12 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// <summary>
 	/// Both axes are floored, which keeps UI images on whole pixels.
 	/// </summary>
-	public override void RoundAnchoredPosition() {
+	public virtual void RoundAnchoredPosition() {
 		rectTransform.anchoredPosition = new Vector2(Mathf.Floor(rectTransform.anchoredPosition.x), rectTransform.anchoredPosition.y);
 		rectTransform.anchoredPosition = new Vector2(rectTransform.anchoredPosition.x, Mathf.Floor(rectTransform.anchoredPosition.y));
 	}
 
-	public override void AdjustWindowAlignment() {
+	public virtual void AdjustWindowAlignment() {
 		insideScale.x = virtualScreen.rectTransform.rect.width - (edgeOffset.left + edgeOffset.right);
 		insideScale.y = virtualScreen.rectTransform.rect.height - (edgeOffset.top + edgeOffset.bottom);
 		// The smallest allowed edge gap is half the distance between half the screen and half the
@@ -2063,15 +2063,15 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		lastVerticalAlign = verticalAlign;
 	}
 
-	public override bool PointerOverHeader(PointerEventData eventData) {
+	public virtual bool PointerOverHeader(PointerEventData eventData) {
 		return true;
 	}
 
-	public override bool IsMouseOver() {
+	public virtual bool IsMouseOver() {
 		return hoverState;
 	}
 
-	public override void OnPointerEnter(PointerEventData eventData) {
+	public virtual void OnPointerEnter(PointerEventData eventData) {
 		SetHoverState(true);
 		
 		// Enter and exit are sent to the manager only while the window can be seen, so hidden
@@ -2079,13 +2079,13 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		if (manager != null && visibility > 0) manager.RegisterPointerEnter(this, eventData);
 	}
 
-	public override void OnPointerExit(PointerEventData eventData) {
+	public virtual void OnPointerExit(PointerEventData eventData) {
 		SetHoverState(false);
 		
 		if (manager != null && visibility > 0) manager.RegisterPointerExit(this, eventData);
 	}
 
-	public override void OnPointerClick(PointerEventData eventData) {
+	public virtual void OnPointerClick(PointerEventData eventData) {
 		manager.FocusWindow(this);
 
 		if (manager != null) manager.RegisterPointerClick(this, eventData);

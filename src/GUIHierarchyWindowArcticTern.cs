@@ -90,7 +90,7 @@ public class GUIHierarchyWindowArcticTern : GUIHierarchyWindow
 	/// Text stored before the labels exist is applied later in InitializeHierarchy, so the setter
 	/// may be called first.
 	/// </summary>
-	public override void SetMonthString(string _monthString)
+	public virtual void SetMonthString(string _monthString)
 	{
 		monthString = _monthString;
 		if (labelText != null)
@@ -99,7 +99,7 @@ public class GUIHierarchyWindowArcticTern : GUIHierarchyWindow
 		}
 	}
 	
-	public override void SetCurrentDate(string _currentDate)
+	public virtual void SetCurrentDate(string _currentDate)
 	{
 		currentDate = _currentDate;
 		if (labelDate != null)

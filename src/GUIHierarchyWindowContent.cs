@@ -47,7 +47,7 @@ public class GUIHierarchyWindowContent : GUIHierarchyGraphic {
 	}
 	
 	
-	public override void SetDefaultParent(){
+	public virtual void SetDefaultParent(){
 		if(parentElement != null){
 			SetParent(parentElement.rectTransform);
 			// Layout is refreshed only when the visual parent differs from the default parent;
@@ -58,13 +58,13 @@ public class GUIHierarchyWindowContent : GUIHierarchyGraphic {
 		else Debug.Log("parentElement == null");
 	}
 	
-	public override void SetHiddenParent(){
+	public virtual void SetHiddenParent(){
 		if(hiddenParentElement != null)
 			SetParent(hiddenParentElement.rectTransform);
 		else Debug.Log("hiddenParentElement == null");
 	}
 	
-	public override void SetContentActive(){
+	public virtual void SetContentActive(){
 		if(guiHierarchyWindow != null){
 			// The index is pushed before the title so the window shows the right content when the
 			// new title arrives.
@@ -75,11 +75,11 @@ public class GUIHierarchyWindowContent : GUIHierarchyGraphic {
 		else Debug.Log(gameObject.name + " - SetContentActive() - guiHierarchyWindow == null");
 	}
 	
-	public override void SetTitleText(GUITextData _titleLabel){
+	public virtual void SetTitleText(GUITextData _titleLabel){
 		title = _titleLabel;
 	}
 	
-	public override void SetTitleText(string _title, string _rawtitle){
+	public virtual void SetTitleText(string _title, string _rawtitle){
 		// Creates the text holder on first use so a panel without a title asset can still be given
 		// one.
 		if(title == null)

@@ -61,12 +61,12 @@ public class GUIHierarchyWindowData : GUIHierarchyWindow
 
 	}
 
-	public override WindowData	GetWindowData()
+	public virtual WindowData	GetWindowData()
 	{
 		return windowData;
 	}
 
-	public override void	SetContentIndex(int _contentIndex)
+	public virtual void	SetContentIndex(int _contentIndex)
 	{
 		contentIndex = _contentIndex;
 	}
@@ -76,7 +76,7 @@ public class GUIHierarchyWindowData : GUIHierarchyWindow
 	/// for example adding page 3 to an empty window creates entries 0 to 3, and 0 to 2 stay without
 	/// rows.
 	/// </summary>
-	public override void	AddContentData(int _contentIndex, string _title, string _rawtitle, WindowDataStruct[] _data)
+	public virtual void	AddContentData(int _contentIndex, string _title, string _rawtitle, WindowDataStruct[] _data)
 	{
 		contentIndex = _contentIndex;
 
@@ -117,7 +117,7 @@ public class GUIHierarchyWindowData : GUIHierarchyWindow
 	/// Replaces, not merges, the rows of the current page: the array is emptied first, so every row
 	/// is a new object.
 	/// </summary>
-	public override void	AddData(WindowDataStruct[] _data)
+	public virtual void	AddData(WindowDataStruct[] _data)
 	{
 		int i;
 
@@ -292,7 +292,7 @@ public class GUIHierarchyWindowData : GUIHierarchyWindow
 	/// Pads contents with null up to contentIndex, then builds UI only for pages that have at least
 	/// one row; empty pages stay null.
 	/// </summary>
-	public override void	AddContent(int contentIndex)
+	public virtual void	AddContent(int contentIndex)
 	{
 		GUIHierarchyWindowDataContent[] empty = new GUIHierarchyWindowDataContent[1];
 
@@ -315,7 +315,7 @@ public class GUIHierarchyWindowData : GUIHierarchyWindow
 		}
 	}
 
-	public override GUIHierarchyWindowDataContent	CreateContent(string name, Transform parent, GUIHierarchyWindowContentStruct contentData, int contentIndex)
+	public virtual GUIHierarchyWindowDataContent	CreateContent(string name, Transform parent, GUIHierarchyWindowContentStruct contentData, int contentIndex)
 	{
 		RectTransform rectTransform;
 		GUIHierarchyWindowDataContent content;
@@ -352,17 +352,17 @@ public class GUIHierarchyWindowData : GUIHierarchyWindow
 		return lastContentWidth + GetContentOuterWidth();
 	}
 
-	public override float	GetColumn1Width()
+	public virtual float	GetColumn1Width()
 	{	
 		return columnWidth1;
 	}
 
-	public override float	GetColumn2Width()
+	public virtual float	GetColumn2Width()
 	{	
 		return columnWidth2;
 	}
 
-	public override void	SetContentWidth(float _newWidth, float _columnWidth1, float _columnWidth2)
+	public virtual void	SetContentWidth(float _newWidth, float _columnWidth1, float _columnWidth2)
 	{
 		// Width is kept in skin-size units, rounded down; with a skin size of 2 a width of 401
 		// becomes 200.
@@ -436,7 +436,7 @@ public class GUIHierarchyWindowData : GUIHierarchyWindow
 		base.StartContentChange();
 	}
 
-	public override void	UpdateLabels()
+	public virtual void	UpdateLabels()
 	{
 		for(int i = 0; i < contents.Length; i++)
 		{

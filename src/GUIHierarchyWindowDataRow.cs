@@ -41,7 +41,7 @@ public class GUIHierarchyWindowDataRow : GUIHierarchyElement {
 	/**
 	* Keeps itemLeftElement and itemRightElement in sync
 	*/
-	public override void UpdateLabels() {
+	public virtual void UpdateLabels() {
 		
 		// In right-to-left mode the rows show the raw texts (rawData1/rawData2) instead of
 		// data1/data2. Keep both branches in step when adding per-label steps.
@@ -273,11 +273,11 @@ public class GUIHierarchyWindowDataRow : GUIHierarchyElement {
 		base.SetManager();
 	}
 	
-	public override void SetGUIHierarchyWindowData( GUIHierarchyWindowData _guiHierarchyWindowData ) {
+	public virtual void SetGUIHierarchyWindowData( GUIHierarchyWindowData _guiHierarchyWindowData ) {
 		guiHierarchyWindowData = _guiHierarchyWindowData;
 	}
 	
-	public override void SetGUIHierarchyWindowDataContent( GUIHierarchyWindowDataContent _guiHierarchyWindowDataContent ) {
+	public virtual void SetGUIHierarchyWindowDataContent( GUIHierarchyWindowDataContent _guiHierarchyWindowDataContent ) {
 		guiHierarchyWindowDataContent = _guiHierarchyWindowDataContent;
 	}
 

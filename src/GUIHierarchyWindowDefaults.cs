@@ -145,7 +145,7 @@ public class GUIHierarchyWindowLayout : GUIHierarchyWindow {
         base.EndContentChange ();
     }
 
-    public override void SetLayoutData (WindowLayoutDataItemStruct[] _data) {
+    public virtual void SetLayoutData (WindowLayoutDataItemStruct[] _data) {
         // The array is taken only while it is still empty; once data is set, later calls skip the
         // assignment and only start a content change, and the new array is not stored here.
         if (this.data.Length == 0) {
@@ -161,7 +161,7 @@ public class GUIHierarchyWindowLayout : GUIHierarchyWindow {
         }
     }
 
-    public override void CreateDataItems () {
+    public virtual void CreateDataItems () {
         for(int i = 0; i < this.data.Length; ++i) {
             // Each pass appends one element by building a new array, so filling n items copies
             // arrays n times. Items are named by their index in data, e.g. "dataItem_0",
@@ -182,7 +182,7 @@ public class GUIHierarchyWindowLayout : GUIHierarchyWindow {
     /// parent, and the item is then moved inside it, so the page takes the item's place in the
     /// hierarchy.
     /// </summary>
-    public override GUIHierarchyWindowContent CreateDataContent (GUIHierarchyWindowLayoutDataItem dataItem) {
+    public virtual GUIHierarchyWindowContent CreateDataContent (GUIHierarchyWindowLayoutDataItem dataItem) {
         RectTransform themeObject = manager.CreateUIElement ((("content_" + dataItem.name)), ((RectTransform)dataItem.rectTransform).parent, null);
         GUIHierarchyWindowContent dataContent = ((GUIHierarchyWindowContent)(themeObject.gameObject.AddComponent (typeof(GUIHierarchyWindowContent))));
         // The page title comes from the item's title data, so each page shows its own title when
@@ -204,7 +204,7 @@ public class GUIHierarchyWindowLayout : GUIHierarchyWindow {
     /// Builds one data item under the given parent. Rows also call this, so nested items belong to
     /// this same window layout.
     /// </summary>
-    public override GUIHierarchyWindowLayoutDataItem CreateDataItem (string name, Transform parent, WindowLayoutDataItemStruct data) {
+    public virtual GUIHierarchyWindowLayoutDataItem CreateDataItem (string name, Transform parent, WindowLayoutDataItemStruct data) {
         RectTransform themeObject = manager.CreateUIElement (name, parent, null);
         GUIHierarchyWindowLayoutDataItem dataItem = ((GUIHierarchyWindowLayoutDataItem)(themeObject.gameObject.AddComponent (typeof(GUIHierarchyWindowLayoutDataItem))));
         dataItem.SetManager (this.manager);
@@ -214,7 +214,7 @@ public class GUIHierarchyWindowLayout : GUIHierarchyWindow {
         return dataItem;
     }
 
-    public override void UpdateDataItems () {
+    public virtual void UpdateDataItems () {
 
         // Stops at the shorter of the two arrays, so extra items or extra data entries are left
         // unchanged.
@@ -227,7 +227,7 @@ public class GUIHierarchyWindowLayout : GUIHierarchyWindow {
     /// Out-of-range indexes are still stored but activate nothing. A negative index is not caught
     /// here.
     /// </summary>
-    public override void SetContentIndex (int _contentIndex) {
+    public virtual void SetContentIndex (int _contentIndex) {
         this.contentIndex = _contentIndex;
 
         if (this.contentIndex < this.dataContents.Length) {
@@ -300,7 +300,7 @@ public class GUIHierarchyWindowLayoutDataItem : GUIHierarchyElement {
     /// 0.5 gives 128 by 64. Minimum size equals preferred size, so the layout cannot shrink the
     /// image.
     /// </summary>
-    public override void UpdateImageScale () {
+    public virtual void UpdateImageScale () {
         if (this.data.imageData.image != null) {
             if (this.image != null) {
                 this.image.layoutElementSettings = new GUIHierarchyElementLayoutElementSettings();
@@ -376,14 +376,14 @@ public class GUIHierarchyWindowLayoutDataItem : GUIHierarchyElement {
 
 
 		
-	public override void CreateRows () {
+	public virtual void CreateRows () {
         for (int i = 0; i < this.data.rows.Length; ++i) {
             this.rowItems = (GUIHierarchyWindowLayoutDataRow[])RuntimeServices.AddArrays (typeof(GUIHierarchyWindowLayoutDataRow), this.rowItems, new GUIHierarchyWindowLayoutDataRow[] { CreateRow (this.data.rows[i]) });
 
         }
     }
 
-    public override GUIHierarchyWindowLayoutDataRow CreateRow (WindowLayoutDataRowStruct row) {
+    public virtual GUIHierarchyWindowLayoutDataRow CreateRow (WindowLayoutDataRowStruct row) {
         // Rows are named by how many already exist, e.g. "row_0", "row_1".
         RectTransform themeObject = manager.CreateUIElement (("row_" + this.rowItems.Length), this.rectTransform, null);
         GUIHierarchyWindowLayoutDataRow _row = ((GUIHierarchyWindowLayoutDataRow)(themeObject.gameObject.AddComponent (typeof(GUIHierarchyWindowLayoutDataRow))));
@@ -400,7 +400,7 @@ public class GUIHierarchyWindowLayoutDataItem : GUIHierarchyElement {
     /// Refreshes from new data without rebuilding; the type is read from the new data, so the label
     /// or image for that type must already exist.
     /// </summary>
-    public override void UpdateDataItem (WindowLayoutDataItemStruct _data) {
+    public virtual void UpdateDataItem (WindowLayoutDataItemStruct _data) {
         this.data = _data;
 
         WindowLayoutDataType switchVariable = this.data.type;
@@ -431,13 +431,13 @@ public class GUIHierarchyWindowLayoutDataItem : GUIHierarchyElement {
     /// <summary>
     /// Assumes the new data has at least as many rows as were built.
     /// </summary>
-    public override void UpdateRows () {
+    public virtual void UpdateRows () {
         for (int i = 0; i < this.rowItems.Length; ++i) {
             this.rowItems[i].UpdateRow (this.data.rows[i]);
         }
     }
 
-    public override float GetMinimumContentWidth () {
+    public virtual float GetMinimumContentWidth () {
         float minimumWidth = 0;
 
         // Rows take priority over the image: with any rows the widest row sets the width and the
@@ -477,7 +477,7 @@ public class GUIHierarchyWindowLayoutDataItem : GUIHierarchyElement {
     /// Passes the page down to rows, then registers the label and image only if not already
     /// included, so repeated calls do not add duplicates.
     /// </summary>
-    public override void SetWindowContent (GUIHierarchyWindowContent _hierarchWindowContent) {
+    public virtual void SetWindowContent (GUIHierarchyWindowContent _hierarchWindowContent) {
         this.hierarchWindowContent = _hierarchWindowContent;
 
         for(int i = 0; i < this.rowItems.Length; ++i) {
@@ -494,7 +494,7 @@ public class GUIHierarchyWindowLayoutDataItem : GUIHierarchyElement {
         }
     }
 
-    public override void SetGUIHierarchyWindowLayout (GUIHierarchyWindowLayout _guiHierarchyWindowLayout) {
+    public virtual void SetGUIHierarchyWindowLayout (GUIHierarchyWindowLayout _guiHierarchyWindowLayout) {
         this.guiHierarchyWindowLayout = _guiHierarchyWindowLayout;
     }
 
@@ -588,14 +588,14 @@ public class GUIHierarchyWindowLayoutDataRow : GUIHierarchyElement {
         CreateDataItems ();
     }
 
-    public override void UpdateRow (WindowLayoutDataRowStruct _row) {
+    public virtual void UpdateRow (WindowLayoutDataRowStruct _row) {
 
         this.row = _row;
 
         UpdateDataItems ();
     }
 
-    public override void UpdateDataItems () {
+    public virtual void UpdateDataItems () {
         // Assumes the row data has at least as many items as were built.
         for(int i = 0; i < this.dataItems.Length; ++i) {
             this.dataItems[i].UpdateDataItem (this.row.items[i]);
@@ -605,7 +605,7 @@ public class GUIHierarchyWindowLayoutDataRow : GUIHierarchyElement {
     /// <summary>
     /// Row width is the sum of its items, unlike an item, which takes its widest row.
     /// </summary>
-    public override float GetMinimumContentWidth () {
+    public virtual float GetMinimumContentWidth () {
         float minimumWidth = 0;
 
         for(int i = 0; i < this.dataItems.Length; ++i) {
@@ -615,7 +615,7 @@ public class GUIHierarchyWindowLayoutDataRow : GUIHierarchyElement {
         return minimumWidth;
     }
 
-    public override void CreateDataItems () {
+    public virtual void CreateDataItems () {
         // Items are built only once the window layout is set, since the layout creates them.
         if (this.guiHierarchyWindowLayout) {
             for(int i = 0; i < this.row.items.Length; ++i) {
@@ -640,11 +640,11 @@ public class GUIHierarchyWindowLayoutDataRow : GUIHierarchyElement {
         base.SetManager ();
     }
 
-    public override void SetGUIHierarchyWindowLayout (GUIHierarchyWindowLayout _guiHierarchyWindowLayout) {
+    public virtual void SetGUIHierarchyWindowLayout (GUIHierarchyWindowLayout _guiHierarchyWindowLayout) {
         this.guiHierarchyWindowLayout = _guiHierarchyWindowLayout;
     }
 
-    public override void SetWindowContent (GUIHierarchyWindowContent _hierarchWindowContent) {
+    public virtual void SetWindowContent (GUIHierarchyWindowContent _hierarchWindowContent) {
         this.hierarchWindowContent = _hierarchWindowContent;
 
         for(int i = 0; i < this.dataItems.Length; ++i) {
@@ -712,7 +712,7 @@ public class GUIHierarchyWindowTable : GUIHierarchyWindow {
         }
     }
 
-    public override GUIHierarchyWindowContent CreateContentWrapper (string name, Transform parent) {
+    public virtual GUIHierarchyWindowContent CreateContentWrapper (string name, Transform parent) {
         RectTransform themeObject = manager.CreateUIElement (name, parent, null);
         GUIHierarchyWindowContent content = ((GUIHierarchyWindowContent)(themeObject.gameObject.AddComponent (typeof(GUIHierarchyWindowContent))));
         content.SetManager (this.manager);
@@ -722,7 +722,7 @@ public class GUIHierarchyWindowTable : GUIHierarchyWindow {
         return content;
     }
 
-    public override void InitializeTableManager (GUIHierarchyTableManager guiHierarchyTableManager) {
+    public virtual void InitializeTableManager (GUIHierarchyTableManager guiHierarchyTableManager) {
         // Tables and contents grow together to the draft count, so tables[i] and windowContents[i]
         // share an index. Null drafts leave null entries.
         for(int i = 0; i < guiHierarchyTableManager.drafts.Length; ++i) {
@@ -841,7 +841,7 @@ public class GUIHierarchyWindowTable : GUIHierarchyWindow {
         }
     }
 
-    public override void SetTableIndex (int index) {
+    public virtual void SetTableIndex (int index) {
         this.tableIndex = index;
         // The content index is set along with the table index so the shown wrapper matches the
         // table.

@@ -118,7 +118,7 @@ public override void InitializeCustomWindow()
     }
 }
 
-public override void CreateHorizontalSeparator()
+public virtual void CreateHorizontalSeparator()
 {
     if (this.horizontalSeparatorWrapper == null)
     {
@@ -145,7 +145,7 @@ public override void CreateHorizontalSeparator()
     this.horizontalSeparator.SetLayoutElement(this.horizontalSeparator.layoutElementSettings);
 }
 
-public override void AddVerticalSeparator()
+public virtual void AddVerticalSeparator()
 {
     GUIHierarchyImage separator = (GUIHierarchyImage)this.manager.CreateGUIHierarchyImage("verticalSeparator", this.buttonWrapper.transform, "GUI Help Link");
     separator.layoutElementSettings = new GUIHierarchyElementLayoutElementSettings();
@@ -159,7 +159,7 @@ public override void AddVerticalSeparator()
     this.verticalSeparators = (GUIHierarchyImage[])RuntimeServices.AddArrays(typeof(GUIHierarchyImage), this.verticalSeparators, new GUIHierarchyImage[] {separator});
 }
 
-public override void SetupVeticalSeparatorWrapper(GUIHierarchyElement verticalSeparatorWrapper)
+public virtual void SetupVeticalSeparatorWrapper(GUIHierarchyElement verticalSeparatorWrapper)
 {
     verticalSeparatorWrapper.layoutGroupSettings = new GUIHierarchyElementLayoutGroupSettings();
     verticalSeparatorWrapper.layoutGroupSettings.padding = new RectOffset(0, 0, 5, 5);
@@ -172,7 +172,7 @@ public override void SetupVeticalSeparatorWrapper(GUIHierarchyElement verticalSe
     this.contentSizeFitter.horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
 }
 
-public override void SetupVeticalSeparator(GUIHierarchyImage verticalSeparator)
+public virtual void SetupVeticalSeparator(GUIHierarchyImage verticalSeparator)
 {
     verticalSeparator.layoutElementSettings = new GUIHierarchyElementLayoutElementSettings();
     verticalSeparator.layoutElementSettings.preferredWidth = 1;
@@ -265,7 +265,7 @@ public override void InitializeHierarchy()
     }
 }
 
-public override void SetupButton(GUIHierarchyButton button)
+public virtual void SetupButton(GUIHierarchyButton button)
 {
     // The layout group is applied once with default settings and then again with centred
     // alignment.
@@ -345,7 +345,7 @@ public override void EndContentChange()
 /// <summary>
 /// Stores all five strings, then refreshes; an empty string hides that part.
 /// </summary>
-public override void UpdateText(string titleMsg, string dialog, string yes, string no, string cancel)
+public virtual void UpdateText(string titleMsg, string dialog, string yes, string no, string cancel)
 {
     this.titleString = titleMsg;
     this.dialogString = dialog;
@@ -355,7 +355,7 @@ public override void UpdateText(string titleMsg, string dialog, string yes, stri
     this.UpdateText();
 }
 
-public override void UpdateText()
+public virtual void UpdateText()
 {
     if (this.title != null)
     {

@@ -57,7 +57,7 @@ public class GUIHierarchyWindowDrawTool : GUIHierarchyWindow , IPointerEnterHand
 		adjustWindowAlignment = false;
 		scrollableContent = false;
 		closable = false;
-		windowType = GUIHierarchyWindow.WindowType.Panel;
+		windowType = WindowType.Panel;
 	}
 
 	public override void Start()
@@ -65,7 +65,7 @@ public class GUIHierarchyWindowDrawTool : GUIHierarchyWindow , IPointerEnterHand
 		base.Start();
 	}
 
-	public override void ResetDrawToolImage()
+	public virtual void ResetDrawToolImage()
 	{
 		if(layoutDefault != null)
 			layoutDefault.ResetDrawToolImage();
@@ -283,12 +283,12 @@ public class GUIHierarchyWindowDrawTool : GUIHierarchyWindow , IPointerEnterHand
 		footerLayoutGroupSettings.paddingMirror		 = true;
 	}
 	
-	public override void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
+	public virtual void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault)
 	{
 		layoutDefault = _layoutDefault;
 	}
 	
-	public override GUIHierarchyLayoutDefault GetLayoutDefault()
+	public virtual GUIHierarchyLayoutDefault GetLayoutDefault()
 	{
 		return layoutDefault;
 	}
@@ -297,7 +297,7 @@ public class GUIHierarchyWindowDrawTool : GUIHierarchyWindow , IPointerEnterHand
 	/// The panels register themselves by type. The line panel starts at width index 1, matching the
 	/// toolbar's own default.
 	/// </summary>
-	public override void SetGUIHierarchyDrawToolPanel(GUIHierarchyWindowDrawToolPanel newGUIHierarchyDrawToolPanel, GUIHierarchyWindowDrawToolPanelType type)
+	public virtual void SetGUIHierarchyDrawToolPanel(GUIHierarchyWindowDrawToolPanel newGUIHierarchyDrawToolPanel, GUIHierarchyWindowDrawToolPanelType type)
 	{
 		switch(type)
 		{
@@ -381,13 +381,13 @@ public class GUIHierarchyWindowDrawTool : GUIHierarchyWindow , IPointerEnterHand
 		SetBrushSizeByLineWidthIndex(1);
 	}
 	
-	public override GUIHierarchyButton CreateDrawToolButton(string name, string imageId, Transform parent)
+	public virtual GUIHierarchyButton CreateDrawToolButton(string name, string imageId, Transform parent)
 	{
 		// The 36x36 default matches the separator height of 36, so the row stays even.
 		return CreateDrawToolButton(name, imageId, parent, new Vector2(36,36));
 	}
 	
-	public override GUIHierarchyButton CreateDrawToolButton(string name, string imageId, Transform parent, Vector2 size)
+	public virtual GUIHierarchyButton CreateDrawToolButton(string name, string imageId, Transform parent, Vector2 size)
 	{
 		GUIHierarchyButton button = null;
 		button = manager.CreateGUIHierarchyButton(name, parent, string.Empty, imageId);
@@ -409,7 +409,7 @@ public class GUIHierarchyWindowDrawTool : GUIHierarchyWindow , IPointerEnterHand
 		return button;
 	}
 	
-	public override GUIHierarchyImage CreateDrawToolSeparator(string name, string imageId)
+	public virtual GUIHierarchyImage CreateDrawToolSeparator(string name, string imageId)
 	{
 		GUIHierarchyImage image = null;
 		image = manager.CreateGUIHierarchyImage(name, horizontalWrapper.transform, imageId);
@@ -478,12 +478,12 @@ public class GUIHierarchyWindowDrawTool : GUIHierarchyWindow , IPointerEnterHand
 		base.EndContentChange();
 	}
 	
-	public override void SetBrushColorByColorIndex(int _id)
+	public virtual void SetBrushColorByColorIndex(int _id)
 	{
 		brushColorIndex = _id;
 	}
 	
-	public override void SetBrushColor(Color _color)
+	public virtual void SetBrushColor(Color _color)
 	{
 		if(colorButton != null && colorButton.icon != null && colorButton.icon.image != null)
 			colorButton.icon.image.color = _color;
@@ -493,7 +493,7 @@ public class GUIHierarchyWindowDrawTool : GUIHierarchyWindow , IPointerEnterHand
 	/// Indices 0 to 4 map to the width icons 15, 25, 50, 75 and 100. Any other index leaves only
 	/// the bare prefix as the image id.
 	/// </summary>
-	public override void SetBrushSize(int _id)
+	public virtual void SetBrushSize(int _id)
 	{
 		string id = "GUI Draw Line Width ";
 		
@@ -524,7 +524,7 @@ public class GUIHierarchyWindowDrawTool : GUIHierarchyWindow , IPointerEnterHand
 		lineButton.SetActiveState(true);
 	}
 	
-	public override void SetBrushSizeByLineWidthIndex(int _id)
+	public virtual void SetBrushSizeByLineWidthIndex(int _id)
 	{
 		lineWidthIndex = _id;
 	}

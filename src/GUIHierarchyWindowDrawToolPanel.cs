@@ -140,7 +140,7 @@ public class GUIHierarchyWindowDrawToolPanel : GUIHierarchyWindow, IPointerEnter
 		footerLayoutGroupSettings.paddingMirror = true;
 	}
 
-	public override void CreateColorButtons()
+	public virtual void CreateColorButtons()
 	{
 		int buttonsInRow = 0;
 		int buttonsPerRow = 5;
@@ -166,7 +166,7 @@ public class GUIHierarchyWindowDrawToolPanel : GUIHierarchyWindow, IPointerEnter
 		}
 	}
 
-	public override void CreateColorButton(Color color, GUIHierarchyElement wrapper)
+	public virtual void CreateColorButton(Color color, GUIHierarchyElement wrapper)
 	{
 		// The name suffix is the current buttons.Length, so the first button gets suffix 0, and
 		// names stay unique only while each new button is appended straight after it is created.
@@ -182,7 +182,7 @@ public class GUIHierarchyWindowDrawToolPanel : GUIHierarchyWindow, IPointerEnter
 		buttons = (GUIHierarchyButton[])RuntimeServices.AddArrays(typeof(GUIHierarchyButton), buttons, new GUIHierarchyButton[1] { button });
 	}
 
-	public override void CreateLineButtons()
+	public virtual void CreateLineButtons()
 	{
 		string[] lineImageIds = new string[5]
 		{
@@ -207,7 +207,7 @@ public class GUIHierarchyWindowDrawToolPanel : GUIHierarchyWindow, IPointerEnter
 		SetBrushSizeByLineWidthIndex(brushIndex);
 	}
 
-	public override void CreateLineButton(string name, GUIHierarchyElement wrapper)
+	public virtual void CreateLineButton(string name, GUIHierarchyElement wrapper)
 	{
 		GUIHierarchyButton button = guiHierarchyDrawTool.CreateDrawToolButton(RuntimeServices.op_Addition("line_button_", buttons.Length), name, wrapper.transform, new Vector2(29f, 36f));
 		button.Initialize();
@@ -220,7 +220,7 @@ public class GUIHierarchyWindowDrawToolPanel : GUIHierarchyWindow, IPointerEnter
 		buttons = (GUIHierarchyButton[])RuntimeServices.AddArrays(typeof(GUIHierarchyButton), buttons, new GUIHierarchyButton[1] { button });
 	}
 
-	public override GUIHierarchyElement CreateHorizontalWrapper()
+	public virtual GUIHierarchyElement CreateHorizontalWrapper()
 	{
 		GUIHierarchyElement wrapper = null;
 		// The name suffix is the row count before this wrapper is added, so the caller must append
@@ -244,7 +244,7 @@ public class GUIHierarchyWindowDrawToolPanel : GUIHierarchyWindow, IPointerEnter
 	/// outside 0..buttons.Length-1 leaves every button inactive, while brushIndex still keeps the
 	/// value.
 	/// </summary>
-	public override void SetBrushSizeByLineWidthIndex(int index)
+	public virtual void SetBrushSizeByLineWidthIndex(int index)
 	{
 		brushIndex = index;
 		int i = 0;

@@ -330,7 +330,7 @@ public class GUIHierarchyWindowEvaluate : GUIHierarchyWindow
 		/// The texture is stored even when it is null. A null texture leaves both images unchanged.
 		/// Each image gets its own sprite built from the same texture.
 		/// </summary>
-		public override void SetTexture(Texture2D _texture)
+		public virtual void SetTexture(Texture2D _texture)
 		{
 				texture = _texture;
 				if(texture != null)
@@ -353,7 +353,7 @@ public class GUIHierarchyWindowEvaluate : GUIHierarchyWindow
 		/// An empty string is ignored and keeps the previous message. Any other text is stored and
 		/// also applied to the label, if the label exists.
 		/// </summary>
-		public override void SetEvaluationText(string text)
+		public virtual void SetEvaluationText(string text)
 		{
 				RenderSharp.Debug.Log(gameObject.name + " - SetEvaluationText(" + text + ")");
 				if(text != string.Empty)
@@ -367,7 +367,7 @@ public class GUIHierarchyWindowEvaluate : GUIHierarchyWindow
 		/// Labels that are null or not yet built are silently skipped. The public setters depend on
 		/// this to be callable before InitializeHierarchy.
 		/// </summary>
-		public override void SetText(GUIHierarchyLabel labelElement, string text)
+		public virtual void SetText(GUIHierarchyLabel labelElement, string text)
 		{
 				if(labelElement != null && labelElement.label != null)
 				{
@@ -379,7 +379,7 @@ public class GUIHierarchyWindowEvaluate : GUIHierarchyWindow
 		/// Updates the stored percent, the percent label and the final message colour with the same
 		/// rules InitializeHierarchy uses.
 		/// </summary>
-		public override void SetScorePercent(int _percent)
+		public virtual void SetScorePercent(int _percent)
 		{
 				percent = _percent;
 				if(kService.data.IsRightToLeft())
@@ -404,7 +404,7 @@ public class GUIHierarchyWindowEvaluate : GUIHierarchyWindow
 		/// currentQuestion is stored but not displayed here. The three counts are shown as plain
 		/// integers.
 		/// </summary>
-		public override void SetScores(int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion)
+		public virtual void SetScores(int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion)
 		{
 				scoreCorrect = _scoreCorrect;
 				scoreWrong = _scoreWrong;
@@ -420,7 +420,7 @@ public class GUIHierarchyWindowEvaluate : GUIHierarchyWindow
 		/// The text is stored so it applies when the hierarchy is built, and it is also pushed to
 		/// the label if that already exists. Unknown ids are ignored.
 		/// </summary>
-		public override void AddText(string id, string text)
+		public virtual void AddText(string id, string text)
 		{
 				string _id = id;
 				

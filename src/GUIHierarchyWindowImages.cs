@@ -275,7 +275,7 @@ public class GUIHierarchyWindowImages : GUIHierarchyWindow
         SetImageIndex(windowImages.imageIndex);
     }
 
-    public override void SetButtonLeftText(string _buttonLeftText)
+    public virtual void SetButtonLeftText(string _buttonLeftText)
     {
         // The text only changes once the button and its label exist; an earlier call is dropped,
         // and the same text is not re-laid out.
@@ -287,7 +287,7 @@ public class GUIHierarchyWindowImages : GUIHierarchyWindow
         }
     }
 
-    public override void SetButtonRightText(string _buttonRightText)
+    public virtual void SetButtonRightText(string _buttonRightText)
     {
         if(buttonRightText != _buttonRightText && buttonRight != null && buttonRight.label != null)
         {
@@ -301,7 +301,7 @@ public class GUIHierarchyWindowImages : GUIHierarchyWindow
     /// Before initialization the data is only queued, because the group wrapper to parent it under
     /// is not built yet.
     /// </summary>
-    public override void AddGroup(WindowImageGroupStruct groupData)
+    public virtual void AddGroup(WindowImageGroupStruct groupData)
     {
         if(!initialized)
             pendingGroupData = (WindowImageGroupStruct[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(WindowImageGroupStruct), pendingGroupData, new WindowImageGroupStruct[] { groupData });
@@ -309,7 +309,7 @@ public class GUIHierarchyWindowImages : GUIHierarchyWindow
             groups = (GUIHierarchyWindowImagesGroup[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GUIHierarchyWindowImagesGroup), groups, new GUIHierarchyWindowImagesGroup[] { CreateGroup("group_" + groups.Length, groupWrapper.rectTransform, groupData) });
     }
 
-    public override GUIHierarchyWindowImagesGroup CreateGroup(string name, Transform parent, WindowImageGroupStruct groupData)
+    public virtual GUIHierarchyWindowImagesGroup CreateGroup(string name, Transform parent, WindowImageGroupStruct groupData)
     {
         RectTransform content = manager.CreateUIElement(name, parent, null);
         GUIHierarchyWindowImagesGroup group = content.gameObject.AddComponent(typeof(GUIHierarchyWindowImagesGroup)) as GUIHierarchyWindowImagesGroup;
@@ -320,7 +320,7 @@ public class GUIHierarchyWindowImages : GUIHierarchyWindow
         return group;
     }
 
-    public override void SetImageGroupIndex(int _groupIndex)
+    public virtual void SetImageGroupIndex(int _groupIndex)
     {
         // Switching to another group always starts at its first picture; setting the same group
         // keeps the current one.
@@ -342,7 +342,7 @@ public class GUIHierarchyWindowImages : GUIHierarchyWindow
         UpdateLabels();
     }
 
-    public override void SetImageIndex(int _contentIndex)
+    public virtual void SetImageIndex(int _contentIndex)
     {
         Debug.Log(gameObject.name+" - SetImageIndex "+_contentIndex);
         // The check uses the current contentIndex, not the requested one, so an out-of-range
@@ -372,7 +372,7 @@ public class GUIHierarchyWindowImages : GUIHierarchyWindow
         base.UpdateHeight();
     }
 
-    public override float GetMinimumButtonBarWidth()
+    public virtual float GetMinimumButtonBarWidth()
     {
         // Recomputed from scratch on every call; a hidden button bar adds no width at all.
         headerPaddingOffset = 0;
@@ -398,7 +398,7 @@ public class GUIHierarchyWindowImages : GUIHierarchyWindow
 
     }
 
-    public override void UpdateImageHeight()
+    public virtual void UpdateImageHeight()
     {
         // The window is never narrower than the wider of its header and its button bar.
         minimumWidth = Mathf.Max(GetMinimumHeaderWidth(), GetMinimumButtonBarWidth());
@@ -559,19 +559,19 @@ public class GUIHierarchyWindowImages : GUIHierarchyWindow
         }
     }
 
-    public override void StepLeft()
+    public virtual void StepLeft()
     {
         // Stepping goes through windowImages, which owns the index, rather than changing
         // contentIndex here; an index below zero is not checked here.
         windowImages.SetImageIndex(windowImages.imageIndex - 1);
     }
 
-    public override void StepRight()
+    public virtual void StepRight()
     {
         windowImages.SetImageIndex(windowImages.imageIndex + 1);
     }
 
-    public override void UpdateLabels()
+    public virtual void UpdateLabels()
     {
         if(groupIndex < groups.Length && contentIndex < groups[groupIndex].contents.Length)
         {
@@ -592,7 +592,7 @@ public class GUIHierarchyWindowImages : GUIHierarchyWindow
     }
 
 
-    public override void UpdateButtonWrapper()
+    public virtual void UpdateButtonWrapper()
     {
         if(groupIndex < groups.Length)
         {

@@ -55,7 +55,7 @@ public class GUIHierarchyWindowImagesContent : GUIHierarchyWindowContent
 		UpdateImage();
 	}
 
-	public override void UpdateImageSize()
+	public virtual void UpdateImageSize()
 	{
 		if (guiHierarchyWindowImages != null)
 		{
@@ -112,7 +112,7 @@ public class GUIHierarchyWindowImagesContent : GUIHierarchyWindowContent
 		}
 	}
 
-	public override void UpdateImage()
+	public virtual void UpdateImage()
 	{
 		// This runs only while the image has no sprite yet. After a sprite is assigned, later
 		// frames skip this block.
@@ -225,7 +225,7 @@ public class GUIHierarchyWindowImagesContent : GUIHierarchyWindowContent
 		base.UpdateLayoutOrientation();
 	}
 
-	public override void SetGUIHierarchyWindowImages(GUIHierarchyWindowImages _guiHierarchyWindowImages)
+	public virtual void SetGUIHierarchyWindowImages(GUIHierarchyWindowImages _guiHierarchyWindowImages)
 	{
 		guiHierarchyWindowImages = _guiHierarchyWindowImages;
 	}

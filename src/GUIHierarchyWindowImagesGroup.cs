@@ -85,12 +85,12 @@ public class GUIHierarchyWindowImagesGroup : GUIHierarchyElement
 	/// Each call grows the array by one and names the entry by its position, such as content_0 or
 	/// content_1. The new entry is appended at the end.
 	/// </summary>
-	public override void AddContent(WindowImageStruct contentData)
+	public virtual void AddContent(WindowImageStruct contentData)
 	{
 		contents = (GUIHierarchyWindowImagesContent[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GUIHierarchyWindowImagesContent), contents, new GUIHierarchyWindowImagesContent[] { CreateContent("content_" + contents.Length, rectTransform, contentData) });
 	}
 
-	public override GUIHierarchyWindowImagesContent CreateContent(string name, Transform parent, WindowImageStruct contentData)
+	public virtual GUIHierarchyWindowImagesContent CreateContent(string name, Transform parent, WindowImageStruct contentData)
 	{
 		RectTransform rect = manager.CreateUIElement(name, parent, null);
 
@@ -113,7 +113,7 @@ public class GUIHierarchyWindowImagesGroup : GUIHierarchyElement
 	/// An index past the end is stored and used again in InitializeHierarchy. A negative index is
 	/// not checked here.
 	/// </summary>
-	public override void SetImageIndex(int contentIndex)
+	public virtual void SetImageIndex(int contentIndex)
 	{
 		if (contentIndex < contents.Length)
 			contents[contentIndex].SetContentActive();
@@ -138,7 +138,7 @@ public class GUIHierarchyWindowImagesGroup : GUIHierarchyElement
 		base.SetManager();
 	}
 
-	public override void SetGUIHierarchyWindowImages(GUIHierarchyWindowImages _guiHierarchyWindowImages)
+	public virtual void SetGUIHierarchyWindowImages(GUIHierarchyWindowImages _guiHierarchyWindowImages)
 	{
 		guiHierarchyWindowImages = _guiHierarchyWindowImages;
 	}

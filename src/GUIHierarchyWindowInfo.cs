@@ -83,7 +83,7 @@ public class GUIHierarchyWindowInfo : GUIHierarchyWindow
 		CreateDataSheets();
 	}
 
-	public override void SetData(WindowInfoContentData[] _data)
+	public virtual void SetData(WindowInfoContentData[] _data)
 	{
 		data = _data;
 
@@ -101,7 +101,7 @@ public class GUIHierarchyWindowInfo : GUIHierarchyWindow
 		StartContentChange();
 	}
 
-	public override void UpdateDataSheets()
+	public virtual void UpdateDataSheets()
 	{
 		int i;
 
@@ -111,7 +111,7 @@ public class GUIHierarchyWindowInfo : GUIHierarchyWindow
 			dataSheets[i].UpdateDataSheet(data[i]);
 	}
 
-	public override void CreateDataSheets()
+	public virtual void CreateDataSheets()
 	{
 		int i;
 
@@ -128,7 +128,7 @@ public class GUIHierarchyWindowInfo : GUIHierarchyWindow
 			dataContents[contentIndex].SetContentActive();
 	}
 
-	public override GUIHierarchyWindowContent CreateDataContent(GUIHierarchyWindowInfoDataSheet dataSheet)
+	public virtual GUIHierarchyWindowContent CreateDataContent(GUIHierarchyWindowInfoDataSheet dataSheet)
 	{
 		// The wrapper is created beside the sheet, and then the sheet is moved inside it. The
 		// wrapper is named content_ plus the sheet's name, for example content_dataSheet_0.
@@ -151,7 +151,7 @@ public class GUIHierarchyWindowInfo : GUIHierarchyWindow
 		return content;
 	}
 
-	public override GUIHierarchyWindowInfoDataSheet CreateDataItem(string name, Transform parent, WindowInfoContentData data)
+	public virtual GUIHierarchyWindowInfoDataSheet CreateDataItem(string name, Transform parent, WindowInfoContentData data)
 	{
 		RectTransform rect = manager.CreateUIElement(name, parent, null);
 
@@ -165,7 +165,7 @@ public class GUIHierarchyWindowInfo : GUIHierarchyWindow
 		return dataSheet;
 	}
 
-	public override void SetContentIndex(int _contentIndex)
+	public virtual void SetContentIndex(int _contentIndex)
 	{
 		contentIndex = _contentIndex;
 

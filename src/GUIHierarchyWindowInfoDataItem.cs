@@ -205,7 +205,7 @@ public class GUIHierarchyWindowInfoDataItem : GUIHierarchyElement
 				if(headerButton.iconPadding != null)
 				{
 					//setup the icon backing's rect transform
-					headerButton.iconPadding.CreateRectTransformData(TextAnchor.MiddleLeft);
+					headerButton.iconPadding.CreateRectTransformData(TextAnchor.MiddleLeft, Vector2.zero);
 					//setup the icon backing's layout settings
 					headerButton.iconPadding.layoutGroupSettings = new GUIHierarchyElementLayoutGroupSettings();
 					// The padding is 4 on the right only, so the arrow sits a little away from the
@@ -363,13 +363,13 @@ public class GUIHierarchyWindowInfoDataItem : GUIHierarchyElement
 	}
 
 	//updates the data items if updates are needed
-	public override void UpdateDataItems()
+	public virtual void UpdateDataItems()
 	{
 		
 	}
 
 	//updates a data item
-	public override void UpdateDataItem(WindowInfoItemData _itemData)
+	public virtual void UpdateDataItem(WindowInfoItemData _itemData)
 	{
 		//store the supplied item data
 		itemData = _itemData;
@@ -412,7 +412,7 @@ public class GUIHierarchyWindowInfoDataItem : GUIHierarchyElement
 	}
 
 	//functions to set various required parameters
-	public override void SetGUIHierarchyWindowInfo(GUIHierarchyWindowInfo _guiHierarchyWindowInfo){ guiHierarchyWindowInfo = _guiHierarchyWindowInfo; }
+	public virtual void SetGUIHierarchyWindowInfo(GUIHierarchyWindowInfo _guiHierarchyWindowInfo){ guiHierarchyWindowInfo = _guiHierarchyWindowInfo; }
 
 	//sets the manager for this GUI element and all other GUI elements it uses
 	public override void SetManager(GUIHierarchyManager _manager)
@@ -430,7 +430,7 @@ public class GUIHierarchyWindowInfoDataItem : GUIHierarchyElement
 	}
 
 	//sets the window content controller for this GUI element and all other GUI elements it uses
-	public override void SetWindowContent(GUIHierarchyWindowContent _hierarchyWindowContent)
+	public virtual void SetWindowContent(GUIHierarchyWindowContent _hierarchyWindowContent)
 	{
 		//setup this GUI element
 		hierarchyWindowContent = _hierarchyWindowContent;
@@ -481,7 +481,7 @@ public class GUIHierarchyWindowInfoDataItem : GUIHierarchyElement
 	}
 	
 	//handle button click events
-	public override void OnButtonClick(object[] _params)
+	public virtual void OnButtonClick(object[] _params)
 	{
 		//the pointer event data
 		PointerEventData pointerEventData = (PointerEventData)_params[0];
@@ -497,7 +497,7 @@ public class GUIHierarchyWindowInfoDataItem : GUIHierarchyElement
 	}
 
 	//updates the header's visual appearance
-	public override void UpdateHeaderButton()
+	public virtual void UpdateHeaderButton()
 	{
 		//update the main toggle active state: active if this element is closed
 		headerButton.SetActiveState(itemData.closed);
@@ -560,7 +560,7 @@ public class GUIHierarchyWindowInfoDataItem : GUIHierarchyElement
 	}
 
 	//switches the state of the header button
-	public override void SwitchHeaderButton()
+	public virtual void SwitchHeaderButton()
 	{
 		//switch the item's closed state
 		itemData.closed = !itemData.closed;

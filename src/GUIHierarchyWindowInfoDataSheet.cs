@@ -111,7 +111,7 @@ public class GUIHierarchyWindowInfoDataSheet : GUIHierarchyElement
 	}
 	
 	//updates the window info data sheet	
-	public override void UpdateDataSheet(WindowInfoContentData _data)
+	public virtual void UpdateDataSheet(WindowInfoContentData _data)
 	{
 		//supplied data overwrites existing data
 		data = _data;
@@ -121,7 +121,7 @@ public class GUIHierarchyWindowInfoDataSheet : GUIHierarchyElement
 	}
 
 	//performs the windows info data sheet update
-	public override void DoUpdateDataSheet()
+	public virtual void DoUpdateDataSheet()
 	{
 		//for all data items
 		for(int i = 0; i < dataItems.Length; i++)
@@ -147,7 +147,7 @@ public class GUIHierarchyWindowInfoDataSheet : GUIHierarchyElement
 	}
 	
 	//creates a data item for each item data entry
-	public override void CreateDataItems()
+	public virtual void CreateDataItems()
 	{
 		//for all data items
 		for(int i = 0; i < data.items.Length; i++)
@@ -158,7 +158,7 @@ public class GUIHierarchyWindowInfoDataSheet : GUIHierarchyElement
 	}
 	
 	//create an item data item
-	public override GUIHierarchyWindowInfoDataItem CreateDataItem(WindowInfoItemData itemData)
+	public virtual GUIHierarchyWindowInfoDataItem CreateDataItem(WindowInfoItemData itemData)
 	{
 		// Items are named by creation count, dataItem_0, dataItem_1 and so on.
 		RectTransform newTransform = manager.CreateUIElement("dataItem_" + dataItems.Length, rectTransform);
@@ -202,7 +202,7 @@ public class GUIHierarchyWindowInfoDataSheet : GUIHierarchyElement
 	}
 	
 	//sets the window content controller for this GUI element and all other GUI elements it uses
-	public override void SetWindowContent(GUIHierarchyWindowContent _hierarchyWindowContent)
+	public virtual void SetWindowContent(GUIHierarchyWindowContent _hierarchyWindowContent)
 	{
 		//setup this GUI element
 		hierarchyWindowContent = _hierarchyWindowContent;
@@ -213,7 +213,7 @@ public class GUIHierarchyWindowInfoDataSheet : GUIHierarchyElement
 	}
 
 	//sets the window info for this GUI element
-	public override void SetGUIHierarchyWindowInfo(GUIHierarchyWindowInfo _guiHierarchyWindowInfo)
+	public virtual void SetGUIHierarchyWindowInfo(GUIHierarchyWindowInfo _guiHierarchyWindowInfo)
 	{
 		//setup this GUI element
 		guiHierarchyWindowInfo = _guiHierarchyWindowInfo;		

@@ -78,7 +78,7 @@ public class GUIHierarchyWindowMap : GUIHierarchyWindow
 
 		UpdateMapWrapperHeight();
 	}
-	public override void UpdateMapWrapperHeight()
+	public virtual void UpdateMapWrapperHeight()
 	{
 		if(mapWrapper != null)
 		{
@@ -109,8 +109,8 @@ public class GUIHierarchyWindowMap : GUIHierarchyWindow
 			mapWrapper.SetLayoutElement(mapWrapper.layoutElementSettings);
 		}
 	}
-	public override void SetMapIndex(int _mapIndex){ mapIndex = _mapIndex; }
-	public override void UpdateMap()
+	public virtual void SetMapIndex(int _mapIndex){ mapIndex = _mapIndex; }
+	public virtual void UpdateMap()
 	{
 		// Out-of-range indices leave the current sprite in place.
 		if(maps.Length > mapIndex)
@@ -119,7 +119,7 @@ public class GUIHierarchyWindowMap : GUIHierarchyWindow
 			mapImageAspectRatio = 1f;
 		}
 	}
-	public override void ResetMaps()
+	public virtual void ResetMaps()
 	{
 		mapIndex = 0;
 		maps = new Sprite[0];
@@ -128,7 +128,7 @@ public class GUIHierarchyWindowMap : GUIHierarchyWindow
 	/// Replaces the list, not appends. Each texture must be a Texture2D or the cast in AddMap
 	/// throws.
 	/// </summary>
-	public override void SetMaps(Texture[] _maps)
+	public virtual void SetMaps(Texture[] _maps)
 	{
 		int i;
 		maps = new Sprite[0];
@@ -137,12 +137,12 @@ public class GUIHierarchyWindowMap : GUIHierarchyWindow
 	/// <summary>
 	/// Builds a new array on every call, so adding n maps costs O(n²) copies.
 	/// </summary>
-	public override void AddMap(Texture _map){ maps = maps.Concat(new Sprite[] { manager.CreateSprite((Texture2D)_map) }).ToArray(); }
+	public virtual void AddMap(Texture _map){ maps = maps.Concat(new Sprite[] { manager.CreateSprite((Texture2D)_map) }).ToArray(); }
 	/// <summary>
 	/// Values arrive untyped and go through Convert, so a value that cannot be converted throws and
 	/// leaves the settings before it already applied.
 	/// </summary>
-	public override void SetGlobalMapSettings(System.Object _pointerVisible, System.Object _zoomValue, System.Object _zoomMin, System.Object _zoomMax, System.Object _zoomBarWidth, System.Object _zoomBarBottomOffset, System.Object _zoomBarVisible)
+	public virtual void SetGlobalMapSettings(System.Object _pointerVisible, System.Object _zoomValue, System.Object _zoomMin, System.Object _zoomMax, System.Object _zoomBarWidth, System.Object _zoomBarBottomOffset, System.Object _zoomBarVisible)
 	{
 		pointerVisible = System.Convert.ToBoolean(_pointerVisible);
 		zoomValue = System.Convert.ToSingle(_zoomValue);

@@ -40,7 +40,7 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
         adjustWindowAlignment = false;
         scrollableContent = false;
         closable = false;
-        windowType = GUIHierarchyWindow.WindowType.Panel;
+        windowType = WindowType.Panel;
     }
     
     public override void Start()
@@ -102,7 +102,7 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
         }
     }
     
-    public override void UpdateSlider()
+    public virtual void UpdateSlider()
     {
         if (slider != null && slider.slider != null)
         {
@@ -111,7 +111,7 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
         }
     }
     
-    public override void UpdateSlider(float normalizedValue)
+    public virtual void UpdateSlider(float normalizedValue)
     {
         // A zero length makes the normalized value 0/0 when time equals startTime. That NaN is
         // skipped so the slider keeps its last position.
@@ -122,7 +122,7 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
         }
     }
     
-    public override void UpdateSettings(float transformedValue)
+    public virtual void UpdateSettings(float transformedValue)
     {
         if (slider != null && slider.slider != null && !float.IsNaN(transformedValue))
         {
@@ -133,19 +133,19 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
         }
     }
     
-    public override void UpdateTransformedValue()
+    public virtual void UpdateTransformedValue()
     {
         if (slider != null && slider.slider != null)
             slider.transformedValue = slider.GetSliderValue();
     }
     
-    public override void UpdateNormalizedValue()
+    public virtual void UpdateNormalizedValue()
     {
         if (slider != null && slider.slider != null)
             slider.normalizedValue = (time - startTime) / length;
     }
     
-    public override float GetSettingsValue()
+    public virtual float GetSettingsValue()
     {
         return (time - startTime) / length;
     }
@@ -361,7 +361,7 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
         graphicExceptions = (GUIHierarchyGraphic[])(object)Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GUIHierarchyGraphic), (Array)graphicExceptions, (Array)new GUIHierarchyGraphic[]{clickBlock as GUIHierarchyGraphic});
     }
     
-    public override void UpdateClickBlock()
+    public virtual void UpdateClickBlock()
     {
         if (clickBlock != null)
         {
@@ -438,36 +438,36 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
     {
     }
     
-    public override void HideAndDisable()
+    public virtual void HideAndDisable()
     {
     }
     
-    public override void HideAndKeepEnabled()
+    public virtual void HideAndKeepEnabled()
     {
     }
     
-    public override void ResetVisibility()
+    public virtual void ResetVisibility()
     {
     }
     
-    public override void ResetPlayer()
+    public virtual void ResetPlayer()
     {
     }
     
-    public override void Rewind()
+    public virtual void Rewind()
     {
     }
     
-    public override void ResetUptimeTimer()
+    public virtual void ResetUptimeTimer()
     {
     }
     
-    public override void SetTime(float _time)
+    public virtual void SetTime(float _time)
     {
         time = _time;
     }
     
-    public override void SetTime(float _time, float _length, float _startTime, float _endTime)
+    public virtual void SetTime(float _time, float _length, float _startTime, float _endTime)
     {
         time = _time;
         length = _length;
@@ -475,7 +475,7 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
         endTime = _endTime;
     }
     
-    public override void SetTimeString(string timeString, string lengthString)
+    public virtual void SetTimeString(string timeString, string lengthString)
     {
         if (timeLabelTime != null)
             timeLabelTime.label.SetText(timeString);
@@ -483,7 +483,7 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
             timeLabelLength.label.SetText(Boo.Lang.Runtime.RuntimeServices.op_Addition(" ", lengthString));
     }
     
-    public override void SetState()
+    public virtual void SetState()
     {
         if (playButton != null)
         {
@@ -495,22 +495,22 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
         }
     }
     
-    public override void SetState(PlayerState _state)
+    public virtual void SetState(PlayerState _state)
     {
         playerState = _state;
         SetState();
     }
     
-    public override void SetLength(float _length)
+    public virtual void SetLength(float _length)
     {
     }
     
-    public override void DoButtonClick()
+    public virtual void DoButtonClick()
     {
        
     }
     
-    public override void OnSliderChange(object[] @params)
+    public virtual void OnSliderChange(object[] @params)
     {
         object sliderParam = ((object)(@params[0] ));
         if (!(sliderParam is GUIHierarchySlider)) sliderParam = Boo.Lang.Runtime.RuntimeServices.Coerce(sliderParam, typeof(GUIHierarchySlider));
@@ -536,7 +536,7 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
             canvasGroup.interactable = true;
     }
 
-    public override void FadeOut()
+    public virtual void FadeOut()
     {
         sourceVisibility = visibility;
         // A fade out stops at 0.001 rather than 0.
@@ -546,7 +546,7 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
         fadeEndTime = Time.time + fadeLength;
     }
     
-    public override void UpdateFade()
+    public virtual void UpdateFade()
     {
         // The idle timer only advances while playback runs and the pointer is outside. Once it
         // passes player.uptime seconds the bar fades out and the timer restarts.
@@ -579,7 +579,7 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
         playerVisibility = visibility;
     }
 
-    public override void FadeIn()
+    public virtual void FadeIn()
     {
         sourceVisibility = visibility;
         targetVisibility = 1;
@@ -589,7 +589,7 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
         ResetFadeTimer();
     }
 
-    public override void ResetFadeTimer()
+    public virtual void ResetFadeTimer()
     {
         fadeTimer = 0;
     }

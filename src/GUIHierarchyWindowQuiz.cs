@@ -116,7 +116,7 @@ public class GUIHierarchyWindowQuiz : GUIHierarchyWindowQuizBase
 		if (windowQuiz != null) windowQuiz.OnBackButtonClick ();
 	}
     
-    public override void SetWindowQuizPanel (WindowQuizPanel _windowQuizPanel)
+    public virtual void SetWindowQuizPanel (WindowQuizPanel _windowQuizPanel)
 	{
         windowQuizPanel = _windowQuizPanel;
     }
@@ -398,7 +398,7 @@ public class GUIHierarchyWindowQuiz : GUIHierarchyWindowQuizBase
 	/// This fills buttons that are still hidden when answers arrive after the content change
 	/// already ran. Nothing is added while the window is fading out.
 	/// </summary>
-	public override void UpdateNewAnswers ()
+	public virtual void UpdateNewAnswers ()
 	{
 		if (contentChangeState != GUIHierarchyWindowContentChangeState.FadingOut)
 		{
@@ -421,7 +421,7 @@ public class GUIHierarchyWindowQuiz : GUIHierarchyWindowQuizBase
 	/// A question counts as valid if any line is non-empty. An empty or newline-only string gives
 	/// false, and the question wrapper is then hidden.
 	/// </summary>
-	public override bool IsQuestionValid ()
+	public virtual bool IsQuestionValid ()
 	{
 		var split = newQuestion.Split ("\n" [0]);
 
@@ -443,7 +443,7 @@ public class GUIHierarchyWindowQuiz : GUIHierarchyWindowQuizBase
 	/// the correct index must therefore be set after SetQuestion. Setting the same text again
 	/// changes nothing.
 	/// </summary>
-	public override void SetQuestion (string s)
+	public virtual void SetQuestion (string s)
 	{
 		if (newQuestion != s)
 		{
@@ -455,7 +455,7 @@ public class GUIHierarchyWindowQuiz : GUIHierarchyWindowQuizBase
 		}
 	}
 
-	public override void SetAnswers (String[] s)
+	public virtual void SetAnswers (String[] s)
 	{
 		newAnswers = s;
 	}
@@ -464,7 +464,7 @@ public class GUIHierarchyWindowQuiz : GUIHierarchyWindowQuizBase
 	/// The answer is appended only when kUtils.IsStringInArray does not find it in the pending
 	/// answers.
 	/// </summary>
-	public override void AddAnswer (string s)
+	public virtual void AddAnswer (string s)
 	{
 		if (!kUtils.IsStringInArray (s, newAnswers, true)) newAnswers = (String[])RuntimeServices.AddArrays (typeof(String), newAnswers, new String[] {s});
 	}
@@ -473,28 +473,28 @@ public class GUIHierarchyWindowQuiz : GUIHierarchyWindowQuizBase
 	/// This sets both the live and pending index, so it takes effect at once as well as after the
 	/// next content change.
 	/// </summary>
-	public override void SetCorrectAnswer (int index)
+	public virtual void SetCorrectAnswer (int index)
 	{
 		correctAnswer = index;
 		newCorrectAnswer = index;
 	}
 
-	public override void ClearQuestion ()
+	public virtual void ClearQuestion ()
 	{
 
 	}
 
-	public override void ClearAnswers ()
+	public virtual void ClearAnswers ()
 	{
 		answerClicked = false;
 	}
 
-	public override void SetScores (int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion, bool showTextures)
+	public virtual void SetScores (int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion, bool showTextures)
 	{
         base.SetScores (_scoreCorrect, _scoreWrong, _currentQuestion, _maxQuestion);
     }
 
-	public override void ResetScores ()
+	public virtual void ResetScores ()
 	{
 	}
 
@@ -502,7 +502,7 @@ public class GUIHierarchyWindowQuiz : GUIHierarchyWindowQuizBase
 	/// Evaluation is turned on only when moving from a content state into Evaluate, and off only
 	/// when moving back. Repeating the same kind of state does not toggle it.
 	/// </summary>
-	public override void SetButtonState (QuizButtonState _buttonState)
+	public virtual void SetButtonState (QuizButtonState _buttonState)
 	{
 		if (footerStateButton != null)
 		{
@@ -534,7 +534,7 @@ public class GUIHierarchyWindowQuiz : GUIHierarchyWindowQuizBase
 	/// <summary>
 	/// Every state except Evaluate shows the quiz content. None also counts as content.
 	/// </summary>
-	public override bool ContentQuizState (QuizButtonState _buttonState)
+	public virtual bool ContentQuizState (QuizButtonState _buttonState)
 	{
 		var returnVal = false;
 
@@ -555,15 +555,15 @@ public class GUIHierarchyWindowQuiz : GUIHierarchyWindowQuizBase
 		return returnVal;
 	}
 
-	public override void SetButtonsEnabled (bool _enabled)
+	public virtual void SetButtonsEnabled (bool _enabled)
 	{
     }
 
-	public override void SetTexturesVisible (bool visible)
+	public virtual void SetTexturesVisible (bool visible)
 	{
 	}
 
-	public override void UpdateButtons ()
+	public virtual void UpdateButtons ()
 	{
 		// All labels get one shared width, the widest active label's preferred width capped at
 		// 200. For example, widths of 120, 240 and 90 give 200 for every label.
@@ -643,7 +643,7 @@ public class GUIHierarchyWindowQuiz : GUIHierarchyWindowQuizBase
 	/// An index inside the existing array reuses and reactivates that button. A larger index
 	/// creates a new one, which is deferred if the window is not yet initialized.
 	/// </summary>
-	public override void AddButton (int index, string labelString)
+	public virtual void AddButton (int index, string labelString)
 	{
 		if (index < buttons.Length)
 		{
@@ -657,7 +657,7 @@ public class GUIHierarchyWindowQuiz : GUIHierarchyWindowQuizBase
 		}
 	}
 	
-	public override void RandomizeButtons ( )
+	public virtual void RandomizeButtons ( )
 	{
         RandomizeButtons (true);
     }
@@ -667,7 +667,7 @@ public class GUIHierarchyWindowQuiz : GUIHierarchyWindowQuizBase
 	/// StartContentChange, and cleared at the end. Later calls from UpdateNewAnswers do nothing
 	/// until the next content change.
 	/// </summary>
-	public override void RandomizeButtons (bool randomOrder)
+	public virtual void RandomizeButtons (bool randomOrder)
 	{
 		if (readyToRandomize)
 		{
@@ -720,7 +720,7 @@ public class GUIHierarchyWindowQuiz : GUIHierarchyWindowQuizBase
 	/// initialized is true. The method always returns null, so callers must read the button from
 	/// the buttons array instead.
 	/// </summary>
-	public override GUIHierarchyWindowQuizButton CreateButton (string labelString)
+	public virtual GUIHierarchyWindowQuizButton CreateButton (string labelString)
 	{
 		if (!initialized)
 		{
@@ -820,7 +820,7 @@ public class GUIHierarchyWindowQuiz : GUIHierarchyWindowQuizBase
 		return null;
 	}
 
-	public override void CorrectAnswerClicked (int index)
+	public virtual void CorrectAnswerClicked (int index)
 	{
 		// This switches the chosen button to correct-answer art and font. It also sets
 		// answerClicked, which stops the click timer.
@@ -835,7 +835,7 @@ public class GUIHierarchyWindowQuiz : GUIHierarchyWindowQuizBase
 		answerClicked = true;
 	}
 
-	public override void WrongAnswerClicked (int index)
+	public virtual void WrongAnswerClicked (int index)
 	{
 		// A wrong pick marks both buttons: the correct answer shows the correct style and the
 		// chosen one the wrong style.

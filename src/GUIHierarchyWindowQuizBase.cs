@@ -162,7 +162,7 @@ public class GUIHierarchyWindowQuizBase : GUIHierarchyWindow
             showQuestionsPreviousButton.visibility = Mathf.Min(visibility, showQuestionsPreviousButtonVisibility);
     }
 
-    public override void SetQuestionCount(int _questionCount)
+    public virtual void SetQuestionCount(int _questionCount)
     {
         questionCount = _questionCount;
 
@@ -172,7 +172,7 @@ public class GUIHierarchyWindowQuizBase : GUIHierarchyWindow
             showQuestionsSumLabel.label.SetText(currentQuestionNum + "/" + questionCount);
     }
 
-    public override void SetCurrentQuestionNum(int _currentQuestionNum)
+    public virtual void SetCurrentQuestionNum(int _currentQuestionNum)
     {
         currentQuestionNum = _currentQuestionNum;
 
@@ -180,12 +180,12 @@ public class GUIHierarchyWindowQuizBase : GUIHierarchyWindow
             showQuestionsSumLabel.label.SetText(currentQuestionNum + "/" + questionCount);
     }
 
-    public override void SetShowQuestions(bool _showQuestions)
+    public virtual void SetShowQuestions(bool _showQuestions)
     {
         showQuestions = _showQuestions;
     }
 
-    public override void OnShowQuestionsChange()
+    public virtual void OnShowQuestionsChange()
     {
         // The eye button is drawn at half opacity while browsing is off and at full opacity while
         // it is on.
@@ -310,7 +310,7 @@ public class GUIHierarchyWindowQuizBase : GUIHierarchyWindow
         base.InitializeCustomWindow();
     }
 
-    public override GUIHierarchyWindowContent CreateContentWrapper(string name, Transform parent)
+    public virtual GUIHierarchyWindowContent CreateContentWrapper(string name, Transform parent)
     {
         RectTransform newWrapperContent = manager.CreateUIElement(name, parent, null);
         GUIHierarchyWindowContent newWrapper = (GUIHierarchyWindowContent)newWrapperContent.gameObject.AddComponent(typeof(GUIHierarchyWindowContent));
@@ -486,7 +486,7 @@ public class GUIHierarchyWindowQuizBase : GUIHierarchyWindow
         showQuestionsButton.gameObject.SetActive(useShowQuestionsButton);
     }
 
-    public override void InitializeFooterHierarchy()
+    public virtual void InitializeFooterHierarchy()
     {
         // Unity's bool conversion treats a destroyed object like null, so a destroyed footer is
         // recreated.
@@ -673,7 +673,7 @@ public class GUIHierarchyWindowQuizBase : GUIHierarchyWindow
         base.SetManager();
     }
 
-    public override void SetTextures(Texture2D _texture)
+    public virtual void SetTextures(Texture2D _texture)
     {
         texture = _texture;
 
@@ -698,7 +698,7 @@ public class GUIHierarchyWindowQuizBase : GUIHierarchyWindow
         base.UpdateAutoLayout();
     }
 
-    public override void UpdateMaxWidth()
+    public virtual void UpdateMaxWidth()
     {
     }
 
@@ -736,7 +736,7 @@ public class GUIHierarchyWindowQuizBase : GUIHierarchyWindow
     /// Only refreshes the labels from the stored values. It does not recompute the style or the
     /// evaluation layout.
     /// </summary>
-    public override void UpdateContent()
+    public virtual void UpdateContent()
     {
         SetScores();
     }
@@ -746,7 +746,7 @@ public class GUIHierarchyWindowQuizBase : GUIHierarchyWindow
         base.EndContentChange();
     }
 
-    public override void SetEvaluateText(string _evaluateText)
+    public virtual void SetEvaluateText(string _evaluateText)
     {
         // Without a label, the text is kept and applied during hierarchy setup.
         Debug.Log(gameObject.name + " - SetEvaluateText " + _evaluateText);
@@ -755,7 +755,7 @@ public class GUIHierarchyWindowQuizBase : GUIHierarchyWindow
         else evaluateLabelText = _evaluateText;
     }
 
-    public override void SetRestartButtonText(string _restartButtonText)
+    public virtual void SetRestartButtonText(string _restartButtonText)
     {
         // Without a button label, the text is kept and applied during hierarchy setup.
         Debug.Log(gameObject.name + " - SetRestartButtonText " + _restartButtonText);
@@ -764,7 +764,7 @@ public class GUIHierarchyWindowQuizBase : GUIHierarchyWindow
         else evaluateRestartButtonText = _restartButtonText;
     }
 
-    public override void SetScores()
+    public virtual void SetScores()
     {
         // Each label is updated only if it and its text component exist, so calling this method
         // before the hierarchy is built does nothing. The answered counter reads current/max, for
@@ -777,7 +777,7 @@ public class GUIHierarchyWindowQuizBase : GUIHierarchyWindow
             sumLabel.label.SetText(string.Empty + currentQuestion + "/" + maxQuestion);
     }
 
-    public override void SetScores(int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion)
+    public virtual void SetScores(int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion)
     {
         scoreCorrect = _scoreCorrect;
         scoreWrong = _scoreWrong;
@@ -813,7 +813,7 @@ public class GUIHierarchyWindowQuizBase : GUIHierarchyWindow
         }
     }
 
-    public override void SetupEvaluateLabelWrapper(bool scoreGoodEnough)
+    public virtual void SetupEvaluateLabelWrapper(bool scoreGoodEnough)
     {
         if (scoreGoodEnough)
         {
@@ -837,7 +837,7 @@ public class GUIHierarchyWindowQuizBase : GUIHierarchyWindow
         }
     }
 
-    protected override int GetScorePercent(int _scoreCorrect, int _scoreWrong)
+    protected virtual int GetScorePercent(int _scoreCorrect, int _scoreWrong)
     {
         int result = 0;
         // When nothing has been answered the result is 0 and nothing is divided by zero.
@@ -856,7 +856,7 @@ public class GUIHierarchyWindowQuizBase : GUIHierarchyWindow
         return (result);
     }
 
-    public override void SetEvaluation(bool _evaluation)
+    public virtual void SetEvaluation(bool _evaluation)
     {
         Debug.Log("SetEvaluation(_evaluation - " + _evaluation);
         // Any call to this method leaves the None state, so SetScores stops rearranging the
@@ -891,11 +891,11 @@ public class GUIHierarchyWindowQuizBase : GUIHierarchyWindow
         if (tmpButton == showQuestionsPreviousButton) OnBackButtonClick();
     }
 
-    public override void OnForwardButtonClick()
+    public virtual void OnForwardButtonClick()
     {
     }
 
-    public override void OnBackButtonClick()
+    public virtual void OnBackButtonClick()
     {
     }
 }

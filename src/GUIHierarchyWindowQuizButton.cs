@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using MyCustomCallback = MyCustomCallbackType;
 
 [System.Serializable]
 public class GUIHierarchyWindowQuizButton : GUIHierarchyButton, UnityEngine.EventSystems.IPointerEnterHandler, UnityEngine.EventSystems.IPointerExitHandler, UnityEngine.EventSystems.IPointerClickHandler

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using MyCustomCallback = MyCustomCallbackType;
 
 [System.Serializable]
 public class GUIHierarchyWindowQuizPanel : GUIHierarchyWindow
@@ -62,7 +61,7 @@ public class GUIHierarchyWindowQuizPanel : GUIHierarchyWindow
 	/// <summary>
 	/// Updates the explanation orientation.
 	/// </summary>
-	public override void UpdateExplanationOrientation(bool explanationIsRTL)
+	public virtual void UpdateExplanationOrientation(bool explanationIsRTL)
 	{
 		if(labelExplanation != null && arrowIconPadding != null && arrowIcon != null)
 		{
@@ -133,9 +132,9 @@ public class GUIHierarchyWindowQuizPanel : GUIHierarchyWindow
 	public override void Initialize()
 	{
 		// Alignment and window type are set before base.Initialize so the base reads these values.
-		horizontalAlign = Enums.HorizontalAlign.None;
-		verticalAlign = Enums.VerticalAlign.None;
-		windowType = Enums.WindowType.Panel;
+		horizontalAlign = HorizontalAlign.None;
+		verticalAlign = VerticalAlign.None;
+		windowType = WindowType.Panel;
 		
 		base.Initialize();
 		
@@ -279,12 +278,12 @@ public class GUIHierarchyWindowQuizPanel : GUIHierarchyWindow
 		base.SetPositionByAnchor(itemRectTransform, anchorRectTransform, isRTL);
 	}
 	
-	public override void SetExplanation(string _explanation) {
+	public virtual void SetExplanation(string _explanation) {
 		// Only stores the text; it is shown when Show calls DoSetExplanation.
 		explanation = _explanation;
 	}
 	
-	public override void DoSetExplanation(string _explanation) {
+	public virtual void DoSetExplanation(string _explanation) {
 		// Without a label yet, the text is kept as pending so InitializeHierarchy can apply it.
 		if(labelExplanation != null && labelExplanation.label != null) {
 			labelExplanation.label.SetNewText(_explanation);

@@ -47,12 +47,12 @@ public class GUIHierarchyWindowTextGame : GUIHierarchyWindowQuizBase {
     public kTextGameWindow textGameWindow;
     protected GUIHierarchyLayoutDefault layoutDefault;
 
-    public override void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault) {
+    public virtual void SetLayoutDefault(GUIHierarchyLayoutDefault _layoutDefault) {
         this.layoutDefault = _layoutDefault;
         this.layoutDefault.AddMissingReferenceGUIHierarchyWindow((GUIHierarchyWindow)this);
     }
 
-    public override GUIHierarchyLayoutDefault GetLayoutDefault() {
+    public virtual GUIHierarchyLayoutDefault GetLayoutDefault() {
         if(this.layoutDefault == null) this.layoutDefault = (GUIHierarchyLayoutDefault)GameObject.FindObjectOfType(typeof(GUIHierarchyLayoutDefault));
         return this.layoutDefault;
     }
@@ -98,7 +98,7 @@ public class GUIHierarchyWindowTextGame : GUIHierarchyWindowQuizBase {
     /// Shows or hides each button based on its item state, refreshes its look, and then sets the
     /// separators so that none shows below the last visible button.
     /// </summary>
-    public override void UpdateButtons() {
+    public virtual void UpdateButtons() {
         int i;
         int j;
         int k;
@@ -170,7 +170,7 @@ public class GUIHierarchyWindowTextGame : GUIHierarchyWindowQuizBase {
     // -------------------------------------------------------------
     // UpdateButton
     // -------------------------------------------------------------
-    public override void UpdateButton(GUIHierarchyWindowTextGameButton button) {
+    public virtual void UpdateButton(GUIHierarchyWindowTextGameButton button) {
 
         // The visuals are rebuilt only when the game-side state differs from the state the button
         // last applied. This keeps the font and image setup out of the per-frame path.
@@ -491,7 +491,7 @@ public class GUIHierarchyWindowTextGame : GUIHierarchyWindowQuizBase {
     // -------------------------------------------------------------
     // AddButton
     // -------------------------------------------------------------
-    public override void AddButton(int index, TextGameButton textGameButton) {
+    public virtual void AddButton(int index, TextGameButton textGameButton) {
 
         // An existing slot is reset in place with the new answer. A new GUI button is created only
         // when the index is past the current array.
@@ -512,7 +512,7 @@ public class GUIHierarchyWindowTextGame : GUIHierarchyWindowQuizBase {
     /// <summary>
     /// Builds a permutation of the button positions and applies it as each wrapper's sibling order.
     /// </summary>
-    public override void RandomizeButtons() {
+    public virtual void RandomizeButtons() {
 
         this.buttonIndexes = new int[0];
 
@@ -539,7 +539,7 @@ public class GUIHierarchyWindowTextGame : GUIHierarchyWindowQuizBase {
         }
     }
 
-    public override GUIHierarchyWindowTextGameButton CreateButton(TextGameButton textGameButton) {
+    public virtual GUIHierarchyWindowTextGameButton CreateButton(TextGameButton textGameButton) {
         return this.CreateButton(textGameButton, false);
     }
 
@@ -548,7 +548,7 @@ public class GUIHierarchyWindowTextGame : GUIHierarchyWindowQuizBase {
     /// directly under buttonsWrapper, with no wrapper and no separator, and its buttonWrapper stays
     /// null.
     /// </summary>
-    public override GUIHierarchyWindowTextGameButton CreateButton(TextGameButton textGameButton, bool clone) {
+    public virtual GUIHierarchyWindowTextGameButton CreateButton(TextGameButton textGameButton, bool clone) {
 
         Transform parentTransform = null;
         
@@ -617,30 +617,30 @@ public class GUIHierarchyWindowTextGame : GUIHierarchyWindowQuizBase {
         return button;
     }
 
-    public override void CorrectAnswerClicked(int index) {
+    public virtual void CorrectAnswerClicked(int index) {
     }
 
-    public override void WrongAnswerClicked(int index) {
+    public virtual void WrongAnswerClicked(int index) {
     }
 
-    public override void SetSize(int newWidth, int newHeight) {
+    public virtual void SetSize(int newWidth, int newHeight) {
     }
 
     /// <summary>
     /// Stores the help state and updates the icon. DoSetHelpButtonState shows "Disabled" when the
     /// state is true and "Enabled" when it is false.
     /// </summary>
-    public override void SetHelpButtonState(bool _helpButtonState) {
+    public virtual void SetHelpButtonState(bool _helpButtonState) {
         this.helpButtonState = _helpButtonState;
         this.DoSetHelpButtonState(_helpButtonState);
     }
 
-    public override void SetMode(TextGameWindowMode _mode) {
+    public virtual void SetMode(TextGameWindowMode _mode) {
         this.windowMode = _mode;
         this.DoSetMode(this.windowMode);
     }
 
-    public override void AddButton(TextGameButton textGameButton) {
+    public virtual void AddButton(TextGameButton textGameButton) {
         // Each call appends an answer to the queue and restarts the countdown, so the rebuild
         // waits until the answers stop arriving.
         this.newButtons = (TextGameButton[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(TextGameButton), this.newButtons, new TextGameButton[]{textGameButton});
@@ -651,7 +651,7 @@ public class GUIHierarchyWindowTextGame : GUIHierarchyWindowQuizBase {
     /// Empties the pending queue and returns each current button's item to an unanswered, unused,
     /// not-done state. The button objects themselves are kept for reuse.
     /// </summary>
-    public override void ClearButtons() {
+    public virtual void ClearButtons() {
         this.newButtons = new TextGameButton[0];
 
         int i;
@@ -662,14 +662,14 @@ public class GUIHierarchyWindowTextGame : GUIHierarchyWindowQuizBase {
         }
     }
 
-    public override void RemoveButton(TextGameButton button) {
+    public virtual void RemoveButton(TextGameButton button) {
     }
 
     /// <summary>
     /// Selection is exclusive. The button whose item matches is set to Selected, and all other
     /// buttons go back to None.
     /// </summary>
-    public override void SelectButton(TextGameButton button) {
+    public virtual void SelectButton(TextGameButton button) {
         int i;
         for(i = 0; i < this.buttons.Length; i++) {
             if(this.buttons[i].textGameButton.textGameItem == button.textGameItem) this.buttons[i].textGameButton.state = TextGameButtonState.Selected;
@@ -677,13 +677,13 @@ public class GUIHierarchyWindowTextGame : GUIHierarchyWindowQuizBase {
         }
     }
 
-    public override void UnselectButton(TextGameButton button) {
+    public virtual void UnselectButton(TextGameButton button) {
     }
 
-    public override void UnselectButton() {
+    public virtual void UnselectButton() {
     }
 
-    public override void MarkButtonAsWrong(TextGameButton button) {
+    public virtual void MarkButtonAsWrong(TextGameButton button) {
     }
 
     // -------------------------------------------------------------
@@ -696,10 +696,10 @@ public class GUIHierarchyWindowTextGame : GUIHierarchyWindowQuizBase {
     // -------------------------------------------------------------
     // SetEvaluationIndex
     // -------------------------------------------------------------
-    public override void SetEvaluationIndex(int index) {
+    public virtual void SetEvaluationIndex(int index) {
     }
 
-    public override void ResetScores() {
+    public virtual void ResetScores() {
     }
 
     public override void SetScores(int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion) {
@@ -710,20 +710,20 @@ public class GUIHierarchyWindowTextGame : GUIHierarchyWindowQuizBase {
     /// The showTextures argument is not forwarded. This overload behaves the same as the
     /// four-argument one.
     /// </summary>
-    public override void SetScores(int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion, bool showTextures) {
+    public virtual void SetScores(int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion, bool showTextures) {
         base.SetScores(_scoreCorrect, _scoreWrong, _currentQuestion, _maxQuestion);
     }
 
-    public override void ResetButtonStates() {
+    public virtual void ResetButtonStates() {
     }
 
-    public override void SetTexture(Texture2D texture) {
+    public virtual void SetTexture(Texture2D texture) {
     }
 
     // -------------------------------------------------------------
     // DoSetHelpButtonState
     // -------------------------------------------------------------
-    public override void DoSetHelpButtonState(bool _helpButtonState) {
+    public virtual void DoSetHelpButtonState(bool _helpButtonState) {
 
         #pragma warning disable
         bool TEST_TRUE = true;
@@ -741,7 +741,7 @@ public class GUIHierarchyWindowTextGame : GUIHierarchyWindowQuizBase {
     // -------------------------------------------------------------
     // DoSetMode
     // -------------------------------------------------------------
-    public override void DoSetMode(TextGameWindowMode windowMode) {
+    public virtual void DoSetMode(TextGameWindowMode windowMode) {
 
         #pragma warning disable
         TextGameWindowMode BOOLTEST_0 = windowMode;

@@ -105,7 +105,7 @@ public class GUIHierarchyWindowTextGameButton : GUIHierarchyButton, IPointerEnte
             }
         }
     }
-    public override void UpdateBetweenHeaderAndFooter()
+    public virtual void UpdateBetweenHeaderAndFooter()
     {
         headerRect = GetWorldRect(guiHierarchyWindowTextGame.header);
         footerRect = GetWorldRect(guiHierarchyWindowTextGame.footer);
@@ -114,11 +114,11 @@ public class GUIHierarchyWindowTextGameButton : GUIHierarchyButton, IPointerEnte
         // rects put header above footer by larger y.
         this.betweenHeaderAndFooter = ((buttonRect.y + buttonRect.height * 1f) < headerRect.y) && (buttonRect.y > (footerRect.y + footerRect.height * 1f));
     }
-    public override void SetTextGameButtonState(TextGameButtonState _textGameButtonState)
+    public virtual void SetTextGameButtonState(TextGameButtonState _textGameButtonState)
     {
         if (textGameButtonState != _textGameButtonState) textGameButtonState = _textGameButtonState;
     }
-    public override TextGameButtonState GetTextGameButtonState()
+    public virtual TextGameButtonState GetTextGameButtonState()
     {
         return textGameButtonState;
     }
@@ -129,11 +129,11 @@ public class GUIHierarchyWindowTextGameButton : GUIHierarchyButton, IPointerEnte
         if (visibility == 0 && _visibility > 0 && isClone == true) manager.RegisterPointerEnter(this, null);
         base.SetVisibility(_visibility);
     }
-    public override bool IsClone()
+    public virtual bool IsClone()
     {
         return isClone;
     }
-    public override void DoClone()
+    public virtual void DoClone()
     {
         clone = guiHierarchyWindowTextGame.CreateButton(textGameButton, true);
         clone.name = gameObject.name + "_clone";
@@ -179,13 +179,13 @@ public class GUIHierarchyWindowTextGameButton : GUIHierarchyButton, IPointerEnte
     {
         base.UpdateSprite();
     }
-    public override void SetLabelText(string _labelText)
+    public virtual void SetLabelText(string _labelText)
     {
         this.label.label.SetNewText(_labelText);
         // The label change is forwarded to the clone so the dragged copy shows the same word.
         if (clone != null && isClone == false) clone.SetLabelText(_labelText);
     }
-    public override void SetGUIHierarchyWindowTextGame(GUIHierarchyWindowTextGame _guiHierarchyWindowTextGame)
+    public virtual void SetGUIHierarchyWindowTextGame(GUIHierarchyWindowTextGame _guiHierarchyWindowTextGame)
     {
         this.guiHierarchyWindowTextGame = _guiHierarchyWindowTextGame;
     }
@@ -246,7 +246,7 @@ public class GUIHierarchyWindowTextGameButton : GUIHierarchyButton, IPointerEnte
             }
         }
     }
-    public override void ResetDragging()
+    public virtual void ResetDragging()
     {
         this.dragging = false;
         guiHierarchyWindowTextGame.GetLayoutDefault().SetMouseOver(this, false);
@@ -262,7 +262,7 @@ public class GUIHierarchyWindowTextGameButton : GUIHierarchyButton, IPointerEnte
             source.textGameButton.state = TextGameButtonState.None;
         }
     }
-    public override void OnDrag(PointerEventData eventData)
+    public virtual void OnDrag(PointerEventData eventData)
     {
         if (RuntimeServices.EqualityOperator(eventData, null) == false) if (manager.LeftMouseButtonDown() == true && manager.MiddleMouseButtonDown() == false && manager.RightMouseButtonDown() == false)
             {

@@ -47,7 +47,7 @@ public class InfoText2D : kText2D
         this.CreateGUIInfoComponent();
     }
 
-    public override void ClickInfo()
+    public virtual void ClickInfo()
     {
         if (this.infoTarget != null)
         {
@@ -87,7 +87,7 @@ public class InfoText2D : kText2D
           this.disableTargetWindows[index].Hide();
     }
 
-    public override void GUIElementClick(GUIElement guiElement)
+    public virtual void GUIElementClick(GUIElement guiElement)
     {
         // Only a click on this label's own icon counts; the action is deferred to LateUpdate.
         if (guiElement.transform == this.guiInfoComponent.transform)
@@ -150,7 +150,7 @@ public class InfoText2D : kText2D
         this.SetPixelInset(this.guiInfoComponent, this.infoTexture);
     }
 
-    protected override void CreateGUIInfoComponent()
+    protected virtual void CreateGUIInfoComponent()
     {
         // The icon reuses the hint prefab and only swaps its texture later in UpdateTextures.
         GameObject gameObject = (GameObject) Object.Instantiate((Object) (GameObject) Resources.Load(kConstants.TEXT2D_PREFAB_HINT, typeof (GameObject)));
@@ -210,7 +210,7 @@ public class InfoText2D : kText2D
           ((Component) this.guiInfoComponent).gameObject.layer = _layer;
     }
 
-    public override void OnButtonClick(object[] @params)
+    public virtual void OnButtonClick(object[] @params)
     {
         Debug.Log((object)(this.gameObject.name + " - OnButtonClick" + string.Empty));
         PointerEventData pointerEventData = (PointerEventData) @params[0];

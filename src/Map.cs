@@ -47,7 +47,7 @@ public class Map : kWindow
 	}
 
 
-	public override void UpdateDeprecated()
+	public virtual void UpdateDeprecated()
 	{
 		if (map != null)
 		{
@@ -84,7 +84,7 @@ public class Map : kWindow
 
 	///	<summary> Resets window attributes.
 	/// </summary>
-	public override void Reset()
+	public virtual void Reset()
 	{
 		width = 266;
 		height = 409;
@@ -94,7 +94,7 @@ public class Map : kWindow
 
 	///	<summary>Updates window's texts.
 	/// </summary>
-	public override void UpdateTexts()
+	public virtual void UpdateTexts()
 	{
 		///	<remarks> Actual content is placed within Update() function.
 		/// </remarks>
@@ -128,7 +128,7 @@ public class Map : kWindow
 	///</summary>
 	///	<param name="mapNum">An index of map to be switched on.
 	///</param>
-	public override void SetMapIndex(object[] @params)
+	public virtual void SetMapIndex(object[] @params)
 	{
 		var mapNum = System.Convert.ToInt32(@params[0]);
 
@@ -268,7 +268,7 @@ public class Map : kWindow
 
 	///	<summary> Setup GUIHierarchyWindow UI elements.
 	/// </summary>
-	public override void SetupGUIHierarchyWindowMap()
+	public virtual void SetupGUIHierarchyWindowMap()
 	{
 		if (guiHierarchyWindowMap)
 		{

@@ -74,7 +74,7 @@ public class TemplateEventSetVisibility : TemplateEvent
 		}
 	}
 	
-	public override void SetName()
+	public virtual void SetName()
 	{
 		//SET NAME		
 		int i;
@@ -216,7 +216,7 @@ public class TemplateEventSetVisibility : TemplateEvent
 	
 	public virtual void SetText3Ds(GameObject[] gameObjects) {}
 			
-	public override void StartEventSpecific(object[] @params)
+	public virtual void StartEventSpecific(object[] @params)
 	{
 		RegisterEventStart();
 			SetVisibility();

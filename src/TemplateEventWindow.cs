@@ -67,7 +67,7 @@ public class TemplateEventWindow : TemplateEvent
 		color = Color.yellow;
 	}
 	
-	public override void SetName()
+	public virtual void SetName()
 	{
 		//SET NAME	
 		gameObject.name = "[Window] ";
@@ -133,7 +133,7 @@ public class TemplateEventWindow : TemplateEvent
 		else window.Hide();
 	}
 			
-	public override void StartEventSpecific(object[] param)
+	public virtual void StartEventSpecific(object[] param)
 	{
 		RegisterEventStart();
 			if (window)

@@ -13,7 +13,7 @@ public class VRHelpManager : kAsset
     /// Keeps the panel's active flag in step with its fade: hidden at alpha 0, shown again as soon
     /// as alpha rises.
     /// </summary>
-    public override void Update()
+    public virtual void Update()
     {
         if( root != null && canvasGroup != null )
         {
@@ -24,12 +24,12 @@ public class VRHelpManager : kAsset
         }
     }
 
-    public override void ShowWarning()
+    public virtual void ShowWarning()
     {
         k.vr.ShowWarning();
     }
 
-    public override void HideHelp()
+    public virtual void HideHelp()
     {
        k.vr.HideHelp();
     }

@@ -20,7 +20,7 @@ public class VRWarningManager : kAsset
         EndInitialization();
     }
 
-    public override void Update()
+    public virtual void Update()
     {
         // Texts can only be loaded after the text manager is ready, so initialisation waits for it
         // and runs once.
@@ -35,7 +35,7 @@ public class VRWarningManager : kAsset
         }
     }
 
-    public override void AcceptWarning()
+    public virtual void AcceptWarning()
     {
        k.vr.AcceptWarning();   
     }
@@ -58,7 +58,7 @@ public class VRWarningManager : kAsset
         }
     }
 
-    public override void OnLanguageChanged()
+    public virtual void OnLanguageChanged()
     {
         LoadTexts();
     }

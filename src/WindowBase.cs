@@ -52,7 +52,7 @@ public class WindowBase : kWindow
     /*!
      * @brief	Starts this window.
      */
-	public override void Start()
+	public virtual void Start()
 	{
 		// Nothing to do
 	}
@@ -68,7 +68,7 @@ public class WindowBase : kWindow
     /*!
      * @brief	Loads the texts from XML.
      */
-	protected override void LoadTextsFromXML()
+	protected virtual void LoadTextsFromXML()
 	{
 		if (rootNode != null)
 		{
@@ -111,7 +111,7 @@ public class WindowBase : kWindow
      * @param 	isRTL  	true if this  is right to left.
      * @param 	event  	The event.
      */
-    public override void Content(Rect rect, bool isRTL, Event @event)
+    protected override void Content(Rect rect, bool isRTL, Event @event)
 	{
 
 	}
@@ -135,7 +135,7 @@ public class WindowBase : kWindow
      * 
      * @return	true if size valid, false if not.
      */
-    protected override bool IsSizeValid(Vector2 textSize)
+    protected virtual bool IsSizeValid(Vector2 textSize)
 	{
 		// Zero and one-by-one are treated as unmeasured sizes, matching TextRenderData.
 		return !(textSize == Vector2.zero || textSize == Vector2.one);
@@ -146,7 +146,7 @@ public class WindowBase : kWindow
      * 
      * @param 	debugLog	The debug log.
      */
-    protected override void DebugLog(string debugLog)
+    protected virtual void DebugLog(string debugLog)
     {
 		Debug.Log("WindowBase: " + debugLog);
 	}
@@ -154,7 +154,7 @@ public class WindowBase : kWindow
     /*!
      * @brief	Executes the 'ready' action.
      */
-    public override void OnReady()
+    public virtual void OnReady()
     {
         // Ready and language change both reload everything, so cached right-to-left text from the
         // old language is dropped.
@@ -187,7 +187,7 @@ public class WindowBase : kWindow
      * 
      * @param 	params	Options for controlling the operation.
      */
-    public override void OnSkinChanged(object[] @params)
+    public virtual void OnSkinChanged(object[] @params)
     {
         
     }
@@ -199,7 +199,7 @@ public class WindowBase : kWindow
      * 
      * @return	The size.
      */
-    protected override Vector2 GetSize(string id)
+    protected virtual Vector2 GetSize(string id)
     {
         // An unknown id reports zero size, which callers' size checks treat as not yet measured.
         if (!texts.ContainsKey(id))
@@ -213,7 +213,7 @@ public class WindowBase : kWindow
      * @param 	id      	The identifier.
      * @param 	textSize	Size of the text.
      */
-    protected override void SetSize(string id, Vector2 textSize)
+    protected virtual void SetSize(string id, Vector2 textSize)
     {
         if (texts.ContainsKey(id))
             texts[id].textSize = textSize;
@@ -226,7 +226,7 @@ public class WindowBase : kWindow
      * 
      * @return	The text.
      */
-    protected override string GetText(string id)
+    protected virtual string GetText(string id)
     {
         return GetText(id, 0, null);
     }
@@ -240,7 +240,7 @@ public class WindowBase : kWindow
      * 
      * @return	The text.
      */
-    protected override string GetText(string id, int width, GUIStyle style)
+    protected virtual string GetText(string id, int width, GUIStyle style)
     {
         // An unknown id shows the ellipsis placeholder instead of failing.
         if (!texts.ContainsKey(id))
@@ -251,7 +251,7 @@ public class WindowBase : kWindow
     /*!
      * @brief	Loads the texts.
      */
-    protected override void LoadTexts()
+    protected virtual void LoadTexts()
     {
 		LoadTexts(kData.language.dataXML);
     }
@@ -261,7 +261,7 @@ public class WindowBase : kWindow
      * 
      * @param 	_rootNode	The root node.
      */
-    protected override void LoadTexts(XMLNode _rootNode)
+    protected virtual void LoadTexts(XMLNode _rootNode)
     {
         this.rootNode = _rootNode;
         // Both the dictionary and the list are cleared before AddText runs again, otherwise Add
@@ -283,7 +283,7 @@ public class WindowBase : kWindow
      * 
      * @return	The dictionary identifier.
      */
-    protected override string GetDictionaryId(string attrName, int[] indexList)
+    protected virtual string GetDictionaryId(string attrName, int[] indexList)
     {
         string id = attrName;
 		foreach (int index in indexList)
@@ -298,7 +298,7 @@ public class WindowBase : kWindow
      * 
      * @return	The text render data.
      */
-    public override TextRenderData AddText(string id)
+    public virtual TextRenderData AddText(string id)
 	{
 		return AddText(id, new int[0], string.Empty, true);
 	}
@@ -311,7 +311,7 @@ public class WindowBase : kWindow
      * 
      * @return	The text render data.
      */
-    public override TextRenderData AddText(string id, bool multiLanguage)
+    public virtual TextRenderData AddText(string id, bool multiLanguage)
     {
         return AddText(id, new int[0], string.Empty, multiLanguage);
     }
@@ -324,7 +324,7 @@ public class WindowBase : kWindow
      * 
      * @return	The text render data.
      */
-    public override TextRenderData AddText(string attrName, int[] indexList)
+    public virtual TextRenderData AddText(string attrName, int[] indexList)
     {
         return AddText(attrName, indexList, true);
     }
@@ -338,7 +338,7 @@ public class WindowBase : kWindow
      * 
      * @return	The text render data.
      */
-    public override TextRenderData AddText(string attrName, int[] indexList, bool multiLanguage)
+    public virtual TextRenderData AddText(string attrName, int[] indexList, bool multiLanguage)
     {
         return AddText(attrName, indexList, multiLanguage, null);
     }
@@ -353,7 +353,7 @@ public class WindowBase : kWindow
      * 
      * @return	The text render data.
      */
-    public override TextRenderData AddText(string attrName, int[] indexList, bool multiLanguage, TextRenderData returnData)
+    public virtual TextRenderData AddText(string attrName, int[] indexList, bool multiLanguage, TextRenderData returnData)
     {
         string id = GetDictionaryId(attrName, indexList);
         return AddText(id, indexList, attrName, multiLanguage, returnData);
@@ -369,7 +369,7 @@ public class WindowBase : kWindow
      * 
      * @return	The text render data.
      */
-    public override TextRenderData AddText(string id, int[] indexList, string attrName, bool multiLanguage)
+    public virtual TextRenderData AddText(string id, int[] indexList, string attrName, bool multiLanguage)
     {
         return AddText(id, indexList, attrName, multiLanguage, null);
     }
@@ -385,7 +385,7 @@ public class WindowBase : kWindow
      * 
      * @return	The text render data.
      */
-    public override TextRenderData AddText(string id, int[] indexList, string attrName, bool multiLanguage, TextRenderData returnData)
+    public virtual TextRenderData AddText(string id, int[] indexList, string attrName, bool multiLanguage, TextRenderData returnData)
 	{
 		// Passing an existing instance lets a caller keep its reference; it is set up again in
 		// place and registered under the new id.
@@ -480,7 +480,7 @@ public class WindowBase : kWindow
      * @param 	id  	The identifier.
      * @param 	data	Information describing the data.
      */
-    public override void AddTextData(string id, TextRenderData data)
+    public virtual void AddTextData(string id, TextRenderData data)
 	{
 		// Throws on a duplicate id before the array is extended, so the two collections stay in
 		// step.
@@ -495,7 +495,7 @@ public class WindowBase : kWindow
      * 
      * @param 	params	Options for controlling the operation.
      */
-    public override void SetRootNode(object[] @params)
+    public virtual void SetRootNode(object[] @params)
     {
         // Anything other than an XMLNode in the first slot is ignored; an empty array throws.
         XMLNode node = @params[0] as XMLNode;
@@ -508,7 +508,7 @@ public class WindowBase : kWindow
      * 
      * @return	The text to speech type.
      */
-    public override string GetTextToSpeechType()
+    public virtual string GetTextToSpeechType()
     {
         // Object name plus type distinguishes two windows of the same class when stopping audio.
         return gameObject.name + "(" + GetType().Name + ")";
@@ -517,7 +517,7 @@ public class WindowBase : kWindow
     /*!
      * @brief	Gets the speech.
      */
-    public override void GetSpeech()
+    public virtual void GetSpeech()
     {
         GetSpeech(null);
     }
@@ -527,7 +527,7 @@ public class WindowBase : kWindow
      * 
      * @param 	textData	Information describing the text.
      */
-    public override void GetSpeech(TextRenderData textData)
+    public virtual void GetSpeech(TextRenderData textData)
     {
     }
 

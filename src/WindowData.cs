@@ -57,20 +57,20 @@ public class WindowData : kWindow
 		base.Awake();
 	}
 
-	public override void UpdateTexts() {
+	public virtual void UpdateTexts() {
 		textsUpdated = false;
 	}
 
-	public override void SetContentIndex( object[] @params ) {
+	public virtual void SetContentIndex( object[] @params ) {
 		contentIndex = RuntimeServices.UnboxInt32( (@params[0]) );
 	}
 
-	public override void SetXmlChildIndex( object[] @params ) {
+	public virtual void SetXmlChildIndex( object[] @params ) {
 		xmlChildIndex = RuntimeServices.UnboxInt32( (@params[0]) );
 		UpdateTexts();
 	}
 
-	protected override void ContentData( Rect rect , bool isRTL , Event @event ) {
+	protected virtual void ContentData( Rect rect , bool isRTL , Event @event ) {
 		GUIStyle style1 = new GUIStyle( GUI.skin.GetStyle( "Label" ) );
 		GUIStyle style2 = new GUIStyle( GUI.skin.GetStyle( "Label" ) );
 		GUIStyle style3 = new GUIStyle( GUI.skin.GetStyle( "Label" ) );
@@ -172,7 +172,7 @@ public class WindowData : kWindow
 		}
 	}
 
-	public override void ReadContent() {
+	public virtual void ReadContent() {
 		string window_data = string.Empty;
 		foreach ( WindowDataStruct windowDataStruct in data ) {
 			if ( windowDataStruct.HasData() ) {
@@ -212,7 +212,7 @@ public class WindowData : kWindow
 		}
 	}
 
-	protected override void ContentInit(UnityEngine.Rect rect, bool isRTL, UnityEngine.Event @event) {
+	protected virtual void ContentInit(UnityEngine.Rect rect, bool isRTL, UnityEngine.Event @event) {
 
 		// This only stops negative gaps, turning them into 0. Positive values are left unchanged.
 		columnGap = Mathf.Clamp( columnGap , 0 , (int) (columnGap) );
@@ -255,7 +255,7 @@ public class WindowData : kWindow
 
 	}
 
-	protected override void ContentWindowResize(UnityEngine.Rect rect, bool isRTL, UnityEngine.Event @event) {
+	protected virtual void ContentWindowResize(UnityEngine.Rect rect, bool isRTL, UnityEngine.Event @event) {
 		if ( @event.type == EventType.Repaint ) {
 			Rect lastRect = GUILayoutUtility.GetLastRect();
 			ResizeToContentSize(
@@ -270,7 +270,7 @@ public class WindowData : kWindow
 	/// the window is resized to the laid-out rect, so the resize always sees the same pass's
 	/// layout.
 	/// </summary>
-	public override void Content( UnityEngine.Rect rect , bool isRTL , UnityEngine.Event @event ) {
+	protected override void Content( UnityEngine.Rect rect , bool isRTL , UnityEngine.Event @event ) {
 		ContentInit( rect , isRTL , @event );
 		GUILayout.BeginVertical( windowStyle , new GUILayoutOption[]{} );
 		ContentData( rect , isRTL , @event );
@@ -292,7 +292,7 @@ public class WindowData : kWindow
 		ContentWindowResize( rect , isRTL , @event );
 	}
 
-	protected override void ContentIndexChanged() {
+	protected virtual void ContentIndexChanged() {
 		k.textToSpeech.StopAudio( "WindowData" );
 		lastXmlChildIndex = xmlChildIndex;
 		lastContentIndex = contentIndex;
@@ -428,7 +428,7 @@ public class WindowData : kWindow
 		SetupGUIHierarchyWindowData();
 	}
 
-	public override void CalcTitleWidth() {
+	public virtual void CalcTitleWidth() {
 		GUISkin guiSkin = kService.skinManager.GetCurrentGUISkin();
 		GUIStyle titleLabelStyle = GUI.skin.GetStyle("Window Title Label");
 		if ( guiSkin ) {
@@ -456,7 +456,7 @@ public class WindowData : kWindow
 		}
 	}
 
-	public override void CalcColumnsWidth(UnityEngine.Vector2 size1, UnityEngine.Vector2 size2) {
+	public virtual void CalcColumnsWidth(UnityEngine.Vector2 size1, UnityEngine.Vector2 size2) {
 		int i;
 
 		// Each column grows to its measured size but never past its maxWidth. A column that is
@@ -546,7 +546,7 @@ public class WindowData : kWindow
 		}
 	}
 
-	public override void OnSkinChanged( object[] @params ) {
+	public virtual void OnSkinChanged( object[] @params ) {
 		// Widths are always scaled from the values captured in Awake, not the current ones, so
 		// repeated skin changes do not compound. For example, 200 at a skin size of 1.5 becomes
 		// 300.
@@ -554,11 +554,11 @@ public class WindowData : kWindow
 		texts.column2.maxWidth = (int) (originalColumnWidth2 * kGlobals.skinSize);
 	}
 
-	public override void SetGUIHierarchyWindowData( GUIHierarchyWindowData _guiHierarchyWindow ) {
+	public virtual void SetGUIHierarchyWindowData( GUIHierarchyWindowData _guiHierarchyWindow ) {
 		guiHierarchyWindowData = (GUIHierarchyWindowData) (_guiHierarchyWindow.gameObject.GetComponent( typeof( GUIHierarchyWindowData ) ));
 	}
 
-	public override void SetupGUIHierarchyWindowData() {
+	public virtual void SetupGUIHierarchyWindowData() {
 		if ( guiHierarchyWindowData ) {
 			guiHierarchyWindowData.AddContentData(
 				contentIndex,

@@ -44,7 +44,7 @@ public class WindowEvaluate : kWindow
 
 	///	<summary> Resets window attributes.
 	/// </summary>
-	public override void Reset()
+	public virtual void Reset()
 	{
 		width = (int)(360 * kGlobals.skinSize);
 		height = (int)(255 * kGlobals.skinSize);
@@ -82,7 +82,7 @@ public class WindowEvaluate : kWindow
 
 	///	<summary>Updates window's texts.
 	/// </summary>
-	public override void UpdateTexts()
+	public virtual void UpdateTexts()
 	{
 		///	<remarks> Actual content is placed within Update() function.
 		/// </remarks>
@@ -97,7 +97,7 @@ public class WindowEvaluate : kWindow
 	/// <param name="_currentQuestion">Current question number</param>
 	/// <param name="_maxQuestion">Maximum question number</param>
 	/// <param name="showTextures">If true, returned pictures can be showed.</param>
-	public override void SetScores(int _scoreCorrect, int _scoreWrong, int _currentQuestion,
+	public virtual void SetScores(int _scoreCorrect, int _scoreWrong, int _currentQuestion,
 		int _maxQuestion, bool showTextures)
 	{
 		///	<remarks> Function called within game. Texts are then updated upon firstly openning
@@ -157,7 +157,7 @@ public class WindowEvaluate : kWindow
 	/// <param name="_scoreWrong">Wrong guesses score.</param>
 	/// <param name="_currentQuestion">Current question number</param>
 	/// <param name="_maxQuestion">Maximum question number</param>
-	public override void SetScores(int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion)
+	public virtual void SetScores(int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion)
 	{
 		SetScores(_scoreCorrect, _scoreWrong, _currentQuestion, _maxQuestion, true);
 	}
@@ -166,7 +166,7 @@ public class WindowEvaluate : kWindow
 	/// <summary>
 	/// Resets correct/wrong guesses' scores.
 	/// </summary>
-	public override void ResetScores()
+	public virtual void ResetScores()
 	{
 		// Passing false keeps reward pictures hidden after a reset.
 		SetScores(0, 0, 0, 0, false);
@@ -176,7 +176,7 @@ public class WindowEvaluate : kWindow
 	/// <summary>Sets textures to be visible.
 	/// </summary>
 	/// <param name="visible">If true, textures are visible.</param>
-	public override void SetTexturesVisible(bool visible)
+	public virtual void SetTexturesVisible(bool visible)
 	{
 		texturesVisible = visible;
 	}
@@ -186,7 +186,7 @@ public class WindowEvaluate : kWindow
 	/// Returns a flag whether textures are shown or not.
 	/// </summary>
 	/// <returns>Texture visibility.</returns>
-	public override bool GetTexturesVisible()
+	public virtual bool GetTexturesVisible()
 	{
 		return texturesVisible;
 	}
@@ -280,7 +280,7 @@ public class WindowEvaluate : kWindow
 		}
 	}
 
-	protected override void GUIDrawItem(string title, int value, string measure, string styleName, bool isRTL, Event @event)
+	protected virtual void GUIDrawItem(string title, int value, string measure, string styleName, bool isRTL, Event @event)
 	{
 		GUILayout.BeginHorizontal();
 		GUILayout.FlexibleSpace();
@@ -301,7 +301,7 @@ public class WindowEvaluate : kWindow
 		GUILayout.Space(2 * kGlobals.skinSize);
 	}
 
-	protected override void GetWindowTitle()
+	protected virtual void GetWindowTitle()
 	{
 		title = kConstants.STRING_TRIPLE_DOTS;
 
@@ -322,7 +322,7 @@ public class WindowEvaluate : kWindow
 	}
 
 
-	protected override void GetWindowTexts()
+	protected virtual void GetWindowTexts()
 	{
 		// Both dictionaries are cleared because AddText uses Add, which throws on a duplicate key.
 		texts.Clear();
@@ -343,7 +343,7 @@ public class WindowEvaluate : kWindow
 	}
 
 
-	protected override void AddText(string id)
+	protected virtual void AddText(string id)
 	{
 		string text = null;
 
@@ -391,7 +391,7 @@ public class WindowEvaluate : kWindow
 	}
 
 
-	protected override bool IsTextureInExceptions(Texture2D texture)
+	protected virtual bool IsTextureInExceptions(Texture2D texture)
 	{
 		bool result = false;
 
@@ -405,7 +405,7 @@ public class WindowEvaluate : kWindow
 	}
 
 
-	protected override bool IsTextureInInternalExceptions(Texture2D texture)
+	protected virtual bool IsTextureInInternalExceptions(Texture2D texture)
 	{
 		bool result = false;
 
@@ -420,7 +420,7 @@ public class WindowEvaluate : kWindow
 		return result;
 	}
 
-	protected override Texture2D MirrorTexture(Texture2D texture)
+	protected virtual Texture2D MirrorTexture(Texture2D texture)
 	{
 		Texture2D result = null;
 
@@ -458,7 +458,7 @@ public class WindowEvaluate : kWindow
 		return result;
 	}
 
-	protected override Texture2D SmoothTexture(Texture2D texture)
+	protected virtual Texture2D SmoothTexture(Texture2D texture)
 	{
 		Texture2D result = null;
 
@@ -477,13 +477,13 @@ public class WindowEvaluate : kWindow
 		return result;
 	}
 
-	protected override void SetTextures(Texture2D left, Texture2D right)
+	protected virtual void SetTextures(Texture2D left, Texture2D right)
 	{
 		textureLeft = left;
 		textureRight = right;
 	}
 
-	protected override Texture2D GetRandomTexture(Texture2D[] fromArray)
+	protected virtual Texture2D GetRandomTexture(Texture2D[] fromArray)
 	{
 		Texture2D result = null;
 
@@ -494,7 +494,7 @@ public class WindowEvaluate : kWindow
 	}
 
 
-	protected override int GetScorePercent(int _scoreCorrect, int _scoreWrong)
+	protected virtual int GetScorePercent(int _scoreCorrect, int _scoreWrong)
 	{
 		int result = 0;
 
@@ -511,7 +511,7 @@ public class WindowEvaluate : kWindow
 	}
 
 
-	public override string GetEvaluationText(int scorePercent)
+	public virtual string GetEvaluationText(int scorePercent)
 	{
 		// Reloads all texts on each call so the phrase matches the current language.
 		GetWindowTexts();
@@ -546,7 +546,7 @@ public class WindowEvaluate : kWindow
 		return result;
 	}
 
-	public override string GetRawEvaluationText(int scorePercent)
+	public virtual string GetRawEvaluationText(int scorePercent)
 	{
 		string result = string.Empty;
 
@@ -579,7 +579,7 @@ public class WindowEvaluate : kWindow
 	}
 
 
-	protected override void DoRestartClick()
+	protected virtual void DoRestartClick()
 	{
 		// Clears keyboard focus so a focused text field does not keep input after restart.
 		GUIUtility.keyboardControl = 0;
@@ -640,7 +640,7 @@ public class WindowEvaluate : kWindow
 	/// </summary>
 	/// <param name="_guiHierarchyWindowEvaluate">GUIHierarchyWindow class instance.
 	/// </param>
-	public override void SetGUIHierarchyWindowEvaluate(GUIHierarchyWindowEvaluate _guiHierarchyWindowEvaluate)
+	public virtual void SetGUIHierarchyWindowEvaluate(GUIHierarchyWindowEvaluate _guiHierarchyWindowEvaluate)
 	{
 		guiHierarchyWindowEvaluate = _guiHierarchyWindowEvaluate;
 	}

@@ -135,7 +135,7 @@ public class WindowImages : kWindow
 	/// Hidden when the current entry has no usable texture (an in-range, non-null internal image,
 	/// or a loaded image when no internal index is set), and always hidden in VR.
 	/// </summary>
-	protected virtual bool IsForceHidden()
+	protected override bool IsForceHidden()
 	{
 		// Bounds are checked from group to image before indexing, so an empty or out-of-range
 		// selection counts as hidden instead of throwing.
@@ -702,7 +702,7 @@ public class WindowImages : kWindow
 		}
 	}
 
-	public virtual void Content(Rect rect, bool isRTL, Event @event)
+	protected override void Content(Rect rect, bool isRTL, Event @event)
 	{
 		// Image drawing must come first: it sets imageStepButton and the rects that the buttons
 		// are placed by.
@@ -715,7 +715,7 @@ public class WindowImages : kWindow
 	/// Meant to run as a coroutine; it waits for loading to settle before choosing visible or
 	/// hidden.
 	/// </summary>
-	public virtual IEnumerator CheckIfForceHidden()
+	public override IEnumerator CheckIfForceHidden()
 	{
 		while (!imageUpdateFinished)
 		{
@@ -760,7 +760,7 @@ public class WindowImages : kWindow
 		guiHierarchyWindowImages = _guiHierarchyWindowImages;
 	}
 
-	public virtual Type GetGUIHierarchyWindowType()
+	public override Type GetGUIHierarchyWindowType()
 	{
 		return typeof(GUIHierarchyWindowImages);
 	}

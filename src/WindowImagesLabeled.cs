@@ -84,7 +84,7 @@ public class WindowImagesLabeled : WindowImages
 	}
 	
 	
-	protected override void ContentLabelButtons(Rect rect, bool isRTL, Event e)
+	protected virtual void ContentLabelButtons(Rect rect, bool isRTL, Event e)
 	{
 		int i;
 		string label;
@@ -169,7 +169,7 @@ public class WindowImagesLabeled : WindowImages
 	
 	
 	
-	public override void Content(Rect rect, bool isRTL, Event e)
+	protected override void Content(Rect rect, bool isRTL, Event e)
 	{
 		// The image is drawn first because the buttons are placed below the imageRect it sets.
 		ContentImage(rect, isRTL, e);

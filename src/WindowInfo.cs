@@ -75,7 +75,7 @@ public class WindowInfo : WindowBase
 	}
 	
 	
-	protected override void DrawContent(Rect rect, bool isRTL, Event e, WindowInfoContentData contentData)
+	protected virtual void DrawContent(Rect rect, bool isRTL, Event e, WindowInfoContentData contentData)
 	{
 		int horizontalMode = 0;
 		int i;
@@ -243,12 +243,12 @@ public class WindowInfo : WindowBase
 	
 	
 	
-	public override void Content(Rect rect, bool isRTL, Event e)
+	protected override void Content(Rect rect, bool isRTL, Event e)
 	{
 		Content(rect, isRTL, e, false);
 	}
 	
-	public override Rect Content(Rect rect, bool isRTL, Event e, bool doOverride)
+	public virtual Rect Content(Rect rect, bool isRTL, Event e, bool doOverride)
 	{
 		// An out-of-range index draws nothing and returns the rect from the previous draw.
 		if(data.Length > contentIndex)
@@ -280,7 +280,7 @@ public class WindowInfo : WindowBase
 		ResetStyle();
 	}
 	
-	public override void ResetStyle()
+	public virtual void ResetStyle()
 	{
 		titleStyle = null;
 		textStyle = null;
@@ -289,7 +289,7 @@ public class WindowInfo : WindowBase
 
 	
 	
-	public override void UpdateImages()
+	public virtual void UpdateImages()
 	{
 		if(imageLoader && contentIndex < data.Length)
 		{
@@ -301,21 +301,21 @@ public class WindowInfo : WindowBase
 	}
 	
 	
-	public override void UpdateContentImage(WindowInfoItemData contentNode)
+	public virtual void UpdateContentImage(WindowInfoItemData contentNode)
 	{
 		if(contentNode.imageData != null && contentNode.imageData.path != string.Empty)
 			contentNode.imageData.image = imageLoader.GetImage(contentNode.imageData.path, contentNode.imageData.multiLanguage);
 	}
 	
 	
-	public override void SetContentIndex(params object[] args)
+	public virtual void SetContentIndex(params object[] args)
 	{
 		// Convert.ToInt32 turns null into 0 and throws on non-numeric strings.
 		int index = System.Convert.ToInt32(args[0]);
 		SetContentIndex(index);
 	}
 	
-	public override void SetContentIndex(int index)
+	public virtual void SetContentIndex(int index)
 	{
 		contentIndex = index;
 		if(guiHierarchyWindowInfo)
@@ -327,7 +327,7 @@ public class WindowInfo : WindowBase
 		closable = System.Convert.ToBoolean(args[0]);
 	}
 	
-	public override void SetHorizontalAlign(params object[] args)
+	public virtual void SetHorizontalAlign(params object[] args)
 	{
 		// Non-string arguments are compared through ToString. Unknown values leave the alignment
 		// unchanged.
@@ -348,7 +348,7 @@ public class WindowInfo : WindowBase
 	
 	
 	
-	public override void SetItemClosable(int _contentIndex, int _itemIndex, bool _closable, bool _closed)
+	public virtual void SetItemClosable(int _contentIndex, int _itemIndex, bool _closable, bool _closed)
 	{
 		if(_contentIndex < data.Length && _itemIndex < data[_contentIndex].items.Length)
 		{
@@ -357,7 +357,7 @@ public class WindowInfo : WindowBase
 		}
 	}
 	
-	public override void SetItemOrder(int _contentIndex, int[] _itemOrder)
+	public virtual void SetItemOrder(int _contentIndex, int[] _itemOrder)
 	{
 		// The array is stored by reference; the caller must give a permutation of the item
 		// indexes.
@@ -366,7 +366,7 @@ public class WindowInfo : WindowBase
 	}
 	
 	
-	public override void AddItem(XMLNode node, int itemIndex)
+	public virtual void AddItem(XMLNode node, int itemIndex)
 	{
 		int i;
 		
@@ -411,7 +411,7 @@ public class WindowInfo : WindowBase
 	
 	
 	
-	public override string GetAllText()
+	public virtual string GetAllText()
 	{
 		return GetAllText(null);
 	}
@@ -421,7 +421,7 @@ public class WindowInfo : WindowBase
 	/// are read if it is not closable, or if it is closable and closed. With a text, only that text
 	/// is read. Each part ends in ". ", and newlines become spaces.
 	/// </summary>
-	public override string GetAllText(TextRenderData textData)
+	public virtual string GetAllText(TextRenderData textData)
 	{
 		string text = string.Empty;
 		int order;

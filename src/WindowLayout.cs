@@ -109,7 +109,7 @@ public class WindowLayout : WindowBase
 		}
 	}
 	
-	public override void UpdateImages()
+	public virtual void UpdateImages()
 	{
 		for(int i=0;i<data.Length;i++)
 		{
@@ -117,7 +117,7 @@ public class WindowLayout : WindowBase
 		}
 	}
 	
-	public override void UpdateContentImage(WindowLayoutDataItemStruct contentNode)
+	public virtual void UpdateContentImage(WindowLayoutDataItemStruct contentNode)
 	{
 		if(contentNode.imageData != null)
 		{
@@ -136,7 +136,7 @@ public class WindowLayout : WindowBase
 		}
 	}
 	
-	public override void Content(Rect rect, bool isRTL, Event currentEvent)
+	protected override void Content(Rect rect, bool isRTL, Event currentEvent)
 	{
 		int moveWindow = 0;
 				// An out-of-range contentIndex draws nothing and leaves the title and
@@ -167,7 +167,7 @@ public class WindowLayout : WindowBase
 	/// Deferred changes apply out of sight: fade out a fully shown window, apply once alpha reaches
 	/// 0 and show again, or apply during a fade-in.
 	/// </summary>
-	override public void UpdatePendingSettings()
+	virtual public void UpdatePendingSettings()
 	{
 		if(pendingSettings.Length > 0)
 		{
@@ -187,7 +187,7 @@ public class WindowLayout : WindowBase
 		}
 	}
 	
-	override public void ApplyPendingSettings()
+	virtual public void ApplyPendingSettings()
 	{
 		for(int i=0; i<pendingSettings.Length; i++)
 		{
@@ -197,7 +197,7 @@ public class WindowLayout : WindowBase
 		pendingSettings = new PendingWindowsLayoutSettingsStruct[]{};
 	}
 	
-	override public void ApplyPendingSetting(PendingWindowsLayoutSettingsStruct pendingSetting)
+	virtual public void ApplyPendingSetting(PendingWindowsLayoutSettingsStruct pendingSetting)
 	{
 		// Each pending entry changes only the fields its set-flags mark, and entries apply in
 		// queue order, so the last one queued wins.
@@ -206,7 +206,7 @@ public class WindowLayout : WindowBase
 		if(pendingSetting.setVerticalAlign) verticalAlign = pendingSetting.verticalAlign;
 	}
 	
-	public override void SetContentIndex(object[] parameters)
+	public virtual void SetContentIndex(object[] parameters)
 	{
 		// parameters[0] is the index; an optional parameters[1] forces the change while the window
 		// is enabled.
@@ -239,7 +239,7 @@ public class WindowLayout : WindowBase
 		closable = RuntimeServices.UnboxBoolean(parameters[0]);
 	}
 	
-	public override void SetHorizontalAlign(object[] parameters)
+	public virtual void SetHorizontalAlign(object[] parameters)
 	{
 		object alignParameter = parameters[0];
 		// Non-string values are coerced so numbers or other objects can be passed as the name.
@@ -260,7 +260,7 @@ public class WindowLayout : WindowBase
 		}
 	}
 	
-	public override void SetVerticalAlign(object[] parameters)
+	public virtual void SetVerticalAlign(object[] parameters)
 	{
 		object alignParameter = parameters[0];
 		if(!(alignParameter is string)) alignParameter = RuntimeServices.Coerce(alignParameter, typeof(string));
@@ -280,7 +280,7 @@ public class WindowLayout : WindowBase
 		}
 	}
 	
-	public override HorizontalAlign ParseHorizontalAlign(string align)
+	public virtual HorizontalAlign ParseHorizontalAlign(string align)
 	{
 		HorizontalAlign horizontalAlign = new HorizontalAlign();
 		// Matching is exact and case-sensitive; an unknown name gives the enum's default value.
@@ -304,7 +304,7 @@ public class WindowLayout : WindowBase
 		return horizontalAlign;
 	}
 	
-	public override VerticalAlign ParseVerticalAlign(string align)
+	public virtual VerticalAlign ParseVerticalAlign(string align)
 	{
 		VerticalAlign verticalAlign = new VerticalAlign();
 		// Exact, case-sensitive match; unknown names give the enum's default value.
@@ -346,7 +346,7 @@ public class WindowLayout : WindowBase
 		k.textToSpeech.GetSpeechByType(textContent, GetTextToSpeechType());
 	}
 	
-	public override string GetAllText()
+	public virtual string GetAllText()
 	{
 		// Reads only the current page: each item's title, then its label followed by ". ", with
 		// line breaks turned into spaces.

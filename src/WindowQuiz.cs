@@ -159,7 +159,7 @@ public class WindowQuiz:kWindow
             lastIsInspectorWindow = isInspectorWindow;
         }
 	}
-	public override void Reset ()
+	public virtual void Reset ()
 	{
         width = 275;
         height = 314;
@@ -174,7 +174,7 @@ public class WindowQuiz:kWindow
             LoadButtonTextures();
 		base.Initialize ();
 	}
-	public override void ResetWindow ()
+	public virtual void ResetWindow ()
 	{
         ClearQuestion();
         ClearAnswers();
@@ -204,15 +204,15 @@ public class WindowQuiz:kWindow
         // meaningful only before the base call.
         base.SetSize( newWidth , newHeight );
 	}
-	public override void UpdateHeight ()
+	public virtual void UpdateHeight ()
 	{
         heightUpdated = false;
 	}
-	public override void UpdateTexts ()
+	public virtual void UpdateTexts ()
 	{
         textsUpdated = false;
 	}
-	public override void ClearQuestion ()
+	public virtual void ClearQuestion ()
 	{
         question = string.Empty;
         rawQuestion = string.Empty;
@@ -227,7 +227,7 @@ public class WindowQuiz:kWindow
 	/// answers are the same strings in any order. Both lists are sorted before comparing. If
 	/// several items match, the last one wins. If none match, the empty string is returned.
 	/// </summary>
-	public override string GetQuestionTranslationId ()
+	public virtual string GetQuestionTranslationId ()
 	{
         int i = 0;
         int j = 0;
@@ -254,15 +254,15 @@ public class WindowQuiz:kWindow
         return translationId;
 	}
 
-    public override string GetQuestion ()
+    public virtual string GetQuestion ()
     {
         return question;
     }
-    public override string GetRawQuestion ()
+    public virtual string GetRawQuestion ()
     {
         return rawQuestion;
     }
-    public override void SetQuestion (string s)
+    public virtual void SetQuestion (string s)
     {
         // ClearQuestion also clears the hierarchy view. It must come before the new text is
         // stored, or that text would be wiped.
@@ -283,7 +283,7 @@ public class WindowQuiz:kWindow
         }
 
     }
-	public override void UpdateQuestion ()
+	public virtual void UpdateQuestion ()
 	{
         // A right-to-left question needs reshaping with the label width. That happens in
         // ContentQuiz, so here it is only marked stale. A left-to-right question is shown as is
@@ -296,7 +296,7 @@ public class WindowQuiz:kWindow
             questionUpdated = true;
         }
 	}
-	public override void ClearAnswers ()
+	public virtual void ClearAnswers ()
 	{
         answers = new string[0];
         rawAnswers = new string[0];
@@ -310,19 +310,19 @@ public class WindowQuiz:kWindow
         if(guiHierarchyWindowQuiz != null)
             guiHierarchyWindowQuiz.ClearAnswers();
 	}
-	public override string[] GetAnswers ()
+	public virtual string[] GetAnswers ()
 	{
         return answers;
     }
-	public override string[] GetRawAnswers ()
+	public virtual string[] GetRawAnswers ()
 	{
         return rawAnswers;
     }
-	public override string[] GetAnswersIds ()
+	public virtual string[] GetAnswersIds ()
 	{
         return answersIds;
     }
-	public override void SetAnswers (string[] s)
+	public virtual void SetAnswers (string[] s)
 	{
         int i = 0;
         
@@ -341,7 +341,7 @@ public class WindowQuiz:kWindow
         if(guiHierarchyWindowQuiz != null)
             guiHierarchyWindowQuiz.SetAnswers( s );
 	}
-	public override void SetExplanation (string explanation)
+	public virtual void SetExplanation (string explanation)
 	{
         if(windowQuizPanel == null) {
 			// The panel is created once, disabled and parented under this window, on the first
@@ -362,7 +362,7 @@ public class WindowQuiz:kWindow
 		if (guiHierarchyWindowQuiz)
 			guiHierarchyWindowQuiz.SetWindowQuizPanel (windowQuizPanel);
 	}
-	public override void AddAnswer (string s)
+	public virtual void AddAnswer (string s)
 	{
         // Empty strings and answers already present are ignored. UpdateAnswers and the hierarchy
         // call still run for them, and s is forwarded as given.
@@ -380,7 +380,7 @@ public class WindowQuiz:kWindow
         if(guiHierarchyWindowQuiz != null)
             guiHierarchyWindowQuiz.AddAnswer( s );
 	}
-	public override void UpdateAnswers ()
+	public virtual void UpdateAnswers ()
 	{
         if(kService.data.IsRightToLeft())
             answersUpdated = false;
@@ -390,7 +390,7 @@ public class WindowQuiz:kWindow
             answersUpdated = true;
         }
 	}
-	public override void ShuffleAnswers (int count)
+	public virtual void ShuffleAnswers (int count)
 	{
         int i = 0;
         int j = 0;
@@ -450,11 +450,11 @@ public class WindowQuiz:kWindow
             }
     }
 
-    public override string GetCurrentQuizItemTranslationId() {
+    public virtual string GetCurrentQuizItemTranslationId() {
         return null;
     }
 
-	public override void ReadContent ()
+	public virtual void ReadContent ()
 	{
         int i = 0;
         string s = rawQuestion + " ";
@@ -475,16 +475,16 @@ public class WindowQuiz:kWindow
             lastSpeechText = s;
         }
 	}
-	public override int GetAnswersCount ()
+	public virtual int GetAnswersCount ()
 	{
         return rawAnswers.Length;
     }
-	public override void ResetCorrectAnswer ()
+	public virtual void ResetCorrectAnswer ()
 	{
         correctAnswer = - 1;
         correctAnswers = new int[0];
     }
-	public override void SetCorrectAnswer (int index)
+	public virtual void SetCorrectAnswer (int index)
 	{
         // Correct indices accumulate until ResetCorrectAnswer or ClearAnswers. Multiple correct
         // answers are supported, and duplicates are not filtered.
@@ -500,27 +500,27 @@ public class WindowQuiz:kWindow
         if(guiHierarchyWindowQuiz != null)
             guiHierarchyWindowQuiz.SetCorrectAnswer( index );
 	}
-	public override int[] GetCorrectAnswers ()
+	public virtual int[] GetCorrectAnswers ()
 	{
         return correctAnswers;
     }
-	public override bool HasCorrectAnswer ()
+	public virtual bool HasCorrectAnswer ()
 	{
         return correctAnswers.Length > 0;
     }
-	public override int GetClickedAnswer ()
+	public virtual int GetClickedAnswer ()
 	{
         return clickedAnswer;
     }
-	public override bool HasClickedAnswer ()
+	public virtual bool HasClickedAnswer ()
 	{
         return clickedAnswer > -1;
     }
-	public override void SetScores (int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion)
+	public virtual void SetScores (int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion)
 	{
         SetScores( _scoreCorrect , _scoreWrong , _currentQuestion , _maxQuestion , true );
 	}
-	public override void SetScores (int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion, bool showTextures)
+	public virtual void SetScores (int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion, bool showTextures)
 	{
         scoreCorrect = _scoreCorrect;
         scoreWrong = _scoreWrong;
@@ -556,19 +556,19 @@ public class WindowQuiz:kWindow
         if(guiHierarchyWindowQuiz != null)
             guiHierarchyWindowQuiz.SetScores( _scoreCorrect , _scoreWrong , _currentQuestion + 1 , _maxQuestion , showTextures );
     }
-	public override void ResetScores ()
+	public virtual void ResetScores ()
 	{
         SetScores( 0 , 0 , 0 , 0 );
 
         if(guiHierarchyWindowQuiz != null)
             guiHierarchyWindowQuiz.ResetScores();
 	}
-	public override bool HasExplanation ()
+	public virtual bool HasExplanation ()
 	{
         return windowQuizPanel != null;
 	}
 
-	public override void SetButtonState (QuizButtonState state)
+	public virtual void SetButtonState (QuizButtonState state)
 	{
         buttonState = state;
 
@@ -584,33 +584,33 @@ public class WindowQuiz:kWindow
         if(guiHierarchyWindowQuiz != null)
             guiHierarchyWindowQuiz.SetButtonState( state );
 	}
-	public override QuizButtonState GetButtonState ()
+	public virtual QuizButtonState GetButtonState ()
 	{
         return buttonState;
 	}
-	public override void SetButtonsEnabled (bool _enabled)
+	public virtual void SetButtonsEnabled (bool _enabled)
 	{
         buttonsEnabled = _enabled;
 
         if(guiHierarchyWindowQuiz != null)
             guiHierarchyWindowQuiz.SetButtonsEnabled( _enabled );
 	}
-	public override bool GetButtonsEnabled ()
+	public virtual bool GetButtonsEnabled ()
 	{
         return buttonsEnabled;
 	}
-	public override void SetTexturesVisible (bool visible)
+	public virtual void SetTexturesVisible (bool visible)
 	{
         texturesVisible = visible;
 
         if(guiHierarchyWindowQuiz != null)
             guiHierarchyWindowQuiz.SetTexturesVisible( visible );
 	}
-	public override bool GetTexturesVisible ()
+	public virtual bool GetTexturesVisible ()
 	{
         return texturesVisible;
 	}
-	public override bool IsIntInArray (int _int, UnityScript.Lang.Array _array)
+	public virtual bool IsIntInArray (int _int, UnityScript.Lang.Array _array)
 	{
         bool b = false;
         
@@ -626,23 +626,23 @@ public class WindowQuiz:kWindow
         return b;
 	}
 
-	public override void SetBoardGameQuizItems (QuizItem[] _quizItems , bool updateButtonVisible)
+	public virtual void SetBoardGameQuizItems (QuizItem[] _quizItems , bool updateButtonVisible)
 	{
         boardGameQuizItems = _quizItems;
     }
-	public override void SetBoardGameQuizItems (QuizItem[] _quizItems)
+	public virtual void SetBoardGameQuizItems (QuizItem[] _quizItems)
 	{
         SetBoardGameQuizItems(_quizItems , false);
     }
-	public override QuizItem[] GetQuizItems ()
+	public virtual QuizItem[] GetQuizItems ()
 	{
         return quizItems;
     }
-	public override void SetQuizItems (QuizItem[] _quizItems)
+	public virtual void SetQuizItems (QuizItem[] _quizItems)
 	{
         quizItems = _quizItems;
     }
-	public override QuizItem[] GetBoardGameQuizItems ()
+	public virtual QuizItem[] GetBoardGameQuizItems ()
 	{
         return boardGameQuizItems;
     }
@@ -665,7 +665,7 @@ public class WindowQuiz:kWindow
             readContent = false;
         }
 	}
-	protected override void ContentEvaluate (Rect rect, bool isRTL, Event @event)
+	protected virtual void ContentEvaluate (Rect rect, bool isRTL, Event @event)
 	{
         int height = 0;
         int scorePercent = GetScorePercent( scoreCorrect , scoreWrong );
@@ -736,7 +736,7 @@ public class WindowQuiz:kWindow
             heightUpdated = true;
         }
 	}
-	protected override void ContentQuiz (Rect rect, bool isRTL, Event @event)
+	protected virtual void ContentQuiz (Rect rect, bool isRTL, Event @event)
 	{
         bool isLatin = kService.data.IsLatin();
         GUIStyle buttonQuizGameButton = GUI.skin.GetStyle("Quiz Game Button");
@@ -909,7 +909,7 @@ public class WindowQuiz:kWindow
                 DoSwitchInspectorWindow();
         }
 	}
-	public override void DoSwitchInspectorWindow ()
+	public virtual void DoSwitchInspectorWindow ()
 	{
         UnityEngine.Debug.Log( gameObject.name + " - DoSwitchInspectorWindow" + "" );
 
@@ -1041,24 +1041,24 @@ public class WindowQuiz:kWindow
         
         GUILayout.EndArea();
     }
-    public override void OnForwardButtonClick()
+    public virtual void OnForwardButtonClick()
     {
         logicQuizObject.SendMessage("ButtonClickNext", SendMessageOptions.DontRequireReceiver);
     }
-    public override void OnBackButtonClick()
+    public virtual void OnBackButtonClick()
     {
         logicQuizObject.SendMessage("ButtonClickPrevious", SendMessageOptions.DontRequireReceiver);
     }
 
-	public override void SetLogicQuizObject (GameObject _logicQuizObject)
+	public virtual void SetLogicQuizObject (GameObject _logicQuizObject)
 	{
         logicQuizObject = _logicQuizObject;
 	}
-	public override void SetDefaultLogic (bool _isDefaultLogic)
+	public virtual void SetDefaultLogic (bool _isDefaultLogic)
 	{
         isDefaultLogic = _isDefaultLogic;
 	}
-	public override void SetInspectorWindow (bool _isInspectorWindow)
+	public virtual void SetInspectorWindow (bool _isInspectorWindow)
 	{
         isInspectorWindow = _isInspectorWindow;
 
@@ -1067,33 +1067,33 @@ public class WindowQuiz:kWindow
 	        guiHierarchyWindowQuiz.SetShowQuestions(isInspectorWindow);
 	    }
 	}
-	public override bool IsInspectorWindow ()
+	public virtual bool IsInspectorWindow ()
 	{
         return isInspectorWindow;
 	}
-	public override void SetQuestionCount (int _questionCount)
+	public virtual void SetQuestionCount (int _questionCount)
 	{
         questionCount = _questionCount;
         if(guiHierarchyWindowQuiz != null)
             guiHierarchyWindowQuiz.SetQuestionCount(_questionCount);
 	}
-	public override void SetCurrentQuestionNum (int _currentQuestionNum)
+	public virtual void SetCurrentQuestionNum (int _currentQuestionNum)
 	{
         currentQuestionNum = _currentQuestionNum;
         if(guiHierarchyWindowQuiz != null)
             guiHierarchyWindowQuiz.SetCurrentQuestionNum(_currentQuestionNum);
 	}
-	public override bool InspectorHasNextQuestion ()
+	public virtual bool InspectorHasNextQuestion ()
 	{
         // currentQuestionNum is one-based here. Next exists while it is below the count, and
         // previous exists from 2 upwards.
         return (questionCount > currentQuestionNum);
 	}
-	public override bool InspectorHasPreviousQuestion ()
+	public virtual bool InspectorHasPreviousQuestion ()
 	{
         return (currentQuestionNum > 1);
 	}
-	protected override void LoadButtonTextures ()
+	protected virtual void LoadButtonTextures ()
 	{
         string assetPath = string.Empty;
         SkinStruct skin = kSkinManager.skin;
@@ -1145,7 +1145,7 @@ public class WindowQuiz:kWindow
         
     }
 
-    protected override void GetWindowTitle ()
+    protected virtual void GetWindowTitle ()
     {
         title = kConstants.STRING_TRIPLE_DOTS;
 
@@ -1168,7 +1168,7 @@ public class WindowQuiz:kWindow
         }
         if (guiHierarchyWindowQuiz) ((GUIHierarchyWindow) guiHierarchyWindowQuiz).SetTitle(rawTitle);
     }
-	protected override Texture2D GetButtonTexture (QuizButtonState state)
+	protected virtual Texture2D GetButtonTexture (QuizButtonState state)
 	{
         Texture2D texture = null;
         switch(state)
@@ -1181,7 +1181,7 @@ public class WindowQuiz:kWindow
         }
         return texture;
 	}
-	public override void DoAnswerClick (int index)
+	public virtual void DoAnswerClick (int index)
 	{
         // The answer text is spoken before the index check. A negative index would fail here, so
         // callers must pass a valid index.
@@ -1197,11 +1197,11 @@ public class WindowQuiz:kWindow
                 kService.events.DoCustomEvent( "OnQuizWrongAnswerClicked" , new object[] {null} );
         }
 	}
-	public override void DoNextClick ()
+	public virtual void DoNextClick ()
 	{
         kService.events.DoCustomEvent( "OnQuizNextClicked" , new object[] {null} );
 	}
-	protected override void GetWindowTexts ()
+	protected virtual void GetWindowTexts ()
 	{
         // Clearing first is required because AddText uses Dictionary.Add, which throws on a key
         // that already exists.
@@ -1218,7 +1218,7 @@ public class WindowQuiz:kWindow
         AddText("restartButton");
 
     }
-	protected override void AddText (string id)
+	protected virtual void AddText (string id)
 	{
         if( !kUtils.StringEmpty( id ) )
             if( kJson.JsonContainsKey( kData.language.service , "windows/evaluate/" + id ) )
@@ -1240,14 +1240,14 @@ public class WindowQuiz:kWindow
                 rawTexts.Add( id , kConstants.STRING_TRIPLE_DOTS);
             }
 	}
-	protected override void SetTextures (Texture2D texture)
+	protected virtual void SetTextures (Texture2D texture)
 	{
         textureEvaluation = texture;
 
         if(guiHierarchyWindowQuiz != null && texture != null)
             guiHierarchyWindowQuiz.SetTextures(texture);
 	}
-	protected override Texture2D GetRandomTexture (Texture2D[] fromArray)
+	protected virtual Texture2D GetRandomTexture (Texture2D[] fromArray)
 	{
         Texture2D texture = null;
         
@@ -1256,7 +1256,7 @@ public class WindowQuiz:kWindow
         
         return texture;
 	}
-	protected override int GetScorePercent (int _scoreCorrect, int _scoreWrong)
+	protected virtual int GetScorePercent (int _scoreCorrect, int _scoreWrong)
 	{
         int scorePercent = 0;
         
@@ -1271,7 +1271,7 @@ public class WindowQuiz:kWindow
         
         return scorePercent;
 	}
-	public override string GetEvaluationText (int scorePercent)
+	public virtual string GetEvaluationText (int scorePercent)
 	{
         string text = string.Empty;
         
@@ -1297,7 +1297,7 @@ public class WindowQuiz:kWindow
 
         return text;
 	}
-	public override string GetRawEvaluationText (int scorePercent)
+	public virtual string GetRawEvaluationText (int scorePercent)
 	{
         string text = string.Empty;
         
@@ -1316,7 +1316,7 @@ public class WindowQuiz:kWindow
         
         return text;
 	}
-	public override void DoRestartClick ()
+	public virtual void DoRestartClick ()
 	{
         // The state is reset before raising the event, so handlers that set a new state are not
         // overwritten.
@@ -1345,7 +1345,7 @@ public class WindowQuiz:kWindow
             windowQuizPanel.Hide();
 	}
 
-    public override IEnumerator ShowQuestion() {
+    public virtual IEnumerator ShowQuestion() {
             yield return new WaitForEndOfFrame();
             logicQuizObject.SendMessage("DoShowQuestionWithoutShuffle", SendMessageOptions.DontRequireReceiver);
     }
@@ -1370,7 +1370,7 @@ public class WindowQuiz:kWindow
             LoadButtonTextures();
         }
 	}
-	public override void OnSkinChanged (object[] @params)
+	public virtual void OnSkinChanged (object[] @params)
 	{
         if(initialized)
         {
@@ -1386,7 +1386,7 @@ public class WindowQuiz:kWindow
         eyeDisabledTexture = k.skinManager.LoadTextureFromSkin("GUI Window Icon Eye Disabled");
 	}
 
-	public override void SetGUIHierarchyWindowQuiz(GUIHierarchyWindowQuiz _guiHierarchyWindowQuiz) {
+	public virtual void SetGUIHierarchyWindowQuiz(GUIHierarchyWindowQuiz _guiHierarchyWindowQuiz) {
         this.guiHierarchyWindowQuiz = _guiHierarchyWindowQuiz;
 	}
 	public override Type GetGUIHierarchyWindowType ()

@@ -33,7 +33,7 @@ public class WindowQuizPanel : kPanelWindow {
 		kWindowManager.windows = (kCustomWindow[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(kCustomWindow), kWindowManager.windows, new kCustomWindow[]{this});
 	}
 
-	public override void SetExplanation(string _explanation, bool isInspectorWindow) {
+	public virtual void SetExplanation(string _explanation, bool isInspectorWindow) {
 		explanation = _explanation;
 		explanationUpdate = true;
 
@@ -49,15 +49,15 @@ public class WindowQuizPanel : kPanelWindow {
 		}
 	}
 
-	public override bool HasExplanation() {
+	public virtual bool HasExplanation() {
 		return !string.IsNullOrEmpty(explanation);
 	}
 
-	public override void SetArrowOnRight(bool _arrowOnRight) {
+	public virtual void SetArrowOnRight(bool _arrowOnRight) {
 		arrowOnRight = _arrowOnRight;
 	}
 
-	public override void Content(Rect rect, bool isRTL, Event @event) {
+	public virtual void Content(Rect rect, bool isRTL, Event @event) {
 		calcLabelStyle = new GUIStyle("label");
 		submenuStyleLTR = kSkinManager.skin.skinLTR.GetStyle("Panel Window Submenu Icon");
 		submenuStyleRTL = kSkinManager.skin.skinRTL.GetStyle("Panel Window Submenu Icon");
@@ -109,10 +109,10 @@ public class WindowQuizPanel : kPanelWindow {
 		verticalOffset = 0;
 	}
 
-	public override void Start() {
+	public virtual void Start() {
 	}
 
-	public override void SetPosition(int newLeft, int newTop, bool _arrowOnRight) {
+	public virtual void SetPosition(int newLeft, int newTop, bool _arrowOnRight) {
 		arrowOnRight = _arrowOnRight;
 
 		base.SetPosition(newLeft, newTop);
@@ -149,15 +149,15 @@ public class WindowQuizPanel : kPanelWindow {
 		}
 	}
 
-	public override void SetAnchorRect(Rect rect) {
+	public virtual void SetAnchorRect(Rect rect) {
 		if (guiHierarchyWindowQuizPanel != null) guiHierarchyWindowQuizPanel.SetAnchorRect(rect);
 	}
 
-	public override void SetPositionByAnchor() {
+	public virtual void SetPositionByAnchor() {
 		if (guiHierarchyWindowQuizPanel != null) guiHierarchyWindowQuizPanel.SetPositionByAnchor();
 	}
 
-	public override void SetGUIHierarchyWindowQuizPanel(GUIHierarchyWindowQuizPanel _guiHierarchyWindowQuizPanel) {
+	public virtual void SetGUIHierarchyWindowQuizPanel(GUIHierarchyWindowQuizPanel _guiHierarchyWindowQuizPanel) {
 		guiHierarchyWindowQuizPanel = _guiHierarchyWindowQuizPanel;
 		// Only non-empty pending text is forwarded; the field starts empty, so nothing is sent
 		// unless SetExplanation ran earlier.

@@ -20,7 +20,7 @@ public class WindowTable : kWindow
 			controlWindow.SetControlledWindow(this);
 		}
 	}
-	public override void OnReady()
+	public virtual void OnReady()
 	{
 	}
 	
@@ -35,10 +35,10 @@ public class WindowTable : kWindow
 			guiHierarchyWindowTable.OnLanguageChanged(parameters);
 	}
 	
-	public override void OnSkinChanged(object[] parameters)
+	public virtual void OnSkinChanged(object[] parameters)
 	{}
 	
-	public override void SetGUIHierarchyWindowTable(GUIHierarchyWindowTable _guiHierarchyWindow)
+	public virtual void SetGUIHierarchyWindowTable(GUIHierarchyWindowTable _guiHierarchyWindow)
 	{
 		// The component is taken from the passed object's game object, so that object must carry a
 		// GUIHierarchyWindowTable.
@@ -50,7 +50,7 @@ public class WindowTable : kWindow
 		return typeof(GUIHierarchyWindowTable);
 	}
 	
-	public override void SetTableIndex(object[] parameters)
+	public virtual void SetTableIndex(object[] parameters)
 	{
 		int tableIndex = RuntimeServices.UnboxInt32(parameters[0]);
 		

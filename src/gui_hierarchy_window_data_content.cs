@@ -172,7 +172,7 @@ public class GUIHierarchyWindowDataContent : GUIHierarchyWindowContent
 		}
 	}
 
-	public override void	UpdateLabels()
+	public virtual void	UpdateLabels()
 	{
 		int i;
 
@@ -274,7 +274,7 @@ public class GUIHierarchyWindowDataContent : GUIHierarchyWindowContent
 		UpdateLabels();
 	}
 
-	public override void	CreateData()
+	public virtual void	CreateData()
 	{
 		for(int i = 0; i < contentData.data.Length; i++)
 		{
@@ -284,7 +284,7 @@ public class GUIHierarchyWindowDataContent : GUIHierarchyWindowContent
 		ArrangeColumns();
 	}
 
-	public override void	ShowRow(int index)
+	public virtual void	ShowRow(int index)
 	{
 		if(!rows[index].gameObject.activeSelf)
 		{
@@ -292,7 +292,7 @@ public class GUIHierarchyWindowDataContent : GUIHierarchyWindowContent
 		}
 	}
 
-	public override void	HideRow(int index)
+	public virtual void	HideRow(int index)
 	{
 		if(rows[index].gameObject.activeSelf)
 		{
@@ -300,14 +300,14 @@ public class GUIHierarchyWindowDataContent : GUIHierarchyWindowContent
 		}
 	}
 
-	public override void	AddRow(int index)
+	public virtual void	AddRow(int index)
 	{
 		// Row objects are appended in call order, so callers must add indices in sequence for
 		// rows[i] to match data[i].
 		rows = (GUIHierarchyWindowDataRow[])RuntimeServices.AddArrays(typeof(GUIHierarchyWindowDataRow), rows, new GUIHierarchyWindowDataRow[] { CreateRow("row_" + index, rectTransform, index) });
 	}
 
-	public override GUIHierarchyWindowDataRow	CreateRow(string name, Transform parent, int index)
+	public virtual GUIHierarchyWindowDataRow	CreateRow(string name, Transform parent, int index)
 	{
 		RectTransform rectTransform;
 		GUIHierarchyWindowDataRow row;
@@ -341,7 +341,7 @@ public class GUIHierarchyWindowDataContent : GUIHierarchyWindowContent
 		base.SetManager();
 	}
 
-	public override void	SetGUIHierarchyWindowData(GUIHierarchyWindowData _guiHierarchyWindowData)
+	public virtual void	SetGUIHierarchyWindowData(GUIHierarchyWindowData _guiHierarchyWindowData)
 	{
 		guiHierarchyWindowData	= _guiHierarchyWindowData;
 
@@ -381,7 +381,7 @@ public class GUIHierarchyWindowDataContent : GUIHierarchyWindowContent
 	/// other column is active, and a single-column row gets -1 settings, leaving its size to the
 	/// layout.
 	/// </summary>
-	public override void	ArrangeColumns()
+	public virtual void	ArrangeColumns()
 	{
 		int i;
 

@@ -12,19 +12,19 @@ public class kAnaglyphCamera : kAsset
 	/// <summary>
 	/// Stores the picture that is copied into the camera target before every render.
 	/// </summary>
-	public override void SetBackgroundTexture( Texture2D _texture )
+	public virtual void SetBackgroundTexture( Texture2D _texture )
 	{
 		this.texture = _texture;
 	}
 
     /// <summary>A unity function called before the camera renders the scene.</summary>
-	public override void OnPreRender()
+	public virtual void OnPreRender()
 	{
         // With no background texture set, nothing is drawn and the camera renders normally.
         if((bool)this.texture)
 		    Graphics.Blit( this.texture, this.GetComponent<Camera>().targetTexture );
 	}
 
-	public override void Main(){
+	public virtual void Main(){
 	}
 }

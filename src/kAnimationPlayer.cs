@@ -229,7 +229,7 @@ public class kAnimationPlayer : kPlayer {
 		UpdateGUI();
 	}
 	
-	public override void UpdateGUI() {
+	public virtual void UpdateGUI() {
 		// Bool to detect mouse dragging.
 		bool mouseDrag = false;
 		
@@ -285,7 +285,7 @@ public class kAnimationPlayer : kPlayer {
 		pausedByHint = false;
 	}
 	
-	public override void SetResetPlayerOnDisable(object[] _params) {
+	public virtual void SetResetPlayerOnDisable(object[] _params) {
 		bool onDisablePolicy = (bool)_params[0];
 		resetPlayerOnDisable = onDisablePolicy;
 	}
@@ -326,13 +326,13 @@ public class kAnimationPlayer : kPlayer {
 		}
 	}
 	
-	public override float GetRelativeTime() {
+	public virtual float GetRelativeTime() {
 		float result = 0;
 		if (currentItem != null) result = time - currentItem.startTime;
 		return result;
 	}
 	
-	public override bool HasItems() {
+	public virtual bool HasItems() {
 		return animationList.Length > 0;	
 	}
 	
@@ -352,7 +352,7 @@ public class kAnimationPlayer : kPlayer {
 		}
 	}
 
-	public override void UnfreezeAnimation() {
+	public virtual void UnfreezeAnimation() {
 		if (state == PlayerState.Playing && currentItem != null) {
 			int i = 0;
 			bool hasSounds = false;
@@ -384,7 +384,7 @@ public class kAnimationPlayer : kPlayer {
 		}
 	}
 	
-	public override void FreezeAnimation() {
+	public virtual void FreezeAnimation() {
 		if (currentItem != null) {
 			int i = 0;
 			CancelInvoke();
@@ -416,7 +416,7 @@ public class kAnimationPlayer : kPlayer {
 		if (fullScreenMode && !kGlobals.vr) SetFullScreen(false);
 	}
 	
-	public override void SetAnimationIndex(object[] _params) {
+	public virtual void SetAnimationIndex(object[] _params) {
 		if (_params.Length > 0) animationIndex = (int)_params[0];
 		if (!kGlobals.fullScreen && k.controlButtons && k.controlButtons.GetCurrentButton() != null && k.controlButtons.GetCurrentButton().style == ControlButtonStyle.NarrAnim) {
 			SetFullScreenMode(true);
@@ -428,7 +428,7 @@ public class kAnimationPlayer : kPlayer {
 		}
 	}
 	
-	public override void SetupLength() {
+	public virtual void SetupLength() {
 		SetLength(0);
 		if (currentItem != null) {
 			Animation animation = currentItem.GetLongestAnimation();
@@ -452,15 +452,15 @@ public class kAnimationPlayer : kPlayer {
 		if (length == 0) Debug.LogError(kLogMessages.ERR_ANIMATION_PLAYER_LENGTH, this);
 	}
 	
-	public override bool GetCurrentFullscreenSettings() {
+	public virtual bool GetCurrentFullscreenSettings() {
 		return currentFullscreenSettings;
 	}
 	
-	public override void SetSwitchFullScreenMode(bool _switchFullScreenMode) {
+	public virtual void SetSwitchFullScreenMode(bool _switchFullScreenMode) {
 		switchFullScreenMode = _switchFullScreenMode;
 	}
 
-	protected override void SetCurrentItem(int itemIndex) {
+	protected virtual void SetCurrentItem(int itemIndex) {
 		// The outgoing item is reset before the switch, so its clips and sounds do not keep
 		// running.
 		if (currentItem != null) currentItem.ResetItem();
@@ -482,19 +482,19 @@ public class kAnimationPlayer : kPlayer {
 		}
 	}
 	
-	protected override void ResetListItems() {
+	protected virtual void ResetListItems() {
 		for (int i = 0 ; i < animationList.Length ; i++) {
 			animationList[i].ResetItem();       
 		}
 	}
 	
-	protected override void ResetListItemSounds() {
+	protected virtual void ResetListItemSounds() {
 		for (int i = 0 ; i < animationList.Length ; i++) {
 			animationList[i].ResetSounds();       
 		}
 	}
 	
-	protected override void SetAnimationsTime() {
+	protected virtual void SetAnimationsTime() {
 		if (currentItem != null) {
 			for (int i = 0 ; i < currentItem.animations.Length ; i++) {
 				if (currentItem.animations[i] != null && currentItem.animations[i].clip != null) {
@@ -504,14 +504,14 @@ public class kAnimationPlayer : kPlayer {
 		}
 	}
 	
-	public override void SetAnimationsSpeed(float speed) {
+	public virtual void SetAnimationsSpeed(float speed) {
 		int i;
 		for (i = 0 ; i < currentItem.animations.Length ; i++) {
 			if (currentItem.animations[i] != null && currentItem.animations[i].clip != null) currentItem.animations[i][currentItem.animations[i].clip.name].speed = speed;
 		}
 	}
 	
-	protected override void SetSoundsTime(bool immediate) {
+	protected virtual void SetSoundsTime(bool immediate) {
 		// While paused, or when asked for an immediate update, sounds jump at once. While playing,
 		// a slider drag instead defers the seek through SetSoundsTimeInvoked.
 		if (state == PlayerState.Paused || immediate) SetSoundsTimeImmediate();
@@ -521,11 +521,11 @@ public class kAnimationPlayer : kPlayer {
 		}
 	}
 	
-	protected override void SetSoundsTime() {
+	protected virtual void SetSoundsTime() {
 		SetSoundsTime(false);
 	}
 	
-	protected override void SetSoundsTimeInvoked() {
+	protected virtual void SetSoundsTimeInvoked() {
 		if (currentItem != null && currentItem.sounds.Length > 0) {
 			for (int i = 0 ; i < currentItem.sounds.Length ; i++) {
 				if (currentItem.sounds[i] != null && currentItem.sounds[i].clip != null) currentItem.sounds[i].Pause();
@@ -542,7 +542,7 @@ public class kAnimationPlayer : kPlayer {
 		}
 	}
 	
-	protected override void SetSoundsTimeImmediate() {
+	protected virtual void SetSoundsTimeImmediate() {
 		if (currentItem != null) {
 			for (int i = 0 ; i < currentItem.sounds.Length ; i++) {
 				if (currentItem.sounds[i] != null && currentItem.sounds[i].clip != null) {
@@ -557,7 +557,7 @@ public class kAnimationPlayer : kPlayer {
 		}	
 	}
 
-	protected override bool AreExternalsCompleted() {
+	protected virtual bool AreExternalsCompleted() {
 		bool result = true;
 		if (currentItem != null) {
 			for (int i = 0 ; i < currentItem.sounds.Length ; i++) {	
@@ -573,7 +573,7 @@ public class kAnimationPlayer : kPlayer {
 		return result;
 	}
 	
-	protected override void LoadExternals() {
+	protected virtual void LoadExternals() {
 		externalsCompleted = false;
 		if (currentItem != null) {
 			for (int i = 0 ; i < currentItem.sounds.Length ; i++) {
@@ -621,7 +621,7 @@ public class kAnimationPlayer : kPlayer {
 		}
 	}
 	
-	public override void EnableAnimations() {
+	public virtual void EnableAnimations() {
 		int i = 0;
 		for (i = 0 ; i < animationList[animationIndex].animations.Length ; i++) {
 			Animation animation = animationList[animationIndex].animations[i];
@@ -650,7 +650,7 @@ public class kAnimationPlayer : kPlayer {
 		ResetUptimeTimer();
 	}
 	
-	public override void PlayWithoutNarration() {
+	public virtual void PlayWithoutNarration() {
 		forcePlay = true;
 		for (int i = 0 ; i < currentItem.sounds.Length ; i++) {
 			// Any language without a clip gets a silent dummy clip as long as the item's span, so
@@ -663,7 +663,7 @@ public class kAnimationPlayer : kPlayer {
 		}
 	}
 	
-	public override void SetFullScreen(bool _fullscreen) {
+	public virtual void SetFullScreen(bool _fullscreen) {
 		if (switchFullScreenMode) k.control.SetFullScreen(_fullscreen);
 		// The setting counts as fullscreen only when the item has sounds.
 		currentFullscreenSettings = _fullscreen && currentItem != null && currentItem.sounds.Length > 0;
@@ -691,7 +691,7 @@ public class kAnimationPlayer : kPlayer {
 		}
 	}
 
-	public override void SetFullScreenMode(bool _fullScreenMode) {
+	public virtual void SetFullScreenMode(bool _fullScreenMode) {
 		// When fullscreen switching is off, fullscreen mode is always forced on.
 		if (switchFullScreenMode) fullScreenMode = _fullScreenMode; else fullScreenMode = true;	
 	}
@@ -714,7 +714,7 @@ public class kAnimationPlayer : kPlayer {
 		}
 	}
 	
-	public override void OnHintShow(object[] _params) {
+	public virtual void OnHintShow(object[] _params) {
 		if (IsPlaying() && pausableByHint) {
 			Pause();
 			ResetVisibility();
@@ -723,7 +723,7 @@ public class kAnimationPlayer : kPlayer {
 		}
 	}
 	
-	public override void OnHintHide(object[] _params) {
+	public virtual void OnHintHide(object[] _params) {
 		if (IsPaused() && pausedByHint && pausableByHint) {
 			// Resumes only a pause caused by a hint, not one the user made.
 			Play();
@@ -731,7 +731,7 @@ public class kAnimationPlayer : kPlayer {
 		}
 	}
 	
-	public override IEnumerator OnApplicationFocus(bool focusStatus) {
+	public virtual IEnumerator OnApplicationFocus(bool focusStatus) {
 		if (!Application.isEditor) {
 			// Waiting to the end of the frame lets the state settle before it is saved or
 			// restored; in the editor, focus changes are ignored.
@@ -750,12 +750,12 @@ public class kAnimationPlayer : kPlayer {
 		}
 	}
 
-	public override void OnLogoClick(object[] _params) {
+	public virtual void OnLogoClick(object[] _params) {
 		bool vertical = (bool)_params[0];
 		SetFullScreenMode(!vertical);
 	}
 	
-	public override void OnExternalLoaded(object[] _params) {
+	public virtual void OnExternalLoaded(object[] _params) {
 		int i = 0;
 		int j = 0;
 		string clipname = (string)_params[1];
@@ -775,7 +775,7 @@ public class kAnimationPlayer : kPlayer {
 		}
 	}
 	
-	public override void OnExternalLoadError(object[] _params) {
+	public virtual void OnExternalLoadError(object[] _params) {
 		int i = 0;
 		int j = 0;
 		string clipname = (string)_params[1];
@@ -795,7 +795,7 @@ public class kAnimationPlayer : kPlayer {
 		}
 	}
 
-        public override void OnDrawToolPencilClick(object[] _params) {
+        public virtual void OnDrawToolPencilClick(object[] _params) {
             
             // Parameter : true when pencil is "on" i.e. when drawing is enabled.
             if ((bool)_params[0]) {

@@ -35,7 +35,7 @@ public class kCameraAnimated : kCameraControl {
 		base.ResetCamera();
 	}
 	
-	public override void LateUpdate()
+	public virtual void LateUpdate()
 	{
 		StoreOldAxes();
 		
@@ -67,29 +67,29 @@ public class kCameraAnimated : kCameraControl {
 		currentRotation = transform.rotation;
 	}
 	
-	public override Vector3 GetUpdatedPosition()
+	public virtual Vector3 GetUpdatedPosition()
 	{
 		return transform.position;	
 	}
 	
-	public override Quaternion GetUpdatedRotation()
+	public virtual Quaternion GetUpdatedRotation()
 	{
 		// Throws if target is null, and returns a zero-direction rotation when the target sits on
 		// the camera.
 		return Quaternion.LookRotation(target.position - transform.position);
 	}
 	
-	public override Vector3 GetUpdatedOriginalPosition()
+	public virtual Vector3 GetUpdatedOriginalPosition()
 	{
 		return GetUpdatedPosition();
 	}
 
-	public override Quaternion GetUpdatedOriginalRotation()
+	public virtual Quaternion GetUpdatedOriginalRotation()
 	{
 		return GetUpdatedRotation();
 	}
 	
-	public override void LookAtTarget() 
+	public virtual void LookAtTarget() 
 	{
 		if(target && looksAtTargetInPlayMode) transform.LookAt(target, directionUp);   
 	}
@@ -99,7 +99,7 @@ public class kCameraAnimated : kCameraControl {
 		base.OnSetAnaglyph(@params); 
 	}
 	
-	public override void OnBeforeCameraChange(object[] @params) 
+	public virtual void OnBeforeCameraChange(object[] @params) 
 	{
 		kCameraControl oldCamera = @params[0] as kCameraControl;
 		kCameraControl newCamera = @params[1] as kCameraControl;

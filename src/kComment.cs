@@ -12,14 +12,14 @@ public class kComment : kAsset {
         this.text = "Type your comment here...";
     }
 
-    public override void OnDrawGizmos() {
+    public virtual void OnDrawGizmos() {
         Gizmos.DrawIcon(this.transform.position, "Gizmo Comment");
     }
 
     /// <summary>
     /// Left empty because the component has no behaviour.
     /// </summary>
-    public override void Main() {
+    public virtual void Main() {
 
     }
 }

@@ -95,7 +95,7 @@ public class kCustomWindow : kGUIBase
 	//-------------------------------------------------------------------------
 	// PUBLIC
 	//-------------------------------------------------------------------------
-	public override void Awake() {
+	public virtual void Awake() {
 		// Records the inspector state before SetEnabled(false) below disables the component;
 		// Initialize then uses origEnabled to queue a show.
 		origEnabled      = enabled;
@@ -122,7 +122,7 @@ public class kCustomWindow : kGUIBase
 		SetEnabled(false);	
 	}
 
-	public override void SetWidth(int _width) {
+	public virtual void SetWidth(int _width) {
 		origWidth = _width;
 		width = _width;
 	}
@@ -131,7 +131,7 @@ public class kCustomWindow : kGUIBase
 	/// Waits until any fade has finished, then shows 0.1 seconds later. This finishes the
 	/// hide-then-reshow started by Show when popupOnShow is set.
 	/// </summary>
-	public override void UpdatePendingShow() {
+	public virtual void UpdatePendingShow() {
 		if(pendingShow) {
 			// A zero timer means no delay is armed yet; it is armed only once fading has stopped.
 			if(fadingState == GUIFadingState.None && pendingShowTimer == 0)
@@ -146,11 +146,11 @@ public class kCustomWindow : kGUIBase
 		}
 	}
 
-	public override bool WaitForLoadData() {
+	public virtual bool WaitForLoadData() {
 		return waitForLoadDataForShow;
 	}
 
-	public override void UpdateWaitForLoadData() {
+	public virtual void UpdateWaitForLoadData() {
 		if(waitForLoadDataForShow && dataLoaded) {
 			Show();
 
@@ -158,7 +158,7 @@ public class kCustomWindow : kGUIBase
 		}
 	}
 
-	public override void Update() {
+	public virtual void Update() {
 		// The screen size and orientation are checked first; if either changed, the window is
 		// realigned, and direct edits of left and top are applied only while the screen is stable
 		// and the window is not being dragged.
@@ -227,7 +227,7 @@ public class kCustomWindow : kGUIBase
 		}
 	}
 
-	protected override bool IsForceHidden() {
+	protected virtual bool IsForceHidden() {
 		return kGlobals.vr;
 	}
 
@@ -235,7 +235,7 @@ public class kCustomWindow : kGUIBase
 	/// Waits until the end of the frame before setting alpha, so the force-hidden state is read
 	/// after the rest of the frame has run.
 	/// </summary>
-	public override IEnumerator CheckIfForceHidden() {
+	public virtual IEnumerator CheckIfForceHidden() {
 		yield return new WaitForEndOfFrame();
 		currentAlpha = !IsForceHidden() ? 1f : 0;
 	}
@@ -254,7 +254,7 @@ public class kCustomWindow : kGUIBase
 		}
 	}
 
-	public override void Show() {
+	public virtual void Show() {
 		// A window that has a controlled window passes Show on to it and does no showing of its
 		// own.
 		if(controlledWindow != null) {
@@ -285,7 +285,7 @@ public class kCustomWindow : kGUIBase
 		}
 	}
 
-	public override void Hide() {
+	public virtual void Hide() {
 		if(controlledWindow != null)
 			controlledWindow.Hide();	
 		else
@@ -296,7 +296,7 @@ public class kCustomWindow : kGUIBase
 	/// Closing with a button hides the controller instead, when there is one, so the pair closes
 	/// together without fading.
 	/// </summary>
-	public override void DoCloseWithButton() {
+	public virtual void DoCloseWithButton() {
 		if(controllerWindow != null) {
 			k.events.DoWindowHide(controllerWindow, true);
 			controllerWindow.HideImmediate();
@@ -306,7 +306,7 @@ public class kCustomWindow : kGUIBase
 		}
 	}
 
-	public override void Hide(bool _disableAfterHide, bool _closedWithButton) {
+	public virtual void Hide(bool _disableAfterHide, bool _closedWithButton) {
 		if(controlledWindow != null) {
 			controlledWindow.Hide(_disableAfterHide, _closedWithButton);
 		} else {
@@ -329,14 +329,14 @@ public class kCustomWindow : kGUIBase
 		}
 	}
 
-	public override bool IsClosing() {
+	public virtual bool IsClosing() {
 		// A window counts as closing only while it is fading out with the intent to disable;
 		// fading out without disabling does not count.
 		bool disableAfterHide_ = true;
 		return (fadingState == GUIFadingState.FadingOut && this.disableAfterHide == disableAfterHide_) ? true : false;
 	}
 
-	public override void HideImmediate(bool _disableAfterHide) {
+	public virtual void HideImmediate(bool _disableAfterHide) {
 		// When _disableAfterHide is false, the window stays enabled and no hide event is raised,
 		// even with alpha at zero.
 		if(_disableAfterHide) {
@@ -346,11 +346,11 @@ public class kCustomWindow : kGUIBase
 		}
 	}
 
-	public override void HideImmediate() {
+	public virtual void HideImmediate() {
 		HideImmediate(disableAfterHide);
 	}
 
-	public override void AlignToScreen() {
+	public virtual void AlignToScreen() {
 		switch(horizontalAlign) {
 			case HorizontalAlign.Left:
 				// The offsets apply only at the Left, Right, Top and Bottom alignments. A centred
@@ -391,11 +391,11 @@ public class kCustomWindow : kGUIBase
 		UpdateWindowRect();
 	}
 
-	public override void SetVisible(bool visible) {
+	public virtual void SetVisible(bool visible) {
 		SetEnabled(visible);
 	}
 
-	public override bool GetVisible() {
+	public virtual bool GetVisible() {
 		return enabled;
 	}
 
@@ -403,7 +403,7 @@ public class kCustomWindow : kGUIBase
 	/// Setting an explicit position clears the alignment through SetMoved. With alignment None,
 	/// AlignToScreen leaves left and top as set here and only refreshes the rectangle.
 	/// </summary>
-	public override void SetPosition(int newLeft, int newTop) {
+	public virtual void SetPosition(int newLeft, int newTop) {
 		left = newLeft;
 		top = newTop;
 		SetMoved(true);
@@ -413,16 +413,16 @@ public class kCustomWindow : kGUIBase
 		AlignToScreen();
 	}
 
-	public override void SetControlledWindow(kCustomWindow _controlledWindow) {
+	public virtual void SetControlledWindow(kCustomWindow _controlledWindow) {
 		controlledWindow = _controlledWindow;
 		controlledWindow.SetControllerWindow(this);
 	}
 
-	public override void SetControllerWindow(kCustomWindow _controllerWindow) {
+	public virtual void SetControllerWindow(kCustomWindow _controllerWindow) {
 		controllerWindow = _controllerWindow;
 	}
 
-	public override void SetSize(int newWidth, int newHeight) {
+	public virtual void SetSize(int newWidth, int newHeight) {
 		// The size is raised to at least the kConstants minimums before any position correction.
 		if(newWidth < kConstants.WINDOW_MINIMUM_WIDTH)
 			newWidth = kConstants.WINDOW_MINIMUM_WIDTH;
@@ -444,7 +444,7 @@ public class kCustomWindow : kGUIBase
 		AlignToScreen();
 	}
 
-	public override void SetAlign(HorizontalAlign newHorzAlign, VerticalAlign newVertAlign) {
+	public virtual void SetAlign(HorizontalAlign newHorzAlign, VerticalAlign newVertAlign) {
 		horizontalAlign = newHorzAlign;
 		verticalAlign   = newVertAlign;
 		// Setting an alignment marks the window as not moved, so AlignToScreen positions it from
@@ -460,7 +460,7 @@ public class kCustomWindow : kGUIBase
 			guiHierarchyWindow.SetAlign(newHorzAlign, newVertAlign);
 	}
 
-	public override void SetOffset(int newHorzOffset, int newVertOffset) {
+	public virtual void SetOffset(int newHorzOffset, int newVertOffset) {
 		// Negative offsets are clamped to zero.
 		if(newHorzOffset < 0)
 			newHorzOffset = 0;
@@ -477,7 +477,7 @@ public class kCustomWindow : kGUIBase
 		lastVerticalOffset   = verticalOffset;
 	}
 
-	public override bool IsMouseOverWindow() {
+	public virtual bool IsMouseOverWindow() {
 		bool value = enabled;
 
 		if(value)
@@ -486,7 +486,7 @@ public class kCustomWindow : kGUIBase
 		return value;
 	}
 
-	public override bool IsTouchOverWindow() {
+	public virtual bool IsTouchOverWindow() {
 		bool value = enabled;
 
 		if(value)
@@ -498,7 +498,7 @@ public class kCustomWindow : kGUIBase
 		return value;
 	}
 
-	public override Rect GetWindowRect() {
+	public virtual Rect GetWindowRect() {
 		if(guiHierarchyWindow) {
 			windowRect = guiHierarchyWindow.GetRect();
 			// Turns the hierarchy window's rectangle into bottom-origin Y: y' = Screen.height - (y
@@ -508,11 +508,11 @@ public class kCustomWindow : kGUIBase
 		return windowRect;
 	}
 
-	public override GUIFadingState GetFadingState() {
+	public virtual GUIFadingState GetFadingState() {
 		return fadingState;
 	}
 
-	public override void SkinSizeMultiply() {
+	public virtual void SkinSizeMultiply() {
 		// Scales from the original size, not the current one, so repeated calls do not compound.
 		// Example: an original width of 200 with skinSize 1.5 gives 300. The offsets return to
 		// their originals.
@@ -531,7 +531,7 @@ public class kCustomWindow : kGUIBase
 	//-------------------------------------------------------------------------
 	// PROTECTED
 	//-------------------------------------------------------------------------
-	protected override void SetMoved(bool moved) {
+	protected virtual void SetMoved(bool moved) {
 		if(moved) {
 			// A moved window loses its alignment, and the last* values are updated as well, so
 			// Update does not reapply the old alignment.
@@ -549,7 +549,7 @@ public class kCustomWindow : kGUIBase
 	/// Copies the rectangle back into the integer fields and the last* values, so Update sees no
 	/// change and does not reposition again.
 	/// </summary>
-	protected override void UpdateProperties() {
+	protected virtual void UpdateProperties() {
 		left  = (int)windowRect.x;
 		top   = (int)windowRect.y;
 		width = (int)windowRect.width;
@@ -561,14 +561,14 @@ public class kCustomWindow : kGUIBase
 		lastHeight = height;
 	}
 
-	protected override void UpdateWindowRect() {
+	protected virtual void UpdateWindowRect() {
 		windowRect.x = left;
 		windowRect.y = top;
 		windowRect.width = width;
 		windowRect.height = height;
 	}
 
-	protected override void StickToScreen() {
+	protected virtual void StickToScreen() {
 		if(horizontalStick == HorizontalStick.Left)
 			windowRect.x = kScreen.rect.left;
 		else if(horizontalStick == HorizontalStick.Right)
@@ -580,7 +580,7 @@ public class kCustomWindow : kGUIBase
 			windowRect.y = kScreen.rect.bottom - windowRect.height;
 	}
 
-	protected override void KeepOnScreen() {
+	protected virtual void KeepOnScreen() {
 		// A window within its offset of an edge snaps flush to that edge, not to the offset, and
 		// records which edge it is stuck to.
 		if(windowRect.x < kScreen.rect.left + horizontalOffset) {
@@ -609,22 +609,22 @@ public class kCustomWindow : kGUIBase
 	/// <summary>
 	/// Centre of windowRect, used as the origin for the popup scaling.
 	/// </summary>
-	protected override Vector2 CalcPivotPoint() {
+	protected virtual Vector2 CalcPivotPoint() {
 		return new Vector2(windowRect.x + windowRect.width * 0.5f, 
 		                   windowRect.y + windowRect.height * 0.5f);
 	}
 
-	public override void SetPopupOnShow(object[] @params) {
+	public virtual void SetPopupOnShow(object[] @params) {
 		// Boo-style message entry point; params[0] must hold a boxed bool.
 		bool stopShow = Boo.Lang.Runtime.RuntimeServices.UnboxBoolean(@params[0]);
 		SetPopupOnShow(stopShow);
 	}
 
-	public override void SetPopupOnShow(bool _popupOnShow) {
+	public virtual void SetPopupOnShow(bool _popupOnShow) {
 		popupOnShow = _popupOnShow;
 	}
 
-	public override void SetDataReady() {
+	public virtual void SetDataReady() {
 		dataLoaded = true;
 	}
 
@@ -632,7 +632,7 @@ public class kCustomWindow : kGUIBase
 	/// A disabled controller disables its controlled window, or runs that window's cleanup directly
 	/// when it is already disabled, so the drag, stick and fade state are always reset.
 	/// </summary>
-	public override void OnDisable() {
+	public virtual void OnDisable() {
 		if(controlledWindow != null) {
 			if(controlledWindow.enabled)
 				controlledWindow.enabled = false;
@@ -657,7 +657,7 @@ public class kCustomWindow : kGUIBase
 		}
 	}
 
-	public override void OnEnable() {
+	public virtual void OnEnable() {
 		if(controlledWindow != null) {
 			if(!controlledWindow.enabled)
 				controlledWindow.enabled = true;
@@ -669,13 +669,13 @@ public class kCustomWindow : kGUIBase
 		}
 	}
 
-	public override void OnLanguageChanged(object[] @params) {
+	public virtual void OnLanguageChanged(object[] @params) {
 		StartCoroutine(CheckIfForceHidden());
 	}
 
-	public override void UpdateGUIHierarchyWindow() {}
+	public virtual void UpdateGUIHierarchyWindow() {}
 
-	public override void SetGUIHierarchyWindow(GUIHierarchyWindow _guiHierarchyWindow) {
+	public virtual void SetGUIHierarchyWindow(GUIHierarchyWindow _guiHierarchyWindow) {
 		// A newly attached hierarchy window is shown right away only when this window is enabled
 		// and had none before.
 		if(guiHierarchyWindow == null && enabled)
@@ -684,11 +684,11 @@ public class kCustomWindow : kGUIBase
 		guiHierarchyWindow = _guiHierarchyWindow;
 	}
 
-	public override GUIHierarchyWindow GetGUIHierarchyWindow() {
+	public virtual GUIHierarchyWindow GetGUIHierarchyWindow() {
 		return guiHierarchyWindow;
 	}
 
-	public override Type GetGUIHierarchyWindowType() {
+	public virtual Type GetGUIHierarchyWindowType() {
 		return typeof(GUIHierarchyWindow);
 	}
 

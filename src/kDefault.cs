@@ -14,11 +14,11 @@ public class kDefault : kAsset {
     /// <summary>
     /// Always returns 0 and ignores its arguments.
     /// </summary>
-    public override int Foo(int arg1, int arg2) {
+    public virtual int Foo(int arg1, int arg2) {
         return 0;
     }
 
-    public override void Main() {
+    public virtual void Main() {
 
     }
 }

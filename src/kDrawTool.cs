@@ -5,6 +5,7 @@ using System.Collections;
 using UnityEngine;
 using UnityScript.Lang;
 using Debug = UnityEngine.Debug;
+using Array = System.Array;
 
 [Serializable]
 public class kDrawTool : kGUIBase
@@ -103,7 +104,7 @@ public class kDrawTool : kGUIBase
     private kCameraOrbit currentOrbitCamera;
     private bool queuedDrawMode;
 
-    public override void Start()
+    public virtual void Start()
     {
         if (typeof(k) != null && (bool)k.events)
         {
@@ -138,12 +139,12 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override bool IsDrawingInsideScreenRect()
+    public virtual bool IsDrawingInsideScreenRect()
     {
         return new Rect((float)0, (float)0, (float)Screen.width, (float)Screen.height).Contains(Input.mousePosition);
     }
 
-    public override bool IsDrawingOutsideToolbarRect()
+    public virtual bool IsDrawingOutsideToolbarRect()
     {
         bool result = true;
         if (visible)
@@ -183,7 +184,7 @@ public class kDrawTool : kGUIBase
         return result;
     }
 
-    public override void Update()
+    public virtual void Update()
     {
         // Once draw mode has actually become active, the pending request is no longer needed.
         if (queuedDrawMode && activeDrawMode)
@@ -324,7 +325,7 @@ public class kDrawTool : kGUIBase
     /// Returns the mean of the recorded positions; with an empty history the division is by zero,
     /// so it is only called right after RecordMousePos.
     /// </summary>
-    public override Vector3 GetSmoothMousePos()
+    public virtual Vector3 GetSmoothMousePos()
     {
         Vector3 sum = default(Vector3);
         Vector3[] positions = mousePosStack;
@@ -336,7 +337,7 @@ public class kDrawTool : kGUIBase
         return sum / (float)mousePosStack.Length;
     }
 
-    public override void ResetSmoothMousePos()
+    public virtual void ResetSmoothMousePos()
     {
         mousePosStack = new Vector3[0];
         mousePosStackPointer = 0;
@@ -346,7 +347,7 @@ public class kDrawTool : kGUIBase
     /// Keeps a ring of at most maxMousePosStackSize (4) positions: the array grows until full, then
     /// the pointer overwrites the oldest slot and wraps to 0.
     /// </summary>
-    public override void RecordMousePos(Vector3 mousePos)
+    public virtual void RecordMousePos(Vector3 mousePos)
     {
         if (mousePosStack == null)
         {
@@ -371,7 +372,7 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override GameObject DrawDot(Vector3 p)
+    public virtual GameObject DrawDot(Vector3 p)
     {
         Transform dot = (Transform)UnityEngine.Object.Instantiate((UnityEngine.Object)dotPrefab, transform.position + p + new Vector3((float)0, depthOffset, (float)0), Quaternion.identity);
         ((Component)dot).GetComponent<Renderer>().material.color = brushColor;
@@ -385,7 +386,7 @@ public class kDrawTool : kGUIBase
         return ((Component)dot).gameObject;
     }
 
-    public override void DrawSection()
+    public virtual void DrawSection()
     {
         // Needs at least two keypoints; Update only calls this after appending one to a line that
         // already held the start point.
@@ -488,7 +489,7 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override void DrawColorIcon()
+    public virtual void DrawColorIcon()
     {
         Color contentColor = GUI.contentColor;
         GUI.contentColor = brushColor;
@@ -505,7 +506,7 @@ public class kDrawTool : kGUIBase
         GUI.contentColor = contentColor;
     }
 
-    public override void DrawColorIcons()
+    public virtual void DrawColorIcons()
     {
         GUILayout.BeginHorizontal(new GUILayoutOption[0]);
         Color contentColor = GUI.contentColor;
@@ -542,12 +543,12 @@ public class kDrawTool : kGUIBase
         GUILayout.EndHorizontal();
     }
 
-    public override void ShowColorIconsPanel()
+    public virtual void ShowColorIconsPanel()
     {
         subPanelType = ((subPanelType != DrawToolSubPanelType.Color) ? DrawToolSubPanelType.Color : DrawToolSubPanelType.None);
     }
 
-    public override void DrawLineWidthIcon()
+    public virtual void DrawLineWidthIcon()
     {
         // Brush sizes are 0.5, 1.0 ... 2.5 (index + 1) * 0.5, so size * 2 - 1 maps them back to
         // texture indices 0..4; a size outside that set would index past the array.
@@ -561,7 +562,7 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override void DrawLineWidthIcons()
+    public virtual void DrawLineWidthIcons()
     {
         GUILayout.BeginHorizontal(new GUILayoutOption[0]);
         for (int i = 0; i < Extensions.get_length(lineWidthPanelTextures); i++)
@@ -583,12 +584,12 @@ public class kDrawTool : kGUIBase
         GUILayout.EndHorizontal();
     }
 
-    public override void ShowLineWidthIconsPanel()
+    public virtual void ShowLineWidthIconsPanel()
     {
         subPanelType = ((subPanelType != DrawToolSubPanelType.LineWidth) ? DrawToolSubPanelType.LineWidth : DrawToolSubPanelType.None);
     }
 
-    public override void DrawScreenshotIcon()
+    public virtual void DrawScreenshotIcon()
     {
         if (kGlobals.telrilia && hasScreenshot && GUILayout.Button((Texture)screenshotTextureDisabled, iconStyle, new GUILayoutOption[0]))
         {
@@ -596,7 +597,7 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override IEnumerator DoScreenShot()
+    public virtual IEnumerator DoScreenShot()
     {
         // The toolbar is hidden but draw mode is kept, and a few frames pass so the hidden toolbar
         // is out of the rendered frame before the screenshot colours are applied.
@@ -606,7 +607,7 @@ public class kDrawTool : kGUIBase
         k.textManager.SetScreenshotColors(ImageDropType.Screenshot);
     }
 
-    public override void DrawPencilIcon()
+    public virtual void DrawPencilIcon()
     {
         if (GUILayout.Button((Texture)(!activeDrawMode ? pencilTextureDisabled : pencilTextureEnabled), iconStyle, new GUILayoutOption[0]))
         {
@@ -621,22 +622,22 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override bool IsTakingScreenshot()
+    public virtual bool IsTakingScreenshot()
     {
         return takingScreenshot;
     }
 
-    public override bool GetDrawMode()
+    public virtual bool GetDrawMode()
     {
         return activeDrawMode;
     }
 
-    public override bool GetQueuedDrawMode()
+    public virtual bool GetQueuedDrawMode()
     {
         return queuedDrawMode;
     }
 
-    public override void OnControlBarHide()
+    public virtual void OnControlBarHide()
     {
         if (queuedDrawMode)
         {
@@ -649,7 +650,7 @@ public class kDrawTool : kGUIBase
     /// Outside full screen, draw mode is not switched at once: it is queued and full screen is
     /// requested, and OnControlBarHide applies it once the bar has gone.
     /// </summary>
-    public override void SetDrawMode(bool _state)
+    public virtual void SetDrawMode(bool _state)
     {
         if (kGlobals.fullScreen)
         {
@@ -689,12 +690,12 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override void DoSettingDrawMode(bool _state)
+    public virtual void DoSettingDrawMode(bool _state)
     {
         DoSettingDrawMode(_state, true);
     }
 
-    public override void DoSettingDrawMode(bool _state, bool _freeze)
+    public virtual void DoSettingDrawMode(bool _state, bool _freeze)
     {
         if (!((UnityEngine.Object)k.cameraManager == (UnityEngine.Object)null))
         {
@@ -745,17 +746,17 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override bool IsRedoAvailable()
+    public virtual bool IsRedoAvailable()
     {
         return positionInUndoStack < Extensions.get_length(undoStack);
     }
 
-    public override bool IsUndoAvailable()
+    public virtual bool IsUndoAvailable()
     {
         return positionInUndoStack > 0;
     }
 
-    public override void DrawUndoIcon()
+    public virtual void DrawUndoIcon()
     {
         // In right-to-left layout undo and redo swap icons, so the arrow on each button still
         // points in the direction it acts.
@@ -765,7 +766,7 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override void DrawRedoIcon()
+    public virtual void DrawRedoIcon()
     {
         if (GUILayout.Button((Texture)(!IsRedoAvailable() ? (!k.data.IsRightToLeft() ? redoTextureDisabled : undoTextureDisabled) : (!k.data.IsRightToLeft() ? redoTextureEnabled : undoTextureEnabled)), iconStyle, new GUILayoutOption[0]))
         {
@@ -773,7 +774,7 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override void DrawDeleteIcon()
+    public virtual void DrawDeleteIcon()
     {
         if (GUILayout.Button((Texture)deleteTextureDisabled, iconStyle, new GUILayoutOption[0]))
         {
@@ -781,7 +782,7 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override void DrawCloseIcon()
+    public virtual void DrawCloseIcon()
     {
         if (GUILayout.Button((Texture)closeTextureDisabled, iconStyle, new GUILayoutOption[0]))
         {
@@ -789,12 +790,12 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override void DrawSeparator()
+    public virtual void DrawSeparator()
     {
         GUILayout.Box((Texture)separatorTexture, iconStyle, new GUILayoutOption[0]);
     }
 
-    public override void OnGUI()
+    public virtual void OnGUI()
     {
         if (!((UnityEngine.Object)k.service == (UnityEngine.Object)null) && k.service.UsingOnGUI())
         {
@@ -912,12 +913,12 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override void SetBrushSize(float size)
+    public virtual void SetBrushSize(float size)
     {
         brushSize = size;
     }
 
-    public override void SetBrushSizeByLineWidthIndex(int _id)
+    public virtual void SetBrushSizeByLineWidthIndex(int _id)
     {
         // Index 0..4 maps to widths 0.5..2.5, matching the five entries of lineWidthSizes.
         SetBrushSize((float)(_id + 1) * 0.5f);
@@ -927,7 +928,7 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override void SetBrushColor(Color _color)
+    public virtual void SetBrushColor(Color _color)
     {
         RenderSharp.Debug.Log((object)(((UnityEngine.Object)gameObject).name + " - SetBrushColor" + string.Empty));
         brushColor = _color;
@@ -937,7 +938,7 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override void SetBrushColorByColorIndex(int _id)
+    public virtual void SetBrushColorByColorIndex(int _id)
     {
         RenderSharp.Debug.Log((object)(((UnityEngine.Object)gameObject).name + " - SetBrushColorByColorIndex" + string.Empty));
         if (Extensions.get_length(colors) > _id)
@@ -954,7 +955,7 @@ public class kDrawTool : kGUIBase
     /// Drops entries at or after positionInUndoStack, i.e. the redo branch discarded when a new
     /// action is recorded.
     /// </summary>
-    public override void RemoveUnnecessaryUndoItems()
+    public virtual void RemoveUnnecessaryUndoItems()
     {
         if (Extensions.get_length(undoStack) > positionInUndoStack)
         {
@@ -971,7 +972,7 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override void RegisterUndo(GameObject[] o, DrawToolDrawingEventType e)
+    public virtual void RegisterUndo(GameObject[] o, DrawToolDrawingEventType e)
     {
         // The position is advanced before trimming, so the entry just below the new position
         // survives the trim and is then overwritten or appended.
@@ -1002,7 +1003,7 @@ public class kDrawTool : kGUIBase
     /// <summary>
     /// Destroys stroke objects and resets history; dots and stroke meshes are left to DeleteAll.
     /// </summary>
-    public override void CleanUpAndEmptyUndoStack()
+    public virtual void CleanUpAndEmptyUndoStack()
     {
         GameObject[] strokeObjects = strokes;
         for (int i = 0; i < strokeObjects.Length; i++)
@@ -1019,7 +1020,7 @@ public class kDrawTool : kGUIBase
     /// Undo of a stroke hides its objects; undo of a delete-all shows the objects it hid. Nothing
     /// is destroyed, so redo can reverse it.
     /// </summary>
-    public override void DoUndo()
+    public virtual void DoUndo()
     {
         if (positionInUndoStack > 0)
         {
@@ -1051,7 +1052,7 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override void DoRedo()
+    public virtual void DoRedo()
     {
         if (positionInUndoStack < Extensions.get_length(undoStack))
         {
@@ -1087,7 +1088,7 @@ public class kDrawTool : kGUIBase
     /// With p false, active strokes and dots are only hidden and recorded as one undoable
     /// delete-all; with p true everything is destroyed with its meshes and no undo entry is made.
     /// </summary>
-    public override void DeleteAll(bool p)
+    public virtual void DeleteAll(bool p)
     {
         GameObject[] hiddenObjects = new GameObject[0];
         int strokeIndex = 0;
@@ -1157,7 +1158,7 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override void Close()
+    public virtual void Close()
     {
         // Everything is destroyed first, so leaving draw mode afterwards has no strokes left to
         // hide or register for undo.
@@ -1174,7 +1175,7 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override void Show()
+    public virtual void Show()
     {
         if (kGlobals.fullScreen)
         {
@@ -1198,7 +1199,7 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override void Hide()
+    public virtual void Hide()
     {
         fadingState = GUIFadingState.FadingOut;
         visible = false;
@@ -1213,7 +1214,7 @@ public class kDrawTool : kGUIBase
     /// <summary>
     /// With _keepEnabled, hiding leaves draw mode on; used while a screenshot is being taken.
     /// </summary>
-    public override void SetVisible(bool _visible, bool _keepEnabled)
+    public virtual void SetVisible(bool _visible, bool _keepEnabled)
     {
         visible = _visible;
         if (!_visible && !_keepEnabled)
@@ -1222,35 +1223,35 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override void SetVisible(bool _visible)
+    public virtual void SetVisible(bool _visible)
     {
         SetVisible(_visible, false);
     }
 
-    public override bool GetVisible()
+    public virtual bool GetVisible()
     {
         return visible;
     }
 
-    public override void SetHasVisiblePlayer(bool _visible)
+    public virtual void SetHasVisiblePlayer(bool _visible)
     {
         hasVisiblePlayer = _visible;
     }
 
-    public override void UseScreenshot()
+    public virtual void UseScreenshot()
     {
         hasScreenshot = true;
     }
 
-    public override void OnDisable()
+    public virtual void OnDisable()
     {
     }
 
-    public override void OnDestroy()
+    public virtual void OnDestroy()
     {
     }
 
-    public override void UpdateIconsAndStyles()
+    public virtual void UpdateIconsAndStyles()
     {
         int i = 0;
         Texture2D texture = null;
@@ -1319,12 +1320,12 @@ public class kDrawTool : kGUIBase
         lineWidthBackgroundStyle = k.skinManager.GetCurrentGUISkin().GetStyle("Draw Tool Line Width Background");
     }
 
-    public override void SetGUIHierarchyDrawTool(GUIHierarchyWindowDrawTool _guiHierarchyDrawTool)
+    public virtual void SetGUIHierarchyDrawTool(GUIHierarchyWindowDrawTool _guiHierarchyDrawTool)
     {
         guiHierarchyDrawTool = _guiHierarchyDrawTool;
     }
 
-    public override void OnSkinChanged()
+    public virtual void OnSkinChanged()
     {
         UpdateIconsAndStyles();
     }
@@ -1333,7 +1334,7 @@ public class kDrawTool : kGUIBase
     /// The previous camera is released from the draw-mode freeze before the switch, and
     /// OnCameraChanged freezes the new one.
     /// </summary>
-    public override void OnBeforeCameraChange(object[] _params)
+    public virtual void OnBeforeCameraChange(object[] _params)
     {
         // The previous camera is expected as the first parameter and the new one as the second.
         object param = _params[0];
@@ -1348,7 +1349,7 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override void OnCameraChanged(object[] _params)
+    public virtual void OnCameraChanged(object[] _params)
     {
         object param = _params[1];
         kCameraControl newCamera = param as kCameraControl;
@@ -1362,7 +1363,7 @@ public class kDrawTool : kGUIBase
         }
     }
 
-    public override void OnScreenshotTaken(object[] _params)
+    public virtual void OnScreenshotTaken(object[] _params)
     {
         // Only a screenshot started by this tool restores the toolbar.
         if (hasScreenshot && takingScreenshot)

@@ -14,11 +14,11 @@ public class kGUIBase : kModifiedInput
 	//----------------------------------------------------------------------
 	// PUBLIC
 	//----------------------------------------------------------------------
-	public override bool IsMouseOver() {
+	public virtual bool IsMouseOver() {
 		return false;
 	}
 
-	public override bool IsTouchOver() {
+	public virtual bool IsTouchOver() {
 		return false;
 	}
 

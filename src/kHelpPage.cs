@@ -32,11 +32,11 @@ public class kHelpPage : kPage{
 		title.SetText(GetPageTitle());
 	}
 
-	public override void OnEnable(){
+	public virtual void OnEnable(){
 		if (contents.Length == 0) UpdateTexts();
 	}
 
-	public override void UpdateTexts(){
+	public virtual void UpdateTexts(){
 		int i = 0;
 		
 		// Get texts from json
@@ -107,15 +107,15 @@ public class kHelpPage : kPage{
 		if(guiHierarchyHelpPage != null) guiHierarchyHelpPage.UpdateTexts();
 	}
 
-	public override void SetGUIHierarchyHelpPage(GUIHierarchyHelpPage _guiHierarchyHelpPage){
+	public virtual void SetGUIHierarchyHelpPage(GUIHierarchyHelpPage _guiHierarchyHelpPage){
 		guiHierarchyHelpPage = _guiHierarchyHelpPage;
 	}
 
-	public override void UpdateImages(){
+	public virtual void UpdateImages(){
 		foreach (HelpContent content in contents) content.LoadImage();
 	}
 
-	public override string GetContentRawTexts(){
+	public virtual string GetContentRawTexts(){
 		string result = string.Empty;
 		foreach (HelpContent content in contents){
 			if (content.style == "Title" || content.style == "Subtitle"){
@@ -126,11 +126,11 @@ public class kHelpPage : kPage{
 		return result;
 	}
 	
-	public override HelpContent[] GetContents(){
+	public virtual HelpContent[] GetContents(){
 		return contents;
 	}
 	
-	public override HelpContent GetContent(int _index){
+	public virtual HelpContent GetContent(int _index){
 		if (_index >= 0 && _index < contents.Length) return contents[_index];
 		return null;
 	}
@@ -263,7 +263,7 @@ public class kHelpPage : kPage{
 		base.OnDisable();
 	}
 
-	public override void Main(){
+	public virtual void Main(){
 
 	}
 }

@@ -38,12 +38,12 @@ public class kHint : kGUIBase
     private RectOffset rectOffset = null;
     private RectOffset textRectOffset = null;
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		this.SetEnabled(false);
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 		// The uptime countdown runs only while no fade is in progress, and an uptime of zero or
 		// less keeps the hint up until something hides it.
@@ -92,7 +92,7 @@ public class kHint : kGUIBase
 		}
 	}
 	
-	public override void Show(HintStruct _hint)
+	public virtual void Show(HintStruct _hint)
 	{
 		// With a hierarchy hint attached, display goes through it and this component's own fading
 		// is skipped; a width of zero falls back to 350.
@@ -161,17 +161,17 @@ public class kHint : kGUIBase
 		}
 	}
 
-	public override void SetGUIHierarchyHint(GUIHierarchyHint _guiHierarchyHint)
+	public virtual void SetGUIHierarchyHint(GUIHierarchyHint _guiHierarchyHint)
 	{
 		guiHierarchyHint = _guiHierarchyHint;
 	}
 	
-	public override void SetInputInterface(InputInterface _inputInterface)
+	public virtual void SetInputInterface(InputInterface _inputInterface)
 	{
 		inputInterface = _inputInterface;
 	}
 	
-	public override void Hide()
+	public virtual void Hide()
 	{
 		if (this.enabled == true)
 		{
@@ -183,7 +183,7 @@ public class kHint : kGUIBase
 		}
 	}
 
-	public override void HideImmediate()
+	public virtual void HideImmediate()
 	{
 		this.SetEnabled(false);
 		if (!RuntimeServices.EqualityOperator(hint, null))
@@ -194,18 +194,18 @@ public class kHint : kGUIBase
 		}
 	}
 	
-	public override void ResetUptimeTimer()
+	public virtual void ResetUptimeTimer()
 	{
 		startTime = 0;
 		currentTime = 0;
 	}
 	
-	public override HintStruct GetHint()
+	public virtual HintStruct GetHint()
 	{
 		return hint;
 	}
 
-	protected override void SetHint(HintStruct _hint)
+	protected virtual void SetHint(HintStruct _hint)
 	{
 		hint = _hint;
 		// Text direction picks both the skin and the conversion, and right-to-left text goes
@@ -256,7 +256,7 @@ public class kHint : kGUIBase
 		hintStyle.wordWrap = !isRTL;
 	}
 
-	public override kHint[] GetAllEnabledHints()
+	public virtual kHint[] GetAllEnabledHints()
 	{
 		kHint[] result = new kHint[0];
 		kHint tmpHint;
@@ -278,7 +278,7 @@ public class kHint : kGUIBase
 		return result;
 	}
 	
-	public override void OnGUI()
+	public virtual void OnGUI()
 	{
 		if (hint != null && k.service.UsingOnGUI())
 		{
@@ -297,12 +297,12 @@ public class kHint : kGUIBase
 		}
 	}
 	
-	protected override void Content(bool isRTL)
+	protected virtual void Content(bool isRTL)
 	{
 
 	}
 
-	public override RectOffset GetRectOffset(Rect rect, bool bottomUpCoordinates)
+	public virtual RectOffset GetRectOffset(Rect rect, bool bottomUpCoordinates)
 	{
 		// Turns a rect into distances from each screen edge; with bottom-up coordinates y is
 		// measured from the bottom, so top and bottom trade places.
@@ -322,7 +322,7 @@ public class kHint : kGUIBase
 		return result;
 	}
 
-	public override Rect GetRect(RectOffset rectOffset, bool bottomUpCoordinates)
+	public virtual Rect GetRect(RectOffset rectOffset, bool bottomUpCoordinates)
 	{
 		Rect result = new Rect(0, 0, 0, 0);
 		if (bottomUpCoordinates)
@@ -341,17 +341,17 @@ public class kHint : kGUIBase
 		return result;
 	}
 
-	public override string PrintRectData(Rect rect)
+	public virtual string PrintRectData(Rect rect)
 	{
 		return "Rect(" + rect.x + " , " + rect.y + " , " + rect.width + " , " + rect.height + ")";
 	}
 
-	public override string PrintRectData(RectOffset rectOffset)
+	public virtual string PrintRectData(RectOffset rectOffset)
 	{
 		return "RectOffset(" + rectOffset.left + " , " + rectOffset.right + " , " + rectOffset.top + " , " + rectOffset.bottom + ")";
 	}
 	
-    public override Rect CalcRect(Rect _hintRect, bool isRTL, Rect _textRect, bool hasBackground, Vector2 pixelCorrectionVector, bool bottomUpCoordinates)
+    public virtual Rect CalcRect(Rect _hintRect, bool isRTL, Rect _textRect, bool hasBackground, Vector2 pixelCorrectionVector, bool bottomUpCoordinates)
 	{
 		textRect = _textRect;
 		hintRect = _hintRect;
@@ -453,7 +453,7 @@ public class kHint : kGUIBase
 		return hintRect;
 	}
 	
-	protected override Rect CalcRect(Vector2 size, bool isRTL)
+	protected virtual Rect CalcRect(Vector2 size, bool isRTL)
 	{
         float x = 0;
         float y = 0;
@@ -493,7 +493,7 @@ public class kHint : kGUIBase
         return CalcRect(areaHint, isRTL, textRect, hasBackground, pixelCorrectionVector, false);
 	}
 
-	public override void OnDisable()
+	public virtual void OnDisable()
 	{
 		// Resetting here means every disable, including HideImmediate, drops the queued switch and
 		// the height cap.
@@ -505,7 +505,7 @@ public class kHint : kGUIBase
 		switchToHintStruct = null;
 	}
 	
-	public override void OnLanguageChanged(params object[] @params)
+	public virtual void OnLanguageChanged(params object[] @params)
 	{
 		if (this.enabled)
 		{
@@ -515,7 +515,7 @@ public class kHint : kGUIBase
 		}
 	}
 	
-	public override void OnSecondaryLanguageChanged(params object[] @params)
+	public virtual void OnSecondaryLanguageChanged(params object[] @params)
 	{
 		if (this.enabled)
 		{
@@ -523,7 +523,7 @@ public class kHint : kGUIBase
 		}
 	}
 	
-	public override void OnScreenResize(params object[] @params)
+	public virtual void OnScreenResize(params object[] @params)
 	{
 		if (this.enabled)
 		{
@@ -531,7 +531,7 @@ public class kHint : kGUIBase
 		}
 	}
 	
-	public override void OnScreenOrientationChanged(params object[] @params)
+	public virtual void OnScreenOrientationChanged(params object[] @params)
 	{
 		if (this.enabled)
 		{
@@ -539,7 +539,7 @@ public class kHint : kGUIBase
 		}
 	}
 
-	public override void OnBeforeCameraChange(params object[] @params)
+	public virtual void OnBeforeCameraChange(params object[] @params)
 	{
 		if (this.enabled)
 		{
@@ -547,7 +547,7 @@ public class kHint : kGUIBase
 		}
 	}
 	
-	public override void OnClickedAnywhere(params object[] @params)
+	public virtual void OnClickedAnywhere(params object[] @params)
 	{
 		if (k.service.UsingOnGUI())
 		{
@@ -563,7 +563,7 @@ public class kHint : kGUIBase
 		}
 	}
 	
-	public override void OnPointerMoved(params object[] @params)
+	public virtual void OnPointerMoved(params object[] @params)
 	{
 		if (k.service.UsingOnGUI())
 		{
@@ -577,7 +577,7 @@ public class kHint : kGUIBase
 		}
 	}
 	
-	public override void OnText2DClick(params object[] @params)
+	public virtual void OnText2DClick(params object[] @params)
 	{
 		kText2D nowInteractedText2D = @params[0] as kText2D;
 		TextRegion nowInteractedRegion = (TextRegion) @params[1];
@@ -590,7 +590,7 @@ public class kHint : kGUIBase
 		}
 	}
 	
-	public override void OnText3DClick(params object[] @params)
+	public virtual void OnText3DClick(params object[] @params)
 	{
 		kText3D nowInteractedText3D = @params[0] as kText3D;
 		TextRegion nowInteractedRegion = (TextRegion) @params[1];
@@ -603,7 +603,7 @@ public class kHint : kGUIBase
 		}
 	}
 	
-	public override void OnHintHide(params object[] @params)
+	public virtual void OnHintHide(params object[] @params)
 	{
 		HintStruct hintStruct = @params[0] as HintStruct;
 		if (isSwitching)

@@ -80,7 +80,7 @@ kPage
 		}
 	}
 	
-	public override void
+	public virtual void
 	ClickPageBlock
 	( int index )
 	{
@@ -93,7 +93,7 @@ kPage
 		}
 	}
 	
-	public override bool
+	public virtual bool
 	IsPageBlockSelected
 	( int index )
 	{
@@ -125,7 +125,7 @@ kPage
 	}
 	
 	
-	public override void
+	public virtual void
 	SetInfo
 	( InfoStruct info )
 	{
@@ -145,7 +145,7 @@ kPage
 		}
 	}
 	
-	public override void
+	public virtual void
 	SetInfo
 	( String htmlString )
 	{
@@ -160,7 +160,7 @@ kPage
 	}
 
 
-	public override void
+	public virtual void
 	ClearInfo
 	( )
 	{
@@ -171,7 +171,7 @@ kPage
 	}
 	
 	
-	public override bool
+	public virtual bool
 	HasInfo
 	( )
 	{
@@ -186,7 +186,7 @@ kPage
 	}
 	
 
-	public override void
+	public virtual void
 	UpdateTexts
 	( )
 	{
@@ -234,7 +234,7 @@ kPage
 	}
 	
 	
-	public override void
+	public virtual void
 	SetDefaultWidth
 	( object[] @params )
 	{
@@ -242,7 +242,7 @@ kPage
 		SetDefaultWidth( width );
 	}
 
-	public override void
+	public virtual void
 	SetDefaultWidth
 	( int _defaultWidth )
 	{
@@ -252,7 +252,7 @@ kPage
 		if( currentPositionX > 0 ) currentPositionX = defaultWidth;
 	}
 	
-	public override UnityEngine.GUIStyle
+	public virtual UnityEngine.GUIStyle
 	GetPageStyle
 	( )
 	{
@@ -267,7 +267,7 @@ kPage
 	}
 	
 	
-	public override void
+	public virtual void
 	HideInfoPage
 	( )
 	{
@@ -527,7 +527,7 @@ kPage
 	}
 	
 	
-	public override void
+	public virtual void
 	OnExternalLoaded
 	( object[] @params )
 	{
@@ -574,7 +574,7 @@ kPage
 	}
 	
 	
-	public override String
+	public virtual String
 	GetInfo
 	( )
 	{
@@ -603,7 +603,7 @@ kPage
 	}
 	
 	
-	public override String[]
+	public virtual String[]
 	GetInfoTexts
 	( )
 	{
@@ -623,7 +623,7 @@ kPage
 		return infoTexts;
 	}
 
-	public override String GetSelectedText()
+	public virtual String GetSelectedText()
 	{
 		String selectedInfo = String.Empty;
 
@@ -638,14 +638,14 @@ kPage
 		return selectedInfo.Trim( );
 	}
 
-	public override void
+	public virtual void
 	SetGUIHierarchyInfoPage
 	( GUIHierarchyInfoPage _guiHierarchyInfoPage )
 	{
 		guiHierarchyInfoPage = _guiHierarchyInfoPage;
 	}
 
-	public override int[] GetSelectedTextParagraphIds()
+	public virtual int[] GetSelectedTextParagraphIds()
 	{
 		int[] selectedTextagraphIds = new int[0];
 

@@ -32,7 +32,7 @@ kAsset
 		}
 	}
 
-	public override JsonData
+	public virtual JsonData
 	GetInfoData
 	( JsonData jsonData, String id )
 	{
@@ -60,7 +60,7 @@ kAsset
 	}
 	
 	
-	public override InfoStruct
+	public virtual InfoStruct
 	GetInfo
 	( String id )
 	{
@@ -76,7 +76,7 @@ kAsset
 	}
 	
 	
-	public override void
+	public virtual void
 	UpdateTexts
 	( )
 	{

@@ -48,10 +48,10 @@ public class kInput : kAsset {
     
     private kGUIBase[] customGUIElements = new kGUIBase[0];
     
-    public override void Awake() {
+    public virtual void Awake() {
     }
     
-    public override void LateUpdate() {
+    public virtual void LateUpdate() {
         float dist = 0f;
         // Scales the long-click drift tolerance with screen size, taking 795 as the reference
         // average of width and height. For a 1920x1080 screen the average is 1500, so 5 * 1500 /
@@ -218,7 +218,7 @@ public class kInput : kAsset {
     /// Returns false if the mouse is over any check not listed in exclude. A null exclude applies
     /// every check. When all checks pass, the result is whether the scene has started.
     /// </summary>
-    public override bool IsMouseFree(FreeExclude[] exclude) {
+    public virtual bool IsMouseFree(FreeExclude[] exclude) {
         if (((exclude == null) 
                     || !Boo.Lang.Runtime.RuntimeServices.op_Member(FreeExclude.Screen, exclude))) {
             if ((this.IsMouseOnScreen() == false)) {
@@ -277,7 +277,7 @@ public class kInput : kAsset {
         return kGlobals.sceneStarted;
     }
     
-    public override void SetInputInterface(InputInterface _inputInterface) {
+    public virtual void SetInputInterface(InputInterface _inputInterface) {
         inputInterface = _inputInterface;
     }
     
@@ -285,7 +285,7 @@ public class kInput : kAsset {
     /// When an InputInterface has been set, all hover and touch queries return its flags instead of
     /// testing the scene.
     /// </summary>
-    public override bool IsMouseOverText2D() {
+    public virtual bool IsMouseOverText2D() {
         if ((this.inputInterface != null)) {
             return this.inputInterface.mouseOverText2D;
         }
@@ -307,7 +307,7 @@ public class kInput : kAsset {
         return result;
     }
     
-    public override bool IsMouseOverGUI() {
+    public virtual bool IsMouseOverGUI() {
         if ((this.inputInterface != null)) {
             return this.inputInterface.mouseOverGUI;
         }
@@ -326,35 +326,35 @@ public class kInput : kAsset {
         return result;
     }
     
-    public override bool IsMouseOverJoystick() {
+    public virtual bool IsMouseOverJoystick() {
         if ((this.inputInterface != null)) {
             return this.inputInterface.mouseOverJoystick;
         }
         return kService.virtualJoystick.IsMouseOverJoystick();
     }
     
-    public override bool IsMouseOverContrastBar() {
+    public virtual bool IsMouseOverContrastBar() {
         if ((this.inputInterface != null)) {
             return this.inputInterface.mouseOverContrastBar;
         }
         return kService.contrast.IsMouseOverBar();
     }
     
-    public override bool IsMouseOverZoomBar() {
+    public virtual bool IsMouseOverZoomBar() {
         if ((this.inputInterface != null)) {
             return this.inputInterface.mouseOverZoomBar;
         }
         return kService.zoom.IsMouseOverBar();
     }
     
-    public override bool IsMouseOverMenuButton() {
+    public virtual bool IsMouseOverMenuButton() {
         if ((this.inputInterface != null)) {
             return this.inputInterface.mouseOverMenuButton;
         }
         return kService.menuButton.IsMouseOverButton();
     }
     
-    public override bool IsMouseFree() {
+    public virtual bool IsMouseFree() {
         return this.IsMouseFree(null);
     }
     
@@ -362,7 +362,7 @@ public class kInput : kAsset {
     /// Unlike IsMouseFree, exclude is passed straight to the membership test here, and callers in
     /// this class always supply a non-null array. Touch has no on-screen check.
     /// </summary>
-    public override bool IsTouchFree(FreeExclude[] exclude) {
+    public virtual bool IsTouchFree(FreeExclude[] exclude) {
         if (!Boo.Lang.Runtime.RuntimeServices.op_Member(FreeExclude.GUI, exclude)) {
             if (this.IsTouchOverGUI()) {
                 return false;
@@ -406,14 +406,14 @@ public class kInput : kAsset {
         return kGlobals.sceneStarted;
     }
     
-    public override bool IsTouchFree() {
+    public virtual bool IsTouchFree() {
         return this.IsTouchFree(new FreeExclude[0]);
     }
     
     /// <summary>
     /// Positions exactly on the screen edge (x == width or y == height) still count as on screen.
     /// </summary>
-    public override bool IsMouseOnScreen() {
+    public virtual bool IsMouseOnScreen() {
         bool result = true;
         if ((UnityEngine.Input.mousePosition.x < 0)) {
             return false;
@@ -434,7 +434,7 @@ public class kInput : kAsset {
     /// This check ignores inputInterface and always tests the camera's GUILayer directly. The
     /// Text3D checks and IsTouchOverGUIElement do the same.
     /// </summary>
-    public override bool IsMouseOverGUIElement() {
+    public virtual bool IsMouseOverGUIElement() {
         bool result = false;
         kCameraControl camera = kService.cameraManager.GetCurrentCamera();
         if ((camera != null)) {
@@ -446,7 +446,7 @@ public class kInput : kAsset {
         return result;
     }
     
-    public override bool IsTouchOverGUIElement() {
+    public virtual bool IsTouchOverGUIElement() {
         bool result = false;
         if ((UnityEngine.Input.touchCount > 0)) {
             kCameraControl camera = kService.cameraManager.GetCurrentCamera();
@@ -462,7 +462,7 @@ public class kInput : kAsset {
         return result;
     }
     
-    public override bool IsTouchOverText2D() {
+    public virtual bool IsTouchOverText2D() {
         if ((this.inputInterface != null)) {
             return this.inputInterface.touchOverText2D;
         }
@@ -488,7 +488,7 @@ public class kInput : kAsset {
     /// Unlike IsMouseOverText2D, this returns the text even when it is hidden or inactive. It
     /// returns null when there is no camera, no layer or no hit.
     /// </summary>
-    public override kText2D GetText2DUnderMouse() {
+    public virtual kText2D GetText2DUnderMouse() {
         kText2D result = null;
         kCameraControl camera = k.cameraManager.GetCurrentCamera();
         if ((camera != null)) {
@@ -503,7 +503,7 @@ public class kInput : kAsset {
         return result;
     }
     
-    public override kText2D GetText2DUnderTouch() {
+    public virtual kText2D GetText2DUnderTouch() {
         kText2D result = null;
         if ((UnityEngine.Input.touchCount > 0)) {
             kCameraControl camera = k.cameraManager.GetCurrentCamera();
@@ -520,7 +520,7 @@ public class kInput : kAsset {
         return result;
     }
     
-    public override bool IsMouseOverText3D() {
+    public virtual bool IsMouseOverText3D() {
         bool result = false;
         kCameraControl camera = kService.cameraManager.GetCurrentCamera();
         if ((camera != null)) {
@@ -537,7 +537,7 @@ public class kInput : kAsset {
         return result;
     }
     
-    public override bool IsTouchOverText3D() {
+    public virtual bool IsTouchOverText3D() {
         bool result = false;
         if ((UnityEngine.Input.touchCount > 0)) {
             kCameraControl camera = kService.cameraManager.GetCurrentCamera();
@@ -554,7 +554,7 @@ public class kInput : kAsset {
         return result;
     }
     
-    public override bool IsTouchOverGUI() {
+    public virtual bool IsTouchOverGUI() {
         if ((this.inputInterface != null)) {
             return this.inputInterface.touchOverGUI;
         }
@@ -571,48 +571,48 @@ public class kInput : kAsset {
         return result;
     }
     
-    public override bool IsTouchOverJoystick() {
+    public virtual bool IsTouchOverJoystick() {
         if ((this.inputInterface != null)) {
             return this.inputInterface.touchOverJoystick;
         }
         return kService.virtualJoystick.IsTouchOverJoystick();
     }
     
-    public override bool IsTouchOverContrastBar() {
+    public virtual bool IsTouchOverContrastBar() {
         if ((this.inputInterface != null)) {
             return this.inputInterface.touchOverContrastBar;
         }
         return kService.contrast.IsTouchOverBar();
     }
     
-    public override bool IsTouchOverZoomBar() {
+    public virtual bool IsTouchOverZoomBar() {
         if ((this.inputInterface != null)) {
             return this.inputInterface.touchOverZoomBar;
         }
         return kService.zoom.IsTouchOverBar();
     }
     
-    public override bool IsTouchOverMenuButton() {
+    public virtual bool IsTouchOverMenuButton() {
         if ((this.inputInterface != null)) {
             return this.inputInterface.touchOverMenuButton;
         }
         return kService.menuButton.IsTouchOverButton();
     }
     
-    public override void SetGUIDragging(bool dragging) {
+    public virtual void SetGUIDragging(bool dragging) {
         isGUIDragging = dragging;
     }
     
     /// <summary>
     /// Null is ignored. Each add copies the array into a new one one element longer.
     /// </summary>
-    public override void AddCustomGUIElement(kGUIBase _customGUIElement) {
+    public virtual void AddCustomGUIElement(kGUIBase _customGUIElement) {
         if ((_customGUIElement != null)) {
             this.customGUIElements = ((kGUIBase[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(kGUIBase), this.customGUIElements, new kGUIBase[] {
                         _customGUIElement})));
         }
     }
     
-    public override void Main() {
+    public virtual void Main() {
     }
 }

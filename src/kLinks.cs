@@ -14,7 +14,7 @@ public class kLinks : kAsset {
     /// Each key under "links" in dbinit becomes one LinkTextStruct. Its value is read as an indexed
     /// list of link objects. Running this again appends to linkTexts rather than replacing it.
     /// </summary>
-    public override void LoadLinks() {
+    public virtual void LoadLinks() {
         if (kJson.JsonContainsKey(kData.dbinit, "links")) {
             System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(kData.dbinit["links"]);
             while (enumerator.MoveNext()) {
@@ -34,7 +34,7 @@ public class kLinks : kAsset {
         }
     }
     
-    public override bool HasLink(string _translationId) {
+    public virtual bool HasLink(string _translationId) {
         {
             int iter = 0;
             for (; (iter < this.linkTexts.Length); ++iter) {
@@ -51,7 +51,7 @@ public class kLinks : kAsset {
     /// Only the first link of every matching entry is opened. Each entry with the same
     /// translationId opens its own first link.
     /// </summary>
-    public override void OpenLink(string _translationId) {
+    public virtual void OpenLink(string _translationId) {
         {
             int iter = 0;
             for (; (iter < this.linkTexts.Length); ++iter) {
@@ -63,7 +63,7 @@ public class kLinks : kAsset {
         }
     }
     
-    public override void OpenLink(ControlButtonStruct _button) {
+    public virtual void OpenLink(ControlButtonStruct _button) {
         {
             int iter = 0;
             for (; (iter < this.linkTexts.Length); ++iter) {
@@ -79,7 +79,7 @@ public class kLinks : kAsset {
     /// The first parameter is coerced to a string and used as the translationId. _params must hold
     /// at least one element.
     /// </summary>
-    public override void OpenLink(object[] _params) {
+    public virtual void OpenLink(object[] _params) {
         object param = _params[0];
         if (!(param is string)) {
             param = Boo.Lang.Runtime.RuntimeServices.Coerce(param, typeof(string));
@@ -96,7 +96,7 @@ public class kLinks : kAsset {
         }
     }
     
-    public override void DoOpenLink(LinkStruct _link) {
+    public virtual void DoOpenLink(LinkStruct _link) {
         LinkType linkType = _link.type;
         if ((linkType == LinkType.Scene3D)) {
             RelatedStruct data = new RelatedStruct();
@@ -117,7 +117,7 @@ public class kLinks : kAsset {
     /// Searches every link of every entry, and the last match wins. Returns an empty string when no
     /// link has that scene id.
     /// </summary>
-    public override string GetLinkIdBySceneId(string _sceneId) {
+    public virtual string GetLinkIdBySceneId(string _sceneId) {
         string result = string.Empty;
         {
             int iterText = 0;
@@ -137,11 +137,11 @@ public class kLinks : kAsset {
         return result;
     }
     
-    public override bool GetVisible() {
+    public virtual bool GetVisible() {
         return kGlobals.linksVisible;
     }
     
-    public override void Main() {
+    public virtual void Main() {
     }
 }
 /*

@@ -25,14 +25,14 @@ public class kMenuButtonBar : kGUIBase
 	//
 	// Methods
 	//
-	public override void
+	public virtual void
 	Awake
 	( )
 	{
 		SetEnabled( false );
 	}
 	
-	public override void
+	public virtual void
 	Update
 	( )
 	{
@@ -85,7 +85,7 @@ public class kMenuButtonBar : kGUIBase
 		uptime = 999999999; // a very large uptime keeps the bar from hiding by itself
 	}
 	
-	public override void
+	public virtual void
 	Show
 	( )
 	{
@@ -100,7 +100,7 @@ public class kMenuButtonBar : kGUIBase
 		}
 	}
 	
-	public override void
+	public virtual void
 	Hide
 	( )
 	{
@@ -109,14 +109,14 @@ public class kMenuButtonBar : kGUIBase
 		}
 	}
 	
-	public override void
+	public virtual void
 	HideImmediate
 	( )
 	{
 		SetEnabled( false );
 	}
 	
-	public override bool
+	public virtual bool
 	IsVisible
 	( )
 	{
@@ -133,7 +133,7 @@ public class kMenuButtonBar : kGUIBase
 	}
 
 
-	public override void
+	public virtual void
 	OnGUI
 	( )
 	{
@@ -173,7 +173,7 @@ public class kMenuButtonBar : kGUIBase
 	}
 	
 	
-	public override void
+	public virtual void
 	OnDisable
 	( )
 	{
@@ -185,14 +185,14 @@ public class kMenuButtonBar : kGUIBase
 	}
 	
 	
-	public override UnityEngine.Rect
+	public virtual UnityEngine.Rect
 	GetLeftTextureRect
 	( )
 	{
 		return leftRect;
 	}
 	
-	public override UnityEngine.Rect
+	public virtual UnityEngine.Rect
 	GetRightTextureRect
 	( )
 	{

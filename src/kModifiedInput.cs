@@ -12,30 +12,30 @@ public class kModifiedInput : kAsset
     protected Vector3 worldPoint;
     protected Vector3 screenPoint;
 
-	protected override void ResetInputAxes()
+	protected virtual void ResetInputAxes()
 	{
 		oldAxes = Vector3.zero;
 		newAxes = Vector3.zero;
 	}
 	
-    protected override float GetInputAxisX()
+    protected virtual float GetInputAxisX()
     {
 		// Compares magnitudes only, so the sign of each coordinate is dropped before the
 		// difference is taken.
 		return Mathf.Abs(oldAxes.x) - Mathf.Abs(newAxes.x);
     }
     
-    protected override float GetInputAxisY()
+    protected virtual float GetInputAxisY()
     {
 		return Mathf.Abs(oldAxes.y) - Mathf.Abs(newAxes.y);
     }
     
-    protected override Vector2 GetInputAxes()
+    protected virtual Vector2 GetInputAxes()
     {
         return new Vector2(GetInputAxisX(), GetInputAxisY());
     }
     
-	protected override void StoreOldAxes()
+	protected virtual void StoreOldAxes()
 	{
 		if (modifiedInputCamera != null && inputCamera != null)
 		{
@@ -57,7 +57,7 @@ public class kModifiedInput : kAsset
 		}
 	}
 
-	protected override void StoreNewAxes()
+	protected virtual void StoreNewAxes()
 	{
 		if (modifiedInputCamera != null && inputCamera != null)
 		{
@@ -69,7 +69,7 @@ public class kModifiedInput : kAsset
 		}
 	}
 
-    protected override Vector2 GetProjectedMousePosition()
+    protected virtual Vector2 GetProjectedMousePosition()
     {
         // The modified camera is moved to the position and field of view of the input camera
         // before projecting, so only the other settings of the two cameras differ.
@@ -82,11 +82,11 @@ public class kModifiedInput : kAsset
         return new Vector2(screenPoint.x, screenPoint.y);
     }
 
-	public override void SetInputCameras (Camera _inputCamera, Camera _modifiedInputCamera)
+	public virtual void SetInputCameras (Camera _inputCamera, Camera _modifiedInputCamera)
 	{
 		inputCamera = _inputCamera;
 		modifiedInputCamera = _modifiedInputCamera;
 	}
 
-	public override void Main(){}
+	public virtual void Main(){}
 }

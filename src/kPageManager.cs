@@ -36,7 +36,7 @@ public class kPageManager : kAsset
 	/// WaitForOnGUI adds one empty frame before End, which initializes the external pages and sets
 	/// initialized, so there are seven frames in all.
 	/// </summary>
-	public override void Update()
+	public virtual void Update()
 	{
 		if (base.InitializingInProgress())
 		{
@@ -87,7 +87,7 @@ public class kPageManager : kAsset
 		}
 	}
 
-	public override void InitializeExternalPages()
+	public virtual void InitializeExternalPages()
 	{
 		int i = default(int);
 		i = 0;
@@ -103,7 +103,7 @@ public class kPageManager : kAsset
 		}
 	}
 
-	public override kPage GetCurrentPage()
+	public virtual kPage GetCurrentPage()
 	{
 		return this.currentPage;
 	}
@@ -113,7 +113,7 @@ public class kPageManager : kAsset
 	/// immediately, and the old one's hide event fires. Otherwise the page is shown through a
 	/// coroutine under OnGUI, or through the control's SetPage. A null page does nothing.
 	/// </summary>
-	public override void ShowPage(kPage page)
+	public virtual void ShowPage(kPage page)
 	{
 		if (page)
 		{
@@ -141,7 +141,7 @@ public class kPageManager : kAsset
 		}
 	}
 
-	public override void ShowPage(PageType pageType)
+	public virtual void ShowPage(PageType pageType)
 	{
 		kPage page = GetPage(pageType);
 		if (page)
@@ -150,7 +150,7 @@ public class kPageManager : kAsset
 		}
 	}
 
-	public override void ShowPage(string pageId)
+	public virtual void ShowPage(string pageId)
 	{
 		kPage page = GetPage(pageId);
 		if (page)
@@ -159,7 +159,7 @@ public class kPageManager : kAsset
 		}
 	}
 
-	public override kPage GetPage(PageType pageType)
+	public virtual kPage GetPage(PageType pageType)
 	{
 		kPage result = default(kPage);
 		PageType selected = pageType;
@@ -191,7 +191,7 @@ public class kPageManager : kAsset
 	/// id wins, and if ids repeat the last match wins. Unlike InitializeExternalPages, this loop
 	/// has no null check on entries.
 	/// </summary>
-	public override kPage GetPage(string id)
+	public virtual kPage GetPage(string id)
 	{
 		int i = 0;
 		kPage result = default(kPage);
@@ -212,7 +212,7 @@ public class kPageManager : kAsset
 		return result;
 	}
 
-	public override bool PageExists(string id)
+	public virtual bool PageExists(string id)
 	{
 		return GetPage(id) != null ? true : false;
 	}
@@ -220,7 +220,7 @@ public class kPageManager : kAsset
 	/// <summary>
 	/// Matching is exact and case-sensitive; any other id maps to Unknown.
 	/// </summary>
-	public override PageType PageIdToEnum(string id)
+	public virtual PageType PageIdToEnum(string id)
 	{
 		PageType result = default(PageType);
 		result = PageType.Unknown;
@@ -248,7 +248,7 @@ public class kPageManager : kAsset
 		return result;
 	}
 
-	public override void HidePage()
+	public virtual void HidePage()
 	{
 		if (this.currentPage)
 		{
@@ -260,7 +260,7 @@ public class kPageManager : kAsset
 	/// <summary>
 	/// Does nothing unless the given page is the one currently shown.
 	/// </summary>
-	public override void HidePage(kPage page)
+	public virtual void HidePage(kPage page)
 	{
 		if (currentPage == page)
 		{
@@ -273,7 +273,7 @@ public class kPageManager : kAsset
 	/// Raises no hide event, so OnPageHide does not run and currentPage keeps pointing at the
 	/// hidden page.
 	/// </summary>
-	public override void HidePageImmediate()
+	public virtual void HidePageImmediate()
 	{
 		if (currentPage)
 		{
@@ -281,7 +281,7 @@ public class kPageManager : kAsset
 		}
 	}
 
-	public override void HideAllPage()
+	public virtual void HideAllPage()
 	{
 		if (currentPage)
 		{
@@ -290,7 +290,7 @@ public class kPageManager : kAsset
 		}
 	}
 
-	public override bool IsMouseOverAnyPage()
+	public virtual bool IsMouseOverAnyPage()
 	{
 		bool result = currentPage != null;
 		if (result)
@@ -300,7 +300,7 @@ public class kPageManager : kAsset
 		return result;
 	}
 
-	public override bool IsTouchOverAnyPage()
+	public virtual bool IsTouchOverAnyPage()
 	{
 		bool result = currentPage != null;
 		if (result)
@@ -314,7 +314,7 @@ public class kPageManager : kAsset
 	/// currentPage is cleared only when the hidden page is still the current one; this is what lets
 	/// a later ShowPage take the non-switch path.
 	/// </summary>
-	public override void OnPageHide(object[] @params)
+	public virtual void OnPageHide(object[] @params)
 	{
 		object obj = @params[0];
 		if (!(obj is kPage))
@@ -328,7 +328,7 @@ public class kPageManager : kAsset
 		}
 	}
 
-	public override void Main()
+	public virtual void Main()
 	{
 	}
 }

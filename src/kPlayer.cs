@@ -44,7 +44,7 @@ public class kPlayer : kCustomWindow {
 		base.Awake();
 	}
 	
-	public override void  Reset() {
+	public virtual void  Reset() {
 		width = (int)(400 * kGlobals.skinSize);
 		height = (int)(45 * kGlobals.skinSize);
 		draggable = false;
@@ -103,7 +103,7 @@ public class kPlayer : kCustomWindow {
 		base.Show();
 	}
 	
-	public override void  HideAndDisable() 
+	public virtual void  HideAndDisable() 
 	{ 
 		// HideAndDisable passes true and HideAndKeepEnabled passes false as the first argument to
 		// Hide, and both forward to the hierarchy player.
@@ -114,7 +114,7 @@ public class kPlayer : kCustomWindow {
 		}
 	}
 	
-	public override void  HideAndKeepEnabled() 
+	public virtual void  HideAndKeepEnabled() 
 	{ 
 		Hide(false, false);
 		
@@ -123,7 +123,7 @@ public class kPlayer : kCustomWindow {
 		}
 	}
 	
-	public override void  ResetPlayer(){
+	public virtual void  ResetPlayer(){
 		ResetUptimeTimer();
 		
 		time = 0f;
@@ -171,30 +171,30 @@ public class kPlayer : kCustomWindow {
 		AlignToScreen();
 	}
 	
-	public override void  Play() 
+	public virtual void  Play() 
 	{
 		SetState(PlayerState.Playing);
 	}
 	
-	protected override void  UnmuteSound() {
+	protected virtual void  UnmuteSound() {
 		// Sound is raised to a quarter only when it is fully muted; any other volume is left
 		// alone.
 		if (kGlobals.volume == 0) k.control.SetVolume(0.25f);
 	}
 	
-	public override void  Pause() 
+	public virtual void  Pause() 
 	{
 		SetState(PlayerState.Paused);
 	}	
 	
-	public override void  Rewind() 
+	public virtual void  Rewind() 
 	{
 		if(guiHierarchyWindowPlayer != null) {
 			guiHierarchyWindowPlayer.Rewind();
 		}
 	}	
 	
-	public override void  Stop() 
+	public virtual void  Stop() 
 	{
 		// Pause runs before Rewind, so the hierarchy player sees the paused state before it
 		// rewinds.
@@ -202,12 +202,12 @@ public class kPlayer : kCustomWindow {
 		Rewind();
 	}	
 	
-	public override PlayerState GetState()
+	public virtual PlayerState GetState()
 	{
 		return state;
 	}
 	
-	public override void  ResetUptimeTimer()
+	public virtual void  ResetUptimeTimer()
 	{ 
 		// startTime and uptimeTimer are both zeroed, so the hide threshold is measured afresh from
 		// this call.
@@ -219,7 +219,7 @@ public class kPlayer : kCustomWindow {
 		}
 	}
 	
-	public override void SetTime(float _time) 
+	public virtual void SetTime(float _time) 
 	{ 
 		time = _time; 
 		lastTime = _time; 
@@ -229,48 +229,48 @@ public class kPlayer : kCustomWindow {
 		}
 	}
 	
-	public override void SetUsingUserInput(bool _usingUserInput) 
+	public virtual void SetUsingUserInput(bool _usingUserInput) 
 	{ 
 		usingUserInput = _usingUserInput;
 	}
 	
-	public override float GetTime() 
+	public virtual float GetTime() 
 	{
 		return time;
 	}
 	
-	public override float GetLength() 
+	public virtual float GetLength() 
 	{
 		return length;
 	}
 	
-	public override bool IsPlaying()
+	public virtual bool IsPlaying()
 	{
 		return state == PlayerState.Playing;
 	}
 	
-	public override bool IsPaused()
+	public virtual bool IsPaused()
 	{
 		return state == PlayerState.Paused;
 	}
 	
-	public override bool IsDownloading()
+	public virtual bool IsDownloading()
 	{
 		return state == PlayerState.Downloading;
 	}
 	
-	public override bool IsGUIChanged()
+	public virtual bool IsGUIChanged()
 	{
 		return isGUIChanged;
 	}
 	
-	public override bool IsOpaque()
+	public virtual bool IsOpaque()
 	{
 		// Only full opacity counts as opaque; a bar still fading in is not.
 		return currentAlpha >= 1.0f;
 	}
 	
-	public override void  ResetVisibility() {
+	public virtual void  ResetVisibility() {
 		if(!IsOpaque()) fadingState = GUIFadingState.FadingIn;
 		ResetUptimeTimer();
 		
@@ -286,7 +286,7 @@ public class kPlayer : kCustomWindow {
 		SetSize(width, height);
 	}
 	
-	public override void SetState(PlayerState _state)
+	public virtual void SetState(PlayerState _state)
 	{
 		state = _state;
 		
@@ -295,7 +295,7 @@ public class kPlayer : kCustomWindow {
 		}
 	}
 	
-	protected override void  SetLength(float _length) { 
+	protected virtual void  SetLength(float _length) { 
 		length = _length; 
 		lastLength = length; 
 		
@@ -304,7 +304,7 @@ public class kPlayer : kCustomWindow {
 		}
 	}
 	
-	protected override GUIStyle GetCurrentButtonStyle(bool isRTL)
+	protected virtual GUIStyle GetCurrentButtonStyle(bool isRTL)
 	{
 		GUIStyle st = GUIStyle.none;
 		
@@ -323,7 +323,7 @@ public class kPlayer : kCustomWindow {
 		return st;
 	}
 	
-	protected override string FormatTime(float _time) {
+	protected virtual string FormatTime(float _time) {
 		// Works in hundredths of a second; for example 125.7 s gives 12570, so 2 minutes and 5
 		// seconds, shown as "2:05".
 		float tempTime = _time * 100;
@@ -338,7 +338,7 @@ public class kPlayer : kCustomWindow {
 		clickRect = new Rect(kScreen.rect.left, windowRect.y, kScreen.rect.width, windowRect.height);
 	}
 	
-	public override void OnGUI()
+	public virtual void OnGUI()
 	{
 	    if(initialized && k.service.UsingOnGUI()) {
 			GUI.skin = kService.skinManager.GetCurrentGUISkin();
@@ -384,7 +384,7 @@ public class kPlayer : kCustomWindow {
 		}
 	}
 	
-	protected override void  WindowFunc(int windowID) {
+	protected virtual void  WindowFunc(int windowID) {
 		bool isRTL = kService.data.IsRightToLeft();
 		
 		// keep opacity on windows
@@ -412,7 +412,7 @@ public class kPlayer : kCustomWindow {
 		}
 	}
 	
-	protected override void GUIDrawContent(bool isRTL, Event @event) {
+	protected virtual void GUIDrawContent(bool isRTL, Event @event) {
 		GUILayout.BeginHorizontal(string.Empty, "Player Content");
 		Content(isRTL, @event);
 		GUILayout.EndHorizontal();
@@ -420,9 +420,9 @@ public class kPlayer : kCustomWindow {
 		isGUIChanged = GUI.changed;
 	}
 	
-	protected override void Content(bool isRTL, Event @event) {}
+	protected virtual void Content(bool isRTL, Event @event) {}
 	
-	public override void DoButtonClick() {
+	public virtual void DoButtonClick() {
 		if(guiHierarchyWindowPlayer != null) {
 			guiHierarchyWindowPlayer.DoButtonClick();
 		}
@@ -441,12 +441,12 @@ public class kPlayer : kCustomWindow {
 		if(k.drawTool) k.drawTool.SetHasVisiblePlayer(false);
 	}
 	
-	public override void OnSkinChanged() 
+	public virtual void OnSkinChanged() 
 	{
 		SkinSizeMultiply();
 	}
 	
-	public override void SetGUIHierarchyWindowPlayer(GUIHierarchyWindowPlayer _guiHierarchyWindowPlayer) 
+	public virtual void SetGUIHierarchyWindowPlayer(GUIHierarchyWindowPlayer _guiHierarchyWindowPlayer) 
 	{
 		guiHierarchyWindowPlayer = _guiHierarchyWindowPlayer;
 	}

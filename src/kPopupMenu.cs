@@ -101,7 +101,7 @@ public class kPopupMenu : kGUIBase
 
 	private CompilerGenerated.gk CompareSubmenuItemOrders = new CompilerGenerated.gk((object item1, object item2) => (item1 as SubmenuItemStruct).order >= (item2 as SubmenuItemStruct).order ? ((item1 as SubmenuItemStruct).order <= (item2 as SubmenuItemStruct).order ? 0 : 1) : (-1));
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		lastMaxItemCount = maxItemCount;
 		lastPopupMenuEnabled = popupMenuEnabled;
@@ -112,7 +112,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		kPopupMenu kPopupMenu2 = this;
 		// Until initialization finishes, each frame only advances the item build.
@@ -252,7 +252,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override void Show(Vector2 _position)
+	public virtual void Show(Vector2 _position)
 	{
 		if (kGlobals.screenshot)
 		{
@@ -284,7 +284,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override void Hide()
+	public virtual void Hide()
 	{
 		if (enabled)
 		{
@@ -296,14 +296,14 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override void HideImmediate()
+	public virtual void HideImmediate()
 	{
 		kService.submenu.HideImmediate();
 		SetEnabled(enable: false);
 		kService.events.DoPopupMenuHide();
 	}
 
-	public override PopupMenuItemStruct GetItem(string id)
+	public virtual PopupMenuItemStruct GetItem(string id)
 	{
 		PopupMenuItemStruct result = null;
 		int i = 0;
@@ -321,7 +321,7 @@ public class kPopupMenu : kGUIBase
 		return result;
 	}
 
-	public override JsonData GetItemData(JsonData jsonData, string id)
+	public virtual JsonData GetItemData(JsonData jsonData, string id)
 	{
 		JsonData result = null;
 		if (kJson.JsonContainsKey(jsonData, "popupMenu"))
@@ -354,7 +354,7 @@ public class kPopupMenu : kGUIBase
 		return result;
 	}
 
-	public override void SetItemText(string id, string text)
+	public virtual void SetItemText(string id, string text)
 	{
 		PopupMenuItemStruct item = GetItem(id);
 		if (item != null)
@@ -363,7 +363,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override string GetItemText(string id)
+	public virtual string GetItemText(string id)
 	{
 		string result = string.Empty;
 		PopupMenuItemStruct item = GetItem(id);
@@ -374,7 +374,7 @@ public class kPopupMenu : kGUIBase
 		return result;
 	}
 
-	public override void SetItemAltText(string id, string altText)
+	public virtual void SetItemAltText(string id, string altText)
 	{
 		PopupMenuItemStruct item = GetItem(id);
 		if (item != null)
@@ -383,7 +383,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override string GetItemAltText(string id)
+	public virtual string GetItemAltText(string id)
 	{
 		string result = string.Empty;
 		PopupMenuItemStruct item = GetItem(id);
@@ -394,7 +394,7 @@ public class kPopupMenu : kGUIBase
 		return result;
 	}
 
-	public override void SetItemVisible(string id, bool visible)
+	public virtual void SetItemVisible(string id, bool visible)
 	{
 		PopupMenuItemStruct item = GetItem(id);
 		if (item != null)
@@ -405,7 +405,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override bool GetItemVisible(string id)
+	public virtual bool GetItemVisible(string id)
 	{
 		bool result = false;
 		PopupMenuItemStruct item = GetItem(id);
@@ -416,7 +416,7 @@ public class kPopupMenu : kGUIBase
 		return result;
 	}
 
-	public override void SetItemState(string id, bool state)
+	public virtual void SetItemState(string id, bool state)
 	{
 		PopupMenuItemStruct item = GetItem(id);
 		if (item != null)
@@ -425,7 +425,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override bool GetItemState(string id)
+	public virtual bool GetItemState(string id)
 	{
 		bool result = false;
 		PopupMenuItemStruct item = GetItem(id);
@@ -436,7 +436,7 @@ public class kPopupMenu : kGUIBase
 		return result;
 	}
 
-	public override void SetItemSliderValue(string id, float value)
+	public virtual void SetItemSliderValue(string id, float value)
 	{
 		PopupMenuItemStruct item = GetItem(id);
 		if (item != null && item.type == PopupMenuItemType.Slider)
@@ -445,7 +445,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override float GetItemSliderValue(string id)
+	public virtual float GetItemSliderValue(string id)
 	{
 		float result = 0f;
 		PopupMenuItemStruct item = GetItem(id);
@@ -456,7 +456,7 @@ public class kPopupMenu : kGUIBase
 		return result;
 	}
 
-	public override void SetItemIcon(string id, Texture2D texture, bool _state)
+	public virtual void SetItemIcon(string id, Texture2D texture, bool _state)
 	{
 		PopupMenuItemStruct item = GetItem(id);
 		if (item != null)
@@ -465,7 +465,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override Texture2D GetItemIcon(string id, bool _state)
+	public virtual Texture2D GetItemIcon(string id, bool _state)
 	{
 		Texture2D result = null;
 		PopupMenuItemStruct item = GetItem(id);
@@ -476,7 +476,7 @@ public class kPopupMenu : kGUIBase
 		return result;
 	}
 
-	public override int GetVisibleItemsCount()
+	public virtual int GetVisibleItemsCount()
 	{
 		int num = 0;
 		int i = 0;
@@ -490,27 +490,27 @@ public class kPopupMenu : kGUIBase
 		return num;
 	}
 
-	public override Vector2 GetPosition()
+	public virtual Vector2 GetPosition()
 	{
 		return position;
 	}
 
-	public override Vector2 GetScrollPosition()
+	public virtual Vector2 GetScrollPosition()
 	{
 		return scrollPosition;
 	}
 
-	public override Rect GetRect()
+	public virtual Rect GetRect()
 	{
 		return menuRect;
 	}
 
-	public override PopupMenuItemStruct GetItemUnder()
+	public virtual PopupMenuItemStruct GetItemUnder()
 	{
 		return itemUnder;
 	}
 
-	public override bool IsMouseOverMenu()
+	public virtual bool IsMouseOverMenu()
 	{
 		bool result = enabled;
 		if (result)
@@ -520,7 +520,7 @@ public class kPopupMenu : kGUIBase
 		return result;
 	}
 
-	public override bool IsTouchOverMenu()
+	public virtual bool IsTouchOverMenu()
 	{
 		bool result = enabled;
 		if (result)
@@ -534,13 +534,13 @@ public class kPopupMenu : kGUIBase
 		return result;
 	}
 
-	public override void ResetUptimeTimer()
+	public virtual void ResetUptimeTimer()
 	{
 		startTime = 0f;
 		currentTime = 0f;
 	}
 
-	public override void UpdateTexts()
+	public virtual void UpdateTexts()
 	{
 		GUISkin gUISkin = k.skinManager.GetCurrentGUISkin();
 		if (gUISkin != null)
@@ -639,7 +639,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override void UpdateRects()
+	public virtual void UpdateRects()
 	{
 		kPopupMenu kPopupMenu2 = this;
 		currentItemCount = kPopupMenu2.CalcMaxItemCount();
@@ -649,7 +649,7 @@ public class kPopupMenu : kGUIBase
 		k.submenu.UpdateRects();
 	}
 
-	public override void UpdateIcons()
+	public virtual void UpdateIcons()
 	{
 		int i = 0;
 		for (PopupMenuItemStruct[] array = items; i < array.Length; i++)
@@ -688,7 +688,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override void ResetLanguages()
+	public virtual void ResetLanguages()
 	{
 		int i = 0;
 		for (PopupMenuItemStruct[] array = items; i < array.Length; i++)
@@ -862,18 +862,18 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override PopupMenuItemStruct GetLanguagesMenu()
+	public virtual PopupMenuItemStruct GetLanguagesMenu()
 	{
 		return languagesMenu;
 	}
 
-	protected override void CreateLanguagesMenu()
+	protected virtual void CreateLanguagesMenu()
 	{
 		languagesMenu = new PopupMenuItemStruct();
 		languagesMenu.id = kConstants.SMI_ID_LANGUAGES;
 	}
 
-	public override void AddPopupMenuLanguageItem(string languageId)
+	public virtual void AddPopupMenuLanguageItem(string languageId)
 	{
 		int num = 0;
 		while (true)
@@ -892,7 +892,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override void AddPopupMenuLanguageItem(LanguageStruct language)
+	public virtual void AddPopupMenuLanguageItem(LanguageStruct language)
 	{
 		if (languagesMenu == null)
 		{
@@ -1038,7 +1038,7 @@ public class kPopupMenu : kGUIBase
 		return menuRect.Contains(kUtils.ReverseY(_position));
 	}
 
-	public override void OnGUI()
+	public virtual void OnGUI()
 	{
 		kPopupMenu kPopupMenu2 = this;
 		if (!initialized)
@@ -1315,7 +1315,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override void OnDisable()
+	public virtual void OnDisable()
 	{
 		ResetPopupMenu();
 		// Every disable, including HideImmediate, clears all transient state, then brings back the
@@ -1326,7 +1326,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override void ResetPopupMenu()
+	public virtual void ResetPopupMenu()
 	{
 		ResetUptimeTimer();
 		canScroll = false;
@@ -1349,7 +1349,7 @@ public class kPopupMenu : kGUIBase
 		itemUnder = null;
 	}
 
-	public override void OnScreenResize(object[] _params)
+	public virtual void OnScreenResize(object[] _params)
 	{
 		if (initialized && enabled)
 		{
@@ -1358,7 +1358,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override void OnScreenOrientationChanged(object[] _params)
+	public virtual void OnScreenOrientationChanged(object[] _params)
 	{
 		if (initialized && enabled)
 		{
@@ -1367,7 +1367,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override void OnBeforeCameraChange(object[] _params)
+	public virtual void OnBeforeCameraChange(object[] _params)
 	{
 		if (initialized && enabled)
 		{
@@ -1375,7 +1375,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override void OnClickedAnywhere(object[] _params)
+	public virtual void OnClickedAnywhere(object[] _params)
 	{
 		if (initialized && fadingState == GUIFadingState.None)
 		{
@@ -1389,7 +1389,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override void OnPointerMoved(object[] _params)
+	public virtual void OnPointerMoved(object[] _params)
 	{
 		if (initialized && fadingState == GUIFadingState.None && enabled && !IsMouseOverMenu() && !kService.submenu.IsMouseOverMenu())
 		{
@@ -1397,7 +1397,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override void OnRightClicked(object[] _params)
+	public virtual void OnRightClicked(object[] _params)
 	{
 		if (initialized && kGlobals.sceneStarted && popupOnRightClick && k.service.UsingOnGUI())
 		{
@@ -1411,7 +1411,7 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override void OnLongClicked(object[] _params)
+	public virtual void OnLongClicked(object[] _params)
 	{
 		if (initialized && kGlobals.sceneStarted && popupOnLongClick)
 		{
@@ -1423,22 +1423,22 @@ public class kPopupMenu : kGUIBase
 		}
 	}
 
-	public override void OnLanguageChanged(object[] _params)
+	public virtual void OnLanguageChanged(object[] _params)
 	{
 		UpdateTexts();
 	}
 
-	public override void OnSkinChanged(object[] _params)
+	public virtual void OnSkinChanged(object[] _params)
 	{
 		UpdateTexts();
 	}
 
-	public override void OnNarrationLanguagesChecked(object[] _params)
+	public virtual void OnNarrationLanguagesChecked(object[] _params)
 	{
 		UpdateIcons();
 	}
 
-	public override void OnReady()
+	public virtual void OnReady()
 	{
 		UpdateIcons();
 	}

@@ -7,6 +7,7 @@ using RenderSharp;
 using UnityEngine;
 using UnityScript.Lang;
 using Debug = RenderSharp.Debug;
+using Array = System.Array;
 
 [Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/GUI/RelatedPage")]
@@ -86,7 +87,7 @@ public class kRelatedPage : kPage
         }
     }
 
-    public override void UpdateDescriptions(GUIStyle _relatedDescriptionStyle)
+    public virtual void UpdateDescriptions(GUIStyle _relatedDescriptionStyle)
     {
         int i = 0;
         int length = related.Length;
@@ -96,7 +97,7 @@ public class kRelatedPage : kPage
         }
     }
 
-    public override void UpdateDescription(GUIStyle _relatedDescriptionStyle, RelatedStruct relatedItem)
+    public virtual void UpdateDescription(GUIStyle _relatedDescriptionStyle, RelatedStruct relatedItem)
     {
         // Text is shortened only after Content has measured a real rect for it and marked it
         // dirty. This runs once per size change, not on every frame.
@@ -116,7 +117,7 @@ public class kRelatedPage : kPage
         title.SetText(GetPageTitle());
     }
 
-    public override void ClearRelated()
+    public virtual void ClearRelated()
     {
         loaded = false;
         completed = false;
@@ -124,7 +125,7 @@ public class kRelatedPage : kPage
         related = new RelatedStruct[0];
     }
 
-    public override bool LoadingCompleted()
+    public virtual bool LoadingCompleted()
     {
         // True only when the fetch has ended and a download succeeded. An error path sets
         // completed alone, so the result stays false.
@@ -136,12 +137,12 @@ public class kRelatedPage : kPage
         return result;
     }
 
-    public override void UpdateRelated()
+    public virtual void UpdateRelated()
     {
         UpdateRelated(false);
     }
 
-    public override void UpdateRelated(bool _showWindow)
+    public virtual void UpdateRelated(bool _showWindow)
     {
         // The coroutine is started through this local reference to the same instance.
         kRelatedPage kRelatedPage = this;
@@ -175,7 +176,7 @@ public class kRelatedPage : kPage
         StartCoroutine_Auto(kRelatedPage.GetRelatedData(_showWindow));
     }
 
-    public override bool HasRelated()
+    public virtual bool HasRelated()
     {
         return related.Length > 0;
     }
@@ -201,7 +202,7 @@ public class kRelatedPage : kPage
         StartCoroutine_Auto(Show());
     }
 
-    public override void DoShow()
+    public virtual void DoShow()
     {
         if (showImmediate)
         {
@@ -218,14 +219,14 @@ public class kRelatedPage : kPage
         UpdateExternalImages();
     }
 
-    public override void UpdateExternalImages()
+    public virtual void UpdateExternalImages()
     {
         kRelatedPage kRelatedPage = this;
         if (!externalImagesLoaded && ((Array)related).Length > 0)
             StartCoroutine_Auto(kRelatedPage.LoadExternalImages());
     }
 
-    public override string GetBaseRelatedUrl()
+    public virtual string GetBaseRelatedUrl()
     {
         string empty = string.Empty;
         string empty2 = string.Empty;
@@ -244,7 +245,7 @@ public class kRelatedPage : kPage
         return empty;
     }
 
-    public override void ResetRects()
+    public virtual void ResetRects()
     {
         int i = 0;
         int length = related.Length;
@@ -809,7 +810,7 @@ public class kRelatedPage : kPage
         kRelatedPage.LoadTextures();
     }
 
-    public override void OnExternalLoaded(object[] _params)
+    public virtual void OnExternalLoaded(object[] _params)
     {
         // _params is expected to hold the file id at index 0, the FileType at index 2 and the
         // ExternalFileStruct at index 3. The id is turned into a string if needed.
@@ -830,7 +831,7 @@ public class kRelatedPage : kPage
         }
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 

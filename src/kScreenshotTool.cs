@@ -17,7 +17,7 @@ public class kScreenshotTool : kAsset
     bool switchToFullScreen;
     GameObject screenshotObject;
 
-    public override void Awake()
+    public virtual void Awake()
     {
         TakeScreenshotButton takeScreenshotButton = (TakeScreenshotButton) FindObjectOfType(typeof(TakeScreenshotButton));
         if (takeScreenshotButton != null)
@@ -48,7 +48,7 @@ public class kScreenshotTool : kAsset
         k.control.SetScreenshot(!kGlobals.screenshot);
     }
 
-    public override void DoScreenShot()
+    public virtual void DoScreenShot()
     {
         // The texture is sized to the current screen. ReadPixels must run after rendering, at end
         // of frame, or it reads an incomplete buffer.
@@ -78,7 +78,7 @@ public class kScreenshotTool : kAsset
         SendPNG(newScreenshot);
     }
 
-    public override void DisableFullscreenMode()
+    public virtual void DisableFullscreenMode()
     {
         // Fullscreen and the menu bar are restored only if Shot switched them. The flag is then
         // cleared, so a second call does not toggle fullscreen again.
@@ -93,7 +93,7 @@ public class kScreenshotTool : kAsset
         k.events.DoScreenshotTaken();
     }
 
-    public override void SendPNG(Texture2D sshot)
+    public virtual void SendPNG(Texture2D sshot)
     {
         byte[] day2 = sshot.EncodeToPNG();
 
@@ -131,12 +131,12 @@ public class kScreenshotTool : kAsset
         }
     }
 
-    public override bool IsTakingScreenshot()
+    public virtual bool IsTakingScreenshot()
     {
         return switchToFullScreen;
     }
 
-    public override void SetScreenshotMode(bool _enabled)
+    public virtual void SetScreenshotMode(bool _enabled)
     {
         if (screenshotObject != null)
         {
@@ -157,7 +157,7 @@ public class kScreenshotTool : kAsset
         }
     }
 
-    public override void OnScreenshotModeEnabled(object[] @params)
+    public virtual void OnScreenshotModeEnabled(object[] @params)
     {
         type = (ImageDropType) @params[0];
 
@@ -173,7 +173,7 @@ public class kScreenshotTool : kAsset
         }
     }
 
-    public override void OnScreenshotModeDisabled()
+    public virtual void OnScreenshotModeDisabled()
     {
         if (k.virtualJoystick.IsAttached())
         {
@@ -182,7 +182,7 @@ public class kScreenshotTool : kAsset
         switchToFullScreen = false;
     }
 
-    public override void OnBeforeCameraChange()
+    public virtual void OnBeforeCameraChange()
     {
         // Screenshot mode is ended before the camera changes, so the old camera is not left
         // frozen.
@@ -192,5 +192,5 @@ public class kScreenshotTool : kAsset
         }
     }
 
-    public override void Main(){}
+    public virtual void Main(){}
 }

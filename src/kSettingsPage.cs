@@ -67,7 +67,7 @@ public class kSettingsPage : kPage
 		id = kConstants.PAGE_ID_SETTINGS;
 	}
 
-	public override void Reset ()
+	public virtual void Reset ()
 	{
 		style = PageStyle.Dark;
 	}
@@ -104,7 +104,7 @@ public class kSettingsPage : kPage
 	/// Looks up the entry under "settings" whose key matches id, ignoring case. Returns null when
 	/// there is no match or the data cannot be enumerated as an object.
 	/// </summary>
-	public override JsonData GetGroupData (JsonData jsonData, string id)
+	public virtual JsonData GetGroupData (JsonData jsonData, string id)
 	{
 		JsonData result = null;
 		if (kJson.JsonContainsKey (jsonData, "settings"))
@@ -127,7 +127,7 @@ public class kSettingsPage : kPage
 		return result;
 	}
 
-	public override JsonData GetSettingData (JsonData jsonData, string groupId, string id)
+	public virtual JsonData GetSettingData (JsonData jsonData, string groupId, string id)
 	{
 		JsonData result = null;
 		JsonData groupData = GetGroupData (jsonData, groupId);
@@ -151,12 +151,12 @@ public class kSettingsPage : kPage
 		return result;
 	}
 
-	public override SettingStruct GetSettingUnder ()
+	public virtual SettingStruct GetSettingUnder ()
 	{
 		return settingUnder;
 	}
 
-	public override SettingsGroupStruct GetGroup (String groupId)
+	public virtual SettingsGroupStruct GetGroup (String groupId)
 	{
 		SettingsGroupStruct result = null;
 		foreach (SettingsGroupStruct group in groups)
@@ -170,7 +170,7 @@ public class kSettingsPage : kPage
 		return result;
 	}
 
-	public override SettingStruct GetSetting (String groupId, String id)
+	public virtual SettingStruct GetSetting (String groupId, String id)
 	{
 		SettingStruct result = null;
 		SettingsGroupStruct group = GetGroup (groupId);
@@ -188,7 +188,7 @@ public class kSettingsPage : kPage
 		return result;
 	}
 
-	public override void SetGroupVisible (String id, bool visible)
+	public virtual void SetGroupVisible (String id, bool visible)
 	{
 		SettingsGroupStruct group = GetGroup (id);
 		if (group != null)
@@ -198,7 +198,7 @@ public class kSettingsPage : kPage
 		}
 	}
 
-	public override bool GetGroupVisible (String id)
+	public virtual bool GetGroupVisible (String id)
 	{
 		bool visible = false;
 		SettingsGroupStruct group = GetGroup (id);
@@ -207,7 +207,7 @@ public class kSettingsPage : kPage
 		return visible;
 	}
 
-	public override void SetSettingVisible (String groupId, String id, bool visible)
+	public virtual void SetSettingVisible (String groupId, String id, bool visible)
 	{
 		SettingStruct setting = GetSetting (groupId, id);
 		if (setting != null)
@@ -217,7 +217,7 @@ public class kSettingsPage : kPage
 		}
 	}
 
-	public override bool GetSettingVisible (String groupId, String id)
+	public virtual bool GetSettingVisible (String groupId, String id)
 	{
 		bool visible = false;
 		SettingStruct setting = GetSetting (groupId, id);
@@ -230,7 +230,7 @@ public class kSettingsPage : kPage
 	/// The state is set at once only when the setting exists and the component is enabled;
 	/// otherwise it is queued for UpdatePendingSettings.
 	/// </summary>
-	public override void SetSettingState (String groupId, String id, bool state)
+	public virtual void SetSettingState (String groupId, String id, bool state)
 	{
 		SettingStruct setting = GetSetting (groupId, id);
 		if (setting != null && enabled)
@@ -239,7 +239,7 @@ public class kSettingsPage : kPage
 			pendingSettings = Push (pendingSettings, new PendingSettingsStruct (groupId, id, state));
 	}
 	
-	public override bool GetSettingState (String groupId, String id)
+	public virtual bool GetSettingState (String groupId, String id)
 	{
 		bool state = false;
 		SettingStruct setting = GetSetting (groupId, id);
@@ -248,21 +248,21 @@ public class kSettingsPage : kPage
 		return state;
 	}
 
-	public override void SetSettingSliderValue (String groupId, String id, float value, float minimum, float maximum)
+	public virtual void SetSettingSliderValue (String groupId, String id, float value, float minimum, float maximum)
 	{
 		SettingStruct setting = GetSetting (groupId, id);
 		if (setting != null)
 			setting.SetSliderValue (value, minimum, maximum);
 	}
 	
-	public override void SetSettingSliderValue (String groupId, String id, object value)
+	public virtual void SetSettingSliderValue (String groupId, String id, object value)
 	{
 		SettingStruct setting = GetSetting (groupId, id);
 		if (setting != null)
 			setting.SetSliderValue (Convert.ToSingle (value));
 	}
 
-	public override float GetSettingSliderValue (String groupId, String id)
+	public virtual float GetSettingSliderValue (String groupId, String id)
 	{
 		float value = 0.0f;
 		SettingStruct setting = GetSetting (groupId, id);
@@ -271,7 +271,7 @@ public class kSettingsPage : kPage
 		return value;
 	}
 
-	public override void ResetSettingStates (String groupId)
+	public virtual void ResetSettingStates (String groupId)
 	{
 		SettingsGroupStruct group = GetGroup (groupId);
 		if (group != null)
@@ -283,13 +283,13 @@ public class kSettingsPage : kPage
 		}
 	}
 
-	public override void UpdateTexts ()
+	public virtual void UpdateTexts ()
 	{
 		foreach (SettingsGroupStruct group in groups)
 			UpdateTexts (group);
 	}
 
-	public override void UpdateTexts (SettingsGroupStruct group)
+	public virtual void UpdateTexts (SettingsGroupStruct group)
 	{
 		// Without localized data for the group, its title becomes an ellipsis and its settings'
 		// texts are not updated.
@@ -304,7 +304,7 @@ public class kSettingsPage : kPage
 			group.SetText (kConstants.STRING_TRIPLE_DOTS, GetContentMaxWidth ());
 	}
 
-	public override void UpdateTexts (SettingStruct setting)
+	public virtual void UpdateTexts (SettingStruct setting)
 	{
 		// The owning group is found by searching; a setting that belongs to no group leaves group
 		// null, and the next line then fails.
@@ -340,7 +340,7 @@ public class kSettingsPage : kPage
 		}
 	}
 
-	public override void UpdateIcons ()
+	public virtual void UpdateIcons ()
 	{
 		foreach (SettingsGroupStruct group in groups)
 		{
@@ -349,7 +349,7 @@ public class kSettingsPage : kPage
 		}
 	}
 
-	public override void UpdateIcons (SettingStruct setting)
+	public virtual void UpdateIcons (SettingStruct setting)
 	{
 		SettingsGroupStruct group = null;
 		foreach (SettingsGroupStruct group_ in groups)
@@ -542,7 +542,7 @@ public class kSettingsPage : kPage
 		}
 	}
 	
-	public override void AddSettingsPageLanguageItem (String languageId)
+	public virtual void AddSettingsPageLanguageItem (String languageId)
 	{
 		int index = 0;
 		for (index = 0; index < kData.languages.Length; index++)
@@ -555,12 +555,12 @@ public class kSettingsPage : kPage
 		}
 	}
 
-	public override SettingsGroupStruct GetLanguagesGroup ()
+	public virtual SettingsGroupStruct GetLanguagesGroup ()
 	{
 		return languagesGroup;
 	}
 
-	public override void UpdateNumericalSettings ()
+	public virtual void UpdateNumericalSettings ()
 	{
 		int index = 0;
 		int index_ = 0;
@@ -600,14 +600,14 @@ public class kSettingsPage : kPage
 		}
 	}
 
-	protected override void CreateLanguagesGroup ()
+	protected virtual void CreateLanguagesGroup ()
 	{
 		languagesGroup = new SettingsGroupStruct ();
 		languagesGroup.id = kConstants.SETTING_GROUP_ID_LANGUAGES;
 		k.guiTextDataManager.settingsPage.AddSettingsGroupStruct (languagesGroup);
 	}
 	
-	public override void AddSettingsPageLanguageItem (LanguageStruct language)
+	public virtual void AddSettingsPageLanguageItem (LanguageStruct language)
 	{
 		int index = 0;
 		if (languagesGroup == null)
@@ -646,7 +646,7 @@ public class kSettingsPage : kPage
 		}
 	}
 
-	public override void UpdatePendingSettings ()
+	public virtual void UpdatePendingSettings ()
 	{
 		int index = 0;
 		Boolean allSettingsSet = true;
@@ -816,19 +816,19 @@ public class kSettingsPage : kPage
 		settingUnder = null;
 	}
 
-	public override void OnScreenResize (object[] @params)
+	public virtual void OnScreenResize (object[] @params)
 	{
 		if (initialized)
 			UpdateRects ();
 	}
 
-	public override void OnScreenOrientationChanged (object[] @params)
+	public virtual void OnScreenOrientationChanged (object[] @params)
 	{
 		if (initialized)
 			UpdateRects ();
 	}
 
-	public override void OnCameraChanged (System.Object[] @params)
+	public virtual void OnCameraChanged (System.Object[] @params)
 	{
 		SettingsGroupStruct group = GetGroup (kConstants.SETTING_GROUP_ID_JOYSTICK);
 		kCameraControl cameraControl = @params [1] as kCameraControl;
@@ -852,12 +852,12 @@ public class kSettingsPage : kPage
 		UpdateIcons ();
 	}
 
-	public override void OnNarrationLanguagesChecked (System.Object[] @params)
+	public virtual void OnNarrationLanguagesChecked (System.Object[] @params)
 	{
 		UpdateIcons ();
 	}
 
-	public override void OnReady ()
+	public virtual void OnReady ()
 	{
 		UpdateIcons ();
 	}

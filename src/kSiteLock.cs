@@ -24,12 +24,12 @@ public class kSiteLock : kAsset
 
     string regular_expression;
 
-    public override void Awake()
+    public virtual void Awake()
     {
         hijackedMaterial = new Material(Shader.Find("Hidden/QUANOVEX/Hijacked"));
     }
 
-    public override void GenerateRandomFrameRate()
+    public virtual void GenerateRandomFrameRate()
     {
         // The float range is truncated, so the frame rate is 4 to 7, for example 7.9 becomes 7.
         var randomFrameRate = (int) UnityEngine.Random.Range(4.0f, 8.0f);
@@ -37,7 +37,7 @@ public class kSiteLock : kAsset
         Application.targetFrameRate = randomFrameRate;
     }
 
-    public override void URLCheck(string _url)
+    public virtual void URLCheck(string _url)
     {
         int i = default(int);
         int j = default(int);
@@ -96,13 +96,13 @@ public class kSiteLock : kAsset
         }
     }
 
-    public override void ShowContactDialog()
+    public virtual void ShowContactDialog()
     {
         k.windowDialogManager.ShowUnknownErrorContactDialog();
         return;
     }
 
-    public override void SiteCheck()
+    public virtual void SiteCheck()
     {
         // This builds a JavaScript check that runs in the hosting page. If the page domain fails
         // the pattern, the browser is sent to the report URL with the Base64-encoded page URL
@@ -112,7 +112,7 @@ public class kSiteLock : kAsset
             );
     }
 
-    public override String Base64EncodeURL()
+    public virtual String Base64EncodeURL()
     {
         byte[] bytes = Encoding.UTF8.GetBytes(Application.absoluteURL);
         return Convert.ToBase64String(bytes);

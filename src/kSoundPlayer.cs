@@ -134,7 +134,7 @@ public class kSoundPlayer : kPlayer
 		base.Awake();
 	}
 
-	public override void Start()
+	public virtual void Start()
 	{
 		CreateLeadAnimation();
 	}
@@ -181,7 +181,7 @@ public class kSoundPlayer : kPlayer
 		UpdateGUI();
 	}
 
-	public override void UpdateGUI()
+	public virtual void UpdateGUI()
 	{
 		bool mouseLeftButton = false;
 		mouseLeftButton = Input.GetButton("Fire1");
@@ -256,7 +256,7 @@ public class kSoundPlayer : kPlayer
 		}
 	}
 	
-	public override float GetRelativeTime()
+	public virtual float GetRelativeTime()
 	{
 		float _time = 0;
 
@@ -268,7 +268,7 @@ public class kSoundPlayer : kPlayer
 		return _time;
 	}
 	
-	public override bool HasItems()
+	public virtual bool HasItems()
 	{
 		return soundList.Length > 0;
 	}
@@ -295,7 +295,7 @@ public class kSoundPlayer : kPlayer
 		}
 	}
 
-	public override void UnfreezeAnimation()
+	public virtual void UnfreezeAnimation()
 	{
 		if(state == PlayerState.Playing && currentItem != null && leadAnimation)
 		{
@@ -334,7 +334,7 @@ public class kSoundPlayer : kPlayer
 		}
 	}
 
-	public override void FreezeAnimation()
+	public virtual void FreezeAnimation()
 	{
 		if(currentItem != null && leadAnimation)
 		{
@@ -360,7 +360,7 @@ public class kSoundPlayer : kPlayer
 		}
 	}
 
-	public override void SetSoundIndex(object[] @params)
+	public virtual void SetSoundIndex(object[] @params)
 	{
 		if(@params.Length > 0)
 		{
@@ -381,7 +381,7 @@ public class kSoundPlayer : kPlayer
 	/// The lead object goes under the temporary root so it is handled with other temporary objects
 	/// rather than this player.
 	/// </summary>
-	protected override void CreateLeadAnimation()
+	protected virtual void CreateLeadAnimation()
 	{
 		GameObject leadObject = (GameObject)Instantiate(Resources.Load(kConstants.SOUND_PLAYER_LEAD_AMIMATION_PREFAB));
 
@@ -401,7 +401,7 @@ public class kSoundPlayer : kPlayer
 	/// <summary>
 	/// The previous item is reset before switching so its sources stop and its times return to 0.
 	/// </summary>
-	protected override void SetCurrentItem(int itemIndex)
+	protected virtual void SetCurrentItem(int itemIndex)
 	{
 		if(currentItem != null) currentItem.ResetItem();
 
@@ -428,7 +428,7 @@ public class kSoundPlayer : kPlayer
 		}
 	}
 	
-	protected override void ResetListItems()
+	protected virtual void ResetListItems()
 	{
 		for(int i = 0; i < soundList.Length; i++)
 		{
@@ -436,7 +436,7 @@ public class kSoundPlayer : kPlayer
 		}
 	}
 
-	protected override void ResetLeadAnimation()
+	protected virtual void ResetLeadAnimation()
 	{
 		if(leadAnimation)
 		{
@@ -453,7 +453,7 @@ public class kSoundPlayer : kPlayer
 	/// it frozen until Play. ClampForever holds the last frame so time can be compared against the
 	/// end.
 	/// </summary>
-	protected override void SetupLeadAnimation(float _length)
+	protected virtual void SetupLeadAnimation(float _length)
 	{
 		if(leadAnimation && currentItem != null)
 		{
@@ -471,7 +471,7 @@ public class kSoundPlayer : kPlayer
 		}
 	}
 
-	protected override void SetLeadAnimationTime()
+	protected virtual void SetLeadAnimationTime()
 	{
 		if(leadAnimation)
 		{
@@ -479,7 +479,7 @@ public class kSoundPlayer : kPlayer
 		}
 	}
 
-	protected override void SetupLength()
+	protected virtual void SetupLength()
 	{
 		SetLength(0);
 
@@ -524,7 +524,7 @@ public class kSoundPlayer : kPlayer
 	/// While playing, sounds are moved only after a slider change and only via a delay, so dragging
 	/// does not restart audio every frame.
 	/// </summary>
-	protected override void SetSoundsTime(bool immediate)
+	protected virtual void SetSoundsTime(bool immediate)
 	{
 		if(state == PlayerState.Paused || immediate)
 		{
@@ -539,12 +539,12 @@ public class kSoundPlayer : kPlayer
 		}
 	}
 
-	protected override void SetSoundsTime()
+	protected virtual void SetSoundsTime()
 	{
 		SetSoundsTime(false);
 	}
 
-	protected override void SetSoundsTimeInvoked()
+	protected virtual void SetSoundsTimeInvoked()
 	{
 		if(currentItem != null && currentItem.sounds.Length > 0)
 		{
@@ -570,7 +570,7 @@ public class kSoundPlayer : kPlayer
 		}
 	}
 
-	protected override void SetSoundsTimeImmediate()
+	protected virtual void SetSoundsTimeImmediate()
 	{
 		if(currentItem != null)
 		{
@@ -595,7 +595,7 @@ public class kSoundPlayer : kPlayer
 	/// <summary>
 	/// Sources without an ExternalAudio count as loaded; a null current item counts as not loaded.
 	/// </summary>
-	protected override bool AreExternalsCompleted()
+	protected virtual bool AreExternalsCompleted()
 	{
 		bool loaded = true;
 		
@@ -623,7 +623,7 @@ public class kSoundPlayer : kPlayer
 		return loaded;
 	}
 	
-	protected override void LoadExternals()
+	protected virtual void LoadExternals()
 	{
 		externalsCompleted = false;
 		
@@ -737,7 +737,7 @@ public class kSoundPlayer : kPlayer
 		}
 	}
 
-	public override IEnumerator OnApplicationFocus(bool focusStatus)
+	public virtual IEnumerator OnApplicationFocus(bool focusStatus)
 	{
 	    // Waiting for end of frame lets the rest of the frame finish before pausing or resuming.
 	    yield return new WaitForEndOfFrame();

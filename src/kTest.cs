@@ -10,7 +10,7 @@ public class kTest : kAsset {
     public kTest() {
     }
 
-    public override void Main() {
+    public virtual void Main() {
 
     }
 }

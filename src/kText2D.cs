@@ -111,7 +111,7 @@ public class kText2D : kAsset
     private Vector2 fixedPosition = Vector2.zero;
     private Rect textRect;
 
-    public override void Start()
+    public virtual void Start()
     {
         if (Application.isPlaying)
         {
@@ -177,7 +177,7 @@ public class kText2D : kAsset
         }
     }
 
-    public override void LateUpdate()
+    public virtual void LateUpdate()
     {
         if (Application.isPlaying)
         {
@@ -236,7 +236,7 @@ public class kText2D : kAsset
         }
     }
 
-    public override void AttachSelectionComponent(Texture2D texture)
+    public virtual void AttachSelectionComponent(Texture2D texture)
     {
         guiSelectionComponent = kService.textManager.GetGUISelectionComponent();
 
@@ -263,7 +263,7 @@ public class kText2D : kAsset
         }
     }
 
-    public override void DetachSelectionComponent()
+    public virtual void DetachSelectionComponent()
     {
         if (guiSelectionComponent)
         {
@@ -281,7 +281,7 @@ public class kText2D : kAsset
         }
     }
 
-    public override void SetText(string _text)
+    public virtual void SetText(string _text)
     {
         // When loadFromDataFile is off, the argument is ignored and the inspector text is always
         // shown.
@@ -309,24 +309,24 @@ public class kText2D : kAsset
         if (guiHierarchyText2D != null && guiHierarchyText2D.textButton != null && guiHierarchyText2D.textButton.label != null) guiHierarchyText2D.textButton.label.UpdateAutoLayout();
     }
 
-    public override string GetText()
+    public virtual string GetText()
     {
         if (label == null) return string.Empty;
 
         return label.GetText();
     }
 
-    public override GUITextData GetHintLabel()
+    public virtual GUITextData GetHintLabel()
     {
         return hintLabel;
     }
 
-    public override Vector3 GetScreenPosition()
+    public virtual Vector3 GetScreenPosition()
     {
         return screenPosition;
     }
 
-    public override string GetRawText()
+    public virtual string GetRawText()
     {
         if (label == null) return string.Empty;
 
@@ -335,14 +335,14 @@ public class kText2D : kAsset
         else return label.GetRawText();
     }
 
-    public override void SetHint(string _hint)
+    public virtual void SetHint(string _hint)
     {
         hintLabel.SetNewText(_hint);
 
         if (guiHierarchyText2D) guiHierarchyText2D.SetHint(_hint);
     }
 
-    public override string GetHint()
+    public virtual string GetHint()
     {
         string hint = hintLabel.GetText();
         // Falls back to the raw hint when the converted hint text is empty.
@@ -350,17 +350,17 @@ public class kText2D : kAsset
         return hint;
     }
 
-    public override bool HasText()
+    public virtual bool HasText()
     {
         return label.HasText();
     }
 
-    public override bool HasHint()
+    public virtual bool HasHint()
     {
         return hintLabel.HasText();
     }
 
-    public override void SetMode(TextMode _mode)
+    public virtual void SetMode(TextMode _mode)
     {
         SetLanguageMode(TextLanguageMode.Primary);
         SetSelectedState(TextSelectedState.None);
@@ -370,12 +370,12 @@ public class kText2D : kAsset
         mode = _mode;
     }
 
-    public override TextMode GetMode()
+    public virtual TextMode GetMode()
     {
         return mode;
     }
 
-    public override void SetLanguageMode(TextLanguageMode _languageMode)
+    public virtual void SetLanguageMode(TextLanguageMode _languageMode)
     {
         switch (_languageMode)
         {
@@ -388,12 +388,12 @@ public class kText2D : kAsset
         if (guiHierarchyText2D) guiHierarchyText2D.SetLanguageMode(_languageMode);
     }
 
-    public override TextLanguageMode GetLanguageMode()
+    public virtual TextLanguageMode GetLanguageMode()
     {
         return languageMode;
     }
 
-    public override void SetSelectedState(TextSelectedState state)
+    public virtual void SetSelectedState(TextSelectedState state)
     {
         switch (state)
         {
@@ -420,12 +420,12 @@ public class kText2D : kAsset
         if (guiHierarchyText2D) guiHierarchyText2D.SetSelectedState(state);
     }
 
-    public override TextSelectedState GetSelectedState()
+    public virtual TextSelectedState GetSelectedState()
     {
         return selected;
     }
 
-    public override void SetHiddenState(TextHiddenState state)
+    public virtual void SetHiddenState(TextHiddenState state)
     {
         switch (state)
         {
@@ -445,17 +445,17 @@ public class kText2D : kAsset
         }
     }
 
-    public override TextHiddenState GetHiddenState()
+    public virtual TextHiddenState GetHiddenState()
     {
         return hidden;
     }
 
-    public override void SetActive(bool _active)
+    public virtual void SetActive(bool _active)
     {
         SetActive(_active, false);
     }
 
-    public override void SetActive(bool _active, bool setImmediately)
+    public virtual void SetActive(bool _active, bool setImmediately)
     {
         // Positions and colours are computed before the components are shown, so they do not
         // appear for a frame at a stale place.
@@ -497,7 +497,7 @@ public class kText2D : kAsset
     /// </summary>
     /// <param name="_visible"></param>
     /// <param name="withLines"></param>
-    public override void SetVisible(bool _visible, bool withLines)
+    public virtual void SetVisible(bool _visible, bool withLines)
     {
         visible = _visible;
         lastVisible = _visible;
@@ -511,42 +511,42 @@ public class kText2D : kAsset
         if (k.service.UsingOnGUI()) UpdateGUIEnabledState();
     }
 
-    public override void SetVisible(bool _visible)
+    public virtual void SetVisible(bool _visible)
     {
         SetVisible(_visible, false);
     }
 
-    public override GUIText GetGUITextComponent()
+    public virtual GUIText GetGUITextComponent()
     {
         return guiTextComponent;
     }
     
-    public override GUITexture GetGUIBackgroundComponent()
+    public virtual GUITexture GetGUIBackgroundComponent()
     {
         return guiBackgroundComponent;
     }
     
-    public override GUITexture GetGUISelectionComponent()
+    public virtual GUITexture GetGUISelectionComponent()
     {
         return guiSelectionComponent;
     }
     
-    public override GUITexture GetGUIFlagComponent()
+    public virtual GUITexture GetGUIFlagComponent()
     {
         return guiFlagComponent;
     }
     
-    public override GUITexture GetGUIHintComponent()
+    public virtual GUITexture GetGUIHintComponent()
     {
         return guiHintComponent;
     }
     
-    public override GUITexture GetGUILinkComponent()
+    public virtual GUITexture GetGUILinkComponent()
     {
         return guiLinkComponent;
     }
 
-    public override void SetFontSize(int _fontSize)
+    public virtual void SetFontSize(int _fontSize)
     {
         fontSize = _fontSize;
         lastFontSize = _fontSize;
@@ -555,7 +555,7 @@ public class kText2D : kAsset
         else if (guiTextComponent) guiTextComponent.fontSize = _fontSize;
     }
 
-    public override void SetFontStyle(FontStyle _fontStyle)
+    public virtual void SetFontStyle(FontStyle _fontStyle)
     {
         if (guiTextComponent) guiTextComponent.fontStyle = _fontStyle;
         fontStyle = _fontStyle;
@@ -564,44 +564,44 @@ public class kText2D : kAsset
         if (guiHierarchyText2D != null) guiHierarchyText2D.SetFontStyle(_fontStyle);
     }
 
-    public override void SetRelativeFontSize(int relativeFontSize)
+    public virtual void SetRelativeFontSize(int relativeFontSize)
     {
         // Scales from the size stored at Start, not the current size, so repeated calls do not
         // compound. Original 20, relative 150 and skin size 1 give 30.
         SetFontSize((int)Mathf.Round(originalFontSize * 0.01f * relativeFontSize * kGlobals.skinSize));
     }
 
-    public override int GetOriginalFontSize()
+    public virtual int GetOriginalFontSize()
     {
         return originalFontSize;
     }
     
-    public override Color GetOriginalBackgroundColor()
+    public virtual Color GetOriginalBackgroundColor()
     {
         return originalBackgroundColor;
     }
     
-    public override Color GetOriginalTextColor()
+    public virtual Color GetOriginalTextColor()
     {
         return originalTextColor;
     }
     
-    public override bool GetStoredVisible()
+    public virtual bool GetStoredVisible()
     {
         return originalVisible;
     }
     
-    public override void StoreVisible()
+    public virtual void StoreVisible()
     {
         originalVisible = visible;
     }
     
-    public override bool GetOriginalBackground()
+    public virtual bool GetOriginalBackground()
     {
         return originalBackground;
     }
 
-    public override kCameraControl GetCurrentCamera()
+    public virtual kCameraControl GetCurrentCamera()
     {
         return currentCamera;
     }
@@ -609,7 +609,7 @@ public class kText2D : kAsset
     /// <summary>
     /// Returns the gui rect of the text in screen space
     /// </summary>
-    public override Rect GetScreenRect()
+    public virtual Rect GetScreenRect()
     {
         Rect tempRect = new Rect(0, 0, 0, 0);
 
@@ -623,7 +623,7 @@ public class kText2D : kAsset
         return tempRect;
     }
 
-    public override void UpdateTextures()
+    public virtual void UpdateTextures()
     {
         //updates the custom background texture if there is any, otherwise update with the default ones
         Texture2D bgTexture;
@@ -655,45 +655,45 @@ public class kText2D : kAsset
         }
     }
 
-    public override void UpdateFont()
+    public virtual void UpdateFont()
     {
         SetFont(kSkinManager.skin.fontRegular);
     }
 
-    public override bool IsBackgroundVisible()
+    public virtual bool IsBackgroundVisible()
     {
         bool returnValue = visible && (background || mode != TextMode.Common || selected != TextSelectedState.None);
         return returnValue;
     }
 
-    public override bool IsTranslatable()
+    public virtual bool IsTranslatable()
     {
         bool returnValue = translatable && loadFromDataFile && (kService.data.languageId != kService.data.secondaryLanguageId) && mode != TextMode.Game;
         return returnValue;
     }
 
-    public override bool IsStuck()
+    public virtual bool IsStuck()
     {
         return isStuck;
     }
 
-    public override void SetExternalStuckHandling(bool _externalStuckHandling)
+    public virtual void SetExternalStuckHandling(bool _externalStuckHandling)
     {
         externalStuckHandling = _externalStuckHandling;
     }
 
-    public override void SetStuckPosition(Vector3 _stuckPosition, bool _isStruck)
+    public virtual void SetStuckPosition(Vector3 _stuckPosition, bool _isStruck)
     {
         stuckScreenPosition = _stuckPosition;
         isStuck = _isStruck;
     }
 
-    public override Vector3 GetStuckPosition()
+    public virtual Vector3 GetStuckPosition()
     {
         return stuckPosition;
     }
 
-    public override void SkinSizeMultiply()
+    public virtual void SkinSizeMultiply()
     {
         // Like SetRelativeFontSize, but uses the global font percentage. Original 20, global 80
         // and skin size 1.5 give 24.
@@ -725,29 +725,29 @@ public class kText2D : kAsset
         }
     }
 
-    public override string GetTranslationId()
+    public virtual string GetTranslationId()
     {
         return translationId;
     }
 
-    public override void SetTranslationId(string _text)
+    public virtual void SetTranslationId(string _text)
     {
         translationId = _text;
     }
 
-    public override void CheckLinks()
+    public virtual void CheckLinks()
     {
 	    hasLink = k.links.HasLink(translationId);
     }
 
-    public override void OverrideFixedPositioning(HorizontalAlign _fixedHorzAlign, VerticalAlign _fixedVertAlign)
+    public virtual void OverrideFixedPositioning(HorizontalAlign _fixedHorzAlign, VerticalAlign _fixedVertAlign)
     {
         overriddenFixedHorzAlign = _fixedHorzAlign;
         overriddenFixedVertAlign = _fixedVertAlign;
         overrideFixedPositioning = true;
     }
 
-    public override Rect GetGUITextComponentScreenRect()
+    public virtual Rect GetGUITextComponentScreenRect()
     {
         return guiTextComponent.GetScreenRect();
     }
@@ -1314,7 +1314,7 @@ public class kText2D : kAsset
         if (!newObject || !guiLinkComponent) RenderSharp.Debug.LogError(kLogMessages.ERR_TEXT2D_HINT_CREATE_FAILED, this);
     }
 
-    protected override void UpdateGUIEnabledState()
+    protected virtual void UpdateGUIEnabledState()
     {
         // Each part needs its own condition and none may be drawn once faded. The selection
         // follows the same rule as the background.
@@ -1355,19 +1355,19 @@ public class kText2D : kAsset
         }
     }
 
-    protected override void SetTextColor(Color color)
+    protected virtual void SetTextColor(Color color)
     {
         if (guiHierarchyText2D != null) guiHierarchyText2D.SetTextColor(color);
         else if (guiTextComponent && guiTextComponent.material.color != color) guiTextComponent.material.color = color;
     }
 
-    protected override void SetBackgroundColor(Color color)
+    protected virtual void SetBackgroundColor(Color color)
     {
         if (guiHierarchyText2D != null) guiHierarchyText2D.SetBackgroundColor(color);
         else if (guiBackgroundComponent && guiBackgroundComponent.color != color) guiBackgroundComponent.color = color;
     }
 
-    protected override void SetHintColor(Color color)
+    protected virtual void SetHintColor(Color color)
     {
         if (guiHierarchyText2D != null) guiHierarchyText2D.SetHintColor(color);
         else if (guiHintComponent && guiHintComponent.color != color / 2) guiHintComponent.color = color / 2;
@@ -1379,7 +1379,7 @@ public class kText2D : kAsset
         if (guiLinkComponent) guiLinkComponent.color = color * 0.5f;
     }
 
-    protected override void SetLinesAlpha(float alpha)
+    protected virtual void SetLinesAlpha(float alpha)
     {
         for (int i = 0; i < lines.Length; i++)
             if (lines[i])
@@ -1389,7 +1389,7 @@ public class kText2D : kAsset
             }
     }
 
-    protected override void SetSelectionAlpha(float alpha)
+    protected virtual void SetSelectionAlpha(float alpha)
     {
         if (guiHierarchyText2D != null) guiHierarchyText2D.SetSelectionAlpha(alpha);
         else if (guiSelectionComponent)
@@ -1414,7 +1414,7 @@ public class kText2D : kAsset
         }
     }
 
-    protected override void SetHintAlpha(float alpha)
+    protected virtual void SetHintAlpha(float alpha)
     {
         if (guiHierarchyText2D != null) guiHierarchyText2D.SetHintAlpha(alpha);
         else if (guiHintComponent)
@@ -1467,7 +1467,7 @@ public class kText2D : kAsset
         }
     }
 
-    protected override void SetPixelInset(GUITexture _guiTexture, Texture2D texture)
+    protected virtual void SetPixelInset(GUITexture _guiTexture, Texture2D texture)
     {
         // The inset is centred on the transform position. Width and height use integer halves, so
         // a 33-pixel texture gets x = -16.
@@ -1555,7 +1555,7 @@ public class kText2D : kAsset
         }
     }
 
-    protected override void SetActiveComponents(bool _active)
+    protected virtual void SetActiveComponents(bool _active)
     {
         // This object is toggled along with its parts, so LateUpdate's activeSelf check skips
         // positioning while it is inactive.
@@ -1570,7 +1570,7 @@ public class kText2D : kAsset
         if (guiHierarchyText2D != null) guiHierarchyText2D.SetActive(_active);
     }
 
-    protected override void SetComponentsLayer(int _layer)
+    protected virtual void SetComponentsLayer(int _layer)
     {
         if (guiTextComponent) guiTextComponent.gameObject.layer = _layer;
         if (guiBackgroundComponent) guiBackgroundComponent.gameObject.layer = _layer;
@@ -1581,7 +1581,7 @@ public class kText2D : kAsset
         if (guiHierarchyText2D != null) guiHierarchyText2D.SetLayer(_layer);
     }
     
-    public override Rect GetGUITexturePixelInset()
+    public virtual Rect GetGUITexturePixelInset()
     {
         Rect returnValue;
         if (k.service.UsingOnGUI())
@@ -1609,12 +1609,12 @@ public class kText2D : kAsset
         return returnValue;
     }
 
-    public override void SetGUIHierarchyText2D(GUIHierarchyText2D _guiHierarchyText2D)
+    public virtual void SetGUIHierarchyText2D(GUIHierarchyText2D _guiHierarchyText2D)
     {
         guiHierarchyText2D = _guiHierarchyText2D;
     }
 
-    public override GUIHierarchyText2D GetGUIHierarchyText2D()
+    public virtual GUIHierarchyText2D GetGUIHierarchyText2D()
     {
         return guiHierarchyText2D;
     }
@@ -1661,12 +1661,12 @@ public class kText2D : kAsset
         else alphaFadeFactor = 1.0f;
     }
 
-    public override void OnDrawGizmos()
+    public virtual void OnDrawGizmos()
     {
         Gizmos.DrawIcon(transform.position, "Gizmo Text Object");
     }
 
-    public override void OnDrawGizmosSelected()
+    public virtual void OnDrawGizmosSelected()
     {
         Vector3 visibilityOffset = visibilityObject ? visibilityObject.position - transform.position : visibilityPoint;
         if (visibilityOffset != Vector3.zero)

@@ -34,7 +34,7 @@ public class kTextGame : kAsset
 
     GameObject playNextHandler;
 
-    public override void Play()
+    public virtual void Play()
     {
         k.control.SetTexts(true);
         // Data and scores are reset before collecting, so nothing from a previous round leaks in.
@@ -63,23 +63,23 @@ public class kTextGame : kAsset
         }
     }
 
-    public override bool CanPlay()
+    public virtual bool CanPlay()
     {
         kTextGame textGame = this;
         return (textGame.CollectAvailableItems().get_length() > 0);
     }
 
-    public override void PlayNext()
+    public virtual void PlayNext()
     {
         PlayNext(false);
     }
 
-    public override void SetPlayNextHandler(GameObject _playNextHandler)
+    public virtual void SetPlayNextHandler(GameObject _playNextHandler)
     {
         playNextHandler = _playNextHandler;
     }
 
-    public override void PlayNext(bool ignoreHandler)
+    public virtual void PlayNext(bool ignoreHandler)
     {
         kTextGame textGame = this;
         // If a handler is registered, it takes over "next". Passing true bypasses it, so the
@@ -106,7 +106,7 @@ public class kTextGame : kAsset
         }
     }
 
-    public override void Stop(bool hideImmediate)
+    public virtual void Stop(bool hideImmediate)
     {
         kTextGame textGame = this;
         SetSelectedItem(null);
@@ -121,12 +121,12 @@ public class kTextGame : kAsset
         isPlaying = false;
     }
 
-    public override void Stop()
+    public virtual void Stop()
     {
         Stop(false);
     }
 
-    public override void SetNongameItemsVisible(bool _state)
+    public virtual void SetNongameItemsVisible(bool _state)
     {
         kTextGame textGame = this;
         if (isPlaying)
@@ -135,22 +135,22 @@ public class kTextGame : kAsset
         }
     }
 
-    public override void SetSelectedItem(TextGameItem item)
+    public virtual void SetSelectedItem(TextGameItem item)
     {
         selectedItem = item;
     }
 
-    public override TextGameItem GetSelectedItem()
+    public virtual TextGameItem GetSelectedItem()
     {
         return selectedItem;
     }
 
-    public override bool HasSelectedItem()
+    public virtual bool HasSelectedItem()
     {
         return !RuntimeServices.EqualityOperator(selectedItem, null);
     }
 
-    public override void DoCorrect()
+    public virtual void DoCorrect()
     {
         kTextGame textGame = this;
         scoreCorrect++;
@@ -172,7 +172,7 @@ public class kTextGame : kAsset
         }
     }
 
-    public override void DoWrong()
+    public virtual void DoWrong()
     {
         kTextGame textGame = this;
         scoreWrong++;
@@ -248,7 +248,7 @@ public class kTextGame : kAsset
         return array;
     }
 
-    public override TextGameItem[] GetAvailableItems()
+    public virtual TextGameItem[] GetAvailableItems()
     {
         return availableItems;
     }
@@ -545,7 +545,7 @@ public class kTextGame : kAsset
         return result;
     }
 
-    public override bool DoCheckButtonWithItem()
+    public virtual bool DoCheckButtonWithItem()
     {
         bool result = false;
         TextGameButton selectedButton;
@@ -609,7 +609,7 @@ public class kTextGame : kAsset
         return result;
     }
 
-    public override void DoClick(TextGameItem textGameItem)
+    public virtual void DoClick(TextGameItem textGameItem)
     {
         kText2D kText2D = null;
         kText3D kText3D = null;
@@ -631,7 +631,7 @@ public class kTextGame : kAsset
         }
     }
 
-    public override bool DoCheckItemWithButton()
+    public virtual bool DoCheckItemWithButton()
     {
         bool result = false;
         TextGameButton selectedButton;
@@ -687,7 +687,7 @@ public class kTextGame : kAsset
         return result;
     }
 
-    public override void OnText2DClick(object[] @params)
+    public virtual void OnText2DClick(object[] @params)
     {
         kTextGame textGame = this;
         if (isPlaying)
@@ -710,7 +710,7 @@ public class kTextGame : kAsset
         }
     }
 
-    public override void OnText3DClick(object[] @params)
+    public virtual void OnText3DClick(object[] @params)
     {
         kTextGame textGame = this;
         if (isPlaying)
@@ -731,7 +731,7 @@ public class kTextGame : kAsset
         }
     }
 	
-	public override void Main(){}
+	public virtual void Main(){}
 }
 
 [Serializable]

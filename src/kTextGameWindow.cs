@@ -89,7 +89,7 @@ public class kTextGameWindow : kWindow
 		}
 	}
 
-	public override void Reset()
+	public virtual void Reset()
 	{
 		width = 200;
 		height = 100;
@@ -123,7 +123,7 @@ public class kTextGameWindow : kWindow
 		if (guiHierarchyWindowTextGame != null) guiHierarchyWindowTextGame.SetSize(newWidth, newHeight);
 	}
 
-	public override void SetMode(TextGameWindowMode _mode)
+	public virtual void SetMode(TextGameWindowMode _mode)
 	{
 		// Compact mode shows only the selected button, so the first button is picked if nothing is
 		// selected; otherwise the content area would be empty.
@@ -138,7 +138,7 @@ public class kTextGameWindow : kWindow
 		if (guiHierarchyWindowTextGame != null) guiHierarchyWindowTextGame.SetMode(_mode);
 	}
 
-	public override void AddButton(TextGameItem textGameItem)
+	public virtual void AddButton(TextGameItem textGameItem)
 	{
 		TextGameButton textGameButton = null;
 
@@ -162,7 +162,7 @@ public class kTextGameWindow : kWindow
 		if (guiHierarchyWindowTextGame != null) guiHierarchyWindowTextGame.AddButton(textGameButton);
 	}
 
-	public override void ClearButtons()
+	public virtual void ClearButtons()
 	{
 		buttons = new TextGameButton[0];
 		selectedButton = null;
@@ -170,7 +170,7 @@ public class kTextGameWindow : kWindow
 		if (guiHierarchyWindowTextGame != null) guiHierarchyWindowTextGame.ClearButtons();
 	}
 
-	public override void RemoveButton(TextGameButton button)
+	public virtual void RemoveButton(TextGameButton button)
 	{
 		TextGameButton[] references = new TextGameButton[0];
 
@@ -186,7 +186,7 @@ public class kTextGameWindow : kWindow
 		if (guiHierarchyWindowTextGame != null) guiHierarchyWindowTextGame.RemoveButton(button);
 	}
 
-	public override void SelectButton(TextGameButton button)
+	public virtual void SelectButton(TextGameButton button)
 	{
 		ResetButtonStates();
 
@@ -205,7 +205,7 @@ public class kTextGameWindow : kWindow
 		if (guiHierarchyWindowTextGame != null) guiHierarchyWindowTextGame.SelectButton(button);
 	}
 
-	public override void UnselectButton(TextGameButton button)
+	public virtual void UnselectButton(TextGameButton button)
 	{
 		// In compact mode the single shown button must stay selected, so unselecting does nothing
 		// here.
@@ -219,7 +219,7 @@ public class kTextGameWindow : kWindow
 		if (guiHierarchyWindowTextGame != null) guiHierarchyWindowTextGame.UnselectButton(button);
 	}
 
-	public override void UnselectButton()
+	public virtual void UnselectButton()
 	{
 		if (mode != TextGameWindowMode.Compact)
 		{
@@ -231,24 +231,24 @@ public class kTextGameWindow : kWindow
 		if (guiHierarchyWindowTextGame != null) guiHierarchyWindowTextGame.UnselectButton();
 	}
 
-	public override TextGameButton GetSelectedButton()
+	public virtual TextGameButton GetSelectedButton()
 	{
 		return selectedButton;
 	}
 
-	public override void MarkButtonAsWrong(TextGameButton button)
+	public virtual void MarkButtonAsWrong(TextGameButton button)
 	{
 		if (button != null) button.SetState(TextGameButtonState.Wrong);
 
 		if (guiHierarchyWindowTextGame != null) guiHierarchyWindowTextGame.MarkButtonAsWrong(button);
 	}
 
-	public override bool HasSelectedButton()
+	public virtual bool HasSelectedButton()
 	{
 		return selectedButton != null;
 	}
 
-	public override int GetButtonsCount()
+	public virtual int GetButtonsCount()
 	{
 		return buttons.Length;
 	}
@@ -256,7 +256,7 @@ public class kTextGameWindow : kWindow
 	/// <summary>
 	/// Setting the heights to 0 makes Content measure every button again on the next pass.
 	/// </summary>
-	public override void UpdateHeight()
+	public virtual void UpdateHeight()
 	{
 		for (int i = 0; i < buttons.Length; i++)
 		{
@@ -266,12 +266,12 @@ public class kTextGameWindow : kWindow
 		heightUpdated = false;
 	}
 
-	public override void UpdateTexts()
+	public virtual void UpdateTexts()
 	{
 		textsUpdated = false;
 	}
 
-	public override void SetScores(int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion)
+	public virtual void SetScores(int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion)
 	{
 		scoreCorrect = _scoreCorrect;
 		scoreWrong = _scoreWrong;
@@ -303,7 +303,7 @@ public class kTextGameWindow : kWindow
 		if (guiHierarchyWindowTextGame != null) guiHierarchyWindowTextGame.SetScores(_scoreCorrect, _scoreWrong, _currentQuestion, _maxQuestion);
 	}
 
-	public override void SetEvaluation(bool _enabled)
+	public virtual void SetEvaluation(bool _enabled)
 	{
 		isEvaluating = _enabled;
 
@@ -312,7 +312,7 @@ public class kTextGameWindow : kWindow
 		if (guiHierarchyWindowTextGame != null) guiHierarchyWindowTextGame.SetEvaluation(_enabled);
 	}
 
-	public override void SetEvaluationIndex(int index)
+	public virtual void SetEvaluationIndex(int index)
 	{
 		// Indexes 0 to 4 match the five evaluation_1 to evaluation_5 texts loaded in
 		// GetWindowTexts; an index out of range is not stored here but is still passed to the
@@ -334,7 +334,7 @@ public class kTextGameWindow : kWindow
 		}
 	}
 
-	public override void ResetScores()
+	public virtual void ResetScores()
 	{
 		scoreCorrect = 0;
 		scoreWrong = 0;
@@ -343,7 +343,7 @@ public class kTextGameWindow : kWindow
 		if (guiHierarchyWindowTextGame != null) guiHierarchyWindowTextGame.ResetScores();
 	}
 
-	public override void ResetWindow()
+	public virtual void ResetWindow()
 	{
 		ClearButtons();
 		ResetScores();
@@ -357,7 +357,7 @@ public class kTextGameWindow : kWindow
 		evaluationIndex = 0;
 	}
 
-	public override void DoNext()
+	public virtual void DoNext()
 	{
 		// Compact mode always moves on to the first remaining button; full mode has nothing to do.
 		if (mode == TextGameWindowMode.Compact && buttons.Length > 0)
@@ -571,7 +571,7 @@ public class kTextGameWindow : kWindow
 		if (guiHierarchyWindowTextGame != null) guiHierarchyWindowTextGame.ResetButtonStates();
 	}
 
-	public override void DoButtonClick(TextGameItem textGameItem)
+	public virtual void DoButtonClick(TextGameItem textGameItem)
 	{
 		int i = 0;
 		for (i = 0; i < buttons.Length; i++)
@@ -584,12 +584,12 @@ public class kTextGameWindow : kWindow
 		}
 	}
 
-	public override void DoButtonClick(TextGameButton button)
+	public virtual void DoButtonClick(TextGameButton button)
 	{
 		DoButtonClick(button, false);
 	}
 
-	public override void DoButtonClick(TextGameButton button, bool forceSelect)
+	public virtual void DoButtonClick(TextGameButton button, bool forceSelect)
 	{
 		// Selecting goes straight to a check only when a scene text is chosen, not yet done, and
 		// there is no selected button or the last one was marked wrong; otherwise the click
@@ -675,7 +675,7 @@ public class kTextGameWindow : kWindow
 		}
 	}
 
-	public override void SetHelpButtonState(bool _helpButtonState)
+	public virtual void SetHelpButtonState(bool _helpButtonState)
 	{
 		helpButtonState = _helpButtonState;
 
@@ -956,7 +956,7 @@ public class kTextGameWindow : kWindow
 		GUILayout.EndArea();
 	}
 
-	protected override int GetScorePercent(int _scoreCorrect, int _scoreWrong)
+	protected virtual int GetScorePercent(int _scoreCorrect, int _scoreWrong)
 	{
 		int percent = 0;
 
@@ -972,7 +972,7 @@ public class kTextGameWindow : kWindow
 		return percent;
 	}
 
-	protected override Texture2D GetRandomTexture(Texture2D[] fromArray)
+	protected virtual Texture2D GetRandomTexture(Texture2D[] fromArray)
 	{
 		Texture2D texture = null;
 
@@ -982,7 +982,7 @@ public class kTextGameWindow : kWindow
 		return texture;
 	}
 
-	protected override void SetTexture(Texture2D texture)
+	protected virtual void SetTexture(Texture2D texture)
 	{
 		textureEvaluate = texture;
 
@@ -1013,13 +1013,13 @@ public class kTextGameWindow : kWindow
 		base.OnDisable();
 	}
 	
-	public override void OnSkinChanged()
+	public virtual void OnSkinChanged()
 	{
 		helpEnabledTexture = k.skinManager.LoadTextureFromSkin("GUI Text Game Help Button Enabled");
 		helpDisabledTexture = k.skinManager.LoadTextureFromSkin("GUI Text Game Help Button Disabled");
 	}
 
-	public override bool Intersecting(Rect rect1, Rect rect2)
+	public virtual bool Intersecting(Rect rect1, Rect rect2)
 	{
 		int leftA = (int)rect1.x;
 		int rightA = (int)(rect1.x + rect1.width);
@@ -1036,7 +1036,7 @@ public class kTextGameWindow : kWindow
 		return !(leftB > rightA || rightB < leftA || topB > botA || botB < topA);
 	}
 
-	public override void CheckTextIntersection(Rect buttonRect)
+	public virtual void CheckTextIntersection(Rect buttonRect)
 	{
 		if (!k.service.UsingOnGUI())
 		{
@@ -1185,7 +1185,7 @@ public class kTextGameWindow : kWindow
 		}
 	}
 
-	public override void SetGUIHierarchyWindowTextGame(GUIHierarchyWindowTextGame _guiHierarchyWindowTextGame)
+	public virtual void SetGUIHierarchyWindowTextGame(GUIHierarchyWindowTextGame _guiHierarchyWindowTextGame)
 	{
 		guiHierarchyWindowTextGame = _guiHierarchyWindowTextGame;
 	}

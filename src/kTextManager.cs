@@ -135,7 +135,7 @@ public class kTextManager : kAsset {
 
 	private bool addTextToDeactivate = false;
 
-	public override void Awake() {
+	public virtual void Awake() {
 		backgroundRectOffset3D = new RectOffset(-6, -6, -2, -2);
 		lastTextMode = textMode;
 		text2Ds = (kText2D[])FindObjectsOfType(typeof(kText2D));
@@ -153,7 +153,7 @@ public class kTextManager : kAsset {
 	/// disabled camera. 2D label positions can then be computed from it without touching the camera
 	/// that renders.
 	/// </summary>
-	public override void UpdateText2DPositionCamera() {
+	public virtual void UpdateText2DPositionCamera() {
 		currentCamera = k.cameraManager.GetCurrentCamera();
 		text2DPositionCamera.fieldOfView = currentCamera.GetComponent<Camera>().fieldOfView;
 		text2DPositionCamera.cullingMask = currentCamera.GetComponent<Camera>().cullingMask;
@@ -165,7 +165,7 @@ public class kTextManager : kAsset {
 	/// <summary>
 	/// The helper camera stays disabled so it never renders. It is attached to k.temporary.
 	/// </summary>
-	public override void CreateText2DPositionCamera() {
+	public virtual void CreateText2DPositionCamera() {
 		text2DPositionCamera = (Camera)(new GameObject(@"text2DPositionCamera").AddComponent(typeof(Camera)));
 		text2DPositionCamera.enabled = false;
 		k.temporary.Attach(text2DPositionCamera.gameObject);
@@ -174,17 +174,17 @@ public class kTextManager : kAsset {
 	/// <summary>
 	/// Updates lazily, at most once per frame, because LateUpdate clears the flag.
 	/// </summary>
-	public override Camera GetText2DPositionCamera() {
+	public virtual Camera GetText2DPositionCamera() {
 		if(!text2DPositionCameraUpdated)
 			UpdateText2DPositionCamera();
 		return text2DPositionCamera;
 	}
 
-	public override void Start() {
+	public virtual void Start() {
 		CreateGUISelectionComponent();
 	}
 
-	public override void FixedUpdate() {
+	public virtual void FixedUpdate() {
 
 	}
 
@@ -192,7 +192,7 @@ public class kTextManager : kAsset {
 	/// Ctrl+C copies the hint text if the hint is shown, otherwise the selected label text. Line
 	/// breaks are replaced by spaces.
 	/// </summary>
-	public override void OnGUI() {
+	public virtual void OnGUI() {
 		if(selectedText2D != null || selectedText3D != null || ((kHint)k.textHint).GetHint() != null) {
 			Event ev = Event.current;
 			if(ev != null &&
@@ -231,7 +231,7 @@ public class kTextManager : kAsset {
 		}
 	}
 
-	public override void Update() {
+	public virtual void Update() {
 
 	}
 
@@ -240,7 +240,7 @@ public class kTextManager : kAsset {
 	/// handled it. A first press starts a pending click. A second press inside the window turns it
 	/// into a double click.
 	/// </summary>
-	public override void LateUpdate() {
+	public virtual void LateUpdate() {
 		if(lastTextMode != textMode) {
 			SetTextMode(textMode);
 		}
@@ -308,7 +308,7 @@ public class kTextManager : kAsset {
 	/// the camera move towards the end. A swap only happens when the earlier label is not more
 	/// opaque than the later one.
 	/// </summary>
-	public override void UpdateOrderForOverlapFade() {
+	public virtual void UpdateOrderForOverlapFade() {
 		text2DOrderForOverlapFade = (kText2D[])FindObjectsOfType<kText2D>();
 		for(int i = 0; i < text2DOrderForOverlapFade.Length - 1; i++) {
 			for(int j = i + 1; j < text2DOrderForOverlapFade.Length; j++) {
@@ -328,7 +328,7 @@ public class kTextManager : kAsset {
 	/// <summary>
 	/// Stuck labels are measured from their stuck position and not from their transform.
 	/// </summary>
-	public override float GetText2DDistanceFromCamera(kText2D t) {
+	public virtual float GetText2DDistanceFromCamera(kText2D t) {
 		Vector3 position = t.transform.position;
 		if(t.IsStuck()) position = t.GetStuckPosition();
 		currentCamera = k.cameraManager.GetCurrentCamera();
@@ -339,7 +339,7 @@ public class kTextManager : kAsset {
 	/// Rebuilds the cached list of lines that are active and not in excludedLines. Only this list
 	/// gets per-frame offset updates.
 	/// </summary>
-	public override void UpdateActiveLines() {
+	public virtual void UpdateActiveLines() {
 		activeLines = new kLine[0];
 		for(int i = 0; i < lines.Length; i++) {
 			if(lines[i].gameObject.activeSelf &&
@@ -349,7 +349,7 @@ public class kTextManager : kAsset {
 		}
 	}
 
-	public override bool IsLineInArray(kLine line, kLine[] array) {
+	public virtual bool IsLineInArray(kLine line, kLine[] array) {
 		for(int i = 0; i < array.Length; i++) {
 			if(line == array[i])
 				return true;
@@ -361,7 +361,7 @@ public class kTextManager : kAsset {
 	/// The cache is rebuilt only when the global texts toggle changes. No offsets are computed
 	/// while texts are off.
 	/// </summary>
-	public override void UpdateLineOffsets() {
+	public virtual void UpdateLineOffsets() {
 		if(globalTextState != kGlobals.texts) {
 			UpdateActiveLines();
 			globalTextState = kGlobals.texts;
@@ -521,7 +521,7 @@ public class kTextManager : kAsset {
 		}
 	}
 
-	public override void AddText2DReference(kText2D text2D) {
+	public virtual void AddText2DReference(kText2D text2D) {
 		// Add is idempotent. A reference that is already present is not added twice.
 		if(!RuntimeServices.op_Member(text2D, text2Ds))
 			text2Ds = (kText2D[])RuntimeServices.AddArrays(typeof(kText2D), text2Ds, new kText2D[] { text2D });
@@ -531,7 +531,7 @@ public class kTextManager : kAsset {
 	/// Removes every occurrence by building a new array, so the caller's reference to the old array
 	/// is left unchanged.
 	/// </summary>
-	public override void RemoveText2DReference(kText2D text2D) {
+	public virtual void RemoveText2DReference(kText2D text2D) {
 		kText2D[] temp = new kText2D[0];
 		for(int i = 0; i < text2Ds.Length; i++) {
 			if(text2D != text2Ds[i])
@@ -540,12 +540,12 @@ public class kTextManager : kAsset {
 		text2Ds = temp;
 	}
 
-	public override void AddText3DReference(kText3D text3D) {
+	public virtual void AddText3DReference(kText3D text3D) {
 		if(!RuntimeServices.op_Member(text3D, text3Ds))
 			text3Ds = (kText3D[])RuntimeServices.AddArrays(typeof(kText3D), text3Ds, new kText3D[] { text3D });
 	}
 
-	public override void RemoveText3DReference(kText3D text3D) {
+	public virtual void RemoveText3DReference(kText3D text3D) {
 		kText3D[] temp = new kText3D[0];
 		for(int i = 0; i < text3Ds.Length; i++) {
 			if(text3D != text3Ds[i])
@@ -554,12 +554,12 @@ public class kTextManager : kAsset {
 		text3Ds = temp;
 	}
 
-	public override void AddLineReference(kLine line) {
+	public virtual void AddLineReference(kLine line) {
 		if(!RuntimeServices.op_Member(line, lines))
 			lines = (kLine[])RuntimeServices.AddArrays(typeof(kLine), lines, new kLine[] { line });
 	}
 
-	public override void RemoveLineReference(kLine line) {
+	public virtual void RemoveLineReference(kLine line) {
 		kLine[] temp = new kLine[0];
 		for(int i = 0; i < lines.Length; i++) {
 			if(line != lines[i])
@@ -572,7 +572,7 @@ public class kTextManager : kAsset {
 	/// A missing key or index only logs a warning and returns an empty TextData, so one broken
 	/// entry never stops the other labels from loading.
 	/// </summary>
-	public override TextData GetTextData(JsonData jsonData, string dataGroupId, string dataId) {
+	public virtual TextData GetTextData(JsonData jsonData, string dataGroupId, string dataId) {
 		TextData data = new TextData();
 		if(jsonData != null) {
 			try {
@@ -585,7 +585,7 @@ public class kTextManager : kAsset {
 		return data;
 	}
 
-	public override TextData GetTextData(JsonData jsonData, string dataGroupId, int dataIndex) {
+	public virtual TextData GetTextData(JsonData jsonData, string dataGroupId, int dataIndex) {
 		TextData data = new TextData();
 		if(jsonData != null) {
 			try {
@@ -598,7 +598,7 @@ public class kTextManager : kAsset {
 		return data;
 	}
 
-	public override TextData GetTextData(JsonData jsonData, string dataId) {
+	public virtual TextData GetTextData(JsonData jsonData, string dataId) {
 		TextData data = new TextData();
 		if(jsonData != null) {
 			try {
@@ -611,7 +611,7 @@ public class kTextManager : kAsset {
 		return data;
 	}
 
-	public override TextData GetTextData(JsonData jsonData, int dataIndex) {
+	public virtual TextData GetTextData(JsonData jsonData, int dataIndex) {
 		TextData data = new TextData();
 		if(jsonData != null) {
 			try {
@@ -628,7 +628,7 @@ public class kTextManager : kAsset {
 	/// Picks the lookup by which ids are set. A group id selects texts[group][...], otherwise
 	/// texts[...] is used. A non-empty dataId takes priority over dataIndex.
 	/// </summary>
-	public override TextData GetTextData(JsonData jsonData, string dataGroupId, string dataId, int dataIndex) {
+	public virtual TextData GetTextData(JsonData jsonData, string dataGroupId, string dataId, int dataIndex) {
 		TextData data = null;
 		if(!kUtils.StringEmpty(dataGroupId)) {
 			if(!kUtils.StringEmpty(dataId))
@@ -649,7 +649,7 @@ public class kTextManager : kAsset {
 		return data;
 	}
 
-	public override TextData GetTextData(XMLNode xmlNode, int parentIndex, int childIndex) {
+	public virtual TextData GetTextData(XMLNode xmlNode, int parentIndex, int childIndex) {
 		TextData data = new TextData();
 		if(xmlNode != null) {
 			try {
@@ -666,7 +666,7 @@ public class kTextManager : kAsset {
 	/// Returns an empty string when the language XML, the parent or child node, or the
 	/// translation_id attribute is missing.
 	/// </summary>
-	public override string GetTranslationId(int parentIndex, int childIndex) {
+	public virtual string GetTranslationId(int parentIndex, int childIndex) {
 		string translationId = string.Empty;
 		if(kData.language.dataXML != null) {
 			XMLNode xmlNode = kData.language.dataXML;
@@ -687,7 +687,7 @@ public class kTextManager : kAsset {
 	/// 0.51). Any tint, or a brighter grey, counts as coloured. For example, (0.5, 0.5, 0.5)
 	/// returns false and (0.5, 0.5, 0.6) returns true.
 	/// </summary>
-	public override bool IsBackgroundColored(Color bgColor) {
+	public virtual bool IsBackgroundColored(Color bgColor) {
 		bool isColored = bgColor.r < 0.51f;
 		if(isColored) {
 			isColored = bgColor.g < 0.51f;
@@ -707,21 +707,21 @@ public class kTextManager : kAsset {
 		return !isColored;
 	}
 
-	public override void ClearTexts() {
+	public virtual void ClearTexts() {
 		ClearText2DTexts();
 		ClearText3DTexts();
 	}
 
-	public override void UpdateTexts() {
+	public virtual void UpdateTexts() {
 		UpdateText2DTexts();
 		UpdateText3DTexts();
 	}
 
-	public override GUITexture GetGUISelectionComponent() {
+	public virtual GUITexture GetGUISelectionComponent() {
 		return guiSelectionComponent;
 	}
 
-	public override void SetRelativeFontSize(float relativeFontSize) {
+	public virtual void SetRelativeFontSize(float relativeFontSize) {
 		foreach(kText2D t2D in text2Ds) t2D.SetRelativeFontSize((int)relativeFontSize);
 		foreach(kText3D t3D in text3Ds) t3D.SetRelativeFontSize((int)relativeFontSize);
 		k.control.SetFontSize(relativeFontSize, SenderType.Value);
@@ -732,7 +732,7 @@ public class kTextManager : kAsset {
 	/// Game mode is refused when the text game cannot play, and textMode is then set back to the
 	/// previous mode. Leaving Game mode stops the running game unless resetTextGame is false.
 	/// </summary>
-	public override void SetTextMode(TextMode _textMode, bool resetTextGame) {
+	public virtual void SetTextMode(TextMode _textMode, bool resetTextGame) {
 		if(_textMode == TextMode.Game && !k.textGame.CanPlay())
 			textMode = lastTextMode;
 		else {
@@ -756,11 +756,11 @@ public class kTextManager : kAsset {
 		}
 	}
 
-	public override void SetTextMode(TextMode _textMode) {
+	public virtual void SetTextMode(TextMode _textMode) {
 		SetTextMode(_textMode, true);
 	}
 
-	public override kText2D GetText2DByGUIElement(GUIElement guiElement) {
+	public virtual kText2D GetText2DByGUIElement(GUIElement guiElement) {
 		kText2D t2D = null;
 		if(guiElement) {
 			foreach(kText2D text2D in text2Ds) {
@@ -780,7 +780,7 @@ public class kTextManager : kAsset {
 		return t2D;
 	}
 
-	public override kText2D GetText2DByTranslationId(string _translationId) {
+	public virtual kText2D GetText2DByTranslationId(string _translationId) {
 		kText2D t2D = null;
 		foreach(kText2D text2D in text2Ds) {
 			if(kUtils.StringsEqual(text2D.GetTranslationId(), _translationId)) {
@@ -791,7 +791,7 @@ public class kTextManager : kAsset {
 		return t2D;
 	}
 
-	public override kText3D GetText3DByTranslationId(string _translationId) {
+	public virtual kText3D GetText3DByTranslationId(string _translationId) {
 		kText3D t3D = null;
 		foreach(kText3D text3D in text3Ds) {
 			if(kUtils.StringsEqual(text3D.GetTranslationId(), _translationId)) {
@@ -802,7 +802,7 @@ public class kTextManager : kAsset {
 		return t3D;
 	}
 
-	public override kText3D GetText3DByCollider(Collider _collider) {
+	public virtual kText3D GetText3DByCollider(Collider _collider) {
 		kText3D t3D = null;
 		if(_collider) {
 			foreach(kText3D text3D in text3Ds) {
@@ -830,15 +830,15 @@ public class kTextManager : kAsset {
 	/// <summary>
 	/// Matches on the type name, so any component whose type name contains "Text2D" counts.
 	/// </summary>
-	public override bool IsText2D(Component component) {
+	public virtual bool IsText2D(Component component) {
 		return (component != null && component.GetType().ToString().IndexOf(@"Text2D") > -1);
 	}
 
-	public override bool IsText3D(Component component) {
+	public virtual bool IsText3D(Component component) {
 		return (component != null && component.GetType().ToString().IndexOf(@"Text3D") > -1);
 	}
 
-	public override void ClearSelected() {
+	public virtual void ClearSelected() {
 		ClearSelectedText2D();
 		ClearSelectedText3D();
 	}
@@ -847,7 +847,7 @@ public class kTextManager : kAsset {
 	/// Comparison ignores case and surrounding spaces. Unknown strings map to Common, and Game has
 	/// no string form here.
 	/// </summary>
-	public override TextMode TextModeStringToEnum(string modeString) {
+	public virtual TextMode TextModeStringToEnum(string modeString) {
 		TextMode mode = TextMode.Common;
 		string str = modeString.Trim().ToLower();
 		if(str == kConstants.TEXTMODE_EXTRAVISIBLE)
@@ -860,7 +860,7 @@ public class kTextManager : kAsset {
 		return mode;
 	}
 
-	public override string TextModeEnumToString(TextMode modeEnum) {
+	public virtual string TextModeEnumToString(TextMode modeEnum) {
 		string modeString = kConstants.TEXTMODE_COMMON;
 		switch(modeEnum) {
 		case TextMode.ExtraVisible:
@@ -876,16 +876,16 @@ public class kTextManager : kAsset {
 		return modeString;
 	}
 
-	public override void DeactivateTexts() {
+	public virtual void DeactivateTexts() {
 		DeactivateTexts(false);
 	}
 
-	public override void DeactivateTexts(bool setImmediately) {
+	public virtual void DeactivateTexts(bool setImmediately) {
 		DeactivateText2Ds(setImmediately);
 		DeactivateText3Ds(setImmediately);
 	}
 
-	public override void DeactivateText2Ds() {
+	public virtual void DeactivateText2Ds() {
 		DeactivateText2Ds(false);
 	}
 
@@ -894,7 +894,7 @@ public class kTextManager : kAsset {
 	/// labels that both cameras see do not flicker. With no transition data, all labels are
 	/// deactivated.
 	/// </summary>
-	public override void DeactivateText2Ds(bool setImmediately) {
+	public virtual void DeactivateText2Ds(bool setImmediately) {
 		if(text2DstoActivate.Length > 0 || text2DstoDeactivate.Length > 0) {
 			for(int i = 0; i < text2Ds.Length; i++) {
 				if(IsText2DInArray(text2Ds[i], text2DstoDeactivate))
@@ -912,7 +912,7 @@ public class kTextManager : kAsset {
 	/// camera are queued for deactivation, and labels seen only by the new one for activation.
 	/// Labels seen by both cameras are in neither list.
 	/// </summary>
-	public override void UpdateTextTransitions(kCameraControl fromCamera, kCameraControl toCamera, CameraChangeMethod changeMethod, FlyingStruct flyingStruct, FadingStruct fadingStruct) {
+	public virtual void UpdateTextTransitions(kCameraControl fromCamera, kCameraControl toCamera, CameraChangeMethod changeMethod, FlyingStruct flyingStruct, FadingStruct fadingStruct) {
 		text2DstoActivate = new kText2D[0];
 		text2DstoDeactivate = new kText2D[0];
 		foreach(kText2D t2D in text2Ds) {
@@ -955,11 +955,11 @@ public class kTextManager : kAsset {
 		}
 	}
 
-	public override void DeactivateText3Ds() {
+	public virtual void DeactivateText3Ds() {
 		DeactivateText3Ds(false);
 	}
 
-	public override void DeactivateText3Ds(bool setImmediately) {
+	public virtual void DeactivateText3Ds(bool setImmediately) {
 		if(text3DstoActivate.Length > 0 || text3DstoDeactivate.Length > 0) {
 			for(int i = 0; i < text3Ds.Length; i++) {
 				if(IsText3DInArray(text3Ds[i], text3DstoDeactivate))
@@ -972,28 +972,28 @@ public class kTextManager : kAsset {
 		}
 	}
 
-	public override void DeactivateLines() {
+	public virtual void DeactivateLines() {
 		foreach(kLine line in lines) line.SetActive(false);
 		UpdateActiveLines();
 	}
 
-	public override void DeactivateObjects() {
+	public virtual void DeactivateObjects() {
 		for(int i = 0; i < objectsAsText.Length; i++) {
 			if(objectsAsText[i])
 				objectsAsText[i].enabled = false;
 		}
 	}
 
-	public override void ActivateTexts() {
+	public virtual void ActivateTexts() {
 		ActivateText2Ds();
 		ActivateText3Ds();
 	}
 
-	public override void ActivateTexts(kCameraControl cam) {
+	public virtual void ActivateTexts(kCameraControl cam) {
 		ActivateTexts(cam, false);
 	}
 
-	public override void ActivateTexts(kCameraControl cam, bool setImmediately) {
+	public virtual void ActivateTexts(kCameraControl cam, bool setImmediately) {
 		ActivateText2Ds(cam, setImmediately);
 		ActivateText3Ds(cam, setImmediately);
 	}
@@ -1001,7 +1001,7 @@ public class kTextManager : kAsset {
 	/// <summary>
 	/// A layer-mask transition switches labels at once instead of fading them.
 	/// </summary>
-	public override void ActivateText2Ds(kCameraControl cam) {
+	public virtual void ActivateText2Ds(kCameraControl cam) {
 		bool setImmediately = false;
 		TransitionStruct transition = k.cameraManager.GetCurrentTransition();
 		if(transition != null && (transition.transitionType == TransitionType.LayerMaskChange))
@@ -1013,7 +1013,7 @@ public class kTextManager : kAsset {
 	/// During a layer-mask transition the transition's target mask is used, not the camera's own
 	/// mask. Labels are only shown when the GUILayer is enabled. Otherwise they are hidden.
 	/// </summary>
-	public override void ActivateText2Ds(kCameraControl cam, bool setImmediately) {
+	public virtual void ActivateText2Ds(kCameraControl cam, bool setImmediately) {
 		int layerMask = cam.GetComponent<Camera>().cullingMask;
 		TransitionStruct transition = k.cameraManager.GetCurrentTransition();
 		bool use2DGUI = false;
@@ -1033,13 +1033,13 @@ public class kTextManager : kAsset {
 		}
 	}
 
-	public override void ActivateText2Ds() {
+	public virtual void ActivateText2Ds() {
 		currentCamera = k.cameraManager.GetCurrentCamera();
 		if(currentCamera)
 			ActivateText2Ds(currentCamera);
 	}
 
-	public override void ActivateText3Ds(kCameraControl cam) {
+	public virtual void ActivateText3Ds(kCameraControl cam) {
 		foreach(kText3D t3D in text3Ds) {
 			if(cam && kUtils.IsLayerInLayerMask(t3D.gameObject.layer, cam.GetComponent<Camera>().cullingMask) &&
 			   !t3D.gameObject.activeInHierarchy)
@@ -1047,7 +1047,7 @@ public class kTextManager : kAsset {
 		}
 	}
 
-	public override void ActivateText3Ds(kCameraControl cam, bool setImmediately) {
+	public virtual void ActivateText3Ds(kCameraControl cam, bool setImmediately) {
 		foreach(kText3D t3D in text3Ds) {
 			if(cam && kUtils.IsLayerInLayerMask(t3D.gameObject.layer, cam.GetComponent<Camera>().cullingMask) &&
 			   !t3D.gameObject.activeInHierarchy)
@@ -1055,13 +1055,13 @@ public class kTextManager : kAsset {
 		}
 	}
 
-	public override void ActivateText3Ds() {
+	public virtual void ActivateText3Ds() {
 		currentCamera = k.cameraManager.GetCurrentCamera();
 		if(currentCamera)
 			ActivateText3Ds(currentCamera);
 	}
 
-	public override void ActivateLines(kCameraControl cam) {
+	public virtual void ActivateLines(kCameraControl cam) {
 		foreach(kLine line in lines) {
 			if(cam && kUtils.IsLayerInLayerMask(line.gameObject.layer, cam.GetComponent<Camera>().cullingMask) &&
 			   !line.gameObject.activeInHierarchy)
@@ -1070,13 +1070,13 @@ public class kTextManager : kAsset {
 		UpdateActiveLines();
 	}
 
-	public override void ActivateLines() {
+	public virtual void ActivateLines() {
 		currentCamera = k.cameraManager.GetCurrentCamera();
 		if(currentCamera)
 			ActivateLines(currentCamera);
 	}
 
-	public override void ActivateObjects(kCameraControl cam) {
+	public virtual void ActivateObjects(kCameraControl cam) {
 		for(int i = 0; i < objectsAsText.Length; i++) {
 			if(objectsAsText[i] &&
 			   cam && kUtils.IsLayerInLayerMask(objectsAsText[i].gameObject.layer, cam.GetComponent<Camera>().cullingMask) &&
@@ -1085,7 +1085,7 @@ public class kTextManager : kAsset {
 		}
 	}
 
-	public override void ActivateObjects() {
+	public virtual void ActivateObjects() {
 		currentCamera = kService.cameraManager.GetCurrentCamera();
 		if(currentCamera)
 			ActivateObjects(currentCamera);
@@ -1095,7 +1095,7 @@ public class kTextManager : kAsset {
 	/// Runs once until SetOriginalColors clears the flag, so visibility is stored only once and a
 	/// second call cannot overwrite the stored state.
 	/// </summary>
-	public override void SetScreenshotColors(ImageDropType type) {
+	public virtual void SetScreenshotColors(ImageDropType type) {
 		if(!hasScreenshotColors) {
 			hasScreenshotColors = true;
 			switch(type) {
@@ -1159,7 +1159,7 @@ public class kTextManager : kAsset {
 	/// Mirrors SetScreenshotColors case by case. Visibility comes from the values stored there, and
 	/// the flag is cleared so the next screenshot stores a fresh state.
 	/// </summary>
-	public override void SetOriginalColors(ImageDropType type) {
+	public virtual void SetOriginalColors(ImageDropType type) {
 		switch(type) {
 		case ImageDropType.Screenshot:
 		case ImageDropType.Hint:
@@ -1215,11 +1215,11 @@ public class kTextManager : kAsset {
 		hasScreenshotColors = false;
 	}
 
-	public override void RemoveTextReference(kText2D textToRemove) {
+	public virtual void RemoveTextReference(kText2D textToRemove) {
 		RemoveTextReference(new kText2D[] { textToRemove });
 	}
 
-	public override void RemoveTextReference(kText2D[] textsToRemove) {
+	public virtual void RemoveTextReference(kText2D[] textsToRemove) {
 		kText2D[] temp = new kText2D[0];
 		kText2D text2D = null;
 		foreach(kText2D t2D in text2Ds) {
@@ -1230,7 +1230,7 @@ public class kTextManager : kAsset {
 		text2Ds = temp;
 	}
 
-	public override bool IsText2DInArray(kText2D text, kText2D[] array) {
+	public virtual bool IsText2DInArray(kText2D text, kText2D[] array) {
 		kText2D text2D = null;
 		foreach(kText2D t2D in array) {
 			text2D = t2D;
@@ -1240,11 +1240,11 @@ public class kTextManager : kAsset {
 		return false;
 	}
 
-	public override void RemoveTextReference(kText3D textToRemove) {
+	public virtual void RemoveTextReference(kText3D textToRemove) {
 		RemoveTextReference(new kText3D[] { textToRemove });
 	}
 
-	public override void RemoveTextReference(kText3D[] textsToRemove) {
+	public virtual void RemoveTextReference(kText3D[] textsToRemove) {
 		kText3D[] temp = new kText3D[0];
 		kText3D text3D = null;
 		foreach(kText3D t3D in text3Ds) {
@@ -1255,7 +1255,7 @@ public class kTextManager : kAsset {
 		text3Ds = temp;
 	}
 
-	public override bool IsText3DInArray(kText3D text, kText3D[] array) {
+	public virtual bool IsText3DInArray(kText3D text, kText3D[] array) {
 		kText3D text3D = null;
 		foreach(kText3D t3D in array) {
 			text3D = t3D;
@@ -1269,7 +1269,7 @@ public class kTextManager : kAsset {
 	/// There is an exercise when more than one label is on screen, or when a visible 2D label has a
 	/// hint. It returns as soon as either is found.
 	/// </summary>
-	public override bool HasExerciseForTexts() {
+	public virtual bool HasExerciseForTexts() {
 		int numberOfTexts = 0;
 		currentCamera = k.cameraManager.GetCurrentCamera();
 		if(currentCamera) {
@@ -1304,7 +1304,7 @@ public class kTextManager : kAsset {
 		return false;
 	}
 
-	public override kText2D[] GetText2DOrderForOverlapFade() {
+	public virtual kText2D[] GetText2DOrderForOverlapFade() {
 		return text2DOrderForOverlapFade;
 	}
 
@@ -1348,7 +1348,7 @@ public class kTextManager : kAsset {
 		return text2DClicked;
 	}
 
-	public override bool IsMouseOverText3D() {
+	public virtual bool IsMouseOverText3D() {
 		TextClickStruct text3DClicked = null;
 		text3DClicked = RaycastText3D(Input.mousePosition);
 		return (text3DClicked != null && text3DClicked.text3D != null);
@@ -1404,7 +1404,7 @@ public class kTextManager : kAsset {
 	/// 2D labels take the click only when OnGUI is used. Otherwise the click goes to the 3D
 	/// raycast.
 	/// </summary>
-	public override void DoClick(Vector3 position) {
+	public virtual void DoClick(Vector3 position) {
 		TextClickStruct text2DClicked = null;
 		text2DClicked = HitTestText2D(position);
 		if(k.service.UsingOnGUI() && text2DClicked.text2D) {
@@ -1434,7 +1434,7 @@ public class kTextManager : kAsset {
 		}
 	}
 
-	public override void DoText2DClick(TextClickStruct clicked) {
+	public virtual void DoText2DClick(TextClickStruct clicked) {
 		if(clicked.text2D) {
 			kText2D text2D = clicked.text2D;
 			switch(clicked.region) {
@@ -1504,7 +1504,7 @@ public class kTextManager : kAsset {
 		}
 	}
 
-	public override void DoText3DClick(TextClickStruct clicked) {
+	public virtual void DoText3DClick(TextClickStruct clicked) {
 		if(clicked.text3D) {
 			kText3D text3D = clicked.text3D;
 			switch(clicked.region) {
@@ -1576,7 +1576,7 @@ public class kTextManager : kAsset {
 	/// Double click toggles a label between hidden and visible, only in ExtraVisible or ExtraHidden
 	/// mode. Revealing a label also selects it.
 	/// </summary>
-	public override void DoText2DDoubleClick(TextClickStruct clicked) {
+	public virtual void DoText2DDoubleClick(TextClickStruct clicked) {
 		if(clicked.text2D) {
 			switch(clicked.region) {
 			case TextRegion.Text:
@@ -1743,11 +1743,11 @@ public class kTextManager : kAsset {
 		}
 	}
 
-	public override kText2D GetSelectedText2D() {
+	public virtual kText2D GetSelectedText2D() {
 		return selectedText2D;
 	}
 
-	public override kText3D GetSelectedText3D() {
+	public virtual kText3D GetSelectedText3D() {
 		return selectedText3D;
 	}
 
@@ -1804,7 +1804,7 @@ public class kTextManager : kAsset {
 	/// Coroutine. Game mode is stopped, texts are reloaded, and the game restarts after a
 	/// one-second wait.
 	/// </summary>
-	public override System.Collections.IEnumerator OnLanguageChanged(object[] @params) {
+	public virtual System.Collections.IEnumerator OnLanguageChanged(object[] @params) {
 		if(textMode == TextMode.Game)
 			k.textGame.Stop(true);
 		SetTextModeText2D(textMode);
@@ -1820,7 +1820,7 @@ public class kTextManager : kAsset {
 	/// <summary>
 	/// Every label goes back to the primary language. Texts are reloaded only in Common mode.
 	/// </summary>
-	public override void OnSecondaryLanguageChanged(object[] @params) {
+	public virtual void OnSecondaryLanguageChanged(object[] @params) {
 		ResetLanguageMode();
 		if(textMode == TextMode.Common)
 			UpdateTexts();
@@ -1830,7 +1830,7 @@ public class kTextManager : kAsset {
 	/// Fonts, textures and mode are reapplied only after initialization, but the skin size multiply
 	/// always runs.
 	/// </summary>
-	public override void OnSkinChanged(object[] @params) {
+	public virtual void OnSkinChanged(object[] @params) {
 		if(initialized) {
 			UpdateFonts();
 			UpdateTextures();
@@ -1845,7 +1845,7 @@ public class kTextManager : kAsset {
 	/// kCameraControl. Labels on the previous camera's layers that load from the data file get
 	/// their primary-language text back, which undoes any flag toggle.
 	/// </summary>
-	public override void OnCameraChanged(object[] @params) {
+	public virtual void OnCameraChanged(object[] @params) {
 		currentCamera = k.cameraManager.GetCurrentCamera();
 		object p1 = @params[0];
 		if(!(p1 is kCameraControl))
@@ -1896,19 +1896,19 @@ public class kTextManager : kAsset {
 		}
 	}
 
-	public override void OnScreenResize(object[] @params) {
+	public virtual void OnScreenResize(object[] @params) {
 		SetClickDistance();
 	}
 
-	public override void OnScreenOrientationChanged(object[] @params) {
+	public virtual void OnScreenOrientationChanged(object[] @params) {
 		SetClickDistance();
 	}
 
-	public override void OnReady() {
+	public virtual void OnReady() {
 		UpdateTextures();
 	}
 
-	public override void Main() {
+	public virtual void Main() {
 
 	}
 }

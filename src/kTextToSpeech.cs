@@ -83,14 +83,14 @@ public class kTextToSpeech : kAsset
 		speechType = string.Empty;
 	}
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		bool flag = false;
 		testMode = flag;
 		Create();
 	}
 
-	public override void Create()
+	public virtual void Create()
 	{
 		if (!speakerObject)
 		{
@@ -103,18 +103,18 @@ public class kTextToSpeech : kAsset
 		}
 	}
 
-	public override AudioSource GetSpeaker()
+	public virtual AudioSource GetSpeaker()
 	{
 		Create();
 		return !speakerObject ? null : speakerObject.GetComponent<AudioSource>();
 	}
 
-	public override string GetSpeechType()
+	public virtual string GetSpeechType()
 	{
 		return speechType;
 	}
 
-	public override void OnHintShow(object[] @params)
+	public virtual void OnHintShow(object[] @params)
 	{
 		HintStruct hintStruct = (HintStruct)RuntimeServices.Coerce(@params[0], typeof(HintStruct));
 		speechType = "Hint";
@@ -128,12 +128,12 @@ public class kTextToSpeech : kAsset
 		}
 	}
 
-	public override void OnHintHide(object[] @params)
+	public virtual void OnHintHide(object[] @params)
 	{
 		StopAudio("Hint");
 	}
 
-	public override void OnText2DClick(object[] @params)
+	public virtual void OnText2DClick(object[] @params)
 	{
 		kText2D textObj = (kText2D)RuntimeServices.Coerce(@params[0], typeof(kText2D));
 		TextRegion textRegion = (TextRegion)@params[1];
@@ -153,7 +153,7 @@ public class kTextToSpeech : kAsset
 		}
 	}
 
-	public override void OnText3DClick(object[] @params)
+	public virtual void OnText3DClick(object[] @params)
 	{
 		kText3D textObj = (kText3D)RuntimeServices.Coerce(@params[0], typeof(kText3D));
 		TextRegion textRegion = (TextRegion)@params[1];
@@ -171,20 +171,20 @@ public class kTextToSpeech : kAsset
 		}
 	}
 
-	public override void OnControlButtonClick(object[] @params)
+	public virtual void OnControlButtonClick(object[] @params)
 	{
 		ControlButtonStruct controlButtonStruct = (ControlButtonStruct)RuntimeServices.Coerce(@params[0], typeof(ControlButtonStruct));
 		speechType = "ControlButton";
 		GetSpeech(controlButtonStruct.label.GetRawText());
 	}
 
-	public override void OnPageHide(object[] @params)
+	public virtual void OnPageHide(object[] @params)
 	{
 		StopAudio("InfoPage");
 		StopAudio("HelpPage");
 	}
 
-	public override void OnPageShow(object[] @params)
+	public virtual void OnPageShow(object[] @params)
 	{
 		kPage kPage = (kPage)RuntimeServices.Coerce(@params[0], typeof(kPage));
 		string id = kPage.GetId();
@@ -208,18 +208,18 @@ public class kTextToSpeech : kAsset
 		}
 	}
 
-	public override void GetSpeechByType(string _text, string _type)
+	public virtual void GetSpeechByType(string _text, string _type)
 	{
 		speechType = _type;
 		GetSpeech(_text);
 	}
 
-	public override void GetSpeech(string text)
+	public virtual void GetSpeech(string text)
 	{
 		GetSpeech(text, kData.language.id);
 	}
 
-	public override void GetSpeech(string text, string lang)
+	public virtual void GetSpeech(string text, string lang)
 	{
 		int index = default(int);
 		if (text != null)
@@ -287,7 +287,7 @@ public class kTextToSpeech : kAsset
 		}
 	}
 
-	public override void StopAudio()
+	public virtual void StopAudio()
 	{
 		// speakerObject must already exist. This method does not call Create itself.
 		AudioClip clip = speakerObject.GetComponent<AudioSource>().clip;
@@ -313,7 +313,7 @@ public class kTextToSpeech : kAsset
 		}
 	}
 
-	public override void StopAudio(string _type)
+	public virtual void StopAudio(string _type)
 	{
 		// Stopping applies only when the type that is currently speaking matches. Hiding a hint
 		// does not cut off page speech.
@@ -324,7 +324,7 @@ public class kTextToSpeech : kAsset
 		}
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		int index = default(int);
 		bool flag = true;
@@ -381,12 +381,12 @@ public class kTextToSpeech : kAsset
 		}
 	}
 
-	public override string FormatLanguage(string lang)
+	public virtual string FormatLanguage(string lang)
 	{
 		return LanguageData.GetAlternateLanguageId(lang);
 	}
 
-	public override string[] FormatText(string text)
+	public virtual string[] FormatText(string text)
 	{
 		int index = default(int);
 		// HTML entities are restored before tags are stripped, so encoded tags are stripped too.
@@ -461,7 +461,7 @@ public class kTextToSpeech : kAsset
 		}
 	}
 
-	public override bool WordEndsWithMark(string word)
+	public virtual bool WordEndsWithMark(string word)
 	{
 		string[] array = new string[4] { ". ", "? ", "! ", "; " };
 		int index = default(int);
@@ -475,7 +475,7 @@ public class kTextToSpeech : kAsset
 		return false;
 	}
 
-	public override bool WordEndsWithMark(string word, string mark)
+	public virtual bool WordEndsWithMark(string word, string mark)
 	{
 		bool result = word.Length >= mark.Length;
 		if (result)
@@ -485,7 +485,7 @@ public class kTextToSpeech : kAsset
 		return result;
 	}
 
-	public override bool IsLastWordNumber(string text)
+	public virtual bool IsLastWordNumber(string text)
 	{
 		int index = default(int);
 		string[] array = new string[1] { ". " };
@@ -499,14 +499,14 @@ public class kTextToSpeech : kAsset
 		return IsWordNumber(word);
 	}
 
-	public override bool IsWordNumber(string word)
+	public virtual bool IsWordNumber(string word)
 	{
 		word = word.Trim();
 		float result = default(float);
 		return float.TryParse(word, out result);
 	}
 
-	public override bool IsWordNegativeNumber(string word)
+	public virtual bool IsWordNegativeNumber(string word)
 	{
 		bool result = false;
 		if (word.Length > 1)
@@ -520,17 +520,17 @@ public class kTextToSpeech : kAsset
 		return result;
 	}
 
-	public override void OnPopupMenuItemTextToSpeechClick(object[] @params)
+	public virtual void OnPopupMenuItemTextToSpeechClick(object[] @params)
 	{
 		StopAudio();
 	}
 
-	public override void OnLanguageChanged(object[] @params)
+	public virtual void OnLanguageChanged(object[] @params)
 	{
 		StopAudio();
 	}
 
-	public override TextToSpeechData GetCurrentSpeechData()
+	public virtual TextToSpeechData GetCurrentSpeechData()
 	{
 		for (int num = speechData.Length - 1; num >= 0; num--)
 		{
@@ -544,7 +544,7 @@ public class kTextToSpeech : kAsset
 		return (speechData.Length <= 0) ? null : speechData[speechData.Length - 1];
 	}
 
-	public override void Main()
+	public virtual void Main()
 	{
 	}
 }

@@ -110,7 +110,7 @@ public class kToolBar : kAsset
 		buttonsWidth = -1;
 	}
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		k.service.SendMessageToRenderPlayer("RequestForBundleHistory");
 		if (SystemInfo.deviceModel.Contains("iPad"))
@@ -123,7 +123,7 @@ public class kToolBar : kAsset
 		exitIconVisible = true;
 	}
 
-	public override void CalculateStatusBarHeight()
+	public virtual void CalculateStatusBarHeight()
 	{
 		// The status bar height is chosen by exact screen width, and any other width uses 40.
 		if (Screen.width == 1920 || Screen.width == 1080)
@@ -140,12 +140,12 @@ public class kToolBar : kAsset
 		}
 	}
 
-	public override void SetExitIconVisible(bool _exitIconVisible)
+	public virtual void SetExitIconVisible(bool _exitIconVisible)
 	{
 		exitIconVisible = _exitIconVisible;
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		if (barState == ToolBarState.Opening || barState == ToolBarState.Closing || barState == ToolBarState.Changing)
 		{
@@ -206,7 +206,7 @@ public class kToolBar : kAsset
 		}
 	}
 
-	public override IEnumerator Show()
+	public virtual IEnumerator Show()
 	{
 		currentSkin = k.skinManager.GetCurrentGUISkin();
 		// Show does nothing while the bar is already opening, open or changing, so repeated calls
@@ -235,7 +235,7 @@ public class kToolBar : kAsset
 		}
 	}
 
-	public override void Hide()
+	public virtual void Hide()
 	{
 		currentSkin = kService.skinManager.GetCurrentGUISkin();
 		if (enabled && currentSkin && barState != ToolBarState.Closing && barState != ToolBarState.Closed && barState != ToolBarState.Changing)
@@ -249,13 +249,13 @@ public class kToolBar : kAsset
 		}
 	}
 
-	public override void HideImmediate()
+	public virtual void HideImmediate()
 	{
 		SetEnabled(false);
 		kService.events.DoToolBarHide();
 	}
 
-	public override void Change()
+	public virtual void Change()
 	{
 		if (enabled && barState != ToolBarState.Closing && barState != ToolBarState.Closed && barState != ToolBarState.Changing)
 		{
@@ -266,7 +266,7 @@ public class kToolBar : kAsset
 		}
 	}
 
-	public override void SetTitleText(string _text, string _rawText)
+	public virtual void SetTitleText(string _text, string _rawText)
 	{
 		// Only the raw text is stored. UpdateTitle derives the displayed text from it by direction
 		// and available width.
@@ -276,7 +276,7 @@ public class kToolBar : kAsset
 		k.events.DoTitleChanged(_rawText);
 	}
 
-	public override string GetTitleText()
+	public virtual string GetTitleText()
 	{
 		// Reading the title first rebuilds it from the current data and sends a title-changed
 		// event.
@@ -284,27 +284,27 @@ public class kToolBar : kAsset
 		return title.GetText();
 	}
 
-	public override string GetTitleRawText()
+	public virtual string GetTitleRawText()
 	{
 		return title.GetRawText();
 	}
 
-	public override Rect GetRect()
+	public virtual Rect GetRect()
 	{
 		return barRect;
 	}
 
-	public override ToolBarState GetState()
+	public virtual ToolBarState GetState()
 	{
 		return barState;
 	}
 
-	public override int GetVisibleHeight()
+	public virtual int GetVisibleHeight()
     {
 		return (int)currentPositionY;
 	}
 
-	public override bool IsMouseOverBar()
+	public virtual bool IsMouseOverBar()
 	{
 		bool flag = this.enabled;
 		if (flag)
@@ -314,7 +314,7 @@ public class kToolBar : kAsset
 		return flag;
 	}
 
-	public override bool IsTouchOverBar()
+	public virtual bool IsTouchOverBar()
 	{
 		bool flag = this.enabled;
 		if (flag)
@@ -329,7 +329,7 @@ public class kToolBar : kAsset
 		return flag;
 	}
 
-	public override string GetDefaultTitleText(bool isRaw)
+	public virtual string GetDefaultTitleText(bool isRaw)
 	{
 		string result = String.Empty;
 		titleText = ((!isRaw) ? GetCurrentTitleText() : GetCurrentTitleRawText());
@@ -363,7 +363,7 @@ public class kToolBar : kAsset
 		return kUtils.RemoveNewlines(result);
 	}
 
-	public override void RefreshButtons()
+	public virtual void RefreshButtons()
 	{
 		if (initialized)
 		{
@@ -372,7 +372,7 @@ public class kToolBar : kAsset
 		}
 	}
 
-	public override void SetBundleHistory(int _bundleHistoryLength, int _bundleHistoryId)
+	public virtual void SetBundleHistory(int _bundleHistoryLength, int _bundleHistoryId)
 	{
 		bundleHistoryLength = _bundleHistoryLength;
 		bundleHistoryId = _bundleHistoryId;
@@ -485,7 +485,7 @@ public class kToolBar : kAsset
 		}
 	}
 
-	public override void OnGUI()
+	public virtual void OnGUI()
 	{
 		if (initialized)
 		{
@@ -585,19 +585,19 @@ public class kToolBar : kAsset
 
 	}
 
-	public override bool HasBundleHistory()
+	public virtual bool HasBundleHistory()
 	{
 		return hasBundleHistory;
 	}
 
-	public override bool BundleHistoryBackAvailable()
+	public virtual bool BundleHistoryBackAvailable()
 	{
 		// The id is a zero-based position in the history, so back is available from index 1 and
 		// forward up to length - 2.
 		return bundleHistoryId > 0;
 	}
 
-	public override bool BundleHistoryForwardAvailable()
+	public virtual bool BundleHistoryForwardAvailable()
 	{
 		return bundleHistoryId < bundleHistoryLength - 1;
 	}
@@ -815,7 +815,7 @@ public class kToolBar : kAsset
 	/// <summary>
 	/// All slide and layout state is reset, so the next Show starts from a hidden bar.
 	/// </summary>
-	public override void OnDisable()
+	public virtual void OnDisable()
 	{
 		fromPositionY = 0;
 		toPositionY = 0;
@@ -830,7 +830,7 @@ public class kToolBar : kAsset
 		barState = ToolBarState.Closed;
 	}
 
-	public override void OnScreenResize(object[] @params)
+	public virtual void OnScreenResize(object[] @params)
 	{
 		// The fourth parameter decides whether a resize should refit the buttons and title.
 		if (RuntimeServices.UnboxBoolean(@params[3]))
@@ -839,12 +839,12 @@ public class kToolBar : kAsset
 		}
 	}
 
-	public override void OnScreenOrientationChanged(object[] @params)
+	public virtual void OnScreenOrientationChanged(object[] @params)
 	{
 		RefreshButtons();
 	}
 
-	public override void Main()
+	public virtual void Main()
 	{
 	}
 }

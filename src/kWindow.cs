@@ -43,7 +43,7 @@ public class kWindow : kCustomWindow {
 	protected Rect titleRect;
 	protected Rect closeRect;
 	
-	protected override GUIStyle GetCurrentWindowStyle()
+	protected virtual GUIStyle GetCurrentWindowStyle()
 	{
 		GUIStyle st = GUIStyle.none;
 		GUISkin currentSkin = kService.skinManager.GetCurrentGUISkin();
@@ -64,7 +64,7 @@ public class kWindow : kCustomWindow {
 		return st;
 	}
 	
-	protected override GUIStyle GetCurrentContentStyle()
+	protected virtual GUIStyle GetCurrentContentStyle()
 	{
 		GUIStyle st = GUIStyle.none;
 		GUISkin currentSkin = kService.skinManager.GetCurrentGUISkin();
@@ -85,7 +85,7 @@ public class kWindow : kCustomWindow {
 		return st;
 	}
 	
-	protected override GUIStyle GetCurrentFooterStyle()
+	protected virtual GUIStyle GetCurrentFooterStyle()
 	{
 		GUIStyle st = GUIStyle.none;
 		GUISkin currentSkin = kService.skinManager.GetCurrentGUISkin();
@@ -103,7 +103,7 @@ public class kWindow : kCustomWindow {
 		return st;
 	}
 	
-	protected override GUIStyle GetCurrentIconStyle(bool isRTL)
+	protected virtual GUIStyle GetCurrentIconStyle(bool isRTL)
 	{
 		GUIStyle st = GUIStyle.none;
 		GUISkin currentSkin = kService.skinManager.GetCurrentGUISkin();
@@ -130,7 +130,7 @@ public class kWindow : kCustomWindow {
 		return st;
 	}
 	
-	protected override void ResizeToContentSize(int newContentWidth, int newContentHeight) {
+	protected virtual void ResizeToContentSize(int newContentWidth, int newContentHeight) {
 		Vector2 windowOffset = GetContentSizeOffset();
 		
 		// Window size is the content size plus padding, header and footer heights; SetSize is
@@ -141,7 +141,7 @@ public class kWindow : kCustomWindow {
 		if(width != newWidth || height != newHeight) SetSize(newWidth, newHeight);
 	}
 	
-	protected override Vector2 GetContentSizeOffset() {
+	protected virtual Vector2 GetContentSizeOffset() {
 		Vector2 windowOffset = Vector2.zero;
 		
 		GUISkin currentSkin = kService.skinManager.GetCurrentGUISkin();
@@ -206,7 +206,7 @@ public class kWindow : kCustomWindow {
 		}
 	}
 	
-	public override bool IsMouseOverTitle() {
+	public virtual bool IsMouseOverTitle() {
 		// Rect is a struct, so both comparisons with null are always true; only the headerStyle
 		// check can fail, and it fails until the first OnGUI has run.
 		return windowRect !=null && 
@@ -216,7 +216,7 @@ public class kWindow : kCustomWindow {
 				enabled;
 	}
 	
-	public override void OnGUI()
+	public virtual void OnGUI()
 	{
 	    if(initialized && kGlobals.windowsVisible && k.service.UsingOnGUI()) {
 			GUI.skin = kService.skinManager.GetCurrentGUISkin();
@@ -252,7 +252,7 @@ public class kWindow : kCustomWindow {
 		}
 	}
 	
-	protected override void WindowFunc(int windowID) {
+	protected virtual void WindowFunc(int windowID) {
 		bool isRTL = kService.data.IsRightToLeft();
 		
 		// keep opacity on windows
@@ -283,21 +283,21 @@ public class kWindow : kCustomWindow {
 		}
 	}
 
-	protected override void GUIDrawHeader(bool isRTL, Event @event) {
+	protected virtual void GUIDrawHeader(bool isRTL, Event @event) {
 		headerRect = new Rect(headerStyle.padding.left, headerStyle.padding.top, windowRect.width - headerStyle.padding.left - headerStyle.padding.right, headerStyle.fixedHeight - headerStyle.padding.top - headerStyle.padding.bottom);
 		GUILayout.BeginArea(headerRect);
 		Header(new Rect(0, 0, headerRect.width, headerRect.height), isRTL, @event);
 		GUILayout.EndArea();
 	}
 	
-	protected override void GUIDrawContent(bool isRTL, Event @event) {	
+	protected virtual void GUIDrawContent(bool isRTL, Event @event) {	
 		contentRect = new Rect(contentStyle.padding.left, headerRect.height + contentStyle.padding.top, windowRect.width - contentStyle.padding.left - contentStyle.padding.right, windowType == WindowType.HeaderAndFooter || windowType == WindowType.Quiz ? footerRect.y - headerRect.height - contentStyle.padding.top - contentStyle.padding.bottom : windowRect.height - headerStyle.fixedHeight - contentStyle.padding.top - contentStyle.padding.bottom);
 		GUILayout.BeginArea(contentRect);
 		Content(new Rect(0, 0, contentRect.width, contentRect.height), isRTL, @event);
 		GUILayout.EndArea();
 	}
 	
-	protected override void GUIDrawFooter(bool isRTL, Event @event) {
+	protected virtual void GUIDrawFooter(bool isRTL, Event @event) {
 		// Footer sits at the window's bottom, using the skin's fixed footer height and its
 		// padding.
 		footerRect = new Rect(footerStyle.padding.left, windowRect.height - footerStyle.padding.bottom - footerStyle.fixedHeight + footerStyle.padding.top, windowRect.width - footerStyle.padding.left - footerStyle.padding.right, footerStyle.fixedHeight - footerStyle.padding.top);
@@ -306,7 +306,7 @@ public class kWindow : kCustomWindow {
 		GUILayout.EndArea();
 	}
 	
-	protected override void UpdateMinimumHeaderWidth(Rect rect, bool isRTL, Event @event) {
+	protected virtual void UpdateMinimumHeaderWidth(Rect rect, bool isRTL, Event @event) {
 		minimumHeaderWidth = 0f;
 		float iconWidth = 0f;
 		float closeWidth = 0f;
@@ -344,7 +344,7 @@ public class kWindow : kCustomWindow {
 		minimumHeaderWidth += width - rect.width;
 	}
 	
-	protected override void Header(Rect rect, bool isRTL, Event @event) {
+	protected virtual void Header(Rect rect, bool isRTL, Event @event) {
 		
 		UpdateMinimumHeaderWidth(rect, isRTL, @event);
 		
@@ -387,28 +387,28 @@ public class kWindow : kCustomWindow {
 		}
 	}
 	
-	protected override void Content(Rect rect, bool isRTL, Event @event) {}
+	protected virtual void Content(Rect rect, bool isRTL, Event @event) {}
 	
-	protected override void Footer(Rect rect, bool isRTL, Event @event) {}
+	protected virtual void Footer(Rect rect, bool isRTL, Event @event) {}
 	
-	public override void SetClosable(object[] @params) {
+	public virtual void SetClosable(object[] @params) {
 		// Expects a bool in the first element; any other value throws an invalid cast.
 		bool _closable = (bool) @params[0];
 		SetClosable(_closable);
 	}
 	
-	public override void SetClosable(bool _closable) {
+	public virtual void SetClosable(bool _closable) {
 		closable = _closable;
 	}
 	
-	public override void SetTitle(string _title) {
+	public virtual void SetTitle(string _title) {
 		title = _title;
 		if(guiHierarchyWindow) {
 			guiHierarchyWindow.SetTitle(title);	
 		}
 	}
 	
-	public override void SetTitle(string _title, string _rawTitle) {
+	public virtual void SetTitle(string _title, string _rawTitle) {
 		title = _title;
 		rawTitle = _rawTitle;
 		if(guiHierarchyWindow) {
@@ -416,15 +416,15 @@ public class kWindow : kCustomWindow {
 		}
 	}
 	
-	public override void SetRawTitle(string _rawTitle) {
+	public virtual void SetRawTitle(string _rawTitle) {
 		rawTitle = _rawTitle;
 	}
 	
-	public override string GetTitle() {
+	public virtual string GetTitle() {
 		return title;
 	}
 	
-	public override string GetRawTitle() {
+	public virtual string GetRawTitle() {
 		return rawTitle;
 	}
 	

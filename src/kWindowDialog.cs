@@ -51,17 +51,17 @@ public class kWindowDialog : kWindow
 		Initialize();
 	}
 
-	public override string GetLexikonId()
+	public virtual string GetLexikonId()
 	{
 		return lexikonId;
 	}
 	
-	public override void SetLexikonId(string lexikonId)
+	public virtual void SetLexikonId(string lexikonId)
 	{
 		this.lexikonId = lexikonId;
 	}
 	
-	public override void Setup()
+	public virtual void Setup()
 	{
 		closable				= false;
 		iconType				= WindowIconType.None;
@@ -81,7 +81,7 @@ public class kWindowDialog : kWindow
 		draggable				= true;
 	}
 	
-	public override void SetMinWidth(int _width)
+	public virtual void SetMinWidth(int _width)
 	{
 		minWidth = _width;
 	}
@@ -95,7 +95,7 @@ public class kWindowDialog : kWindow
 		base.Hide(_disableAfterHide, _closedWithButton);
 	}
 	
-	public override void ShowDialog()
+	public virtual void ShowDialog()
 	{
 		// The dialog is positioned against the screen before it is shown, so it does not appear at
 		// its old position.
@@ -125,12 +125,12 @@ public class kWindowDialog : kWindow
 		base.OnDisable();
 	}
 	
-	public override void OnSkinChanged()
+	public virtual void OnSkinChanged()
 	{
 		textUpdated	= false;
 	}
 	
-	public override void OnLanguageChanged()
+	public virtual void OnLanguageChanged()
 	{
 		textUpdated	= false;
 	}
@@ -141,17 +141,17 @@ public class kWindowDialog : kWindow
 		if(guiHierarchyWindowDialog != null) guiHierarchyWindowDialog.UpdateText(title, dialogMsg, yesButton, noButton, cancelButton);
 	}
 	
-	public override void SetDialogMsg(string _dialogMsg)
+	public virtual void SetDialogMsg(string _dialogMsg)
 	{
 		dialogMsg	= _dialogMsg;
 	}
 	
-	public override string GetDialogMsg()
+	public virtual string GetDialogMsg()
 	{
 		return dialogMsg;
 	}
 	
-	public override void UpdateText(string titleMsg, string dialog, string yes, string no, string cancel)
+	public virtual void UpdateText(string titleMsg, string dialog, string yes, string no, string cancel)
 	{
 		dialogMsg		= dialog;
 		// A new message has to be wrapped again on the next draw.
@@ -178,7 +178,7 @@ public class kWindowDialog : kWindow
 		if(guiHierarchyWindowDialog != null) guiHierarchyWindowDialog.UpdateText(titleMsg, dialog, yes, no, cancel);
 	}
 	
-	public override void UpdateDialogSize()
+	public virtual void UpdateDialogSize()
 	{
 		// dialogWidth is reset so a smaller message can make the window narrower again. Otherwise
 		// the width from the previous message would carry over.
@@ -373,7 +373,7 @@ public class kWindowDialog : kWindow
 		GUILayout.EndVertical();
 	}
 	
-	public override void SetGUIHierarchyWindowDialog(GUIHierarchyWindowDialog _guiHierarchyWindowDialog)
+	public virtual void SetGUIHierarchyWindowDialog(GUIHierarchyWindowDialog _guiHierarchyWindowDialog)
 	{
 		guiHierarchyWindowDialog = _guiHierarchyWindowDialog;
 	}
