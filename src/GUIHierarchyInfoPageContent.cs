@@ -375,7 +375,7 @@ public class GUIHierarchyInfoPageContent : GUIHierarchyWindowContent
         // Add all elements from this object to the graphics
         for (index = 0; index < htmlBlocks.Length; index++) {
             // Each block contributes its own elements. The base class returns null.
-            AddHierarchyGraphic (htmlBlocks [index].GetElements ());
+            AddHierarchyGraphic (System.Array.ConvertAll (htmlBlocks [index].GetElements (), e => (GUIHierarchyGraphic)e));
         }
     }
 

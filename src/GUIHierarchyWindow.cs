@@ -152,6 +152,9 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 
 	protected bool doContentChangeInbound;
 
+	protected static System.Array AddArrays(System.Array a, System.Array b) {
+		return Boo.Lang.Runtime.RuntimeServices.AddArrays(b.GetType().GetElementType(), a, b);
+	}
 	public virtual void AddContentHierarchyGraphic(GUIHierarchyGraphic hierarchyGraphic) {
 		if (hierarchyGraphic != null) contentGraphic = (GUIHierarchyGraphic[])AddArrays(contentGraphic, new GUIHierarchyGraphic[]{ hierarchyGraphic });
 	}

@@ -485,10 +485,10 @@ public class GUIHierarchyWindowLayoutDataItem : GUIHierarchyElement {
         }
 
         if (this.hierarchWindowContent != null) {
-            if (!this.hierarchWindowContent.GraphicIncluded (this.label as UnityEngine.UI.Graphic)) {
+            if (!this.hierarchWindowContent.IsGUIHierarchyGraphicInArray (this.label, this.hierarchWindowContent.graphic)) {
                 this.hierarchWindowContent.AddHierarchyGraphic (this.label);
             }
-            if (!this.hierarchWindowContent.GraphicIncluded (this.image as UnityEngine.UI.Graphic)) {
+            if (!this.hierarchWindowContent.IsGUIHierarchyGraphicInArray (this.image, this.hierarchWindowContent.graphic)) {
                 this.hierarchWindowContent.AddHierarchyGraphic (((GUIHierarchyGraphic)this.image));
             }
         }

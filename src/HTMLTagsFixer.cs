@@ -270,6 +270,11 @@ public partial class HTMLTagsFixer : MonoBehaviour
 		return BuildStringFromLines(list);
 	}
 
+	public static bool IsATag(string str)
+	{
+		return str.StartsWith("<") && str.EndsWith(">");
+	}
+
 	public static int GetTagIndexFromTagsArray(string tag, string[] tags)
 	{
 		// Slashes are removed, so opening and closing forms map to the same index. An unknown tag

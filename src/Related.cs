@@ -6,6 +6,11 @@ public enum RelatedType {
 	Scene,
 	Image, 
 	URL,
+	Video,
+	Sound,
+	Tool,
+	Clip,
+	Microcurriculum,
 }
 
 [Serializable]
@@ -72,6 +77,36 @@ public class RelatedStruct {
 		this.imageUrl = imageUrl;
 	}
 	
+	/// <summary>
+	/// Reads one item of the related list, keyed by its id: title, description, category, url and
+	/// image (a file name under settings/relatedImgAddress, or a full address). Missing keys stay empty.
+	/// </summary>
+	public virtual void JsonToObject(string _id, JsonData jsonData, RelatedType _type) {
+		id = _id;
+		type = _type;
+		if (jsonData == null) return;
+		category = JsonString(jsonData, "category");
+		title = JsonString(jsonData, "title");
+		rawDescription = JsonString(jsonData, "description");
+		description = rawDescription;
+		url = JsonString(jsonData, "url");
+		string imageName = JsonString(jsonData, "image");
+		imageUrl = imageName;
+		if (!kUtils.StringEmpty(imageName) && !kUtils.HasProtocol(imageName)) {
+			if (kJson.JsonContainsKey(kData.dbinit, "settings/relatedImgAddress")) imageUrl = kJson.JsonToString(kData.dbinit["settings"]["relatedImgAddress"]) + imageName;
+			else if (kJson.JsonContainsKey(kData.service, "settings/relatedImgAddress")) imageUrl = kJson.JsonToString(kData.service["settings"]["relatedImgAddress"]) + imageName;
+		}
+		label.SetRawText(title);
+		label.SetText(title);
+		descriptionLabel.SetRawText(rawDescription);
+		descriptionLabel.SetText(rawDescription);
+		ConvertRightToLeft();
+	}
+
+	private static string JsonString(JsonData jsonData, string key) {
+		return kJson.JsonContainsKey(jsonData, key) ? kJson.JsonToString(jsonData[key]) : string.Empty;
+	}
+
 	public virtual int GetWeight() { return 3; }
 	
 	public virtual void ResetRect() { rect = kConstants.NULLRECT; }

@@ -74,7 +74,7 @@ public class TemplateEventSetVisibility : TemplateEvent
 		}
 	}
 	
-	public virtual void SetName()
+	public override void SetName()
 	{
 		//SET NAME		
 		int i;
@@ -216,7 +216,7 @@ public class TemplateEventSetVisibility : TemplateEvent
 	
 	public virtual void SetText3Ds(GameObject[] gameObjects) {}
 			
-	public virtual void StartEventSpecific(object[] @params)
+	public override void StartEventSpecific(object[] @params)
 	{
 		RegisterEventStart();
 			SetVisibility();

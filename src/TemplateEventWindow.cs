@@ -67,7 +67,7 @@ public class TemplateEventWindow : TemplateEvent
 		color = Color.yellow;
 	}
 	
-	public virtual void SetName()
+	public override void SetName()
 	{
 		//SET NAME	
 		gameObject.name = "[Window] ";
@@ -133,7 +133,7 @@ public class TemplateEventWindow : TemplateEvent
 		else window.Hide();
 	}
 			
-	public virtual void StartEventSpecific(object[] param)
+	public override void StartEventSpecific(object[] param)
 	{
 		RegisterEventStart();
 			if (window)

@@ -35,7 +35,7 @@ public class kCameraAnimated : kCameraControl {
 		base.ResetCamera();
 	}
 	
-	public virtual void LateUpdate()
+	public override void LateUpdate()
 	{
 		StoreOldAxes();
 		
@@ -67,29 +67,29 @@ public class kCameraAnimated : kCameraControl {
 		currentRotation = transform.rotation;
 	}
 	
-	public virtual Vector3 GetUpdatedPosition()
+	public override Vector3 GetUpdatedPosition()
 	{
 		return transform.position;	
 	}
 	
-	public virtual Quaternion GetUpdatedRotation()
+	public override Quaternion GetUpdatedRotation()
 	{
 		// Throws if target is null, and returns a zero-direction rotation when the target sits on
 		// the camera.
 		return Quaternion.LookRotation(target.position - transform.position);
 	}
 	
-	public virtual Vector3 GetUpdatedOriginalPosition()
+	public override Vector3 GetUpdatedOriginalPosition()
 	{
 		return GetUpdatedPosition();
 	}
 
-	public virtual Quaternion GetUpdatedOriginalRotation()
+	public override Quaternion GetUpdatedOriginalRotation()
 	{
 		return GetUpdatedRotation();
 	}
 	
-	public virtual void LookAtTarget() 
+	public override void LookAtTarget() 
 	{
 		if(target && looksAtTargetInPlayMode) transform.LookAt(target, directionUp);   
 	}
@@ -99,7 +99,7 @@ public class kCameraAnimated : kCameraControl {
 		base.OnSetAnaglyph(@params); 
 	}
 	
-	public virtual void OnBeforeCameraChange(object[] @params) 
+	public override void OnBeforeCameraChange(object[] @params) 
 	{
 		kCameraControl oldCamera = @params[0] as kCameraControl;
 		kCameraControl newCamera = @params[1] as kCameraControl;

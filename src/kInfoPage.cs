@@ -252,7 +252,7 @@ kPage
 		if( currentPositionX > 0 ) currentPositionX = defaultWidth;
 	}
 	
-	public virtual UnityEngine.GUIStyle
+	public override UnityEngine.GUIStyle
 	GetPageStyle
 	( )
 	{

@@ -10,6 +10,8 @@ namespace UnityEngine {
 		public Transform transform { get { return gameObjectValue.transform; } }
 		public override string name { get { return gameObjectValue.name; } set { gameObjectValue.name = value; } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
 		public string tag { get { return gameObjectValue.tag; } set { gameObjectValue.tag = value; } }
 
 		public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }

@@ -73,5 +73,10 @@ namespace UnityEngine {
 
 	public sealed class TextMesh : Component {
 		public string text = string.Empty;
+		public Font font { get; set; }
+		public int fontSize { get; set; }
+		public float characterSize { get; set; } = 1f;
+		public TextAnchor anchor { get; set; } = TextAnchor.UpperLeft;
+		public TextAlignment alignment { get; set; } = TextAlignment.Left;
 	}
 }

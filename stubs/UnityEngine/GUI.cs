@@ -325,6 +325,7 @@ namespace UnityEngine {
 	}
 
 	public class GUIUtility {
+		public static string systemCopyBuffer { get; set; }
 		public static int keyboardControl;
 
 		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint) {

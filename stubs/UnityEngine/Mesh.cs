@@ -5,6 +5,7 @@ namespace UnityEngine {
 	public class Mesh : Object {
 		Vector3[] verts = new Vector3[0];
 		int[] tris = new int[0];
+		public Vector2[] uv { get; set; } = new Vector2[0];
 		public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = value != null ? (Vector3[])value.Clone() : new Vector3[0]; } }
 		// As in the engine, triangles that name a vertex that doesn't exist are refused.
 		public int[] triangles {

@@ -41,7 +41,7 @@ namespace UnityEngine {
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) {
 			hitInfo = default(RaycastHit);
 			float distance; Vector3 normal;
-			if (!IntersectRay(ray, out distance, out normal) || distance > maxDistance) return false;
+			if (!Usable || !IntersectRay(ray, out distance, out normal) || distance > maxDistance) return false;
 			hitInfo = new RaycastHit(this, ray.GetPoint(distance), normal, distance);
 			return true;
 		}

@@ -40,6 +40,13 @@ namespace UnityEngine {
 		public Color startColor { get; set; } = Color.white;
 		public Color endColor { get; set; } = Color.white;
 		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+		public bool useWorldSpace { get; set; } = true;
+		public float startWidth { get; set; } = 1f;
+		public float endWidth { get; set; } = 1f;
+		Vector3[] positions = new Vector3[2];
+		public void SetVertexCount(int count) { System.Array.Resize(ref positions, count); }
+		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
+		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
 	}
 
 	// Legacy particle system (Unity 4): particles as data, nothing is simulated or drawn.

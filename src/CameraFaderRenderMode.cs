@@ -1,0 +1,5 @@
+public enum CameraFaderRenderMode {
+	Undefined,
+	Active,
+	Passive
+}

@@ -1,0 +1,5 @@
+public enum ClickedButton {
+	Left,
+	Right,
+	Middle
+}

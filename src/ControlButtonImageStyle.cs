@@ -1,0 +1,5 @@
+public enum ControlButtonImageStyle {
+	None,
+	Normal,
+	Separated
+}

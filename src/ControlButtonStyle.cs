@@ -1,0 +1,13 @@
+public enum ControlButtonStyle {
+	None,
+	NarrAnim,
+	Narration,
+	Animation,
+	QuizGame,
+	OtherGame,
+	Timeline,
+	Walking,
+	Globe,
+	Related,
+	Custom
+}

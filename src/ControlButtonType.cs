@@ -1,0 +1,8 @@
+public enum ControlButtonType {
+	None,
+	Button,
+	ButtonFixed,
+	ButtonStretched,
+	Separator,
+	Image
+}

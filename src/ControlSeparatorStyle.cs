@@ -1,0 +1,5 @@
+public enum ControlSeparatorStyle {
+	None,
+	Space,
+	Line
+}

@@ -1,0 +1,5 @@
+public enum DataLoadingState {
+	Dbinit,
+	DbinitLang,
+	Error
+}

@@ -1,0 +1,4 @@
+public enum DataType {
+	Json,
+	XML
+}

@@ -1,0 +1,4 @@
+public enum DrawToolDrawingEventType {
+	strokeCreated,
+	allDeleted
+}

@@ -1,0 +1,5 @@
+public enum DrawToolSubPanelType {
+	None,
+	Color,
+	LineWidth
+}

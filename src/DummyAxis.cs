@@ -1,0 +1,5 @@
+public enum DummyAxis {
+	x,
+	y,
+	z
+}

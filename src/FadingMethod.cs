@@ -1,0 +1,6 @@
+public enum FadingMethod {
+	None,
+	SolidColor,
+	Texture,
+	CameraView
+}

@@ -1,0 +1,5 @@
+public enum FadingState {
+	None,
+	FadingIn,
+	FadingOut
+}

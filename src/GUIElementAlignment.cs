@@ -1,0 +1,8 @@
+public enum GUIElementAlignment {
+	Upper,
+	Middle,
+	Lower,
+	Left,
+	Center,
+	Right
+}

@@ -1,0 +1,5 @@
+public enum GUIFadingState {
+	None,
+	FadingIn,
+	FadingOut
+}

@@ -1,0 +1,6 @@
+public enum GUIHierarchyContentAnimationState {
+	FadedIn,
+	FadingOut,
+	FadedOut,
+	FadingIn
+}

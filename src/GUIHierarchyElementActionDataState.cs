@@ -1,0 +1,5 @@
+public enum GUIHierarchyElementActionDataState {
+	None,
+	Started,
+	Ended
+}

@@ -1,0 +1,4 @@
+public enum GUIHierarchyElementDebugLineType {
+	From,
+	To
+}

@@ -1,0 +1,6 @@
+public enum GUIHierarchyHintAnimationState {
+	Closed,
+	Opening,
+	Opened,
+	Closing
+}

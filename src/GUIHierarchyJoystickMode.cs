@@ -1,0 +1,5 @@
+public enum GUIHierarchyJoystickMode {
+	Mixed,
+	Move,
+	Look
+}

@@ -1,0 +1,5 @@
+public enum GUIHierarchyLayoutChangeType {
+	None,
+	RTL,
+	Size
+}

@@ -1,0 +1,5 @@
+public enum GUIHierarchyLayoutDefaultIconPosition {
+	None,
+	ToolBar,
+	ControlBar
+}

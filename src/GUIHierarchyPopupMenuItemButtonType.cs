@@ -1,0 +1,7 @@
+public enum GUIHierarchyPopupMenuItemButtonType {
+	Icon,
+	IconLeft,
+	IconRight,
+	Label,
+	SubmenuIcon
+}

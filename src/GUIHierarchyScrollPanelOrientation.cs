@@ -1,0 +1,4 @@
+public enum GUIHierarchyScrollPanelOrientation {
+	Vertical,
+	Horizontal
+}

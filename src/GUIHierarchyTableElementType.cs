@@ -1,0 +1,6 @@
+public enum GUIHierarchyTableElementType {
+	None,
+	Table,
+	Row,
+	Cell
+}

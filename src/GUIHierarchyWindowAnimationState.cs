@@ -1,0 +1,6 @@
+public enum GUIHierarchyWindowAnimationState {
+	Closed,
+	Opening,
+	Opened,
+	Closing
+}

@@ -1,0 +1,5 @@
+public enum GUIHierarchyWindowContentChangeState {
+	None,
+	FadingOut,
+	FadingIn
+}

@@ -1,0 +1,6 @@
+public enum GUITextDataState {
+	None,
+	Updated,
+	RTLProcessing,
+	RTLDone
+}

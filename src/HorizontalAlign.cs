@@ -1,0 +1,6 @@
+public enum HorizontalAlign {
+	None,
+	Left,
+	Center,
+	Right,
+}

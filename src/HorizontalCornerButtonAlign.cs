@@ -1,0 +1,5 @@
+public enum HorizontalCornerButtonAlign {
+	Left,
+	Center,
+	Right,
+}

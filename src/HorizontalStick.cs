@@ -1,0 +1,5 @@
+public enum HorizontalStick {
+	None,
+	Left,
+	Right,
+}

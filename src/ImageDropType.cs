@@ -1,0 +1,7 @@
+public enum ImageDropType {
+	Screenshot,
+	Hint,
+	Info,
+	Text,
+	Quiz,
+}

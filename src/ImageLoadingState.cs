@@ -1,0 +1,6 @@
+public enum ImageLoadingState {
+	None,
+	Started,
+	Done,
+	Error,
+}

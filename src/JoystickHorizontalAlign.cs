@@ -1,0 +1,5 @@
+public enum JoystickHorizontalAlign {
+	Left,
+	Center,
+	Right,
+}

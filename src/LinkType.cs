@@ -1,0 +1,4 @@
+public enum LinkType {
+	Scene3D,
+	WebPage,
+}

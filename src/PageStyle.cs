@@ -1,0 +1,4 @@
+public enum PageStyle {
+	Dark,
+	Light,
+}

@@ -1,0 +1,9 @@
+public enum PageType {
+	Unknown,
+	Settings,
+	Related,
+	Info,
+	Help,
+	Menu3DSearch,
+	Export,
+}

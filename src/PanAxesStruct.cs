@@ -1,0 +1,3 @@
+[System.Serializable]
+public class PanAxesStruct {
+}

@@ -1,0 +1,5 @@
+public enum PlatformDependentBehaviourEffect {
+	enable,
+	disable,
+	destroy,
+}

@@ -1,0 +1,5 @@
+public enum PlayerState {
+	Downloading,
+	Paused,
+	Playing,
+}

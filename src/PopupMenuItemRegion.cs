@@ -1,0 +1,6 @@
+public enum PopupMenuItemRegion {
+	None,
+	Icon,
+	Label,
+	SubmenuIcon,
+}

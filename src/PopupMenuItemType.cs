@@ -1,0 +1,5 @@
+public enum PopupMenuItemType {
+	None,
+	Common,
+	Slider,
+}

@@ -1,0 +1,8 @@
+public enum QuizButtonState {
+	None,
+	Waiting,
+	Evaluate,
+	Correct,
+	Wrong,
+	Next,
+}

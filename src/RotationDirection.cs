@@ -1,0 +1,7 @@
+/// <summary>
+/// The way kCameraOrbit turns by itself, seen from above.
+/// </summary>
+public enum RotationDirection {
+	AntiClockwise,
+	Clockwise,
+}

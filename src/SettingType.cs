@@ -1,0 +1,5 @@
+public enum SettingType {
+	None,
+	Toggle,
+	Slider,
+}

@@ -1,0 +1,7 @@
+public enum SubmenuItemRegion {
+	None,
+	Icon,
+	IconLeft,
+	IconRight,
+	Label,
+}

@@ -1,0 +1,6 @@
+public enum SubmenuItemType {
+	None,
+	Common,
+	DoubleIcon,
+	DoubleSizedIcon,
+}

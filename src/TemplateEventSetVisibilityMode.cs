@@ -1,0 +1,6 @@
+public enum TemplateEventSetVisibilityMode {
+	Visible,
+	Hidden,
+	Set,
+	Reset,
+}

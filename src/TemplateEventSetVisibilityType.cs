@@ -1,0 +1,6 @@
+public enum TemplateEventSetVisibilityType {
+	GameObject,
+	Renderer,
+	Text2D,
+	Text3D,
+}

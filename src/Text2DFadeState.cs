@@ -1,0 +1,5 @@
+public enum Text2DFadeState {
+	None,
+	FadingIn,
+	FadingOut,
+}

@@ -1,0 +1,5 @@
+public enum TextGameButtonState {
+	None,
+	Selected,
+	Wrong,
+}

@@ -1,0 +1,4 @@
+public enum TextGameWindowMode {
+	Full,
+	Compact,
+}

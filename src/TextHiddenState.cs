@@ -1,0 +1,4 @@
+public enum TextHiddenState {
+	Visible,
+	Hidden,
+}

@@ -1,0 +1,4 @@
+public enum TextLanguageMode {
+	Primary,
+	Secondary,
+}

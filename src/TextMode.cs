@@ -1,0 +1,6 @@
+public enum TextMode {
+	Common,
+	ExtraVisible,
+	ExtraHidden,
+	Game,
+}

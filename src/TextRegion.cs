@@ -1,0 +1,7 @@
+public enum TextRegion {
+	None,
+	Text,
+	Flag,
+	Hint,
+	Link,
+}

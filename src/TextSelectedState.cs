@@ -1,0 +1,5 @@
+public enum TextSelectedState {
+	None,
+	Normal,
+	Wrong,
+}

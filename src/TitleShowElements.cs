@@ -1,0 +1,5 @@
+public enum TitleShowElements {
+	TitleOnly,
+	ButtonOnly,
+	TitleAndButton,
+}

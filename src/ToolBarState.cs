@@ -1,0 +1,8 @@
+public enum ToolBarState {
+	None,
+	Opening,
+	Opened,
+	Closing,
+	Closed,
+	Changing,
+}

@@ -1,0 +1,7 @@
+public enum TransitionType {
+	Switch,
+	Match,
+	FadingMatch,
+	TransformedFadingMatch,
+	LayerMaskChange,
+}

@@ -1,0 +1,6 @@
+public enum VerticalAlign {
+	None,
+	Top,
+	Center,
+	Bottom,
+}

@@ -1,0 +1,5 @@
+public enum VerticalCornerButtonAlign {
+	Top,
+	Center,
+	Bottom,
+}

@@ -1,0 +1,5 @@
+public enum VerticalStick {
+	None,
+	Top,
+	Bottom,
+}

@@ -1,0 +1,5 @@
+public enum WindowHorizontalAlign {
+	Left,
+	Center,
+	Right,
+}

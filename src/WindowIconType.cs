@@ -1,0 +1,8 @@
+public enum WindowIconType {
+	None,
+	Quiz,
+	OtherGame,
+	TextGame,
+	Eye,
+	Custom,
+}

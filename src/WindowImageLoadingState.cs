@@ -1,0 +1,5 @@
+public enum WindowImageLoadingState {
+	None,
+	Done,
+	Error,
+}

@@ -1,0 +1,6 @@
+public enum WindowLayoutDataType {
+	Content,
+	Image,
+	Label,
+	Row,
+}

@@ -1,0 +1,5 @@
+public enum WindowQuizBaseEvaluationState {
+	None,
+	Quiz,
+	Evaluate,
+}

@@ -1,0 +1,6 @@
+public enum WindowType {
+	Panel,
+	Header,
+	HeaderAndFooter,
+	Quiz,
+}

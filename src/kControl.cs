@@ -1,0 +1,267 @@
+using UnityEngine;
+using System.Collections;
+using LitJson;
+
+/// <summary>
+/// The settings that the pages, bars and tools set: each keeps its state in kGlobals and tells the
+/// managers it concerns. SetLanguage loads the language's data (dbinit, service JSON, data.xml and
+/// flags from languages/&lt;id&gt;/ of the data folder) and raises OnLanguageChanged(previous, new)
+/// when it is there; the other languages of the dbinit list load after the first one.
+/// </summary>
+public class kControl : kAsset {
+	public const string LANGUAGE_FOLDER = "languages/";
+	public const string FILENAME_LANGUAGE_DBINIT = "dbinit.json";
+	public const string FILENAME_LANGUAGE_SERVICE = "service.json";
+	public const string FILENAME_LANGUAGE_DATA_XML = "data/data.xml";
+	public const string FILENAME_FLAG_LARGE = "flag_large.png";
+	public const string FILENAME_FLAG_SMALL = "flag_small.png";
+	public const string FILENAME_FLAG_ICON = "flag_icon.png";
+
+	public ControlAutomatedStruct automated = new ControlAutomatedStruct();
+
+	private PendingLanguageDataLoad[] pendingLanguages = new PendingLanguageDataLoad[0];
+	private bool otherLanguagesRequested = false;
+	private bool loadingLanguages = false;
+	private string requestedLanguageId = string.Empty;
+	private int listedLanguages = 0;
+
+	/// <summary>
+	/// The settings page and the popup menu list each loaded language once they are initialized.
+	/// </summary>
+	public virtual void Update() {
+		if (listedLanguages >= kData.languages.Length) return;
+		if ((k.settingsPage && !k.settingsPage.IsInitialized()) || (k.popupMenu && !k.popupMenu.IsInitialized())) return;
+		for (; listedLanguages < kData.languages.Length; listedLanguages++) {
+			if (k.settingsPage) k.settingsPage.AddSettingsPageLanguageItem(kData.languages[listedLanguages].id);
+			if (k.popupMenu) k.popupMenu.AddPopupMenuLanguageItem(kData.languages[listedLanguages].id);
+		}
+	}
+
+	// ---- language ----
+
+	/// <summary>
+	/// A loaded language is switched to at once; another is loaded first (ahead of the languages
+	/// still waiting).
+	/// </summary>
+	public virtual void SetLanguage(string languageId) {
+		if (kUtils.StringEmpty(languageId)) return;
+		requestedLanguageId = languageId.Trim().ToLower();
+		LanguageStruct language = GetLoadedLanguage(requestedLanguageId);
+		if (language != null) {
+			ApplyLanguage(language);
+			return;
+		}
+		QueueLanguage(requestedLanguageId, true);
+		if (!otherLanguagesRequested && kJson.JsonContainsKey(kData.dbinit, "settings/languages")) {
+			otherLanguagesRequested = true;
+			JsonData list = kData.dbinit["settings"]["languages"];
+			for (int i = 0; i < list.Count; i++) QueueLanguage(kJson.JsonToString(list[i]), false);
+		}
+		if (!loadingLanguages) StartCoroutine(LoadLanguages());
+	}
+
+	protected virtual LanguageStruct GetLoadedLanguage(string languageId) {
+		for (int i = 0; i < kData.languages.Length; i++) {
+			if (kUtils.StringsEqual(kData.languages[i].id, languageId)) return kData.languages[i];
+		}
+		return null;
+	}
+
+	protected virtual void QueueLanguage(string languageId, bool first) {
+		PendingLanguageDataLoad pending = new PendingLanguageDataLoad(languageId);
+		if (GetLoadedLanguage(pending.langId) != null) return;
+		for (int i = 0; i < pendingLanguages.Length; i++) {
+			if (pendingLanguages[i].langId == pending.langId) {
+				if (!first) return;
+				pending = pendingLanguages[i];
+				pendingLanguages = Remove(pendingLanguages, i);
+				break;
+			}
+		}
+		PendingLanguageDataLoad[] one = new PendingLanguageDataLoad[] { pending };
+		pendingLanguages = (PendingLanguageDataLoad[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(PendingLanguageDataLoad), first ? one : pendingLanguages, first ? pendingLanguages : one);
+	}
+
+	private static PendingLanguageDataLoad[] Remove(PendingLanguageDataLoad[] list, int index) {
+		PendingLanguageDataLoad[] result = new PendingLanguageDataLoad[list.Length - 1];
+		System.Array.Copy(list, 0, result, 0, index);
+		System.Array.Copy(list, index + 1, result, index, list.Length - index - 1);
+		return result;
+	}
+
+	/// <summary>
+	/// One language at a time, in queue order; each loaded language is listed in kData.languages,
+	/// and the requested one becomes the current language.
+	/// </summary>
+	protected virtual IEnumerator LoadLanguages() {
+		loadingLanguages = true;
+		while (pendingLanguages.Length > 0) {
+			PendingLanguageDataLoad pending = pendingLanguages[0];
+			LanguageStruct language = new LanguageStruct();
+			yield return StartCoroutine(LoadLanguage(pending, language));
+			pendingLanguages = Remove(pendingLanguages, 0);
+			if (GetLoadedLanguage(language.id) == null) {
+				kData.languages = (LanguageStruct[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LanguageStruct), kData.languages, new LanguageStruct[] { language });
+			}
+			if (language.id == requestedLanguageId) ApplyLanguage(language);
+		}
+		loadingLanguages = false;
+	}
+
+	protected virtual IEnumerator LoadLanguage(PendingLanguageDataLoad pending, LanguageStruct language) {
+		string folder = LANGUAGE_FOLDER + pending.langId + "/";
+		language.id = pending.langId;
+		language.caption = pending.langId;
+		language.order = kData.languages.Length;
+		if (kJson.JsonContainsKey(kData.dbinit, "settings/allowedLanguages")) language.visible = ListContains(kData.dbinit["settings"]["allowedLanguages"], pending.langId);
+
+		yield return StartCoroutine(Load(pending.dbinitData, folder + FILENAME_LANGUAGE_DBINIT, true));
+		language.dbinit = ToJson(pending.dbinitData, kLogMessages.ERR_DATA_FORMATERROR_DBINIT);
+		yield return StartCoroutine(Load(pending.serviceData, folder + FILENAME_LANGUAGE_SERVICE, true));
+		language.service = ToJson(pending.serviceData, kLogMessages.ERR_DATA_MISSINGKEY_SERVICE);
+		yield return StartCoroutine(Load(pending.xmlData, folder + FILENAME_LANGUAGE_DATA_XML, false));
+		if (pending.xmlData.loaded) {
+			try { language.dataXML = kXML.Parse(pending.xmlData.GetDownload().text); }
+			catch (System.Exception e) { k.events.DoDataLoadError(folder + FILENAME_LANGUAGE_DATA_XML, e.Message); }
+		}
+		if (language.dataXML == null) language.dataXML = new XMLNode();
+		if (kJson.JsonContainsKey(language.service, "caption")) language.caption = kJson.JsonToString(language.service["caption"]);
+
+		yield return StartCoroutine(Load(pending.flagLargeData, folder + FILENAME_FLAG_LARGE, false));
+		if (pending.flagLargeData.loaded) language.flags.large = pending.flagLargeData.GetDownload().texture;
+		yield return StartCoroutine(Load(pending.flagSmallData, folder + FILENAME_FLAG_SMALL, false));
+		if (pending.flagSmallData.loaded) language.flags.small = pending.flagSmallData.GetDownload().texture;
+		yield return StartCoroutine(Load(pending.flagIconData, folder + FILENAME_FLAG_ICON, false));
+		if (pending.flagIconData.loaded) language.flags.icon = pending.flagIconData.GetDownload().texture;
+	}
+
+	/// <summary>
+	/// A failed required file is reported with DoDataLoadError; a missing optional one (data.xml,
+	/// flags) is left out.
+	/// </summary>
+	protected virtual IEnumerator Load(PendingLanguageData data, string path, bool required) {
+		string url = k.dataSource.GetFileUrl(k.dataSource.GetProjectRelativePath(path));
+		data.SetDownload(k.downloadManager.CreateDownload(url));
+		yield return StartCoroutine(data.GetDownload().WaitForDownload());
+		data.progress = 1f;
+		data.loaded = string.IsNullOrEmpty(data.GetDownload().error);
+		if (!data.loaded && required) {
+			k.events.DoDataLoadError(url, data.GetDownload().error);
+			k.dataSource.SetLoadingState(DataLoadingState.Error);
+		}
+	}
+
+	private JsonData ToJson(PendingLanguageData data, string formatError) {
+		if (!data.loaded) return null;
+		try {
+			return JsonMapper.ToObject(kJson.CleanJsonDataString(data.GetDownload().text));
+		} catch (System.Exception) {
+			Debug.LogError(formatError, this);
+			return null;
+		}
+	}
+
+	private static bool ListContains(JsonData list, string id) {
+		if (list == null || !list.IsArray) return false;
+		for (int i = 0; i < list.Count; i++) {
+			if (kUtils.StringsEqual(kJson.JsonToString(list[i]), id)) return true;
+		}
+		return false;
+	}
+
+	protected virtual void ApplyLanguage(LanguageStruct language) {
+		string previous = kData.language != null ? kData.language.id : string.Empty;
+		kData.language = language;
+		kData.service = language.service;
+		kGlobals.languageId = language.id;
+		if (previous != language.id) k.events.DoCustomEvent("OnLanguageChanged", previous, language.id);
+	}
+
+	// ---- the other settings ----
+
+	public virtual void SetTextMode(TextMode textMode, SenderType sender) {
+		kGlobals.textMode = textMode;
+		UpdatePopupMenuTextMode(textMode);
+	}
+
+	/// <summary>
+	/// Marks the popup menu's text-mode submenu item of this mode (its id is the mode's name).
+	/// </summary>
+	public virtual void UpdatePopupMenuTextMode(TextMode textMode) {
+		if (!k.popupMenu || !k.textManager) return;
+		PopupMenuItemStruct item = k.popupMenu.GetItem(kConstants.PMI_ID_TEXTMODE);
+		if (item == null) return;
+		string modeId = k.textManager.TextModeEnumToString(textMode);
+		for (int i = 0; i < item.submenu.Length; i++) {
+			if (item.submenu[i] != null) item.submenu[i].SetState(kUtils.StringsEqual(item.submenu[i].id, modeId));
+		}
+	}
+
+	public virtual void SetFontSize(float fontSize, SenderType sender) {
+		kGlobals.fontSize = fontSize;
+	}
+
+	/// <summary>
+	/// Opens or closes a page through the page manager; the page id follows.
+	/// </summary>
+	public virtual void SetPage(string pageId, bool open) {
+		if (k.pageManager) {
+			kPage page = k.pageManager.GetPage(pageId);
+			if (open && page) k.pageManager.ShowPage(page);
+			else if (!open && page) k.pageManager.HidePage(page);
+		}
+		SetPage(pageId, open, SenderType.Value);
+	}
+
+	/// <summary>
+	/// Records a page change that the page manager made.
+	/// </summary>
+	public virtual void SetPage(string pageId, bool open, SenderType sender) {
+		if (open) kGlobals.pageId = pageId;
+		else if (kGlobals.pageId == pageId) kGlobals.pageId = string.Empty;
+	}
+
+	public virtual void SetFullScreen(bool fullScreen) {
+		if (kGlobals.fullScreen == fullScreen) return;
+		kGlobals.fullScreen = fullScreen;
+		k.events.DoFullScreen(fullScreen);
+	}
+
+	public virtual void SetDrawing(bool drawing) {
+		kGlobals.drawing = drawing;
+	}
+
+	/// <summary>
+	/// Screenshot mode: OnScreenshotModeEnabled(ImageDropType.Screenshot) or
+	/// OnScreenshotModeDisabled goes out.
+	/// </summary>
+	public virtual void SetScreenshot(bool screenshot) {
+		if (kGlobals.screenshot == screenshot) return;
+		kGlobals.screenshot = screenshot;
+		if (screenshot) k.events.DoCustomEvent("OnScreenshotModeEnabled", ImageDropType.Screenshot);
+		else k.events.DoCustomEvent("OnScreenshotModeDisabled");
+	}
+
+	public virtual void SetTexts(bool texts) {
+		kGlobals.texts = texts;
+	}
+
+	public virtual void SetVolume(float volume) {
+		kGlobals.volume = volume;
+	}
+
+	public virtual void SetRotating(bool rotating) {
+		kGlobals.rotating = rotating;
+	}
+
+	public virtual void SetPopupMenuVisible(bool visible, SenderType sender) {
+		kGlobals.popupMenuVisible = visible;
+	}
+
+	/// <summary>
+	/// A quiz window is in the scene.
+	/// </summary>
+	public virtual bool IsQuizAvailable() {
+		return FindObjectOfType(typeof(WindowQuiz)) != null;
+	}
+}
