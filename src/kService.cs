@@ -71,7 +71,12 @@ public class kService : k {
 		// The texts take their fonts and textures from the skin.
 		yield return StartCoroutine(InitializeAndWait(k.skinManager));
 		yield return StartCoroutine(InitializeAndWait(k.textManager));
-		if (k.toolBar) k.toolBar.Initialize();
+		if (k.controlButtons) k.controlButtons.Initialize();
+		if (k.controlIcons) k.controlIcons.Initialize();
+		if (k.toolBar) {
+			k.toolBar.Initialize();
+			StartCoroutine(k.toolBar.Show());
+		}
 		if (k.pageManager) k.pageManager.Initialize();
 		if (k.popupMenu) k.popupMenu.Initialize();
 		kGlobals.sceneStarted = true;

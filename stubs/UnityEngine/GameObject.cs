@@ -112,6 +112,7 @@ namespace UnityEngine {
 				return nt;
 			}
 			var c = (Component)CreateBlank(componentType);
+			if (c is MonoBehaviour) InitSerializedFields(c, 0);
 			c.gameObject = this;
 			components.Add(c);
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
@@ -139,14 +140,21 @@ namespace UnityEngine {
 		public Component[] GetComponents(Type type) {
 			var r = new List<Component>();
 			foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) r.Add(c);
-			return r.ToArray();
+			return Typed(type, r);
+		}
+		// As in the engine, the array is of the asked type, so callers may cast it to that array type.
+		internal static Component[] Typed(Type type, List<Component> r) {
+			if (!typeof(Component).IsAssignableFrom(type)) return r.ToArray();
+			var a = (Component[])Array.CreateInstance(type, r.Count);
+			r.CopyTo(a);
+			return a;
 		}
 		public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
 		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive) {
 			var r = new List<Component>();
 			CollectInChildren(type, includeInactive, r);
-			return r.ToArray();
+			return Typed(type, r);
 		}
 		void CollectInChildren(Type type, bool includeInactive, List<Component> r) {
 			if (!includeInactive && !activeInHierarchy) return;
@@ -174,6 +182,10 @@ namespace UnityEngine {
 				bool rooted = name.StartsWith("/");
 				var path = name.TrimStart('/');
 				int slash = path.IndexOf('/');
+				if (slash < 0) {
+					foreach (var go in live.ToArray()) if (!go.destroyed && go.name == path && go.activeInHierarchy && go.transform.parent == null) return go;
+					return null;
+				}
 				var first = path.Substring(0, slash);
 				foreach (var go in live.ToArray()) {
 					if (go.destroyed || !go.activeInHierarchy || go.name != first) continue;

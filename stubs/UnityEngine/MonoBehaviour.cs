@@ -12,6 +12,10 @@ namespace UnityEngine {
 		internal void OnBecameActive() {
 			if (destroyed || !gameObjectValue.registered || !gameObjectValue.activeInHierarchy) return;
 			if (!PlayerLoop.GetsMessages(this)) return;
+			if (PlayerLoop.sceneLoading != null) {
+				if (!PlayerLoop.sceneLoading.Contains(this)) PlayerLoop.sceneLoading.Add(this);
+				return;
+			}
 			if (!awoken) {
 				awoken = true;
 				PlayerLoop.behaviours.Add(this);

@@ -67,7 +67,11 @@ namespace UnityEngine {
 				foreach (var c in go.components) if (!c.destroyed && type.IsInstanceOfType(c)) result.Add(c);
 			}
 			foreach (var o in looseObjects) if (!o.destroyed && type.IsInstanceOfType(o)) result.Add(o);
-			return result.ToArray();
+			if (!typeof(Object).IsAssignableFrom(type)) return result.ToArray();
+			// As in the engine, the array is of the asked type, so callers may cast it to that array type.
+			var typed = (Object[])Array.CreateInstance(type, result.Count);
+			result.CopyTo(typed);
+			return typed;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object {
 			var all = FindObjectsOfType(typeof(T));
@@ -123,6 +127,27 @@ namespace UnityEngine {
 				nchild.transform.SetParentRaw(go.transform);
 			}
 			return go;
+		}
+
+		// As the engine's serializer does for a new script, serialized fields left null get an empty value
+		// (strings, arrays, lists, serializable classes), so that scripts may use them at once.
+		internal static void InitSerializedFields(object o, int depth) {
+			if (depth > 7) return;
+			for (var t = o.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (!IsSerialized(f) || f.GetValue(o) != null) continue;
+					var ft = f.FieldType;
+					object v = null;
+					if (ft == typeof(string)) v = string.Empty;
+					else if (ft.IsArray && ft.GetArrayRank() == 1) v = Array.CreateInstance(ft.GetElementType(), 0);
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
+					else if (ft.IsClass && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && ft.Assembly != typeof(object).Assembly
+						&& (ft.IsDefined(typeof(SerializableAttribute), false) || ft == typeof(RectOffset) || ft == typeof(GUIStyle) || ft == typeof(AnimationCurve))) {
+						v = CreateBlank(ft);
+						InitSerializedFields(v, depth + 1);
+					}
+					if (v != null) f.SetValue(o, v);
+				}
 		}
 
 		internal static object CreateBlank(Type type) {

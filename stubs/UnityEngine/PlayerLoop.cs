@@ -24,6 +24,21 @@ namespace UnityEngine {
 			return yes;
 		}
 
+		internal static List<MonoBehaviour> sceneLoading;
+
+		// A scene load: the objects that build makes all exist (and are found) before any of them wakes;
+		// then Awake and OnEnable run in the order their components were added.
+		public static void LoadScene(Action build) {
+			sceneLoading = new List<MonoBehaviour>();
+			try {
+				build();
+			} finally {
+				var pending = sceneLoading;
+				sceneLoading = null;
+				foreach (var mb in pending) mb.OnBecameActive();
+			}
+		}
+
 		public static void RunFrame() {
 			Input.BeginFrame();
 			Time.Advance(frameStep);

@@ -1,0 +1,162 @@
+// The start scene. Scene files are not written: this class creates the scene's root objects with their
+// components and inspector values, as the engine would load them; the start program and the tests
+// build it the same way.
+using System;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class StartScene {
+	public static string dataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
+
+	public static void Build(bool onGUI) {
+		Resources.folder = Path.Combine(AppContext.BaseDirectory, "Resources");
+		AddPrefabs();
+		PlayerLoop.LoadScene(() => {
+			var service = new GameObject("Service");
+			service.AddComponent<kService>().usingOnGUI = onGUI;
+			service.AddComponent<kEvents>();
+			service.AddComponent<kData>();
+			service.AddComponent<kDataSource>().dataFolder = dataFolder;
+			foreach (var type in new[] { typeof(kDownloadManager), typeof(DbInitData), typeof(ConfigData), typeof(kLinks), typeof(kSkinManager),
+				typeof(kControl), typeof(kTemporary), typeof(kWindowManager), typeof(kGUIManager), typeof(kPerformance), typeof(kAudioListener),
+				typeof(kExternal), typeof(LanguageData), typeof(kConverter), typeof(kJson), typeof(kScreen), typeof(kSystemInfo), typeof(kSiteLock),
+				typeof(kInput), typeof(kCameraManager), typeof(kAnaglyph), typeof(kImageDrop), typeof(kScreenshotTool), typeof(GUITextDataManager), typeof(kWindowDialogManager) })
+				service.AddComponent(type);
+
+			var texts = new GameObject("Texts");
+			texts.AddComponent<kTextManager>();
+
+			var gui = new GameObject("GUI");
+			foreach (var type in new[] { typeof(kPageManager), typeof(kSettingsPage), typeof(kHelpPage), typeof(kInfoPage), typeof(kInfos), typeof(kRelatedPage), typeof(kExportPage),
+				typeof(kPopupMenu), typeof(kSubmenu), typeof(kToolBar), typeof(kToolButtons), typeof(kControlButtons), typeof(kControlIcons), typeof(kControlBar),
+				typeof(kZoom), typeof(kZoomBar), typeof(kContrast), typeof(kVirtualJoystick), typeof(kMenuButton), typeof(kMenuButtonBar) })
+				gui.AddComponent(type);
+			// The pages start hidden: Show enables them.
+			foreach (kPage page in gui.GetComponents(typeof(kPage))) page.enabled = false;
+			new GameObject("Hint").AddComponent<kTextHint>();
+
+			new GameObject("Dialog").AddComponent<kWindowDialog>();
+
+			// The draw tool draws its strokes on layer 31, seen by its own camera looking down.
+			var drawTool = new GameObject("Draw Tool");
+			drawTool.AddComponent<Camera>().cullingMask = 1 << 31;
+			drawTool.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+			drawTool.AddComponent<kDrawTool>();
+
+			var camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			camera.AddComponent<kCameraOrbit>();
+			camera.transform.position = new Vector3(0f, 2f, -10f);
+
+			var images = ImageDatabase();
+			var fonts = FontDatabase();
+			var assets = new GameObject("Asset Database").AddComponent<GUIHierarchyManagerAssetDatabase>();
+
+			var canvasObject = new GameObject("Canvas", typeof(RectTransform));
+			var canvas = canvasObject.AddComponent<Canvas>();
+			canvasObject.AddComponent<CanvasScaler>();
+			canvasObject.AddComponent<GraphicRaycaster>();
+			var manager = canvasObject.AddComponent<GUIHierarchyManager>();
+			var layoutObject = new GameObject("Layout", typeof(RectTransform));
+			layoutObject.transform.SetParent(canvasObject.transform, false);
+			var layout = layoutObject.AddComponent<GUIHierarchyLayoutDefault>();
+			manager.canvas = canvas;
+			manager.usedLayout = layout;
+			manager.usingOnGUI = onGUI;
+			manager.imageDataManager = images;
+			manager.universalImageDataManager = images;
+			manager.guiFontDatabase = fonts;
+			manager.assetDatabase = assets;
+			manager.skinData = new[] { new GUIHierarchyManagerSkinDataStruct { name = kConstants.SKIN_DEFAULT_ID, imageDataManager = images, guiFontDatabase = fonts } };
+
+			new GameObject("EventSystem").AddComponent<EventSystem>();
+		});
+	}
+
+	// The skin's images: a blank placeholder sprite under each image id that the code asks for.
+	static GUIHierarchyImageDataManager ImageDatabase() {
+		var manager = new GameObject("Image Database").AddComponent<GUIHierarchyImageDataManager>();
+		manager.id = kConstants.SKIN_DEFAULT_ID;
+		manager.imageScale = 1f;
+		var blank = new Texture2D(4, 4);
+		var ids = File.ReadAllLines(Path.Combine(Resources.folder, "Skins", kConstants.SKIN_DEFAULT_ID, "images.txt"));
+		manager.imageData = new GUIHierarchyImageData[ids.Length];
+		for (int i = 0; i < ids.Length; i++) {
+			var item = new GameObject(ids[i]);
+			item.transform.SetParent(manager.transform, false);
+			var data = manager.imageData[i] = item.AddComponent<GUIHierarchyImageData>();
+			data.id = ids[i];
+			data.ltr.InitStruct();
+			data.rtl.InitStruct();
+			var sprite = Sprite.Create(blank, new Rect(0f, 0f, 4f, 4f), new Vector2(0.5f, 0.5f));
+			sprite.name = ids[i];
+			data.AddSprite(sprite, false, false, false);
+		}
+		return manager;
+	}
+
+	// The skin's text settings: one item under each font id that the code asks for, in the engine's default font.
+	static GUIFontDatabase FontDatabase() {
+		var database = new GameObject("Font Database").AddComponent<GUIFontDatabase>();
+		var ids = File.ReadAllLines(Path.Combine(Resources.folder, "Skins", kConstants.SKIN_DEFAULT_ID, "fonts.txt"));
+		var font = new Font();
+		database.items = new GUIFontDatabaseItem[ids.Length];
+		for (int i = 0; i < ids.Length; i++)
+			database.items[i] = new GUIFontDatabaseItem { id = ids[i], font = font, fontSize = 14, color = Color.white, alignment = TextAnchor.MiddleLeft, lineSpacing = 1f, supportRichText = true, guiStyle = new GUIStyle() };
+		return database;
+	}
+
+	// The Resources prefabs of the labels: the legacy 2D text and texture elements.
+	static void AddPrefabs() {
+		var holder = new GameObject("Prefabs");
+		holder.SetActive(false);
+		foreach (var path in new[] { kConstants.TEXT2D_PREFAB_TEXT, kConstants.TEXT2D_PREFAB_BACKGROUND, kConstants.TEXT2D_PREFAB_FLAG, kConstants.TEXT2D_PREFAB_HINT, kConstants.TEXT2D_PREFAB_LINK, kConstants.TEXT2D_PREFAB_SELECTION }) {
+			var prefab = new GameObject(Path.GetFileName(path));
+			prefab.transform.SetParent(holder.transform, false);
+			if (path == kConstants.TEXT2D_PREFAB_TEXT) prefab.AddComponent<GUIText>(); else prefab.AddComponent<GUITexture>();
+			Resources.Add(path, prefab);
+		}
+		UnityEngine.Object.DestroyImmediate(holder);
+	}
+
+	public static void RunFrames(int count) {
+		for (int i = 0; i < count && !PlayerLoop.quitRequested; i++) PlayerLoop.RunFrame();
+	}
+
+	// What is visible: the texts of the interface under the element that shows them (uGUI), or what
+	// OnGUI drew this frame.
+	public static string Screen() {
+		var text = new StringBuilder();
+		if (k.service != null && k.service.UsingOnGUI()) {
+			foreach (var record in GUI.records) if (!string.IsNullOrEmpty(record.text)) text.AppendLine(record.kind + ": " + record.text);
+			return text.ToString();
+		}
+		foreach (Text label in UnityEngine.Object.FindObjectsOfType(typeof(Text))) {
+			if (!label.isActiveAndEnabled || string.IsNullOrEmpty(label.text) || !Visible(label.transform)) continue;
+			var element = label.GetComponentInParent<GUIHierarchyElement>();
+			var owner = element != null ? Owner(element.transform) : label.transform;
+			text.AppendLine(owner.name + ": " + label.text);
+		}
+		return text.ToString();
+	}
+
+	static bool Visible(Transform t) {
+		for (; t != null; t = t.parent) {
+			var group = t.GetComponent<CanvasGroup>();
+			if (group != null && group.alpha <= 0f) return false;
+		}
+		return true;
+	}
+
+	// The outermost interface element below the layout: a window, page or bar.
+	static Transform Owner(Transform t) {
+		Transform owner = t;
+		for (; t != null && t.GetComponent<GUIHierarchyLayoutDefault>() == null; t = t.parent)
+			if (t.GetComponent<GUIHierarchyGraphicFrame>() != null || t.GetComponent<GUIHierarchyControlBar>() != null || t.GetComponent<GUIHierarchyToolBar>() != null) owner = t;
+		return owner;
+	}
+}

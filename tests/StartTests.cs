@@ -1,0 +1,22 @@
+using System.IO;
+using Xunit;
+
+public class StartTests {
+	[Fact]
+	public void TheScreenShowsTheTitleAndTheControlButtonsFromTheData() {
+		string output = PlayerRun.Run("frames 30\nscreen\nquit\n");
+		Assert.Contains("toolBar: The Water Cycle", output);
+		Assert.Contains("controlBar: Overview", output);
+		Assert.Contains("controlBar: Layers", output);
+		Assert.Contains("controlBar: Labels", output);
+	}
+
+	[Fact]
+	public void AMissingDbinitGivesTheLoadErrorAndTheProgramGoesOn() {
+		string empty = Directory.CreateTempSubdirectory().FullName;
+		string output = PlayerRun.Run("frames 10\nscreen\nquit\n", "--data " + empty);
+		Assert.Contains(kLogMessages.ERR_DATA_LOADERROR_DBINIT, output);
+		Assert.DoesNotContain("Unhandled exception", output);
+		Assert.DoesNotContain("toolBar:", output);
+	}
+}
