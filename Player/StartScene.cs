@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public static class StartScene {
+public static partial class StartScene {
 	public static string dataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
 
 	public static void Build(bool onGUI) {
@@ -74,6 +74,12 @@ public static class StartScene {
 			manager.skinData = new[] { new GUIHierarchyManagerSkinDataStruct { name = kConstants.SKIN_DEFAULT_ID, imageDataManager = images, guiFontDatabase = fonts } };
 
 			new GameObject("EventSystem").AddComponent<EventSystem>();
+
+			AddLabels();
+			AddBars();
+			AddWindows();
+			AddCameras();
+			AddEditTools();
 		});
 	}
 

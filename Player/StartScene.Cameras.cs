@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// The start scene's the cameras, their settings components and the players.
+public static partial class StartScene {
+	static void AddCameras() {
+	}
+}
