@@ -63,7 +63,8 @@ public static partial class StartScene {
 			var manager = canvasObject.AddComponent<GUIHierarchyManager>();
 			var layoutObject = new GameObject("Layout", typeof(RectTransform));
 			layoutObject.transform.SetParent(canvasObject.transform, false);
-			var layout = layoutObject.AddComponent<GUIHierarchyLayoutDefault>();
+			// On the OnGUI path no GUIHierarchy* objects are built: there is no layout to build them.
+			var layout = onGUI ? null : layoutObject.AddComponent<GUIHierarchyLayoutDefault>();
 			manager.canvas = canvas;
 			manager.usedLayout = layout;
 			manager.usingOnGUI = onGUI;
@@ -80,6 +81,9 @@ public static partial class StartScene {
 			AddWindows();
 			AddCameras();
 			AddEditTools();
+			AddTimeline();
+			AddInterface();
+			AddOnGUI();
 		});
 	}
 
@@ -124,6 +128,8 @@ public static partial class StartScene {
 			var prefab = new GameObject(Path.GetFileName(path));
 			prefab.transform.SetParent(holder.transform, false);
 			if (path == kConstants.TEXT2D_PREFAB_TEXT) prefab.AddComponent<GUIText>(); else prefab.AddComponent<GUITexture>();
+			// A GUITexture's size is its pixel inset alone: a zero scale, as in the label prefabs (scale 1 covers the screen).
+			prefab.transform.localScale = Vector3.zero;
 			Resources.Add(path, prefab);
 		}
 		UnityEngine.Object.DestroyImmediate(holder);
@@ -137,8 +143,16 @@ public static partial class StartScene {
 	// OnGUI drew this frame.
 	public static string Screen() {
 		var text = new StringBuilder();
+		text.Append(CameraLine());
+		if (PlayerLoop.editMode) foreach (var icon in Gizmos.icons) text.AppendLine("gizmo: " + icon);
 		if (k.service != null && k.service.UsingOnGUI()) {
-			foreach (var record in GUI.records) if (!string.IsNullOrEmpty(record.text)) text.AppendLine(record.kind + ": " + record.text);
+			foreach (var record in GUI.records) {
+				if (!string.IsNullOrEmpty(record.text)) text.AppendLine(record.kind + ": " + record.text);
+				else if (!string.IsNullOrEmpty(record.image)) text.AppendLine(record.kind + ": [" + record.image + "]");
+			}
+			// The legacy 2D texts (the labels' GUIText parts) that the camera's GUILayer draws.
+			foreach (GUIText label in UnityEngine.Object.FindObjectsOfType(typeof(GUIText)))
+				if (label.isActiveAndEnabled && !string.IsNullOrEmpty(label.text) && label.color.a > 0f) text.AppendLine("GUIText: " + label.text);
 			return text.ToString();
 		}
 		foreach (Text label in UnityEngine.Object.FindObjectsOfType(typeof(Text))) {
@@ -147,6 +161,7 @@ public static partial class StartScene {
 			var owner = element != null ? Owner(element.transform) : label.transform;
 			text.AppendLine(owner.name + ": " + label.text);
 		}
+		TimelineScreen(text);
 		return text.ToString();
 	}
 

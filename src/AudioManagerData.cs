@@ -54,12 +54,28 @@ public class AudioManagerData : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Applies the stored settings that the player can set at run time: volume, speaker mode, DSP
+	/// buffer and the audio switch (rolloff scale, speed of sound and doppler factor are project
+	/// settings only).
+	/// </summary>
 	public virtual void UseSettings()
 	{
+		AudioListener.volume = volume;
+		AudioListener.pause = disableAudio;
+		AudioSettings.speakerMode = defaultSpeakerMode;
+		if (dspBufferSize > 0) AudioSettings.SetDSPBufferSize(dspBufferSize, 4);
+		initialized = true;
 	}
 
 	public virtual void StoreSettings()
 	{
+		int numBuffers;
+		volume = AudioListener.volume;
+		disableAudio = AudioListener.pause;
+		defaultSpeakerMode = AudioSettings.speakerMode;
+		AudioSettings.GetDSPBufferSize(out dspBufferSize, out numBuffers);
+		initialized = true;
 	}
 
 	public virtual void Main()

@@ -132,7 +132,7 @@ public class CameraFader : UnityEngine.MonoBehaviour {
 	public void DoFadingIn() {
 		state = FadingState.FadingIn;
 		if (faderImage != null) {
-			fromAlpha = faderImage.color.a;
+			fromAlpha = faderImage.color.a / 2;
 		} else if (GetComponent<GUITexture>() != null) {
 			fromAlpha = GetComponent<GUITexture>().color.a;
 		}

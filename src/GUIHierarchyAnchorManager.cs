@@ -101,6 +101,7 @@ public class GUIHierarchyAnchorManager : MonoBehaviour {
 		// single pair.
 		DestroyAnchorLink();
 		anchorRoots = new GUIHierarchyAnchorSettings[0];
+		anchorLink = new GUIHierarchyAnchorLinkData[0];
 
 		for (int i=0; i<anchorSettings.Length; i++)
 		{

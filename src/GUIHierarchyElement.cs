@@ -1344,7 +1344,7 @@ public class GUIHierarchyElement : MonoBehaviour
         rect.height = worldCorners[1].y - worldCorners[0].y;
         returnRect = rect;
         if(returnRect.x == 0 && (returnRect.y == 0 && (returnRect.width == 0 && returnRect.height == 0))){
-            returnRect = GetRect();
+            returnRect = rect;
         }
         return returnRect;
     }
@@ -1409,7 +1409,7 @@ public class GUIHierarchyElement : MonoBehaviour
             tempAnchoredPosition.x = position.x - rectTransform.rect.width * rectTransformParent.pivot.x;
             rectTransform.anchoredPosition = tempAnchoredPosition;
             tempAnchoredPosition = rectTransform.anchoredPosition;
-            tempAnchoredPosition.y = position.y - rectTransform.rect.height * rectTransformParent.pivot.x;
+            tempAnchoredPosition.y = position.y - rectTransform.rect.height * rectTransformParent.pivot.y;
             rectTransform.anchoredPosition = tempAnchoredPosition;
         }
     }

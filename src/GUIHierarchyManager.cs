@@ -209,7 +209,7 @@ public class GUIHierarchyManager : MonoBehaviour
 	public virtual void SetSkinIndex(int _skinIndex)
 	{
 		Debug.Log(((Object)((Component)this).gameObject).name + " - SetSkinIndex " + _skinIndex);
-		skinIndex = Mathf.Clamp(skinIndex, 0, skinData.Length - 1);
+		skinIndex = lastSkinIndex = Mathf.Clamp(_skinIndex, 0, skinData.Length - 1);
 		if (_skinIndex >= 0 && _skinIndex < skinData.Length)
 		{
 			imageDataManager = skinData[_skinIndex].imageDataManager;

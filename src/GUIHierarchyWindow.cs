@@ -385,7 +385,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		Show(transitionDuration);
 	}
 
-	public virtual void Show(params object[] @params) {
+	public virtual void Show(object[] @params) {
 		AnimationClip animationClip = (AnimationClip) @params[0];
 		float transitionDuration = (float) @params[1];
 
@@ -471,7 +471,9 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		Hide(transitionDuration, false);
 	}
 
-	public virtual void Hide(bool _disableAfterHide, bool _closedWithButton) {}
+	public virtual void Hide(bool _disableAfterHide, bool _closedWithButton) {
+		Hide(transitionDuration, _closedWithButton);
+	}
 
 	/// <summary>
 	/// windowShown is cleared even when there is no close clip, so a later Show opens it again.

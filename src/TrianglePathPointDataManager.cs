@@ -106,11 +106,11 @@ public class TrianglePathPointDataManager : MonoBehaviour
 		}
 		// The span runs from the first date to the last; a last entry of 0 means the final period
 		// has no end, so the span stops at the start of the last period instead.
-		if(dates[dates.Length - 1] == 0)
+		if(dates.Length >= 2 && dates[dates.Length - 1] == 0)
 		{
 			timeSpan = dates[dates.Length - 2] + 0 - dates[0];
 		}
-		else
+		else if(dates.Length >= 2)
 		{
 			timeSpan = dates[dates.Length - 1] + 0 - dates[0];
 		}

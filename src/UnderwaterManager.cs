@@ -83,7 +83,7 @@ public class UnderwaterManager : MonoBehaviour
                 for (int index2 = 0; index2 < includedCameras[index].soundAbove.Length; ++index2)
                 {
                     gameObject = includedCameras[index].soundAbove[index2];
-                    if (includedCameras[currentCam].soundAbove.Length >= index && gameObject != includedCameras[currentCam].soundAbove[index2])
+                    if (includedCameras[currentCam].soundAbove.Length > index2 && gameObject != includedCameras[currentCam].soundAbove[index2])
                         includedCameras[index].soundAbove[index2].audio.Stop();
                     if (includedCameras[currentCam].soundAbove.Length == 0)
                         includedCameras[index].soundAbove[index2].audio.Stop();
@@ -93,7 +93,7 @@ public class UnderwaterManager : MonoBehaviour
                 for (int index2 = 0; index2 < includedCameras[index].soundUnder.Length; ++index2)
                 {
                     gameObject = includedCameras[index].soundUnder[index2];
-                    if (includedCameras[currentCam].soundUnder.Length >= index && gameObject != includedCameras[currentCam].soundUnder[index2])
+                    if (includedCameras[currentCam].soundUnder.Length > index2 && gameObject != includedCameras[currentCam].soundUnder[index2])
                         includedCameras[index].soundUnder[index2].audio.Stop();
                     if (includedCameras[currentCam].soundUnder.Length == 0)
                         includedCameras[index].soundUnder[index2].audio.Stop();

@@ -520,27 +520,27 @@ public class WindowEvaluate : kWindow
 		// Bands: 100 → 6, 80–99 → 5, 60–79 → 4, 40–59 → 3, 20–39 → 2, below 20 → 1.
 		if (scorePercent == 100)
 		{
-			if (texts.ContainsKey(string.Empty)) result = texts["evaluation_6"];
+			if (texts.ContainsKey("evaluation_6")) result = texts["evaluation_6"];
 		}
 		else if (scorePercent >= 80)
 		{
-			if (texts.ContainsKey(string.Empty)) result = texts["evaluation_5"];
+			if (texts.ContainsKey("evaluation_5")) result = texts["evaluation_5"];
 		}
 		else if (scorePercent >= 60)
 		{
-			if (texts.ContainsKey(string.Empty)) result = texts["evaluation_4"];
+			if (texts.ContainsKey("evaluation_4")) result = texts["evaluation_4"];
 		}
 		else if (scorePercent >= 40)
 		{
-			if (texts.ContainsKey(string.Empty)) result = texts["evaluation_3"];
+			if (texts.ContainsKey("evaluation_3")) result = texts["evaluation_3"];
 		}
 		else if (scorePercent >= 20)
 		{
-			if (texts.ContainsKey(string.Empty)) result = texts["evaluation_2"];
+			if (texts.ContainsKey("evaluation_2")) result = texts["evaluation_2"];
 		}
 		else
 		{
-			if (texts.ContainsKey(string.Empty)) result = texts["evaluation_1"];
+			if (texts.ContainsKey("evaluation_1")) result = texts["evaluation_1"];
 		}
 
 		return result;
@@ -552,27 +552,27 @@ public class WindowEvaluate : kWindow
 
 		if (scorePercent == 100)
 		{
-			if (texts.ContainsKey(string.Empty)) result = rawTexts["evaluation_6"];
+			if (texts.ContainsKey("evaluation_6")) result = rawTexts["evaluation_6"];
 		}
 		else if (scorePercent >= 80)
 		{
-			if (texts.ContainsKey(string.Empty)) result = rawTexts["evaluation_5"];
+			if (texts.ContainsKey("evaluation_5")) result = rawTexts["evaluation_5"];
 		}
 		else if (scorePercent >= 60)
 		{
-			if (texts.ContainsKey(string.Empty)) result = rawTexts["evaluation_4"];
+			if (texts.ContainsKey("evaluation_4")) result = rawTexts["evaluation_4"];
 		}
 		else if (scorePercent >= 40)
 		{
-			if (texts.ContainsKey(string.Empty)) result = rawTexts["evaluation_3"];
+			if (texts.ContainsKey("evaluation_3")) result = rawTexts["evaluation_3"];
 		}
 		else if (scorePercent >= 20)
 		{
-			if (texts.ContainsKey(string.Empty)) result = rawTexts["evaluation_2"];
+			if (texts.ContainsKey("evaluation_2")) result = rawTexts["evaluation_2"];
 		}
 		else
 		{
-			if (texts.ContainsKey(string.Empty)) result = rawTexts["evaluation_1"];
+			if (texts.ContainsKey("evaluation_1")) result = rawTexts["evaluation_1"];
 		}
 
 		return result;

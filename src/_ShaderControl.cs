@@ -16,9 +16,13 @@ public class _ShaderControl : MonoBehaviour
 
     public virtual  void Awake()
     {
+        Shader.globalMaximumLOD = maxShaderLOD;
+        if (specularRamp) Shader.SetGlobalTexture("_SpecularRamp", specularRamp);
+        if (fresnelRamp) Shader.SetGlobalTexture("_FresnelRamp", fresnelRamp);
     }
 
     public virtual  void Update()
     {
+        if (Shader.globalMaximumLOD != maxShaderLOD) Shader.globalMaximumLOD = maxShaderLOD;
     }
 }

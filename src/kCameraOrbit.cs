@@ -114,7 +114,8 @@ public class kCameraOrbit : kCameraControl {
 
 	public override void LateUpdate() {
 		StoreNewAxes();
-		Vector2 axes = GetInputAxes();
+		// The frame a press starts, the pointer may have jumped there: the drag starts from it.
+		Vector2 axes = Input.GetButtonDown("Fire1") ? Vector2.zero : GetInputAxes();
 		StoreOldAxes();
 		UpdateCameraInputTransform();
 		if (!initializedOrbit) UpdateDesiredVariables();

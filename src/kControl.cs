@@ -177,6 +177,26 @@ public class kControl : kAsset {
 		if (previous != language.id) k.events.DoCustomEvent("OnLanguageChanged", previous, language.id);
 	}
 
+	/// <summary>
+	/// A settings-page language item (Languages_&lt;id&gt;) switches to that language.
+	/// </summary>
+	public virtual void OnSettingClick(object[] @params) {
+		SettingStruct setting = @params[1] as SettingStruct;
+		if (setting != null && setting.id != null && setting.id.StartsWith(kConstants.SETTING_PREFIX_LANGUAGES)) SetLanguage(setting.id.Substring(kConstants.SETTING_PREFIX_LANGUAGES.Length));
+	}
+
+	/// <summary>
+	/// The popup menu's language submenu (Languages_&lt;id&gt;) switches the language; its text-mode
+	/// submenu (the mode's name) sets the text mode.
+	/// </summary>
+	public virtual void OnSubmenuItemClick(object[] @params) {
+		PopupMenuItemStruct item = @params[0] as PopupMenuItemStruct;
+		SubmenuItemStruct submenuItem = @params[1] as SubmenuItemStruct;
+		if (submenuItem == null || submenuItem.id == null) return;
+		if (submenuItem.id.StartsWith(kConstants.SMI_PREFIX_LANGUAGES)) SetLanguage(submenuItem.id.Substring(kConstants.SMI_PREFIX_LANGUAGES.Length));
+		else if (item != null && item.id == kConstants.PMI_ID_TEXTMODE && k.textManager) k.textManager.SetTextMode(k.textManager.TextModeStringToEnum(submenuItem.id));
+	}
+
 	// ---- the other settings ----
 
 	public virtual void SetTextMode(TextMode textMode, SenderType sender) {

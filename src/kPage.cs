@@ -164,6 +164,11 @@ public class kPage : kGUIBase {
 
 	/// <summary>Places the page: full screen height, at the right edge (left in right-to-left mode).</summary>
 	public virtual void UpdateRects() {
+		PlacePage();
+	}
+
+	/// <summary>The page's rect at its slide position; the rects that the content measured stay.</summary>
+	private void PlacePage() {
 		int width = GetPageWidth();
 		// A closed or closing page stays fully off screen at the new width.
 		if (pageState == PageState.Closed) currentPositionX = width;
@@ -181,7 +186,7 @@ public class kPage : kGUIBase {
 		GUI.skin = guiSkin;
 		bool isRTL = k.data.IsRightToLeft();
 		Event @event = Event.current;
-		UpdateRects();
+		PlacePage();
 		GUIStyle titleStyle = guiSkin.GetStyle(GetPageStylePrefix() + " Title");
 		GUIStyle contentStyle = guiSkin.GetStyle(GetPageStylePrefix() + " Content");
 		GUILayout.BeginArea(pageRect, GetPageStyle());

@@ -13,6 +13,18 @@ public class kWindowManager : kAsset {
 		}
 	}
 
+	/// <summary>
+	/// The project data is loaded: the windows may show, and those enabled in the scene do.
+	/// </summary>
+	public virtual void OnReady() {
+		for (int i = 0; i < windows.Length; i++) {
+			if (!windows[i]) continue;
+			windows[i].Initialize();
+			windows[i].SetDataReady();
+			windows[i].UpdateWaitForLoadData();
+		}
+	}
+
 	public virtual bool IsMouseOverAnyWindow() {
 		for (int i = 0; i < windows.Length; i++) {
 			if (windows[i] && windows[i].IsMouseOverWindow()) return true;

@@ -169,12 +169,21 @@ namespace UnityEngine.EventSystems {
 			GameObject first = null;
 			foreach (RectTransform rt in Object.FindObjectsOfType<RectTransform>()) {
 				GameObject go = rt.gameObject;
-				if (go.name != name || !go.activeInHierarchy) continue;
+				if (!Named(go, name) || !go.activeInHierarchy) continue;
 				if (first == null) first = go;
 				GameObject top = PointerTarget(ScreenCenter(go));
 				if (top != null && (top == go || top.transform.IsChildOf(go.transform))) return go;
 			}
 			return first;
+		}
+
+		// "Owner/child": the object named child below an object named Owner.
+		static bool Named(GameObject go, string name) {
+			int slash = name.IndexOf('/');
+			if (slash < 0) return go.name == name;
+			if (go.name != name.Substring(slash + 1)) return false;
+			for (Transform t = go.transform.parent; t != null; t = t.parent) if (t.name == name.Substring(0, slash)) return true;
+			return false;
 		}
 
 		static PointerEventData DeviceData(PointerEventData.InputButton button, Vector2 pos) {
@@ -196,7 +205,10 @@ namespace UnityEngine.EventSystems {
 		}
 
 		public static bool SimulateClick(string name, PointerEventData.InputButton button = PointerEventData.InputButton.Left) {
-			return SimulateClick(FindUIObject(name), button);
+			GameObject target = FindUIObject(name);
+			// As with a real pointer, the click lands on what is on top at the object's centre when that is a part of it.
+			GameObject top = target != null ? PointerTarget(ScreenCenter(target)) : null;
+			return SimulateClick(top != null && top.transform.IsChildOf(target.transform) ? top : target, button);
 		}
 
 		// Press on the object, drag in steps to a screen point, release there. True if something took the drag.

@@ -5,6 +5,20 @@ namespace UnityEngine {
 	public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, IT = 10, MOD = 12, MPEG = 13, OGGVORBIS = 14, S3M = 17, WAV = 20, XM = 21, XMA = 22, VAG = 23, AUDIOQUEUE = 24 }
 	public enum AudioSpeakerMode { Raw = 0, Mono = 1, Stereo = 2, Quad = 3, Surround = 4, Mode5point1 = 5, Mode7point1 = 6, Prologic = 7 }
 
+	// The listener's global settings: the volume and pause of all sound.
+	public class AudioListener : Behaviour {
+		public static float volume { get; set; } = 1f;
+		public static bool pause { get; set; }
+	}
+
+	// The audio output's settings.
+	public static class AudioSettings {
+		static int dspBufferLength = 1024, dspBufferCount = 4;
+		public static AudioSpeakerMode speakerMode { get; set; } = AudioSpeakerMode.Stereo;
+		public static void GetDSPBufferSize(out int bufferLength, out int numBuffers) { bufferLength = dspBufferLength; numBuffers = dspBufferCount; }
+		public static void SetDSPBufferSize(int bufferLength, int numBuffers) { dspBufferLength = bufferLength; dspBufferCount = numBuffers; }
+	}
+
 	public class AudioClip : Object {
 		float[] data = new float[0];
 		public int samples { get; private set; }

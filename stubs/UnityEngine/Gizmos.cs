@@ -5,7 +5,9 @@ namespace UnityEngine {
 
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawIcon(Vector3 center, string name) { }
+		// The icons that the scene view showed this frame (name at position).
+		public static readonly System.Collections.Generic.List<string> icons = new System.Collections.Generic.List<string>();
+		public static void DrawIcon(Vector3 center, string name) { icons.Add(name + " at " + center); }
 	}
 
 	public static class GL {

@@ -15,6 +15,11 @@ namespace UnityEngine {
 		}
 		public static void SetGlobalColor(string name, Color color) { globals[name] = color; }
 		public static void SetGlobalFloat(string name, float value) { globals[name] = value; }
+		public static Vector4 GetGlobalVector(string name) { return globals.TryGetValue(name, out object value) && value is Vector4 v ? v : Vector4.zero; }
+		public static void SetGlobalTexture(string name, Texture value) { globals[name] = value; }
+		/// <summary>The highest shader LOD that renders; -1: all.</summary>
+		public static int globalMaximumLOD { get; set; } = -1;
+		public static float GetGlobalFloat(string name) { return globals.TryGetValue(name, out object value) && value is float f ? f : 0f; }
 		public static void SetGlobalVector(string name, Vector4 value) { globals[name] = value; }
 		public static void SetGlobalMatrix(string name, Matrix4x4 value) { globals[name] = value; }
 	}

@@ -58,6 +58,11 @@ namespace UnityEngine {
 			var withOnGUI = new List<MonoBehaviour>();
 			foreach (var mb in behaviours.ToArray()) if (mb.RunsInLoop && mb.started && mb.HasMessage("OnGUI")) withOnGUI.Add(mb);
 			GUI.RunFrame(withOnGUI);
+			// In edit mode the scene view draws the gizmos of every enabled script, edit-mode or not.
+			if (editMode) {
+				Gizmos.icons.Clear();
+				foreach (MonoBehaviour mb in Object.FindObjectsOfType(typeof(MonoBehaviour))) if (mb.isActiveAndEnabled) mb.CallMessage("OnDrawGizmos");
+			}
 			RunCoroutines(true);
 			for (int i = delayedDestroys.Count - 1; i >= 0; i--) {
 				if (delayedDestroys[i].Value > Time.time) continue;

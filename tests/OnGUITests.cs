@@ -1,0 +1,80 @@
+using Xunit;
+
+// The OnGUI render path (--ongui): the bars, pages, popup menu and windows draw themselves, `click` finds a control
+// by its text (or its icon's name) and `screen` prints what OnGUI drew.
+public class OnGUITests {
+	const string Settings = "GUI Tool Button Icon Settings Disabled";
+
+	[Fact]
+	public void TheToolBarControlBarAndDataWindowAreDrawnWithoutTheUGUIHierarchy() {
+		string output = PlayerRun.Run("frames 30\nscreen\nquit\n", "--ongui");
+		Assert.Contains("Button: The Water Cycle", output);
+		Assert.Contains("Label: Overview", output);
+		Assert.Contains("Label: Layers", output);
+		Assert.Contains("Box: [" + Settings + "]", output);
+		Assert.Contains("Label: Water on Earth", output);
+		Assert.DoesNotContain("controlBar:", output);
+		Assert.DoesNotContain("at GUIHierarchy", output);
+	}
+
+	[Fact]
+	public void AToolButtonClickOpensTheSettingsPageAndASecondClosesIt() {
+		string output = PlayerRun.Run("frames 30\nclick " + Settings + "\nframes 30\nscreen\nclick GUI Tool Button Icon Settings Enabled\nframes 30\nscreen\nquit\n", "--ongui");
+		int second = output.LastIndexOf("Button: The Water Cycle");
+		Assert.Contains("Label: Text size", output.Substring(0, second));
+		Assert.Contains("Label: Interface size", output.Substring(0, second));
+		Assert.DoesNotContain("Label: Interface size", output.Substring(second));
+		Assert.Contains("Box: [" + Settings + "]", output.Substring(second));
+	}
+
+	[Fact]
+	public void ASettingOfTheOpenSettingsPageAnswersAClickEveryTime() {
+		string output = PlayerRun.Run("frames 30\nclick " + Settings + "\nframes 30\nclick Auto rotate\nframes 5\nclick Auto rotate\nframes 5\nquit\n", "--ongui");
+		Assert.Equal(2, output.Split("scene: OnSettingClick AutoRotate").Length - 1);
+	}
+
+	[Fact]
+	public void ARightClickOpensThePopupMenuAndAnItemOpensItsSubmenu() {
+		string output = PlayerRun.Run("frames 30\nmouse 640 360 right\nframes 20\nclick Text size\nframes 20\nscreen\nquit\n", "--ongui");
+		Assert.Contains("Label: Language", output);
+		Assert.Contains("scene: OnPopupMenuItemClick Texts", output);
+		// The submenu of text sizes (the evaluation window's "0%" is no size).
+		Assert.Matches(@"Label: \d{2,}%", output);
+	}
+
+	[Fact]
+	public void AControlButtonClickedByItsTextReachesTheScene() {
+		string output = PlayerRun.Run("frames 30\nclick Layers\nframes 10\nscreen\nquit\n", "--ongui");
+		Assert.Contains("scene: OnControlButtonClick layers", output);
+		Assert.Contains("Label: 0:04", output);
+	}
+
+	[Fact]
+	public void TheHelpPageShowsItsTextsFromTheServiceData() {
+		string output = PlayerRun.Run("frames 30\nclick GUI Tool Button Icon Help Disabled\nframes 30\nscreen\nquit\n", "--ongui");
+		Assert.Contains("scene: OnToolButtonClick Help", output);
+		Assert.Contains("Label: How to use", output);
+	}
+
+	[Fact]
+	public void TheWindowCloseButtonClosesTheDataWindow() {
+		string output = PlayerRun.Run("frames 30\nclick Window Close Button\nframes 30\nscreen\nquit\n", "--ongui");
+		Assert.DoesNotContain("Label: Water on Earth", output);
+		Assert.Contains("Label: Overview", output);
+	}
+
+	[Fact]
+	public void AClickOnALabelsHintIconShowsTheHintText() {
+		string output = PlayerRun.Run("frames 30\nscreen\nmouse 492 484\nframes 30\nscreen\nquit\n", "--ongui");
+		int second = output.IndexOf("GUIText: Mountain");
+		Assert.Contains("GUIText: Cloud", output);
+		Assert.DoesNotContain("Water vapour condenses into droplets.", output.Substring(0, second));
+		Assert.Contains("Label: Water vapour condenses into droplets.", output.Substring(second));
+	}
+
+	[Fact]
+	public void ClickingTextThatOnGUIDidNotDrawFindsNothing() {
+		string output = PlayerRun.Run("frames 30\nclick No Such Button\nquit\n", "--ongui");
+		Assert.Contains("not found: No Such Button", output);
+	}
+}
