@@ -105,22 +105,7 @@ public static partial class StartScene {
 
 	// An image data manager whose sprites are named as the skin's assets: "(skin) image".
 	static GUIHierarchyImageDataManager SkinImages(string skinId, params string[] ids) {
-		var manager = new GameObject(skinId + "Images").AddComponent<GUIHierarchyImageDataManager>();
-		manager.id = skinId + " Editor";
-		var blank = new Texture2D(4, 4);
-		manager.imageData = new GUIHierarchyImageData[ids.Length];
-		for (int i = 0; i < ids.Length; i++) {
-			var item = new GameObject(ids[i]);
-			item.transform.SetParent(manager.transform, false);
-			var data = manager.imageData[i] = item.AddComponent<GUIHierarchyImageData>();
-			data.id = ids[i];
-			data.ltr.InitStruct();
-			data.rtl.InitStruct();
-			var sprite = Sprite.Create(blank, new Rect(0f, 0f, 4f, 4f), new Vector2(0.5f, 0.5f));
-			sprite.name = "(" + skinId + ") " + ids[i];
-			data.AddSprite(sprite, false, false, false);
-		}
-		return manager;
+		return ImageDatabase(skinId + "Images", skinId + " Editor", "(" + skinId + ") ", ids);
 	}
 
 	static GUISpriteDataInspectorSkinStruct SkinStruct(string skinId, params string[] ids) {

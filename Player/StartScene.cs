@@ -89,11 +89,15 @@ public static partial class StartScene {
 
 	// The skin's images: a blank placeholder sprite under each image id that the code asks for.
 	static GUIHierarchyImageDataManager ImageDatabase() {
-		var manager = new GameObject("Image Database").AddComponent<GUIHierarchyImageDataManager>();
-		manager.id = kConstants.SKIN_DEFAULT_ID;
+		return ImageDatabase("Image Database", kConstants.SKIN_DEFAULT_ID, string.Empty, File.ReadAllLines(Path.Combine(Resources.folder, "Skins", kConstants.SKIN_DEFAULT_ID, "images.txt")));
+	}
+
+	// An image database of blank sprites under the given ids; the sprites are named prefix + id, as the skin's assets.
+	static GUIHierarchyImageDataManager ImageDatabase(string objectName, string id, string spritePrefix, string[] ids) {
+		var manager = new GameObject(objectName).AddComponent<GUIHierarchyImageDataManager>();
+		manager.id = id;
 		manager.imageScale = 1f;
 		var blank = new Texture2D(4, 4);
-		var ids = File.ReadAllLines(Path.Combine(Resources.folder, "Skins", kConstants.SKIN_DEFAULT_ID, "images.txt"));
 		manager.imageData = new GUIHierarchyImageData[ids.Length];
 		for (int i = 0; i < ids.Length; i++) {
 			var item = new GameObject(ids[i]);
@@ -103,7 +107,7 @@ public static partial class StartScene {
 			data.ltr.InitStruct();
 			data.rtl.InitStruct();
 			var sprite = Sprite.Create(blank, new Rect(0f, 0f, 4f, 4f), new Vector2(0.5f, 0.5f));
-			sprite.name = ids[i];
+			sprite.name = spritePrefix + ids[i];
 			data.AddSprite(sprite, false, false, false);
 		}
 		return manager;
