@@ -21,7 +21,7 @@ public static partial class StartScene {
 
 	static AnimationClip PageClip(string name, float from, float to, bool scrollPanel) {
 		var clip = new AnimationClip { name = name, wrapMode = WrapMode.ClampForever };
-		clip.SetCurve("", typeof(CanvasGroup), "m_Alpha", AnimationCurve.Linear(0f, from, 0.5f, to));
+		clip.SetCurve("", typeof(GUIHierarchyGraphic), "visibility", AnimationCurve.Linear(0f, from, 0.5f, to));
 		if (scrollPanel) clip.SetCurve("", typeof(GUIHierarchyPage), "scrollPanelVisibility", AnimationCurve.Linear(0f, from, 0.5f, to));
 		return clip;
 	}

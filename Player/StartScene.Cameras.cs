@@ -17,7 +17,8 @@ public static partial class StartScene {
 		orbit.zoomPositionMaximum = 30f;
 		orbit.orbitMinimumY = -30f;
 		orbit.orbitMaximumY = 90f;
-		orbit.fadingMethod = FadingMethod.SolidColor;
+		// Back to the overview: a cross-fade from a snapshot of the camera left.
+		orbit.fadingMethod = FadingMethod.CameraView;
 		var vertical = camera.AddComponent<CameraRotationVerticalSettings>();
 		vertical.rotationYMin = 0f;
 		vertical.rotationYMax = 0.75f;
@@ -46,6 +47,29 @@ public static partial class StartScene {
 		var toOverview = new GameObject("Overview Event").AddComponent<TemplateEventCamera>();
 		toOverview.cameraTo = camera.GetComponent<Camera>();
 		toOverview.actions = new[] { new TemplateEventActionData(TemplateEventActionType.Button, "overview") };
+
+		// The flight: an animated camera whose clip flies it past the globe (from left to right in
+		// 4 seconds, over and over) while it looks at the globe, reached by the "Flight" control
+		// button through a fade over a picture.
+		var flight = new GameObject("Flight Camera");
+		flight.AddComponent<Camera>();
+		flight.transform.position = new Vector3(-6f, 3f, -6f);
+		var flightClip = new AnimationClip();
+		flightClip.name = "Flight";
+		flightClip.wrapMode = WrapMode.Loop;
+		flightClip.SetCurve(string.Empty, typeof(Transform), "localPosition.x", AnimationCurve.Linear(0f, -6f, 4f, 6f));
+		var flightAnimation = flight.AddComponent<Animation>();
+		flightAnimation.AddClip(flightClip, flightClip.name);
+		flightAnimation.clip = flightClip;
+		flightAnimation.wrapMode = WrapMode.Loop;
+		var animated = flight.AddComponent<kCameraAnimated>();
+		animated.target = globe.transform;
+		animated.fadingMethod = FadingMethod.Texture;
+		animated.fadingTexture = new Texture2D(4, 4) { name = "Flight Fade" };
+		animated.fadingSpeed = 2f;
+		var toFlight = new GameObject("Flight Event").AddComponent<TemplateEventCamera>();
+		toFlight.cameraTo = flight.GetComponent<Camera>();
+		toFlight.actions = new[] { new TemplateEventActionData(TemplateEventActionType.Button, "flight") };
 
 		AddAnimationPlayer(globe);
 		AddSoundPlayer();
@@ -132,8 +156,15 @@ public static partial class StartScene {
 		string line = string.Format(System.Globalization.CultureInfo.InvariantCulture, "camera: {0} at ({1:0.0}, {2:0.0}, {3:0.0}) turned ({4:0}, {5:0}, {6:0}) view {7:0}",
 			current.name, p.x, p.y, p.z, r.x, r.y, r.z, cam != null ? cam.fieldOfView : 0f);
 		var fader = (CameraFader)Object.FindObjectOfType(typeof(CameraFader));
-		if (fader != null && fader.IsFading()) line += string.Format(System.Globalization.CultureInfo.InvariantCulture, " fading {0} from {1:0.00} to {2:0.00}", fader.state, fader.fromAlpha, fader.toAlpha);
+		if (fader != null && fader.IsFading()) {
+			// A picture fade names its picture: the uGUI fader image's, or the legacy GUITexture's on the OnGUI path.
+			var layout = (GUIHierarchyLayoutDefault)Object.FindObjectOfType(typeof(GUIHierarchyLayoutDefault));
+			Texture picture = layout != null && layout.GetFaderImage() != null ? layout.GetFaderImage().texture : fader.GetComponent<GUITexture>().texture;
+			line += string.Format(System.Globalization.CultureInfo.InvariantCulture, " fading {0}{1} {2} from {3:0.00} to {4:0.00}", fader.method,
+				fader.method == FadingMethod.Texture && picture != null ? " [" + picture.name + "]" : string.Empty, fader.state, fader.fromAlpha, fader.toAlpha);
+		}
 		if (current.GetComponent<AnaglyphRenderCamera>() != null && current.GetComponent<AnaglyphRenderCamera>().enabled && kGlobals.anaglyph) line += " anaglyph";
+		if (current.GetComponent<AnaglyphRenderCamera>() != null && kGlobals.contrastVisible) line += string.Format(System.Globalization.CultureInfo.InvariantCulture, " contrast {0:0.00}", k.contrast.contrast);
 		return line + System.Environment.NewLine;
 	}
 }

@@ -41,11 +41,23 @@ public static partial class StartScene {
 		var imagesEditor = new GameObject("ImageDataEditor").AddComponent<GUIHierarchyImageDataManagerEditor>();
 		imagesEditor.guiHierarchyImageDataManager = images;
 
-		// GUIHierarchyTable authoring, and an anchor chain C > B > A.
+		// GUIHierarchyTable authoring, and an anchor chain C > B > A. In the editor the tables name themselves by
+		// their index (table_0), and a table that uses a draft takes the draft's index: each sits under its own
+		// holder, by which `set TableFromDraft/table_0 ...` tells them apart. Both read the data table of data.xml.
 		var table = new GameObject("AuthoredTable", typeof(RectTransform));
-		table.AddComponent<GUIHierarchyTable>();
+		table.transform.SetParent(new GameObject("TableAuthoring").transform, false);
+		var authored = table.AddComponent<GUIHierarchyTable>();
+		authored.xmlIndexes = new[] { 1 };
+		authored.titleXMLIndexes = new[] { 1 };
 		var draftTable = new GameObject("DraftTable", typeof(RectTransform));
+		draftTable.transform.SetParent(new GameObject("TableFromDraft").transform, false);
 		draftTable.AddComponent<GUIHierarchyTable>().index = 1;
+		// The editor keeps the static data of the last play session (scripts reload on entering play mode, not on
+		// leaving it): the locator's data service and the current language's data, which a table's SetNode reads.
+		if (PlayerLoop.editMode && kData.language == null) {
+			k.data = (kData)UnityEngine.Object.FindObjectOfType(typeof(kData));
+			kData.language = new LanguageStruct { id = kGlobals.languageId, dataXML = kXML.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(dataFolder, "languages", kGlobals.languageId, "data", "data.xml"))) };
+		}
 		var anchors = new GameObject("Anchors", typeof(RectTransform)).AddComponent<GUIHierarchyAnchorManager>();
 		GUIHierarchyAnchorSettings target = null;
 		foreach (var anchorName in new[] { "AnchorA", "AnchorB", "AnchorC" }) {
@@ -120,7 +132,7 @@ public class InspectorWindow : MonoBehaviour {
 	public GameObject selection;
 
 	public virtual void OnGUI() {
-		if (selection == null) return;
+		if (selection == null || Application.isPlaying) return;
 		foreach (var component in selection.GetComponents<Component>()) {
 			foreach (var type in typeof(SelectionSnapshots).Assembly.GetTypes()) {
 				var custom = type.GetCustomAttribute<CustomEditor>();

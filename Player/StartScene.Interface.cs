@@ -16,10 +16,18 @@ public static partial class StartScene {
 		skins.skins = new[] { kConstants.SKIN_DEFAULT_ID, "Contrast" };
 
 		var clips = ((GUIHierarchyManagerAssetDatabase)Object.FindObjectOfType(typeof(GUIHierarchyManagerAssetDatabase))).animationClips;
-		clips.toolBarOpen = clips.toolBarOpen ?? ActiveClip("toolBarOpen", 1f, "background", "contentLeft", "contentRight");
-		clips.toolBarClose = clips.toolBarClose ?? ActiveClip("toolBarClose", 0f, "background", "contentLeft", "contentRight");
-		clips.controlBarOpen = clips.controlBarOpen ?? ActiveClip("controlBarOpen", 1f, "left", "right");
-		clips.controlBarClose = clips.controlBarClose ?? ActiveClip("controlBarClose", 0f, "left", "right");
+		// The bars slide in and out by their pivots: the tool bar hangs above the top edge at pivot y 0 and below it at 1,
+		// the control bar below the bottom edge at 1 and above it at 0 (the layout keeps the viewport between them).
+		clips.toolBarOpen = clips.toolBarOpen ?? SlideClip(ActiveClip("toolBarOpen", 1f, "background", "contentLeft", "contentRight"), 0f, 1f);
+		clips.toolBarClose = clips.toolBarClose ?? SlideClip(ActiveClip("toolBarClose", 0f, "background", "contentLeft", "contentRight"), 1f, 0f);
+		clips.controlBarOpen = clips.controlBarOpen ?? SlideClip(ActiveClip("controlBarOpen", 1f, "left", "right"), 1f, 0f);
+		clips.controlBarClose = clips.controlBarClose ?? SlideClip(ActiveClip("controlBarClose", 0f, "left", "right"), 0f, 1f);
+	}
+
+	// The clip also moves the animated object's pivot y from one value to the other.
+	static AnimationClip SlideClip(AnimationClip clip, float from, float to) {
+		clip.SetCurve("", typeof(RectTransform), "m_Pivot.y", new AnimationCurve(new Keyframe(0f, from), new Keyframe(0.25f, to)));
+		return clip;
 	}
 
 	// A clip that shows or hides the named children of the animated object at its end.

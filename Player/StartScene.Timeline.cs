@@ -253,7 +253,7 @@ public static partial class StartScene {
 		int stages = 0;
 		foreach (var stage in arrows.stages) if (stage.gameObject.activeSelf) stages++;
 		text.Append("scene: arrows " + (arrows.gameObject.activeSelf ? "on" : "off") + " " + stages + " of " + arrows.stages.Length + ", ");
-		text.Append("countries " + string.Join(",", graphManager.countryIndexes) + ", point " + (graphManager.graphData[0].points[0].enabled ? "on" : "off") + ", path layer " + (graphManager.graphData[0].pathLayers[0].gameObject.activeSelf ? "on" : "off") + ", laser " + (root.transform.Find("Laser").GetComponent<Renderer>().enabled ? "on" : "off") + ", layers");
+		text.Append("countries " + string.Join(",", graphManager.countryIndexes) + ", point " + (graphManager.graphData[0].points.Length > 0 && graphManager.graphData[0].points[0].enabled ? "on" : "off") + ", path layer " + (graphManager.graphData[0].pathLayers.Length > 0 && graphManager.graphData[0].pathLayers[0].gameObject.activeSelf ? "on" : "off") + ", laser " + (root.transform.Find("Laser").GetComponent<Renderer>().enabled ? "on" : "off") + ", layers");
 		foreach (var layer in graphManager.graphData) text.Append(" " + layer.id + (layer.active ? " on" : " off") + (layer.focused ? " focused" : "") + " at " + Round(layer.triangle.transform.parent.position.y) + " offset " + Round(layer.triangle.transform.localPosition.x));
 		text.AppendLine();
 		var graph = root.transform.Find("Graph").GetComponent<TriangleGraphData>();
@@ -261,7 +261,8 @@ public static partial class StartScene {
 		for (int i = 0; i < graph.segmentData.Length; i++) if (graph.segmentData[i].active) text.Append(" " + graph.segmentData[i].collider.name);
 		text.AppendLine();
 		text.AppendLine("scene: QR state " + root.transform.Find("QR").GetComponent<TriangleQRManager>().state);
-		text.AppendLine("scene: fog " + (RenderSettings.fog ? "on " : "off ") + RenderSettings.fogColor + ", camera fog " + (k.cameraManager.GetCurrentCamera().fogSettings.fog ? "on " : "off ") + k.cameraManager.GetCurrentCamera().fogSettings.fogColor);
+		kCameraControl current = k.cameraManager != null ? k.cameraManager.GetCurrentCamera() : null;
+		text.AppendLine("scene: fog " + (RenderSettings.fog ? "on " : "off ") + RenderSettings.fogColor + (current == null ? "" : ", camera fog " + (current.fogSettings.fog ? "on " : "off ") + current.fogSettings.fogColor));
 		text.Append("scene: playing");
 		foreach (AudioSource source in root.GetComponentsInChildren(typeof(AudioSource))) if (source.isPlaying) text.Append(" " + source.name);
 		text.AppendLine(", volume " + Round(AudioListener.volume));

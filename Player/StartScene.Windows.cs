@@ -14,6 +14,9 @@ public static partial class StartScene {
 		// The data window: data.xml's second child (title "cim", rows "adat1"/"adat2").
 		var dataWindow = new GameObject("Data Window").AddComponent<WindowData>();
 		dataWindow.xmlChildIndex = 1;
+
+		AddWindowsB();
+		//AddWindowsA();
 	}
 
 	static AnimationClip FadeClip(string name, float alphaFrom, float alphaTo, float scaleFrom, float scaleTo) {

@@ -160,7 +160,7 @@ public static partial class StartScene {
 			return text.ToString();
 		}
 		foreach (Text label in UnityEngine.Object.FindObjectsOfType(typeof(Text))) {
-			if (!label.isActiveAndEnabled || string.IsNullOrEmpty(label.text) || !Visible(label.transform)) continue;
+			if (!label.isActiveAndEnabled || string.IsNullOrEmpty(label.text) || label.color.a <= 0f || !Visible(label.transform)) continue;
 			var element = label.GetComponentInParent<GUIHierarchyElement>();
 			var owner = element != null ? Owner(element.transform) : label.transform;
 			text.AppendLine(owner.name + ": " + label.text);

@@ -621,7 +621,7 @@ public class WindowEvaluate : kWindow
 	{
 		///	<remarks> Excess method used to deal with reflection problems (in base class).
 		/// </remarks>
-		guiHierarchyWindow = _guiHierarchyWindow;
+		base.SetGUIHierarchyWindow(_guiHierarchyWindow);
 
 		try
 		{

@@ -758,6 +758,8 @@ public class WindowImages : kWindow
 	public virtual void SetGUIHierarchyWindowImages(GUIHierarchyWindowImages _guiHierarchyWindowImages)
 	{
 		guiHierarchyWindowImages = _guiHierarchyWindowImages;
+		for (int index = 0; index < imageGroupData.Length; index++)
+			guiHierarchyWindowImages.AddGroup(imageGroupData[index]);
 	}
 
 	public override Type GetGUIHierarchyWindowType()

@@ -490,6 +490,8 @@ public class WindowInfo : WindowBase
 		
 		// May be null when the window has no GUIHierarchyWindowInfo; callers check before use.
 		guiHierarchyWindowInfo = (GUIHierarchyWindowInfo)_guiHierarchyWindow.gameObject.GetComponent(typeof(GUIHierarchyWindowInfo));
+		if(guiHierarchyWindowInfo && data.Length > 0)
+			guiHierarchyWindowInfo.SetData(data);
 	}
 	
 	public override GUIHierarchyWindow GetGUIHierarchyWindow()

@@ -36,7 +36,7 @@ public class WindowInfoContentData
 		{
 			tempTextData = windowBase.AddText(titleText, indexList);
 			if(tempTextData != null)
-				title.label.Set(tempTextData.label);
+				title.Setup(tempTextData.text, tempTextData.multiLanguage);
 		}
 		
 		// Existing items are set up again in place, and children beyond them are appended. Reused

@@ -41,7 +41,7 @@ public class WindowInfoItemData
 		{
 			tempTextData = windowBase.AddText(headerText, indexList);
 			if(tempTextData != null)
-				headerData.label.Set(tempTextData.label);
+				headerData.Setup(tempTextData.text, tempTextData.multiLanguage);
 		}
 
 		string text = GetAppropriateAttribute(ATTR_TEXT, contentNode);
@@ -49,7 +49,7 @@ public class WindowInfoItemData
 		{
 			tempTextData = windowBase.AddText(text, indexList);
 			if(tempTextData != null)
-				textData.label.Set(tempTextData.label);
+				textData.Setup(tempTextData.text, tempTextData.multiLanguage);
 		}
 		
 		if(contentNode.HasAttribute(ATTR_IMAGE))

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The contrast filter (k.contrast): its value between minimum and maximum, the material that
 /// AnaglyphRenderCamera applies to the current camera's picture while kGlobals.contrastVisible is
-/// on, and, on the OnGUI path, the contrast bar at a side of the screen (top: maximum) that sets it.
+/// on (the dbinit's "controls/contrast", or the inspector's visible), and, on the OnGUI path, the contrast bar at a side of the screen (top: maximum) that sets it.
 /// </summary>
 [System.Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/Cameras/Contrast")]
@@ -13,11 +13,14 @@ public class kContrast : kAsset {
 	public float maximum = 0.6f;
 	public HorizontalAlign align = HorizontalAlign.Left;
 	public Shader contrastShader;
+	public bool visible = true;
 
 	protected Material material;
 	protected float lastContrast;
 	protected Rect barRect = kConstants.NULLRECT;
 	protected bool dragging;
+	protected bool lastVisible = true;
+	protected bool dataRead;
 
 	public virtual void Awake() {
 		minimum = kGlobals.contrastMin;
@@ -35,6 +38,14 @@ public class kContrast : kAsset {
 		// Set either through kGlobals.contrast or through this field (inspector).
 		if (kGlobals.contrast != lastContrast) SetContrast(kGlobals.contrast);
 		else if (contrast != lastContrast) SetContrast(contrast);
+		// Switched either through kGlobals.contrastVisible (the dbinit's "controls/contrast") or through this field (inspector).
+		if (!dataRead && kData.dbinit != null) {
+			dataRead = true;
+			if (kJson.JsonContainsKey(kData.dbinit, "controls/contrast")) kGlobals.contrastVisible = kJson.JsonToBoolean(kData.dbinit["controls"]["contrast"]);
+		}
+		if (kGlobals.contrastVisible != lastVisible) visible = kGlobals.contrastVisible;
+		kGlobals.contrastVisible = visible;
+		lastVisible = visible;
 		// The filter is drawn by the current camera's AnaglyphRenderCamera.
 		kCameraControl current = k.cameraManager != null ? k.cameraManager.GetCurrentCamera() : null;
 		if (kGlobals.contrastVisible && current != null && current.GetComponent<AnaglyphRenderCamera>() == null) current.gameObject.AddComponent(typeof(AnaglyphRenderCamera));

@@ -26,11 +26,11 @@ public class kControl : kAsset {
 	private int listedLanguages = 0;
 
 	/// <summary>
-	/// The settings page and the popup menu list each loaded language once they are initialized.
+	/// The settings page and the popup menu list each language as it loads: before they read their
+	/// configuration (which takes the languages listed so far) or into the group and menu item built from it.
 	/// </summary>
 	public virtual void Update() {
 		if (listedLanguages >= kData.languages.Length) return;
-		if ((k.settingsPage && !k.settingsPage.IsInitialized()) || (k.popupMenu && !k.popupMenu.IsInitialized())) return;
 		for (; listedLanguages < kData.languages.Length; listedLanguages++) {
 			if (k.settingsPage) k.settingsPage.AddSettingsPageLanguageItem(kData.languages[listedLanguages].id);
 			if (k.popupMenu) k.popupMenu.AddPopupMenuLanguageItem(kData.languages[listedLanguages].id);
@@ -174,7 +174,20 @@ public class kControl : kAsset {
 		kData.language = language;
 		kData.service = language.service;
 		kGlobals.languageId = language.id;
+		if (kData.secondaryLanguage == null) kData.secondaryLanguage = GetLoadedLanguage(kGlobals.secondaryLanguageId);
 		if (previous != language.id) k.events.DoCustomEvent("OnLanguageChanged", previous, language.id);
+	}
+
+	/// <summary>
+	/// The language that the labels' flags swap to (a loaded one): OnSecondaryLanguageChanged(previous, new).
+	/// </summary>
+	public virtual void SetSecondaryLanguage(string languageId) {
+		LanguageStruct language = GetLoadedLanguage(languageId);
+		if (language == null || language == kData.secondaryLanguage) return;
+		string previous = kData.secondaryLanguage != null ? kData.secondaryLanguage.id : string.Empty;
+		kData.secondaryLanguage = language;
+		kGlobals.secondaryLanguageId = language.id;
+		k.events.DoCustomEvent("OnSecondaryLanguageChanged", previous, language.id);
 	}
 
 	/// <summary>
@@ -186,14 +199,16 @@ public class kControl : kAsset {
 	}
 
 	/// <summary>
-	/// The popup menu's language submenu (Languages_&lt;id&gt;) switches the language; its text-mode
-	/// submenu (the mode's name) sets the text mode.
+	/// The popup menu's language submenu (Languages_&lt;id&gt;) switches the language, or with its
+	/// right icon (the secondary flag) the secondary language; its text-mode submenu (the mode's
+	/// name) sets the text mode.
 	/// </summary>
 	public virtual void OnSubmenuItemClick(object[] @params) {
 		PopupMenuItemStruct item = @params[0] as PopupMenuItemStruct;
 		SubmenuItemStruct submenuItem = @params[1] as SubmenuItemStruct;
 		if (submenuItem == null || submenuItem.id == null) return;
-		if (submenuItem.id.StartsWith(kConstants.SMI_PREFIX_LANGUAGES)) SetLanguage(submenuItem.id.Substring(kConstants.SMI_PREFIX_LANGUAGES.Length));
+		if (submenuItem.id.StartsWith(kConstants.SMI_PREFIX_LANGUAGES) && @params.Length > 2 && @params[2] is SubmenuItemRegion && (SubmenuItemRegion)@params[2] == SubmenuItemRegion.IconRight) SetSecondaryLanguage(submenuItem.id.Substring(kConstants.SMI_PREFIX_LANGUAGES.Length));
+		else if (submenuItem.id.StartsWith(kConstants.SMI_PREFIX_LANGUAGES)) SetLanguage(submenuItem.id.Substring(kConstants.SMI_PREFIX_LANGUAGES.Length));
 		else if (item != null && item.id == kConstants.PMI_ID_TEXTMODE && k.textManager) k.textManager.SetTextMode(k.textManager.TextModeStringToEnum(submenuItem.id));
 	}
 
@@ -247,19 +262,26 @@ public class kControl : kAsset {
 		k.events.DoFullScreen(fullScreen);
 	}
 
+	/// <summary>
+	/// Drawing opens the draw tool (its toolbar, and draw mode in full screen) or closes it.
+	/// </summary>
 	public virtual void SetDrawing(bool drawing) {
+		if (kGlobals.drawing == drawing) return;
 		kGlobals.drawing = drawing;
+		if (drawing) k.drawTool.Show();
+		else k.drawTool.Hide();
 	}
 
 	/// <summary>
-	/// Screenshot mode: OnScreenshotModeEnabled(ImageDropType.Screenshot) or
-	/// OnScreenshotModeDisabled goes out.
+	/// Screenshot mode: the screenshot tool shows or hides its panel (the take-screenshot button);
+	/// leaving it restores the label colours, which raises OnScreenshotModeDisabled.
+	/// OnScreenshotModeEnabled has already gone out (kTextManager.SetScreenshotColors) when the tool
+	/// turns the mode on, so it is not sent again here.
 	/// </summary>
 	public virtual void SetScreenshot(bool screenshot) {
 		if (kGlobals.screenshot == screenshot) return;
 		kGlobals.screenshot = screenshot;
-		if (screenshot) k.events.DoCustomEvent("OnScreenshotModeEnabled", ImageDropType.Screenshot);
-		else k.events.DoCustomEvent("OnScreenshotModeDisabled");
+		k.screenshotTool.SetScreenshotMode(screenshot);
 	}
 
 	public virtual void SetTexts(bool texts) {

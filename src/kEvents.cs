@@ -102,7 +102,8 @@ public class kEvents : kAsset {
 	public virtual void DoToolButtonClick(ToolButtonStruct button) { SendEvent("OnToolButtonClick", new object[] { button }); }
 	public virtual void DoToolButtonChange(ToolButtonStruct button, float value) { SendEvent("OnToolButtonChange", new object[] { button, value }); }
 	public virtual void DoControlButtonClick(ControlButtonStruct button, ControlButtonStruct lastButton) { SendEvent("OnControlButtonClick", new object[] { button, lastButton }); }
-	public virtual void DoControlIconClick(ControlIconStruct icon) { SendEvent("OnControlIconClick", new object[] { icon }); }
+	// After the icon's state flips (kControlIcons), the icon's own event goes out: OnControlIcon<id>Click.
+	public virtual void DoControlIconClick(ControlIconStruct icon) { SendEvent("OnControlIconClick", new object[] { icon }); SendEvent("OnControlIcon" + icon.id + "Click", new object[] { icon }); }
 	public virtual void DoLogoClick(bool fullScreen) { SendEvent("OnLogoClick", new object[] { fullScreen }); }
 	public virtual void DoFullScreen(bool fullScreen) { SendEvent("OnFullScreen", new object[] { fullScreen }); }
 

@@ -139,9 +139,13 @@ public class kText3D : kAsset {
 
 		if (k.data.IsRightToLeft(languageMode) && !ignoreRightToLeft) tempText = kConverter.TextToRTL(tempText, gameObject);
 
-		textMesh.text = tempText;
 		label.SetText(tempText);
-		UpdateCollider();
+		// In edit mode Awake has not run (this is no edit-mode script), so there is no TextMesh yet: only the
+		// label takes the text, as a kText2D without its GUIText does.
+		if (textMesh) {
+			textMesh.text = tempText;
+			UpdateCollider();
+		}
 	}
 
 	public virtual string GetText() {

@@ -43,6 +43,27 @@ public class BarsTests {
 	}
 
 	[Fact]
+	public void TheHelpPageShowsItsContentsAfterItsOpeningAndHidesOnClose() {
+		string output = PlayerRun.Run(Start + "click button_03(Help)\nframes 60\nscreen\nclick button_03(Help)\nframes 30\nscreen\nquit\n");
+		Assert.Single(Regex.Matches(output, "page\\[Help\\]: How to use"));
+		Assert.Contains("page[Help]: [mouse] Drag with the mouse to rotate.", output);
+	}
+
+	[Fact]
+	public void TheRelatedPageShowsTheDownloadedCardsWithShortenedDescriptions() {
+		string output = PlayerRun.Run(Start + "click button_02(Related)\nframes 60\nscreen\nquit\n");
+		Assert.Contains("page[Related]: Rivers", output);
+		Assert.Contains("page[Related]: How raindrops form inside a cloud and f...", output);
+	}
+
+	[Fact]
+	public void AClosedPageStaysHidden() {
+		// The settings page is built open-ready but starts closed: neither its title nor its items show.
+		string output = PlayerRun.Run(Start + "screen\nquit\n");
+		Assert.DoesNotContain("page[Settings]", output);
+	}
+
+	[Fact]
 	public void TheExitButtonQuits() {
 		string output = PlayerRun.Run(Start + "screen\nclick toolBar/closeButton\nframes 5\nscreen\nquit\n");
 		Assert.Single(Regex.Matches(output, "toolBar: The Water Cycle"));

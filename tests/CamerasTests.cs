@@ -44,7 +44,7 @@ public class CamerasTests {
 
 	[Fact]
 	public void TheSoftZoomLimitsHoldTheWheelBetweenFourAndTwenty() {
-		var c = Cameras(PlayerRun.Run("wheel 5\nframes 60\nscreen\nwheel -5\nframes 90\nscreen\nquit\n"));
+		var c = Cameras(PlayerRun.Run("mouse 640 300\nwheel 5\nframes 60\nscreen\nwheel -5\nframes 90\nscreen\nquit\n"));
 		Assert.Equal(4f, Distance(c[0]), 0.1f);
 		Assert.Equal(20f, Distance(c[1]), 0.1f);
 	}
@@ -69,9 +69,9 @@ public class CamerasTests {
 	[Fact]
 	public void TheCloseupButtonFadesToTheCloseupCameraThatLooksAtTheGlobe() {
 		string output = PlayerRun.Run("click Close-up\nscreen\nframes 18\nscreen\nframes 60\nscreen\nclick Overview\nframes 60\nscreen\nquit\n", "--ongui");
-		Assert.Contains("camera: Main Camera at (0.0, 2.0, -10.0) turned (6, 0, 0) view 60 fading FadingOut from 0.00 to 0.50", output);
+		Assert.Contains("camera: Main Camera at (0.0, 2.0, -10.0) turned (6, 0, 0) view 60 fading SolidColor FadingOut from 0.00 to 0.50", output);
 		// The fade in starts from the alpha the fade out reached, not from twice it.
-		Assert.Contains("camera: Closeup Camera at (3.0, 1.0, -3.0) turned (0, 315, 0) view 60 fading FadingIn from 0.50 to 0.00", output.Replace("-0", "0"));
+		Assert.Contains("camera: Closeup Camera at (3.0, 1.0, -3.0) turned (0, 315, 0) view 60 fading SolidColor FadingIn from 0.50 to 0.00", output.Replace("-0", "0"));
 		var c = Cameras(output);
 		Assert.Equal("Closeup Camera", c[2].name);
 		Assert.DoesNotContain("fading", Regex.Matches(output, "camera: .*")[2].Value);
@@ -80,11 +80,53 @@ public class CamerasTests {
 	}
 
 	[Fact]
+	public void TheFlightButtonFadesOverItsPictureToTheAnimatedCameraThatFollowsItsClipAndLooksAtTheGlobe() {
+		string output = PlayerRun.Run("frames 30\nclick Flight\nscreen\nframes 30\nscreen\nframes 30\nscreen\nclick Overview\nframes 3\nscreen\nquit\n", "--ongui");
+		Assert.Contains("camera: Main Camera at (0.0, 2.0, -10.0) turned (6, 0, 0) view 60 fading Texture [Flight Fade] FadingOut from 0.00 to 0.50", output);
+		var c = Cameras(output);
+		Assert.Equal(("Flight Camera", "Flight Camera"), (c[1].name, c[2].name));
+		// Its clip moves it 1.5 units to the right a second (from -6 to 6 in 4 s, over and over).
+		float dx = c[2].x - c[1].x;
+		Assert.Equal(1.5f, dx < 0 ? dx + 12f : dx, 0.1f);
+		Assert.Equal((3f, -6f), (c[2].y, c[2].z));
+		// It turns to keep looking at the globe (0, 1, 0).
+		Assert.Equal(Math.Atan2(-c[2].x, 6) * 180 / Math.PI, c[2].yaw > 180 ? c[2].yaw - 360 : c[2].yaw, 1f);
+		Assert.Equal(Math.Atan2(2, Math.Sqrt(c[2].x * c[2].x + 36)) * 180 / Math.PI, c[2].pitch, 1f);
+		// Back to the overview: a cross-fade from a snapshot of the flight's last view.
+		Assert.Contains("camera: Main Camera at (0.0, 2.0, -10.0) turned (6, 0, 0) view 60 fading CameraView FadingIn from 0.50 to 0.00", output);
+	}
+
+	[Fact]
 	public void AnaglyphSwitchesOnAndOff() {
 		string output = PlayerRun.Run("set Service kAnaglyph activated true\nframes 5\nscreen\nset Service kAnaglyph activated false\nframes 5\nscreen\nquit\n");
 		var lines = Regex.Matches(output, "camera: .*");
 		Assert.EndsWith("anaglyph", lines[0].Value.TrimEnd());
 		Assert.DoesNotContain("anaglyph", lines[1].Value);
+	}
+
+	[Fact]
+	public void TheContrastFilterSwitchesOffAndOnFromTheInspector() {
+		string output = PlayerRun.Run("frames 5\nscreen\nset GUI kContrast visible false\nframes 5\nscreen\nset GUI kContrast visible true\nframes 5\nscreen\nquit\n");
+		var lines = Regex.Matches(output, "camera: .*");
+		Assert.EndsWith("contrast 0.50", lines[0].Value.TrimEnd());
+		Assert.DoesNotContain("contrast", lines[1].Value);
+		Assert.EndsWith("contrast 0.50", lines[2].Value.TrimEnd());
+	}
+
+	[Fact]
+	public void TheDbinitsControlsContrastFalseStartsWithoutTheFilter() {
+		string folder = System.IO.Directory.CreateTempSubdirectory().FullName;
+		string source = System.IO.Path.Combine(AppContext.BaseDirectory, "Data");
+		foreach (string path in System.IO.Directory.GetFiles(source, "*", System.IO.SearchOption.AllDirectories)) {
+			string target = System.IO.Path.Combine(folder, System.IO.Path.GetRelativePath(source, path));
+			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(target));
+			System.IO.File.Copy(path, target);
+		}
+		string dbinit = System.IO.Path.Combine(folder, "dbinit.json");
+		System.IO.File.WriteAllText(dbinit, System.IO.File.ReadAllText(dbinit).Replace("\"controls\": {", "\"controls\": {\n\t\t\"contrast\": false,"));
+		string output = PlayerRun.Run("frames 30\nscreen\nquit\n", "--data " + folder);
+		Assert.Matches("camera: Main Camera .*view 60\\s", output);
+		Assert.DoesNotContain("contrast 0.50", output);
 	}
 
 	[Fact]

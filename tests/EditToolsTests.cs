@@ -77,6 +77,17 @@ public class EditToolsTests {
 	}
 
 	[Fact]
+	public void ATableUsesTheDraftOfAnotherAndReadsItsTitleFromTheLanguageData() {
+		string output = PlayerRun.Run(
+			"set table_0 GUIHierarchyTable edit.addRow true\nframes 2\nset row_0 GUIHierarchyTableRow edit.addCell true\nset row_0 GUIHierarchyTableRow edit.addCell true\nframes 2\n" +
+			"set table_0 GUIHierarchyTable edit.createDraft true\nset table_1 GUIHierarchyTable edit.draft draft_table_0\nset table_1 GUIHierarchyTable edit.useDraft true\nframes 5\n" +
+			"get TableFromDraft/table_0 GUIHierarchyTable title\nget TableFromDraft/table_0/row_0 GUIHierarchyTableRow cells\nquit\n", Edit);
+		Assert.DoesNotContain("Exception", output);
+		Assert.Contains("title: Water on Earth", output);
+		Assert.Contains("cells: 2\ncells[0]: cell_0_0\ncells[1]: cell_0_1\n", output.Replace("\r", ""));
+	}
+
+	[Fact]
 	public void AnchorManagerLinksTheChainAndRecreatesItOnce() {
 		string output = PlayerRun.Run("set Anchors GUIHierarchyAnchorManager createAnchorLink true\nquit\n", Edit);
 		const string chain = "AnchorA(? ?) [0]\n\tAnchorB(AnchorA AnchorA_anchor) [1]\n\t\tAnchorC(AnchorB AnchorB_anchor) [2]\n";

@@ -99,4 +99,37 @@ public class LabelsTests {
 		Assert.DoesNotContain("at kTextToSpeech", output);
 		Assert.Contains("controlBar: Overview", output);
 	}
+
+	// The popup menu's language submenu lists the loaded languages; Hebrew reloads the bars, titles and labels
+	// from its data, mirrored (kConverter.TextToRTL).
+	[Fact]
+	public void ChoosingHebrewInThePopupLanguageSubmenuReloadsTheTextsRightToLeft() {
+		string output = PlayerRun.Run("frames 40\nmouse 400 300 left long\nframes 10\nclick item_1_Languages\nframes 10\nscreen\nclick popupSubMenu_Languages/item_1_Languages\nframes 30\nscreen\nquit\n");
+		Assert.Contains("popupSubMenu_Languages: English", output);
+		string after = output.Substring(output.LastIndexOf("camera:"));
+		Assert.Contains("toolBar: \u05DD\u05D9\u05DE\u05D4 \u05E8\u05D5\u05D6\u05D7\u05DE", after);
+		Assert.Contains("label: \u05DF\u05E0\u05E2", after);
+		Assert.DoesNotContain("toolBar: The Water Cycle", after);
+	}
+
+	// The settings page gets a language item for each language that loads, and choosing one switches to it.
+	[Fact]
+	public void TheSettingsPageListsTheLanguagesAndSwitchesToTheChosenOne() {
+		string output = PlayerRun.Run("frames 40\nclick button_04(Settings)\nframes 30\nscreen\nclick setting_Languages_he\nframes 30\nscreen\nquit\n");
+		Assert.Contains("page[Settings]: English", output);
+		string after = output.Substring(output.LastIndexOf("camera:"));
+		Assert.Contains("label: \u05DF\u05E0\u05E2", after);
+		Assert.DoesNotContain("controlBar: Overview", after);
+	}
+
+	// The popup text-mode submenu sets the mode through k.control: "No labels" hides them, "All labels" shows them.
+	[Fact]
+	public void ThePopupTextModeSubmenuHidesAndShowsTheLabels() {
+		string open = "mouse 400 300 left long\nframes 10\nclick item_2_TextMode\nframes 10\n";
+		string output = PlayerRun.Run("frames 40\n" + open + "click popupSubMenu_TextMode/item_2_TextMode\nframes 20\nscreen\n" + open + "click popupSubMenu_TextMode/item_0_TextMode\nframes 20\nscreen\nquit\n");
+		int second = output.LastIndexOf("camera:");
+		int first = output.LastIndexOf("camera:", second - 1);
+		Assert.DoesNotContain("label: Cloud", output.Substring(first, second - first));
+		Assert.Contains("label: Cloud", output.Substring(second));
+	}
 }

@@ -73,6 +73,14 @@ public class OnGUITests {
 	}
 
 	[Fact]
+	public void TheCornerButtonTogglesOnAClickOnceTheWindowsOverItAreClosed() {
+		string close = "click Window Close Button\nframes 20\n";
+		string output = PlayerRun.Run("frames 30\n" + close + close + close + close + "click Corner Button\nframes 5\nclick Corner Button\nframes 5\nquit\n", "--ongui");
+		Assert.Contains("scene: OnCornerButtonClick compass True", output);
+		Assert.Contains("scene: OnCornerButtonClick compass False", output);
+	}
+
+	[Fact]
 	public void ClickingTextThatOnGUIDidNotDrawFindsNothing() {
 		string output = PlayerRun.Run("frames 30\nclick No Such Button\nquit\n", "--ongui");
 		Assert.Contains("not found: No Such Button", output);

@@ -57,6 +57,13 @@ public class SceneTests {
 	}
 
 	[Fact]
+	public void InEditModeTheYearSliderMovesTheMarkersAndThe3DLabelsTakeTheirTexts() {
+		string output = PlayerRun.Run("frames 5\nset TimelinePath TrianglePathPointDataManager progress 0.7\nscreen\nquit\n", "--edit " + Scene);
+		Assert.DoesNotContain("Exception", output);
+		Assert.Contains("scene: year 1970, progress point 7, state point 5, labels 1900-1950 1950-2000 2000-", output);
+	}
+
+	[Fact]
 	public void TheLaserPointerActivatesTheSegmentItHits() {
 		string output = PlayerRun.Run("frames 5\nscreen\nset LaserPointer Transform position 4,0,0\nscreen\nset LaserPointer Transform position 9,0,0\nscreen\nquit\n", Scene);
 		string[] parts = output.Split("scene: active segment");

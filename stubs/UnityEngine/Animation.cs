@@ -79,6 +79,9 @@ namespace UnityEngine {
 				if (Effective == WrapMode.Once && ((spd > 0f && t >= len) || (spd < 0f && t <= 0f))) {
 					endPending = true; on = false; t = 0f;
 				}
+				// A clamped clip that a script reads past its end gets its last frame applied, as the
+				// engine's animation update has by then (its time moves on only when it samples).
+				else if (Effective == WrapMode.ClampForever && ((spd > 0f && t >= len) || (spd < 0f && t <= 0f))) endPending = true;
 			}
 			anchor = now;
 		}
@@ -187,8 +190,8 @@ namespace UnityEngine {
 			foreach (AnimationState s in States) {
 				bool ended = s.TakeEnd();
 				if (!s.enabled && !ended) continue;
-				if (s.clip == null || s.weight <= 0f) continue;
-				s.clip.Accumulate(acc, ended ? (s.speed < 0f ? 0f : s.length) : s.SampleTime, s.weight);
+				if (s.clip == null || (s.weight <= 0f && !ended)) continue;
+				s.clip.Accumulate(acc, ended ? (s.speed < 0f ? 0f : s.length) : s.SampleTime, s.weight > 0f ? s.weight : 1f);
 			}
 			if (acc.Count > 0) Write(gameObject, acc);
 		}

@@ -1,0 +1,61 @@
+using System.IO;
+using System.Xml;
+using UnityEngine;
+
+// The start scene's evaluation window and quiz.
+public static partial class StartScene {
+	static void AddWindowsB() {
+		// The evaluation window starts hidden; the game that scores (here EvaluateScores, set in the
+		// inspector) fills it and shows it.
+		var evaluateObject = new GameObject("EvaluateWindow");
+		var evaluate = evaluateObject.AddComponent<WindowEvaluate>();
+		evaluate.enabled = false;
+		var reward = new Texture2D(4, 2) { name = "reward" };
+		evaluate.imagesExcellent = new[] { reward };
+		evaluate.imagesRight = new[] { reward };
+		evaluateObject.AddComponent<EvaluateScores>().window = evaluate;
+
+		// The quiz: the "quiz" control button opens its window, and the default logic asks the
+		// questions of data.xml's <quiz> element.
+		var quizObject = new GameObject("QuizWindow");
+		var quiz = quizObject.AddComponent<WindowQuiz>();
+		quiz.enabled = false;
+		quiz.imagesExcellent = new[] { reward };
+		quiz.imagesRight = new[] { reward };
+		var logic = new GameObject("QuizLogic").AddComponent<LogicQuiz>();
+		logic.windowQuiz = quiz;
+		logic.xmlChildIndex = DataXmlChildIndex("quiz");
+		var openQuiz = new GameObject("OpenQuiz").AddComponent<TemplateEventWindow>();
+		openQuiz.id = "open quiz";
+		openQuiz.actions = new[] { new TemplateEventActionData(TemplateEventActionType.Button, "quiz") };
+		openQuiz.windowObject = quizObject;
+		openQuiz.window = quiz;
+		openQuiz.visible = new TemplateEventWindowSettingsVisible { setVariable = true, value = true };
+	}
+
+	// The index of the first child of data.xml with that element name (the same in every language).
+	static int DataXmlChildIndex(string name) {
+		var document = new XmlDocument();
+		document.Load(Path.Combine(dataFolder, "languages", "en", "data", "data.xml"));
+		int index = 0;
+		foreach (XmlNode node in document.DocumentElement.ChildNodes) {
+			if (node.NodeType != XmlNodeType.Element) continue;
+			if (node.Name == name) return index;
+			index++;
+		}
+		return -1;
+	}
+}
+
+// The scoring game beside the evaluation window: scores set in the inspector go to the window,
+// which then shows.
+public class EvaluateScores : MonoBehaviour {
+	public WindowEvaluate window;
+	public int correct;
+	public int wrong;
+
+	void OnValidate() {
+		window.SetScores(correct, wrong, correct + wrong, correct + wrong);
+		window.enabled = true;
+	}
+}

@@ -1,0 +1,60 @@
+using Xunit;
+
+public class WindowsATests {
+	// Job 2: the Mountain label's scene link opens the related-scene dialog with its title, message
+	// and Yes/No; Yes reaches the dialog manager, which opens the related scene and closes the dialog.
+	[Fact]
+	public void TheLinkDialogShowsAndItsYesButtonOpensTheRelatedScene() {
+		string output = PlayerRun.Run("frames 40\nclick link\nframes 20\nscreen\nclick window[Dialog](kWindowDialog)/yesButton\nframes 30\nscreen\nquit\n");
+		int closed = output.LastIndexOf("camera:");
+		Assert.Contains("window[Dialog](kWindowDialog): Related scene", output);
+		Assert.Contains("window[Dialog](kWindowDialog): Open the related scene?", output);
+		Assert.Contains("window[Dialog](kWindowDialog): No", output);
+		Assert.Contains("OnExecuteRelated rain-cycle", output);
+		Assert.DoesNotContain("window[Dialog]", output.Substring(closed));
+	}
+
+	// Job 2: No closes the dialog without opening the related scene.
+	[Fact]
+	public void TheDialogsNoButtonClosesItWithoutOpeningTheScene() {
+		string output = PlayerRun.Run("frames 40\nclick link\nframes 20\nclick window[Dialog](kWindowDialog)/noButton\nframes 30\nscreen\nquit\n");
+		Assert.DoesNotContain("not found", output);
+		Assert.DoesNotContain("OnExecuteRelated", output);
+		Assert.DoesNotContain("window[Dialog]", output.Substring(output.LastIndexOf("camera:")));
+	}
+
+	// Job 7: the map window shows its title from data.xml.
+	[Fact]
+	public void TheMapWindowShowsItsTitleFromTheData() {
+		string output = PlayerRun.Run("frames 40\nscreen\nquit\n");
+		Assert.Contains("window[Map](Map): Map of the valley", output);
+	}
+
+	// Job 3: the info window shows its page title and each item's header and text from data.xml
+	// (the item and page texts reach the view).
+	[Fact]
+	public void TheInfoWindowShowsItsPageTitleHeadersAndTexts() {
+		string output = PlayerRun.Run("frames 40\nscreen\nquit\n");
+		Assert.Contains("window[Info](WindowInfo): Water facts", output);
+		Assert.Contains("window[Info](WindowInfo): Rain", output);
+		Assert.Contains("window[Info](WindowInfo): Rain falls from the clouds.", output);
+		Assert.Contains("window[Info](WindowInfo): Rivers carry the water back to the sea.", output);
+	}
+
+	// Job 5: the gallery starts on its first picture with title and counter; >> steps to the second
+	// (title and counter follow, << appears, >> goes), << steps back.
+	[Fact]
+	public void TheGalleryStepsAndItsTitleAndCounterFollow() {
+		string output = PlayerRun.Run("frames 40\nscreen\nclick buttonRight\nframes 10\nscreen\nclick buttonLeft\nframes 10\nscreen\nquit\n");
+		string[] screens = output.Split("camera:");
+		Assert.Equal(4, screens.Length);
+		Assert.Contains("window[Gallery](WindowImages): The sea", screens[1]);
+		Assert.Contains("window[Gallery](WindowImages): 1 / 2", screens[1]);
+		Assert.DoesNotContain("window[Gallery](WindowImages): <<", screens[1]);
+		Assert.Contains("window[Gallery](WindowImages): A cloud", screens[2]);
+		Assert.Contains("window[Gallery](WindowImages): 2 / 2", screens[2]);
+		Assert.Contains("window[Gallery](WindowImages): <<", screens[2]);
+		Assert.DoesNotContain("window[Gallery](WindowImages): >>", screens[2]);
+		Assert.Contains("window[Gallery](WindowImages): The sea", screens[3]);
+	}
+}
