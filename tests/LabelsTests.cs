@@ -38,7 +38,7 @@ public class LabelsTests {
 
 	// The chunk count in the URL also counts the empty chunk after the last sentence, which is not fetched.
 	[Fact]
-	public void ALabelOfTwoSentencesIsFetchedInTwoChunksInOrder() {
+	public void ALabelOfTwoSentencesIsFetchedInTwoChunks() {
 		string data = CopyOfTheSampleData();
 		string dbinit = Path.Combine(data, "languages", "en", "dbinit.json");
 		File.WriteAllText(dbinit, File.ReadAllText(dbinit).Replace("\"text\": \"Sea\"", "\"text\": \"Sea. Water evaporates from it.\""));
@@ -48,7 +48,8 @@ public class LabelsTests {
 		string output;
 		try { output = PlayerRun.Run("frames 130\nclick Sea\nframes 60\nquit\n", "--data " + data); }
 		finally { Environment.SetEnvironmentVariable("http_proxy", old); }
-		Assert.Equal(new[] { "en 3 0 Sea. ", "en 3 1 Water evaporates from it. " }, service.requests.ToArray());
+		// The chunks are downloaded at the same time, so they may reach the service in either order.
+		Assert.Equal(new[] { "en 3 0 Sea. ", "en 3 1 Water evaporates from it. " }, service.requests.OrderBy(r => r).ToArray());
 		Assert.DoesNotContain("Error decoding audio", output);
 	}
 
