@@ -12,6 +12,9 @@ public static partial class StartScene {
 		clips.pageClose = PageClip("pageClose", 1f, 0f, true);
 		clips.pageContentFadeIn = PageClip("pageContentFadeIn", 0f, 1f, false);
 		clips.pageContentFadeOut = PageClip("pageContentFadeOut", 1f, 0f, false);
+		// The hint fades in and out the same way.
+		clips.hintOpen = PageClip("hintOpen", 0f, 1f, false);
+		clips.hintClose = PageClip("hintClose", 1f, 0f, false);
 		new GameObject("Scene Script").AddComponent<SceneEventLog>();
 		// The sample scene's corner button (top left), a toggle with blank art.
 		var corner = new GameObject("Corner Button").AddComponent<CornerButton>();

@@ -15,8 +15,8 @@ public static partial class StartScene {
 		var dataWindow = new GameObject("Data Window").AddComponent<WindowData>();
 		dataWindow.xmlChildIndex = 1;
 
+		AddWindowsA();
 		AddWindowsB();
-		//AddWindowsA();
 	}
 
 	static AnimationClip FadeClip(string name, float alphaFrom, float alphaTo, float scaleFrom, float scaleTo) {

@@ -1,5 +1,3 @@
-using System.IO;
-using System.Xml;
 using UnityEngine;
 
 // The start scene's evaluation window and quiz.
@@ -16,7 +14,7 @@ public static partial class StartScene {
 		evaluateObject.AddComponent<EvaluateScores>().window = evaluate;
 
 		// The quiz: the "quiz" control button opens its window, and the default logic asks the
-		// questions of data.xml's <quiz> element.
+		// questions of data.xml's third child (<quiz>).
 		var quizObject = new GameObject("QuizWindow");
 		var quiz = quizObject.AddComponent<WindowQuiz>();
 		quiz.enabled = false;
@@ -24,26 +22,13 @@ public static partial class StartScene {
 		quiz.imagesRight = new[] { reward };
 		var logic = new GameObject("QuizLogic").AddComponent<LogicQuiz>();
 		logic.windowQuiz = quiz;
-		logic.xmlChildIndex = DataXmlChildIndex("quiz");
+		logic.xmlChildIndex = 2;
 		var openQuiz = new GameObject("OpenQuiz").AddComponent<TemplateEventWindow>();
 		openQuiz.id = "open quiz";
 		openQuiz.actions = new[] { new TemplateEventActionData(TemplateEventActionType.Button, "quiz") };
 		openQuiz.windowObject = quizObject;
 		openQuiz.window = quiz;
 		openQuiz.visible = new TemplateEventWindowSettingsVisible { setVariable = true, value = true };
-	}
-
-	// The index of the first child of data.xml with that element name (the same in every language).
-	static int DataXmlChildIndex(string name) {
-		var document = new XmlDocument();
-		document.Load(Path.Combine(dataFolder, "languages", "en", "data", "data.xml"));
-		int index = 0;
-		foreach (XmlNode node in document.DocumentElement.ChildNodes) {
-			if (node.NodeType != XmlNodeType.Element) continue;
-			if (node.Name == name) return index;
-			index++;
-		}
-		return -1;
 	}
 }
 

@@ -13,6 +13,8 @@ public class kPanelWindow : kCustomWindow {
 			SetDataReady();
 		}
 		base.Initialize();
+		// Its owner shows it.
+		waitForLoadDataForShow = false;
 	}
 
 	public virtual void OnGUI() {

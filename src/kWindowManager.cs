@@ -17,11 +17,13 @@ public class kWindowManager : kAsset {
 	/// The project data is loaded: the windows may show, and those enabled in the scene do.
 	/// </summary>
 	public virtual void OnReady() {
-		for (int i = 0; i < windows.Length; i++) {
-			if (!windows[i]) continue;
-			windows[i].Initialize();
-			windows[i].SetDataReady();
-			windows[i].UpdateWaitForLoadData();
+		// Windows that add themselves while these initialize (the quiz panel) initialize themselves.
+		kCustomWindow[] ready = windows;
+		for (int i = 0; i < ready.Length; i++) {
+			if (!ready[i]) continue;
+			ready[i].Initialize();
+			ready[i].SetDataReady();
+			ready[i].UpdateWaitForLoadData();
 		}
 	}
 

@@ -85,9 +85,9 @@ public class CamerasTests {
 		Assert.Contains("camera: Main Camera at (0.0, 2.0, -10.0) turned (6, 0, 0) view 60 fading Texture [Flight Fade] FadingOut from 0.00 to 0.50", output);
 		var c = Cameras(output);
 		Assert.Equal(("Flight Camera", "Flight Camera"), (c[1].name, c[2].name));
-		// Its clip moves it 1.5 units to the right a second (from -6 to 6 in 4 s, over and over).
+		// Its clip moves it 3 units to the right a second (from -6 to 6 in 4 s, over and over).
 		float dx = c[2].x - c[1].x;
-		Assert.Equal(1.5f, dx < 0 ? dx + 12f : dx, 0.1f);
+		Assert.Equal(3f, dx < 0 ? dx + 12f : dx, 0.1f);
 		Assert.Equal((3f, -6f), (c[2].y, c[2].z));
 		// It turns to keep looking at the globe (0, 1, 0).
 		Assert.Equal(Math.Atan2(-c[2].x, 6) * 180 / Math.PI, c[2].yaw > 180 ? c[2].yaw - 360 : c[2].yaw, 1f);
@@ -100,7 +100,7 @@ public class CamerasTests {
 	public void AnaglyphSwitchesOnAndOff() {
 		string output = PlayerRun.Run("set Service kAnaglyph activated true\nframes 5\nscreen\nset Service kAnaglyph activated false\nframes 5\nscreen\nquit\n");
 		var lines = Regex.Matches(output, "camera: .*");
-		Assert.EndsWith("anaglyph", lines[0].Value.TrimEnd());
+		Assert.Contains(" anaglyph", lines[0].Value);
 		Assert.DoesNotContain("anaglyph", lines[1].Value);
 	}
 

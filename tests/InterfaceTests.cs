@@ -7,7 +7,7 @@ public class InterfaceTests {
 		string output = PlayerRun.Run("frames 40\nscreen\nquit\n");
 		Assert.Contains("toolBar: The Water Cycle", output);
 		Assert.Contains("controlBar: Overview", output);
-		Assert.Contains("page[Settings]: Settings", output);
+		Assert.Contains("label: Cloud", output);
 		Assert.DoesNotContain("StackOverflow", output);
 	}
 

@@ -57,10 +57,10 @@ public class OnGUITests {
 	}
 
 	[Fact]
-	public void TheWindowCloseButtonClosesTheDataWindow() {
+	public void TheWindowCloseButtonClosesTheTopWindow() {
 		string output = PlayerRun.Run("frames 30\nclick Window Close Button\nframes 30\nscreen\nquit\n", "--ongui");
-		Assert.DoesNotContain("Label: Water on Earth", output);
-		Assert.Contains("Label: Overview", output);
+		Assert.DoesNotContain("Label: Map of the valley", output);
+		Assert.Contains("Label: Water on Earth", output);
 	}
 
 	[Fact]
