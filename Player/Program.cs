@@ -39,15 +39,17 @@ public static class Program {
 			StartScene.RunFrames(3);
 			break;
 		case "drag":
-			var target = EventSystem.FindUIObject(w[1]);
-			if (target == null || !EventSystem.SimulateDrag(target, new Vector2(Number(w[2]), Number(w[3])))) Console.WriteLine("not found: " + w[1]);
+			// The name may hold spaces (window[Data Window](WindowData)/...): all the words but the last two.
+			string dragName = string.Join(" ", w, 1, w.Length - 3);
+			var target = EventSystem.FindUIObject(dragName);
+			if (target == null || !EventSystem.SimulateDrag(target, new Vector2(Number(w[w.Length - 2]), Number(w[w.Length - 1])))) Console.WriteLine("not found: " + dragName);
 			StartScene.RunFrames(3);
 			break;
 		case "mouse":
 			Mouse(Number(w[1]), Number(w[2]), w.Length > 3 && w[3] == "right" ? 1 : 0, w.Length > 4 ? w[4] : (w.Length > 3 && w[3] != "left" && w[3] != "right" ? w[3] : "click"));
 			break;
 		case "key":
-			Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
+			for (int i = 1; i < w.Length; i++) Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[i], true));
 			StartScene.RunFrames(2);
 			break;
 		case "set":

@@ -73,6 +73,7 @@ public static partial class StartScene {
 
 		AddAnimationPlayer(globe);
 		AddSoundPlayer();
+		new GameObject("Player Event Log").AddComponent<PlayerEventLog>();
 	}
 
 	// The sound player: the "Sounds" button plays its list's sound 0 (the narration) on the time of
@@ -95,8 +96,10 @@ public static partial class StartScene {
 		sound.AddComponent<AudioSource>().clip = AudioClip.Create(kConstants.DUMMY_AUDIO_CLIP_NAME, 44100, 1, 44100, false);
 		sound.AddComponent<ExternalAudio>().languages = new[] { new ExternalAudioLanguageData("en") { file = "sounds/narration-en.ogg" } };
 
-		var playerObject = new GameObject("Sound Player");
+		var playerObject = new GameObject("SoundPlayer");
 		var player = playerObject.AddComponent<kSoundPlayer>();
+		// The inspector values the editor gives a player when it is added: a bar 400 wide at the bottom centre.
+		player.Reset();
 		var item = new SoundListItem();
 		item.id = "narration";
 		item.sounds = new[] { sound.GetComponent<AudioSource>() };
@@ -129,8 +132,10 @@ public static partial class StartScene {
 		var external = narration.AddComponent<ExternalAudio>();
 		external.languages = new[] { new ExternalAudioLanguageData("en") { file = "sounds/narration-en.ogg" } };
 
-		var playerObject = new GameObject("Animation Player");
+		var playerObject = new GameObject("AnimationPlayer");
 		var player = playerObject.AddComponent<kAnimationPlayer>();
+		// The inspector values the editor gives a player when it is added: a bar 400 wide at the bottom centre.
+		player.Reset();
 		var item = new AnimationListItem();
 		item.id = "tide";
 		item.animations = new[] { animation };
@@ -167,4 +172,14 @@ public static partial class StartScene {
 		if (current.GetComponent<AnaglyphRenderCamera>() != null && kGlobals.contrastVisible) line += string.Format(System.Globalization.CultureInfo.InvariantCulture, " contrast {0:0.00}", k.contrast.contrast);
 		return line + System.Environment.NewLine;
 	}
+}
+
+// The sample scene's script for the players' events (k.events): it logs each play and pause with its item.
+public class PlayerEventLog : MonoBehaviour {
+	public void Start() { k.events.AddToReceivers(gameObject, MessageSendingMethod.Send, false); }
+	void Log(string message, string item) { Debug.Log("scene: " + message + " " + item); }
+	public void OnAnimationPlayerPlay(object[] p) { Log("OnAnimationPlayerPlay", ((AnimationListItem)p[0]).id); }
+	public void OnAnimationPlayerPause(object[] p) { Log("OnAnimationPlayerPause", ((AnimationListItem)p[0]).id); }
+	public void OnSoundPlayerPlay(object[] p) { Log("OnSoundPlayerPlay", ((SoundListItem)p[0]).id); }
+	public void OnSoundPlayerPause(object[] p) { Log("OnSoundPlayerPause", ((SoundListItem)p[0]).id); }
 }

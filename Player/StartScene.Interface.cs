@@ -22,6 +22,81 @@ public static partial class StartScene {
 		clips.toolBarClose = clips.toolBarClose ?? SlideClip(ActiveClip("toolBarClose", 0f, "background", "contentLeft", "contentRight"), 1f, 0f);
 		clips.controlBarOpen = clips.controlBarOpen ?? SlideClip(ActiveClip("controlBarOpen", 1f, "left", "right"), 1f, 0f);
 		clips.controlBarClose = clips.controlBarClose ?? SlideClip(ActiveClip("controlBarClose", 0f, "left", "right"), 0f, 1f);
+		// A page hangs past the right edge at animated pivot x 0 and slides in to 1 (the viewport then leaves room for it).
+		if (clips.pageOpen != null) clips.pageOpen.SetCurve("", typeof(GUIHierarchyPage), "animatedPivot.x", AnimationCurve.Linear(0f, 0f, 0.25f, 1f));
+		if (clips.pageClose != null) clips.pageClose.SetCurve("", typeof(GUIHierarchyPage), "animatedPivot.x", AnimationCurve.Linear(0f, 1f, 0.25f, 0f));
+
+		// The table window plays; in edit mode the authoring tables (StartScene.EditTools.cs) are the scene's tables.
+		if (!PlayerLoop.editMode) AddTableWindow();
+		AddJoystickCamera();
+		AddSceneUI();
+	}
+
+	// The scene's own interface: a note (not a pointer target) on its own canvas, marked to move onto the virtual screen.
+	static void AddSceneUI() {
+		var canvas = new GameObject("SceneUI", typeof(RectTransform)).AddComponent<Canvas>();
+		var note = new GameObject("sceneNote", typeof(RectTransform));
+		note.transform.SetParent(canvas.transform, false);
+		var text = note.AddComponent<UnityEngine.UI.Text>();
+		text.text = "North";
+		text.raycastTarget = false;
+		var rect = (RectTransform)note.transform;
+		rect.anchorMin = rect.anchorMax = new Vector2(0.5f, 1f);
+		rect.pivot = new Vector2(0.5f, 1f);
+		rect.sizeDelta = new Vector2(80f, 20f);
+		note.AddComponent<GUIHierarchyVirtualScreenLink>();
+	}
+
+	// The walk: an orbit camera navigated by the virtual joystick (its inspector flag), reached by the "walk" control
+	// button; the joystick shows while it is the current camera, its stick's move zooms and its turn orbits.
+	static void AddJoystickCamera() {
+		var walk = new GameObject("Walk Camera");
+		walk.AddComponent<Camera>();
+		walk.transform.position = new Vector3(0f, 2f, -8f);
+		var orbit = walk.AddComponent<kCameraOrbit>();
+		orbit.target = GameObject.Find("Globe").transform;
+		orbit.zoomPositionMinimum = 2f;
+		orbit.zoomPositionMaximum = 30f;
+		orbit.AddFlag(CameraFlag.JoystickNavigated);
+		var toWalk = new GameObject("Walk Event").AddComponent<TemplateEventCamera>();
+		toWalk.cameraTo = walk.GetComponent<Camera>();
+		toWalk.actions = new[] { new TemplateEventActionData(TemplateEventActionType.Button, "walk") };
+	}
+
+	// The table window: hidden at start, the "table" control button opens it. Its draft is a table of three rows of two
+	// cells, each cell reading the first attribute of data.xml's <table> (child 8), row r, cell c.
+	static void AddTableWindow() {
+		var tableObject = new GameObject("TableWindow");
+		var window = tableObject.AddComponent<WindowTable>();
+		window.enabled = false;
+		var tables = tableObject.AddComponent<GUIHierarchyTableManager>();
+		var table = TableDraft(tableObject.transform, GUIHierarchyTableElementType.Table, 0, null);
+		table.xmlIndexes = table.titleXMLIndexes = new[] { 8 };
+		table.columnWidth = new[] { 120, 60 };
+		for (int r = 0; r < 3; r++) {
+			var row = TableDraft(table.transform, GUIHierarchyTableElementType.Row, r, table);
+			for (int c = 0; c < 2; c++) TableDraft(row.transform, GUIHierarchyTableElementType.Cell, c, row).xmlIndexes = new[] { r, c };
+		}
+		tables.drafts = new[] { table };
+		window.guiHierarchyTableManager = tables;
+		var open = new GameObject("OpenTable").AddComponent<TemplateEventWindow>();
+		open.id = "open table";
+		open.actions = new[] { new TemplateEventActionData(TemplateEventActionType.Button, "table") };
+		open.windowObject = tableObject;
+		open.window = window;
+		open.visible = new TemplateEventWindowSettingsVisible { setVariable = true, value = true };
+	}
+
+	static GUIHierarchyTableElementDraft TableDraft(Transform parent, GUIHierarchyTableElementType type, int index, GUIHierarchyTableElementDraft owner) {
+		var draft = new GameObject("draft_" + type.ToString().ToLower()).AddComponent<GUIHierarchyTableElementDraft>();
+		draft.transform.SetParent(parent, false);
+		draft.type = type;
+		draft.index = index;
+		draft.cellWidth = 60f;
+		draft.cellHeight = 24f;
+		draft.parent = owner;
+		if (owner != null) owner.children = owner.children.AddArrays(new[] { draft });
+		return draft;
 	}
 
 	// The clip also moves the animated object's pivot y from one value to the other.

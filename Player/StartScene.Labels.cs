@@ -20,8 +20,71 @@ public static partial class StartScene {
 		texts.AddComponent<LabelsStart>().labels = new Behaviour[] {
 			AddText2D(texts.transform, "Cloud", new Vector3(-3f, 3f, 0f), DataType.Json, 0),
 			AddText2D(texts.transform, "Sea", new Vector3(2f, -1f, 0f), DataType.Json, 1),
-			AddText2D(texts.transform, "Mountain", new Vector3(3f, 2f, 0f), DataType.XML, 0)
+			AddText2D(texts.transform, "Mountain", new Vector3(3f, 2f, 0f), DataType.XML, 0),
+			AddText3D(texts.transform, "River", new Vector3(-1.5f, 0.5f, 0f), 1)
 		};
+		// The 3D label's pointer line: from the label down to the river bed, a cone at its peak.
+		AddLine(texts.transform, "River line", GameObject.Find("River"), new Vector3(-1.5f, -1.5f, 0f), LineEndSymbol.Cone);
+	}
+
+	// A pointer line from a label (its base) to a point of the scene (its peak, an object named after the line).
+	static kLine AddLine(Transform parent, string name, GameObject label, Vector3 peakPosition, LineEndSymbol symbol) {
+		var peak = new GameObject(name.Replace(" line", " peak"));
+		peak.transform.SetParent(parent, false);
+		peak.transform.position = peakPosition;
+		var lineObject = new GameObject(name);
+		lineObject.transform.SetParent(parent, false);
+		var line = lineObject.AddComponent<kLine>();
+		line.@base.@object = label;
+		line.@base.color = Color.white;
+		line.@base.lineWidth = 0.02f;
+		line.@base.offset = -0.3f;
+		line.peak.@object = peak;
+		line.peak.color = Color.white;
+		line.peak.lineWidth = 0.02f;
+		line.peak.symbol = symbol;
+		line.peak.symbolScale = new Vector3(0.1f, 0.1f, 0.2f);
+		return line;
+	}
+
+	// A 3D label (a TextMesh facing the camera), its text and hint from data.xml's first group.
+	static kText3D AddText3D(Transform parent, string name, Vector3 position, int index) {
+		var item = new GameObject(name);
+		item.transform.SetParent(parent, false);
+		item.transform.position = position;
+		var text = item.AddComponent<kText3D>();
+		text.enabled = false;
+		text.behavior2D = true;
+		text.dataType = DataType.XML;
+		text.xmlParentIndex = 0;
+		text.xmlChildIndex = index;
+		return text;
+	}
+
+	// What the 3D view shows of the labels: each 3D label's text and its shown parts (flag, hint, link,
+	// by their object's name) at their screen points, and the pointer lines from label to peak.
+	static void LabelsScreen(System.Text.StringBuilder text) {
+		kCameraControl control = k.cameraManager != null ? k.cameraManager.GetCurrentCamera() : null;
+		if (control == null) return;
+		Camera cam = control.GetComponent<Camera>();
+		foreach (kText3D label in Object.FindObjectsOfType(typeof(kText3D))) {
+			var renderer = label.GetComponent<Renderer>();
+			if (!label.isActiveAndEnabled || renderer == null || !renderer.enabled || (cam.cullingMask & (1 << label.gameObject.layer)) == 0) continue;
+			Vector3 point = cam.WorldToScreenPoint(label.transform.position);
+			if (point.z <= 0f || point.x < 0f || point.y < 0f || point.x > UnityEngine.Screen.width || point.y > UnityEngine.Screen.height) continue;
+			text.AppendLine("label3D: " + label.GetTextMesh().text + " at " + ScreenPoint(point));
+			foreach (GameObject part in new GameObject[] { label.GetFlagObject(), label.GetHintObject(), label.GetLinkObject() })
+				if (part.activeInHierarchy) text.AppendLine("label3D: [" + part.name + "] at " + ScreenPoint(cam.WorldToScreenPoint(part.transform.position)));
+		}
+		foreach (kLine line in Object.FindObjectsOfType(typeof(kLine))) {
+			var renderer = line.GetComponent<LineRenderer>();
+			if (!line.gameObject.activeInHierarchy || !renderer.enabled) continue;
+			text.AppendLine("line: " + line.@base.@object.name + " to " + (line.peak.@object != null ? line.peak.@object.name : line.name) + (line.peak.symbol != LineEndSymbol.None ? " (" + line.peak.symbol + ")" : ""));
+		}
+	}
+
+	static string ScreenPoint(Vector3 point) {
+		return "(" + Mathf.Round(point.x) + ", " + Mathf.Round(point.y) + ")";
 	}
 
 	// The labels belong to the scene's 3D content, which the engine player starts once the loader has

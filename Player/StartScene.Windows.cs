@@ -17,6 +17,7 @@ public static partial class StartScene {
 
 		AddWindowsA();
 		AddWindowsB();
+		AddWindowsC();
 	}
 
 	static AnimationClip FadeClip(string name, float alphaFrom, float alphaTo, float scaleFrom, float scaleTo) {

@@ -17,6 +17,9 @@ public static partial class StartScene {
 		// questions of data.xml's third child (<quiz>).
 		var quizObject = new GameObject("QuizWindow");
 		var quiz = quizObject.AddComponent<WindowQuiz>();
+		// The inspector values that the editor gave the component when it was added (its Reset): the
+		// quiz frame with the score footer.
+		quiz.Reset();
 		quiz.enabled = false;
 		quiz.imagesExcellent = new[] { reward };
 		quiz.imagesRight = new[] { reward };

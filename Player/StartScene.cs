@@ -84,6 +84,7 @@ public static partial class StartScene {
 			AddTimeline();
 			AddInterface();
 			AddOnGUI();
+			AddDrawTool();
 		});
 	}
 
@@ -131,7 +132,8 @@ public static partial class StartScene {
 		foreach (var path in new[] { kConstants.TEXT2D_PREFAB_TEXT, kConstants.TEXT2D_PREFAB_BACKGROUND, kConstants.TEXT2D_PREFAB_FLAG, kConstants.TEXT2D_PREFAB_HINT, kConstants.TEXT2D_PREFAB_LINK, kConstants.TEXT2D_PREFAB_SELECTION }) {
 			var prefab = new GameObject(Path.GetFileName(path));
 			prefab.transform.SetParent(holder.transform, false);
-			if (path == kConstants.TEXT2D_PREFAB_TEXT) prefab.AddComponent<GUIText>(); else prefab.AddComponent<GUITexture>();
+			// The label text is centred on the label's point, as its background, flag and hint are laid out around it.
+			if (path == kConstants.TEXT2D_PREFAB_TEXT) prefab.AddComponent<GUIText>().anchor = TextAnchor.MiddleCenter; else prefab.AddComponent<GUITexture>();
 			// A GUITexture's size is its pixel inset alone: a zero scale, as in the label prefabs (scale 1 covers the screen).
 			prefab.transform.localScale = Vector3.zero;
 			Resources.Add(path, prefab);
@@ -151,12 +153,15 @@ public static partial class StartScene {
 		if (PlayerLoop.editMode) foreach (var icon in Gizmos.icons) text.AppendLine("gizmo: " + icon);
 		if (k.service != null && k.service.UsingOnGUI()) {
 			foreach (var record in GUI.records) {
+				if (record.alpha <= 0f) continue;
 				if (!string.IsNullOrEmpty(record.text)) text.AppendLine(record.kind + ": " + record.text);
 				else if (!string.IsNullOrEmpty(record.image)) text.AppendLine(record.kind + ": [" + record.image + "]");
 			}
 			// The legacy 2D texts (the labels' GUIText parts) that the camera's GUILayer draws.
 			foreach (GUIText label in UnityEngine.Object.FindObjectsOfType(typeof(GUIText)))
 				if (label.isActiveAndEnabled && !string.IsNullOrEmpty(label.text) && label.color.a > 0f) text.AppendLine("GUIText: " + label.text);
+			LabelsScreen(text);
+			DrawToolScreen(text);
 			return text.ToString();
 		}
 		foreach (Text label in UnityEngine.Object.FindObjectsOfType(typeof(Text))) {
@@ -166,6 +171,8 @@ public static partial class StartScene {
 			text.AppendLine(owner.name + ": " + label.text);
 		}
 		TimelineScreen(text);
+		DrawToolScreen(text);
+		LabelsScreen(text);
 		return text.ToString();
 	}
 

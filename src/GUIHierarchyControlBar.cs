@@ -66,6 +66,7 @@ public class GUIHierarchyControlBar : GUIHierarchyElement, IPointerEnterHandler,
         transitionDuration = 1;
         fadeInWatermarkDelay = 2;
         fadeInWatermarkLength = 2;
+        fadeInWatermark = true;
         lastWaterMarkVisibility = 1;
     }
 

@@ -2728,13 +2728,11 @@ public class GUIHierarchyLayoutDefault : GUIHierarchyElement
 	
 	public virtual void UpdateCustomWindows (){
 		int i;
-		// Runs only when the window manager holds more windows than are known. AddWindow skips any
-		// that are already known.
-		if(customWindows.Length<kWindowManager.windows.Length){
-			for(i=0;i<kWindowManager.windows.Length;i++)
-			{
-				AddWindow(kWindowManager.windows[i]);
-			}
+		// AddWindow skips the windows that are already known. The known ones are not all in the
+		// window manager (a window's panels register when it starts), so the counts don't tell.
+		for(i=0;i<kWindowManager.windows.Length;i++)
+		{
+			AddWindow(kWindowManager.windows[i]);
 		}
 	}
 		

@@ -177,8 +177,9 @@ public class GUIHierarchySettingsPageButton : GUIHierarchyButton, IPointerEnterH
             RenderSharp.Debug.Log(this.gameObject.name + " OnClick - " + eventData.button);
         }
 
-        // Without both structs there is no setting to report, so no event is sent.
-        if (settingsGroupStruct != null && settingStruct != null)
+        // Without both structs there is no setting to report, so no event is sent; nor for a
+        // setting that its minVersion disabled.
+        if (settingsGroupStruct != null && settingStruct != null && settingStruct.enabled)
         {
             k.events.DoSettingClick(settingsGroupStruct, settingStruct);
         }

@@ -69,7 +69,7 @@ public class GUIHierarchyWindowContent : GUIHierarchyGraphic {
 			// The index is pushed before the title so the window shows the right content when the
 			// new title arrives.
 			guiHierarchyWindow.SetWindowContentIndex(windowContentIndex);
-			if(title != null)
+			if(title != null && (title.GetText() != string.Empty || title.GetRawText() != string.Empty))
 				guiHierarchyWindow.SetTitle(title);
 		}
 		else Debug.Log(gameObject.name + " - SetContentActive() - guiHierarchyWindow == null");

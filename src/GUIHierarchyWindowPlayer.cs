@@ -142,7 +142,7 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
     public virtual void UpdateNormalizedValue()
     {
         if (slider != null && slider.slider != null)
-            slider.normalizedValue = (time - startTime) / length;
+            slider.normalizedValue = Mathf.Clamp01((time - startTime) / length);
     }
     
     public virtual float GetSettingsValue()

@@ -217,6 +217,8 @@ public class GUIHierarchyWindowTextGame : GUIHierarchyWindowQuizBase {
         base.Initialize();
         this.AddHierarchyElement(this.buttonsWrapper);
         this.UpdateContent();
+        // The title that the text game window set before the title label existed is read again.
+        if(this.textGameWindow != null) this.textGameWindow.UpdateTexts();
     }
 
     public override void InitializeCustomWindow() {

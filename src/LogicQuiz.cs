@@ -83,7 +83,9 @@ public class LogicQuiz : kAsset {
 		if (current < queue.Length) {
 			ShowQuestion(queue[current], true);
 		} else {
-			// Evaluation: the footer shows the full count and the score band picks the picture.
+			// Evaluation: the answers (and the explanation beside them) go, the footer shows the full
+			// count and the score band picks the picture.
+			windowQuiz.ClearAnswers();
 			windowQuiz.SetScores(scoreCorrect, scoreWrong, queue.Length - 1, queue.Length, true);
 			windowQuiz.SetButtonState(QuizButtonState.Evaluate);
 		}

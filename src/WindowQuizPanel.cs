@@ -38,6 +38,8 @@ public class WindowQuizPanel : kPanelWindow {
 		explanationUpdate = true;
 
 		if (guiHierarchyWindowQuizPanel != null) {
+			// Kept for the panel's next Show, which sets the kept text again.
+			guiHierarchyWindowQuizPanel.SetExplanation(_explanation);
 			if (isInspectorWindow) {
 				guiHierarchyWindowQuizPanel.DoSetExplanation(_explanation);
 			} else {
@@ -57,7 +59,7 @@ public class WindowQuizPanel : kPanelWindow {
 		arrowOnRight = _arrowOnRight;
 	}
 
-	public virtual void Content(Rect rect, bool isRTL, Event @event) {
+	public override void Content(Rect rect, bool isRTL, Event @event) {
 		calcLabelStyle = new GUIStyle("label");
 		submenuStyleLTR = kSkinManager.skin.skinLTR.GetStyle("Panel Window Submenu Icon");
 		submenuStyleRTL = kSkinManager.skin.skinRTL.GetStyle("Panel Window Submenu Icon");

@@ -176,6 +176,8 @@ public class kControl : kAsset {
 		kGlobals.languageId = language.id;
 		if (kData.secondaryLanguage == null) kData.secondaryLanguage = GetLoadedLanguage(kGlobals.secondaryLanguageId);
 		if (previous != language.id) k.events.DoCustomEvent("OnLanguageChanged", previous, language.id);
+		// The tool bar slides out and back in with the new language's title.
+		if (previous != language.id && k.toolBar) k.toolBar.Change();
 	}
 
 	/// <summary>
@@ -191,11 +193,14 @@ public class kControl : kAsset {
 	}
 
 	/// <summary>
-	/// A settings-page language item (Languages_&lt;id&gt;) switches to that language.
+	/// A settings-page language item (Languages_&lt;id&gt;) switches to that language, a font-size
+	/// item (FontSize_&lt;percent&gt;) sets the labels' font size.
 	/// </summary>
 	public virtual void OnSettingClick(object[] @params) {
 		SettingStruct setting = @params[1] as SettingStruct;
 		if (setting != null && setting.id != null && setting.id.StartsWith(kConstants.SETTING_PREFIX_LANGUAGES)) SetLanguage(setting.id.Substring(kConstants.SETTING_PREFIX_LANGUAGES.Length));
+		// A font-size item (FontSize_<percent>) sizes the labels' texts.
+		else if (setting != null && setting.id != null && setting.id.StartsWith(kConstants.SETTING_PREFIX_FONTSIZE) && k.textManager) k.textManager.SetRelativeFontSize(System.Convert.ToSingle(setting.data));
 	}
 
 	/// <summary>
@@ -259,6 +264,12 @@ public class kControl : kAsset {
 	public virtual void SetFullScreen(bool fullScreen) {
 		if (kGlobals.fullScreen == fullScreen) return;
 		kGlobals.fullScreen = fullScreen;
+		// On the OnGUI path the tool bar slides out and back here (the control bar follows kGlobals.fullScreen,
+		// the uGUI layout hides its own bars).
+		if (k.service.UsingOnGUI() && k.toolBar) {
+			if (fullScreen) k.toolBar.Hide();
+			else StartCoroutine(k.toolBar.Show());
+		}
 		k.events.DoFullScreen(fullScreen);
 	}
 
@@ -290,6 +301,7 @@ public class kControl : kAsset {
 
 	public virtual void SetVolume(float volume) {
 		kGlobals.volume = volume;
+		AudioListener.volume = volume;
 	}
 
 	public virtual void SetRotating(bool rotating) {

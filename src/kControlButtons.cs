@@ -99,6 +99,8 @@ public class kControlButtons : kAsset {
 		button.SetState(true);
 		currentButton = button;
 		kGlobals.currentButtonId = button.id;
+		// The info page follows the current button's info.
+		if (k.infoPage != null && k.infoPage.initialized && !kUtils.StringEmpty(button.infoId) && k.infos.GetInfo(button.infoId) != null) k.infoPage.SetInfo(k.infos.GetInfo(button.infoId));
 	}
 
 	private void AddLabel(ControlButtonStruct button) {

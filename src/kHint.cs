@@ -116,6 +116,7 @@ public class kHint : kGUIBase
 				maxWidth = 350;
 			}
 			guiHierarchyHint.ShowAndSetWidth(maxWidth, _hint);
+			k.events.DoHintShow(_hint);
 		}
 		else
 		{

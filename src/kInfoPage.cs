@@ -122,6 +122,9 @@ kPage
 		title = k.guiTextDataManager.infoPage.title;
 
 		title.SetText( GetPageTitle( ) );
+
+		// The page starts with the info of the current control button.
+		if( k.controlButtons.GetCurrentButton( ) != null ) UpdateTexts( );
 	}
 	
 	
@@ -514,7 +517,7 @@ kPage
 		UnityEngine.Event evt = UnityEngine.Event.current;
 		if( evt.type == UnityEngine.EventType.KeyDown )
 		if( evt.control )
-		if( evt.keyCode == UnityEngine.KeyCode.C && ( k.textHint as kHint ).GetHint( ) == null ) {
+		if( evt.keyCode == UnityEngine.KeyCode.C && !k.textHint.enabled ) {
 			// One copy per held key; the flag resets on any event that is not Ctrl+C, so key
 			// repeat does not copy again.
 			if( !textCopiedToClipboard ) {

@@ -110,9 +110,7 @@ public class kScreenshotTool : kAsset
         }
         else
         {
-            // The file name uses a 12-hour clock without AM/PM, so shots taken twelve hours apart
-            // on the same date share a name and the later one overwrites the earlier.
-            String str = DateTime.Now.ToString("hh-mm-ss");
+            String str = DateTime.Now.ToString("HH-mm-ss");
             String str2 = DateTime.Now.ToString("yyyy-MM-dd");
 
             // Write failures, such as a missing Screenshot folder, are only logged and never reach

@@ -757,7 +757,7 @@ public class kSettingsPage : kPage
 										clickedSetting = setting;
 									else if (@event.type == EventType.MouseUp && @event.button == 0)
 									{
-										if (clickedSetting == setting)
+										if (clickedSetting == setting && setting.enabled)
 										{
 											k.events.DoSettingClick (group, setting);
 											clickedSetting = null;

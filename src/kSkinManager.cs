@@ -28,6 +28,8 @@ public class kSkinManager : kAsset {
 	public override void Initialize() {
 		base.Initialize();
 		LoadSkin(kGlobals.skinId);
+		// The managers take the loaded skin's icons and styles.
+		k.events.DoCustomEvent("OnSkinChanged");
 		EndInitialization();
 	}
 

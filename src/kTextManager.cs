@@ -215,7 +215,7 @@ public class kTextManager : kAsset {
 						   (k.pageManager.GetCurrentPage() != k.exportPage) && selectedText2D != null) {
 							// For right-to-left languages the raw text is copied, because the
 							// displayed string is reordered for rendering.
-							kUtils.CopyTextToClipboard((!k.data.IsRightToLeft() ? selectedText2D.text : selectedText2D.GetRawText()).Replace("\n", " "));
+							kUtils.CopyTextToClipboard((!k.data.IsRightToLeft() ? selectedText2D.GetText() : selectedText2D.GetRawText()).Replace("\n", " "));
 						}
 						else if(((k.pageManager.GetCurrentPage() != k.infoPage) ||
 						         (k.pageManager.GetCurrentPage() == k.infoPage && k.infoPage.GetSelectedText() == string.Empty)) &&
@@ -263,9 +263,7 @@ public class kTextManager : kAsset {
 				}
 			}
 			else {
-				// A pending click or double click is handled as soon as a frame without a new
-				// press arrives. The delay check below is forced to pass, so the next branches run
-				// right away.
+				// A frame without a new press marks a pending click or double click.
 				if(clicked) doClick = true;
 				if(doubleClicked) doDo_DoCclick = true;
 			}
@@ -273,7 +271,6 @@ public class kTextManager : kAsset {
 		// hasDelayPassed is true once clickDelay seconds (0.3 by default) have passed since the
 		// first press.
 		bool hasDelayPassed = (Time.time - clickTime) > clickDelay;
-		if(doClick || doDo_DoCclick) hasDelayPassed = true;
 		if(clicked || doubleClicked) {
 			distanceToClick = Vector2.Distance((Vector2)Input.mousePosition, clickPosition);
 			// Moving the pointer clickDistance pixels or more from the press point cancels the
@@ -1669,7 +1666,7 @@ public class kTextManager : kAsset {
 					                   t2D.xmlChildIndex);
 				t2D.SetText(data.text);
 				t2D.SetHint(data.hint);
-				t2D.SetTranslationId(GetTranslationId(t2D.xmlParentIndex, t2D.xmlChildIndex));
+				if(dataType == DataType.XML) t2D.SetTranslationId(GetTranslationId(t2D.xmlParentIndex, t2D.xmlChildIndex));
 				t2D.CheckLinks();
 			}
 		}
@@ -1693,7 +1690,7 @@ public class kTextManager : kAsset {
 					                   t3D.xmlChildIndex);
 				t3D.SetText(data.text);
 				t3D.SetHint(data.hint);
-				t3D.SetTranslationId(GetTranslationId(t3D.xmlParentIndex, t3D.xmlChildIndex));
+				if(dataType == DataType.XML) t3D.SetTranslationId(GetTranslationId(t3D.xmlParentIndex, t3D.xmlChildIndex));
 				t3D.CheckLinks();
 			}
 		}

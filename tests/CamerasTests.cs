@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -113,8 +114,7 @@ public class CamerasTests {
 		Assert.EndsWith("contrast 0.50", lines[2].Value.TrimEnd());
 	}
 
-	[Fact]
-	public void TheDbinitsControlsContrastFalseStartsWithoutTheFilter() {
+	static string CopyOfTheSampleData() {
 		string folder = System.IO.Directory.CreateTempSubdirectory().FullName;
 		string source = System.IO.Path.Combine(AppContext.BaseDirectory, "Data");
 		foreach (string path in System.IO.Directory.GetFiles(source, "*", System.IO.SearchOption.AllDirectories)) {
@@ -122,6 +122,12 @@ public class CamerasTests {
 			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(target));
 			System.IO.File.Copy(path, target);
 		}
+		return folder;
+	}
+
+	[Fact]
+	public void TheDbinitsControlsContrastFalseStartsWithoutTheFilter() {
+		string folder = CopyOfTheSampleData();
 		string dbinit = System.IO.Path.Combine(folder, "dbinit.json");
 		System.IO.File.WriteAllText(dbinit, System.IO.File.ReadAllText(dbinit).Replace("\"controls\": {", "\"controls\": {\n\t\t\"contrast\": false,"));
 		string output = PlayerRun.Run("frames 30\nscreen\nquit\n", "--data " + folder);
@@ -145,5 +151,132 @@ public class CamerasTests {
 		Assert.DoesNotContain(kLogMessages.ERR_SOUND_PLAYER_LEAD_ANIMATION_CREATE_FAILED, output);
 		Assert.DoesNotContain(kLogMessages.ERR_SOUND_PLAYER_INVALID_ITEM, output);
 		Assert.Contains("Label: 0:02\nLabel: /\nLabel: 0:04", output.Replace("\r", ""));
+	}
+
+	// The times that the animation player's bar shows (uGUI), one per screen.
+	static string[] BarTimes(string output, string player = "AnimationPlayer") {
+		var screens = output.Split("camera: ");
+		var result = new System.Collections.Generic.List<string>();
+		for (int i = 1; i < screens.Length; i++) {
+			var m = Regex.Match(screens[i], "window\\[" + player + "\\]\\(k" + player + "\\): (\\d:\\d\\d)\\r?\\nwindow\\[" + player + "\\]\\(k" + player + "\\):  /\\r?\\nwindow\\[" + player + "\\]\\(k" + player + "\\):  (\\d:\\d\\d)");
+			result.Add(m.Success ? m.Groups[1].Value + " / " + m.Groups[2].Value : "hidden");
+		}
+		return result.ToArray();
+	}
+
+	const string Bar = "window[AnimationPlayer](kAnimationPlayer)/";
+
+	[Fact]
+	public void TheSliderOfThePlayerBarSeeksTheTide() {
+		// The slider runs from 584 to 816 on the screen, 4 s long: 758 is 3 s in, 660 1.3 s.
+		string output = PlayerRun.Run("frames 5\nclick button_02(layers)\nframes 15\ndrag " + Bar + "slider 758 50\nscreen\ndrag " + Bar + "slider 660 50\nscreen\nquit\n");
+		Assert.Equal(new[] { "0:03 / 0:04", "0:01 / 0:04" }, BarTimes(output));
+	}
+
+	[Fact]
+	public void ThePlayButtonPausesAndPlaysAgainAndTheSceneHearsEachPlayAndPause() {
+		string output = PlayerRun.Run("frames 5\nclick button_02(layers)\nframes 15\ndrag " + Bar + "slider 660 50\nclick " + Bar + "playButton\nframes 60\nscreen\nclick " + Bar + "playButton\nframes 30\nscreen\nquit\n");
+		Assert.Equal(new[] { "0:01 / 0:04", "0:02 / 0:04" }, BarTimes(output));
+		var events = Regex.Matches(output, "scene: OnAnimationPlayer(\\w+) tide");
+		Assert.Equal(new[] { "Play", "Pause", "Play" }, events.Select(m => m.Groups[1].Value).ToArray());
+	}
+
+	[Fact]
+	public void TheBarHidesAfterItsUptimeWhilePlaying() {
+		string output = PlayerRun.Run("frames 5\nclick button_02(layers)\nframes 30\nscreen\nframes 45\nscreen\nquit\n");
+		Assert.Equal(new[] { "0:01 / 0:04", "hidden" }, BarTimes(output));
+	}
+
+	[Fact]
+	public void WithoutAutoplayTheTideWaitsForThePlayButton() {
+		string output = PlayerRun.Run("frames 5\nset AnimationPlayer kAnimationPlayer animationList[0].autoplay false\nclick button_02(layers)\nframes 60\nscreen\nclick " + Bar + "playButton\nframes 40\nscreen\nquit\n");
+		Assert.Equal(new[] { "0:00 / 0:04", "0:01 / 0:04" }, BarTimes(output));
+	}
+
+	[Fact]
+	public void ALoopingItemPlaysOnPastItsEndInsteadOfRewinding() {
+		string commands = "frames 5\nset AnimationPlayer kAnimationPlayer uptime 100\n{0}click button_02(layers)\nframes 150\nscreen\nquit\n";
+		Assert.Equal(new[] { "0:01 / 0:04" }, BarTimes(PlayerRun.Run(string.Format(commands, "set AnimationPlayer kAnimationPlayer animationList[0].loop true\n"))));
+		Assert.Equal(new[] { "0:00 / 0:04" }, BarTimes(PlayerRun.Run(string.Format(commands, ""))));
+	}
+
+	[Fact]
+	public void AHintPausesTheTideAndItPlaysOnWhenTheHintHides() {
+		string output = PlayerRun.Run("frames 130\nclick button_02(layers)\nframes 15\nclick Sea/hint\nframes 60\nscreen\nclick toolBar\nframes 40\nscreen\nquit\n");
+		Assert.Contains("label: Most evaporation happens here.", output);
+		Assert.Equal(new[] { "0:00 / 0:04", "0:02 / 0:04" }, BarTimes(output));
+	}
+
+	[Fact]
+	public void ThePencilPausesTheTideWhileItDraws() {
+		string output = PlayerRun.Run("frames 5\nclick button_02(layers)\nframes 15\nclick icon_00(Draw)\nframes 60\nclick button_9_toolClose\nframes 30\nscreen\nquit\n");
+		Assert.Contains("drawTool - if(button == toolCloseButton)", output);
+		Assert.Equal(new[] { "0:01 / 0:04" }, BarTimes(output));
+		Assert.Equal(new[] { "Play", "Pause", "Play" }, Regex.Matches(output, "scene: OnAnimationPlayer(\\w+) tide").Select(m => m.Groups[1].Value).ToArray());
+	}
+
+	[Fact]
+	public void TheSoundPlayersSliderSeeksAndItsButtonPauses() {
+		const string sounds = "window[SoundPlayer](kSoundPlayer)/";
+		string output = PlayerRun.Run("frames 5\nclick button_05(sounds)\nframes 15\ndrag " + sounds + "slider 758 50\nscreen\nclick " + sounds + "playButton\nframes 30\nscreen\nquit\n");
+		Assert.Equal(new[] { "0:03 / 0:04", "0:03 / 0:04" }, BarTimes(output, "SoundPlayer"));
+		Assert.Equal(new[] { "Play", "Pause" }, Regex.Matches(output, "scene: OnSoundPlayer(\\w+) narration").Select(m => m.Groups[1].Value).ToArray());
+	}
+
+	[Fact]
+	public void OnGUITheBarHidesAfterItsUptimeAndItsSliderSeeksAndItsButtonPauses() {
+		// The bar lies at the bottom centre (440..840); its slider from 775 to 840 (4 s), 37 above the bottom.
+		string output = PlayerRun.Run("frames 5\nclick Layers\nmouse 1000 450\nframes 70\nscreen\nmouse 1000 450\nframes 15\nscreen\nmouse 795 37\nclick Player Button Pause\nframes 60\nscreen\nquit\n", "--ongui");
+		var screens = output.Replace("\r", "").Split("camera: ");
+		Assert.DoesNotContain("Label: /", screens[1]);
+		Assert.Contains("Label: 0:03\nLabel: /\nLabel: 0:04", screens[2]);
+		Assert.Contains("Label: 0:01\nLabel: /\nLabel: 0:04", screens[3]);
+	}
+
+	[Fact]
+	public void WhenTheNarrationsDownloadFailsTheTidePlaysWithoutIt() {
+		string folder = CopyOfTheSampleData();
+		System.IO.File.Delete(System.IO.Path.Combine(folder, "sounds", "narration-en.ogg"));
+		string output = PlayerRun.Run("frames 5\nclick button_02(layers)\nframes 30\nscreen\nquit\n", "--data " + folder);
+		Assert.Contains("ExternalAudio: sounds/narration-en.ogg: Couldn't open file", output);
+		Assert.Equal(new[] { "0:01 / 0:04" }, BarTimes(output));
+	}
+
+	[Fact]
+	public void ACameraSnapshotRestoresTheOrbitCamerasSettings() {
+		var cameraObject = new UnityEngine.GameObject("Snapshot Camera");
+		cameraObject.SetActive(false);
+		try {
+			var camera = cameraObject.AddComponent<UnityEngine.Camera>();
+			var orbit = cameraObject.AddComponent<kCameraOrbit>();
+			cameraObject.transform.position = new UnityEngine.Vector3(0f, 2f, -10f);
+			camera.fieldOfView = 60f;
+			orbit.zoomPositionMaximum = 30f;
+			orbit.fadingMethod = FadingMethod.CameraView;
+			var snapshot = new SerializableCameraOrbitData();
+			snapshot.Setup(cameraObject);
+
+			cameraObject.transform.position = new UnityEngine.Vector3(5f, 1f, 0f);
+			camera.fieldOfView = 30f;
+			orbit.zoomPositionMaximum = 8f;
+			orbit.fadingMethod = FadingMethod.SolidColor;
+			snapshot.Apply(cameraObject);
+
+			Assert.Equal((0f, 2f, -10f), (cameraObject.transform.position.x, cameraObject.transform.position.y, cameraObject.transform.position.z));
+			Assert.Equal(60f, camera.fieldOfView);
+			Assert.Equal(30f, orbit.zoomPositionMaximum);
+			Assert.Equal(FadingMethod.CameraView, orbit.fadingMethod);
+
+			// Applied to an object with a camera but no orbit, only the camera and its place are restored.
+			var plain = new UnityEngine.GameObject("Plain Camera");
+			plain.SetActive(false);
+			var plainCamera = plain.AddComponent<UnityEngine.Camera>();
+			snapshot.Apply(plain);
+			Assert.Equal(60f, plainCamera.fieldOfView);
+			Assert.Equal(-10f, plain.transform.position.z);
+			UnityEngine.Object.DestroyImmediate(plain);
+		} finally {
+			UnityEngine.Object.DestroyImmediate(cameraObject);
+		}
 	}
 }

@@ -77,6 +77,112 @@ public class InterfaceTests {
 		Assert.Contains("controlBar: Overview", output);
 	}
 
+	// The viewport between the bars is handed to k.screen (the layout's virtualScreenRectOffset): the open settings page
+	// (158 wide, less 4) takes its width off the right; closed, the viewport reaches the right edge again.
+	[Fact]
+	public void TheViewportSitsBetweenTheBarsMinusTheOpenPage() {
+		string get = "get Layout GUIHierarchyLayoutDefault virtualScreenRectOffset\n";
+		string output = PlayerRun.Run("frames 40\n" + get + "click button_04(Settings)\nframes 30\n" + get + "click button_04(Settings)\nframes 30\n" + get + "quit\n");
+		Assert.Equal(2, Count(output, "virtualScreenRectOffset: left=0 right=1280 top=44 bottom=676"));
+		Assert.Contains("virtualScreenRectOffset: left=0 right=1126 top=44 bottom=676", output);
+	}
+
+	// The "table" control button opens the table window: its draft became a table whose title and cells come from
+	// data.xml's <table>.
+	[Fact]
+	public void TheTableControlButtonOpensATableFilledFromTheData() {
+		string output = PlayerRun.Run("frames 40\nscreen\nclick button_09(table)\nframes 40\nscreen\nquit\n");
+		Assert.Equal(1, Count(output, "window[TableWindow](WindowTable): Where the water is stored"));
+		foreach (string cell in new[] { "Store", "Share", "Oceans", "97%", "Ice", "2%" })
+			Assert.Contains("window[TableWindow](WindowTable): " + cell + "\n", output.Replace("\r", ""));
+	}
+
+	// On the joystick-navigated walk camera the virtual joystick shows: a drag upwards moves the stick and the camera
+	// forwards; released, the stick springs back to the centre.
+	[Fact]
+	public void AJoystickDragMovesTheCameraAndTheStickSpringsBack() {
+		string output = PlayerRun.Run("frames 40\nclick button_10(walk)\nframes 60\nscreen\nmouse 68 112\nmouse 68 112 left down\nmouse 68 130 left down\nmouse 68 160 left down\n"
+			+ "get joystickStick RectTransform m_Pivot\nmouse 68 160 left up\nframes 10\nget joystickStick RectTransform m_Pivot\nscreen\nquit\n");
+		Assert.Contains("camera: Walk Camera at (0.0, 2.0, -8.0)", output);
+		Assert.Contains("m_Pivot: (0.5, 0.2)\n", output.Replace("\r", ""));
+		Assert.EndsWith("m_Pivot: (0.5, 0.5)", output.Substring(0, output.LastIndexOf("camera:")).TrimEnd());
+		Assert.DoesNotContain("camera: Walk Camera at (0.0, 2.0, -8.0)", output.Substring(output.LastIndexOf("camera:")));
+	}
+
+	// On a camera that it does not navigate (the start's orbit camera) the joystick is hidden (its objects inactive),
+	// and a drag there turns the orbit camera instead.
+	[Fact]
+	public void TheJoystickIsHiddenOnACameraThatItDoesNotNavigate() {
+		string output = PlayerRun.Run("frames 40\nmouse 68 112 left down\nmouse 168 160 left down\nget joystickStick RectTransform m_Pivot\nmouse 168 160 left up\nframes 5\nscreen\nquit\n");
+		Assert.Contains("not found: joystickStick", output);
+		Assert.DoesNotContain("camera: Main Camera at (0.0, 2.0, -10.0) turned (6, 0, 0)", output);
+	}
+
+	// In Hebrew (right-to-left) the layout mirrors: the control buttons' order turns round (the first at the right),
+	// the page is anchored at the left edge and the viewport leaves room for it there.
+	[Fact]
+	public void ARightToLeftLanguageMirrorsOrderAnchorsAndTheViewport() {
+		string get = "get button_00(overview) RectTransform m_AnchoredPosition\nget button_10(walk) RectTransform m_AnchoredPosition\nget page[Settings] RectTransform m_AnchorMin\n";
+		string output = PlayerRun.Run("frames 40\nclick button_04(Settings)\nframes 30\n" + get + "click setting_Languages_he\nframes 40\n" + get
+			+ "get Layout GUIHierarchyLayoutDefault virtualScreenRectOffset\nquit\n").Replace("\r", "");
+		string ltr = output.Substring(0, output.IndexOf("m_AnchorMin")), rtl = output.Substring(output.IndexOf("m_AnchorMin") + 1);
+		Assert.Contains("m_AnchoredPosition: (55.0, -22.0)\nm_AnchoredPosition: (1084.0, -22.0)", ltr);
+		Assert.Contains("m_AnchoredPosition: (1084.0, -22.0)\nm_AnchoredPosition: (55.0, -22.0)", rtl);
+		Assert.Contains("m_AnchorMin: (1.0, 0.0)", output);
+		Assert.Contains("m_AnchorMin: (0.0, 0.0)", rtl);
+		Assert.Contains("virtualScreenRectOffset: left=154 right=1280 top=44 bottom=676", rtl);
+		// The labels' right-to-left conversion finds the style of each label's font id.
+		Assert.DoesNotContain("GUIFontDatabaseItem.GetGUIStyle", output);
+	}
+
+	// A real pointer click (mouse X Y) reaches the bar button under it: the close-up control button at the bottom bar
+	// changes the camera, the settings tool button at the top right opens its page.
+	[Fact]
+	public void ARealPointerClickReachesTheBarButtonUnderIt() {
+		string output = PlayerRun.Run("frames 40\nmouse 419 22\nmouse 1267 698\nframes 60\nscreen\nquit\n");
+		Assert.Contains("scene: OnControlButtonClick closeup", output);
+		Assert.Contains("scene: OnToolButtonClick Settings", output);
+		Assert.Contains("camera: Closeup Camera", output);
+		Assert.Contains("page[Settings]: Interface size", output);
+	}
+
+	// Opening a related 3D scene turns kGlobals.texts off: the layout fades all 2D labels out.
+	[Fact]
+	public void TheLabelsFadeOutWhenTheTextsAreTurnedOff() {
+		string output = PlayerRun.Run("frames 40\nscreen\nclick button_02(Related)\nframes 60\nclick project_rain\nframes 60\nscreen\nquit\n");
+		Assert.Contains("scene: OnExecuteRelated rain", output);
+		Assert.Equal(1, Count(output, "label: Cloud"));
+		Assert.Equal(1, Count(output, "label: Sea"));
+	}
+
+	// On the OnGUI path the joystick draws itself on the walk camera: a drag up from its pad moves the camera forwards.
+	[Fact]
+	public void OnGUIAJoystickDragMovesTheCamera() {
+		string output = PlayerRun.Run("frames 40\nclick Walk\nframes 60\nscreen\nmouse 64 64\nmouse 64 64 left down\nmouse 64 100 left down\nmouse 64 110 left down\nmouse 64 110 left up\nframes 10\nscreen\nquit\n", "--ongui");
+		Assert.Contains("camera: Walk Camera at (0.0, 2.0, -8.0)", output);
+		Assert.DoesNotContain("camera: Walk Camera at (0.0, 2.0, -8.0)", output.Substring(output.LastIndexOf("camera:")));
+	}
+
+	// The scene's own note, marked with GUIHierarchyVirtualScreenLink, leaves its canvas for the layout's custom UI
+	// wrapper on the virtual screen, and still shows.
+	[Fact]
+	public void SceneUIMarkedWithAVirtualScreenLinkMovesOntoTheVirtualScreen() {
+		string output = PlayerRun.Run("frames 40\nget SceneUI/sceneNote RectTransform m_SizeDelta\nget customUIWrapper/sceneNote RectTransform m_SizeDelta\nscreen\nquit\n").Replace("\r", "");
+		Assert.Contains("not found: SceneUI/sceneNote RectTransform m_SizeDelta\nm_SizeDelta:", output);
+		Assert.Contains("sceneNote: North", output);
+	}
+
+	// The volume slider runs in the reading direction: dragged to the left edge it gives 0 left-to-right, and 1 once the
+	// language is Hebrew (right-to-left).
+	[Fact]
+	public void ASliderFlipsItsValueRightToLeft() {
+		string drag = "drag toolButtonSliderVolume 0 698\nframes 5\nget toolButtonSliderVolume GUIHierarchySlider transformedValue\n";
+		string output = PlayerRun.Run("frames 40\n" + drag + "click button_04(Settings)\nframes 30\nclick setting_Languages_he\nframes 40\n" + drag + "quit\n").Replace("\r", "");
+		int first = output.IndexOf("transformedValue: ");
+		Assert.StartsWith("transformedValue: 0\n", output.Substring(first));
+		Assert.StartsWith("transformedValue: 1\n", output.Substring(output.IndexOf("transformedValue: ", first + 1)));
+	}
+
 	static int Count(string text, string part) {
 		int count = 0;
 		for (int i = text.IndexOf(part); i >= 0; i = text.IndexOf(part, i + part.Length)) count++;

@@ -133,4 +133,80 @@ public class LabelsTests {
 		Assert.DoesNotContain("label: Cloud", output.Substring(first, second - first));
 		Assert.Contains("label: Cloud", output.Substring(second));
 	}
+	// With Hebrew chosen, English is the secondary language: the flag of a label swaps it back to English alone.
+	[Fact]
+	public void AClickOnALabelsFlagSwapsItToTheSecondaryLanguage() {
+		string output = PlayerRun.Run("frames 40\nclick button_04(Settings)\nframes 30\nclick setting_Languages_he\nframes 60\nscreen\nclick Sea/flag\nframes 20\nscreen\nquit\n");
+		int second = output.LastIndexOf("camera:");
+		Assert.DoesNotContain("label: Sea", output.Substring(0, second));
+		Assert.Contains("label: Sea", output.Substring(second));
+		Assert.Contains("label: \u05DF\u05E0\u05E2", output.Substring(second));
+	}
+
+	// The 3D label River (data.xml, translation id "river") has a web link; the 2D label Mountain a scene link.
+	[Fact]
+	public void AWebLinkGoesToOpenURLAndASceneLinkOpensTheRelatedDialog() {
+		string output = PlayerRun.Run("frames 130\nscreen\nmouse 502 329\nframes 15\nclick Mountain/link\nframes 20\nscreen\nquit\n");
+		Assert.Contains("label3D: [Link (River)] at (502, 329)", output);
+		Assert.Contains("Application.OpenURL: http://localhost/river.html", output);
+		Assert.Contains("window[Dialog](kWindowDialog): Open the related scene?", output.Substring(output.LastIndexOf("camera:")));
+	}
+
+	// A JSON label takes no translation id from data.xml, so it gets no link of an XML label.
+	[Fact]
+	public void AJsonLabelHasNoLinkOfTheXmlLabelAtItsIndices() {
+		string output = PlayerRun.Run("frames 130\nclick Cloud/link\nframes 20\nscreen\nquit\n");
+		Assert.DoesNotContain("Open the related scene?", output);
+	}
+
+	[Fact]
+	public void CtrlCCopiesTheSelectedLabelsTextAndNothingWithoutASelection() {
+		// The left Ctrl key is also the Fire1 button: the pointer rests away from the labels, and each press gets
+		// time to end as a click on nothing.
+		string output = PlayerRun.Run("frames 130\nmouse 900 500 up\nkey LeftControl C\nframes 15\nclick Sea\nframes 10\nkey LeftControl C\nframes 15\nmouse 547 329\nframes 15\nmouse 900 500 up\nframes 3\nkey LeftControl C\nframes 5\nquit\n");
+		var copies = output.Split('\n').Where(l => l.StartsWith("GUIUtility.systemCopyBuffer:")).ToArray();
+		Assert.Equal(new[] { "GUIUtility.systemCopyBuffer: Sea", "GUIUtility.systemCopyBuffer: River" }, copies);
+	}
+
+	// In the extra-hidden mode the labels' texts are hidden; a double click (two quick clicks) shows one.
+	[Fact]
+	public void ADoubleClickShowsAHiddenLabelInTheExtraHiddenModeButNotASingleClick() {
+		string open = "mouse 400 300 left long\nframes 10\nclick item_2_TextMode\nframes 10\n";
+		string output = PlayerRun.Run("frames 40\n" + open + "click popupSubMenu_TextMode/item_2_TextMode\nframes 20\nclick Sea\nframes 20\nscreen\nclick Sea\nclick Sea\nframes 20\nscreen\nquit\n");
+		int second = output.LastIndexOf("camera:");
+		Assert.DoesNotContain("label: Sea", output.Substring(0, second));
+		Assert.Contains("label: Sea", output.Substring(second));
+		Assert.DoesNotContain("label: Cloud", output.Substring(second));
+	}
+
+	// The 3D label and its pointer line show; in the extra-visible mode a double click hides it and another
+	// shows it again; in the common mode a double click leaves it.
+	[Fact]
+	public void The3DLabelShowsWithItsLineAndADoubleClickHidesItOnlyInTheExtraModes() {
+		string open = "mouse 400 300 left long\nframes 10\nclick item_2_TextMode\nframes 10\n";
+		string output = PlayerRun.Run("frames 130\nmouse 547 329 double\nframes 20\nscreen\nmouse 900 500 up\n" + open + "click popupSubMenu_TextMode/item_1_TextMode\nframes 20\nmouse 547 329 double\nframes 20\nscreen\nmouse 547 329 double\nframes 20\nscreen\nquit\n");
+		string[] screens = output.Split("camera:").Skip(1).ToArray();
+		Assert.Contains("label3D: River at (547, 329)", screens[0]);
+		Assert.Contains("line: River to River peak (Cone)", screens[0]);
+		Assert.DoesNotContain("label3D: River", screens[1]);
+		Assert.Contains("label: Cloud", screens[1]);
+		Assert.Contains("label3D: River", screens[2]);
+	}
+
+	// The OnGUI path: the 2D labels are the GUIText parts; the 3D label and its link work as in uGUI.
+	[Fact]
+	public void TheOnGUIPathShowsTheLabelsAndOpensTheWebLink() {
+		string output = PlayerRun.Run("frames 130\nscreen\nmouse 502 329\nframes 15\nquit\n", "--ongui");
+		Assert.Contains("GUIText: Cloud", output);
+		Assert.Contains("GUIText: Mountain", output);
+		Assert.Contains("label3D: River", output);
+		Assert.Contains("Application.OpenURL: http://localhost/river.html", output);
+	}
+	// OnGUI: a click on a GUIText label selects it for Ctrl+C, a click on its hint icon shows the hint.
+	[Fact]
+	public void TheOnGUILabelsTakeTextAndHintClicks() {
+		string output = PlayerRun.Run("frames 130\nmouse 492 484\nframes 30\nscreen\nmouse 450 486\nframes 15\nmouse 900 500 up\nframes 3\nkey LeftControl C\nframes 15\nquit\n", "--ongui");
+		Assert.Contains("GUIUtility.systemCopyBuffer: Cloud", output);
+		Assert.Contains("Label: Water vapour condenses into droplets.", output);
+	}
 }

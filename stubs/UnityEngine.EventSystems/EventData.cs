@@ -49,7 +49,10 @@ namespace UnityEngine.EventSystems {
 		public bool dragging;
 		public bool useDragThreshold = true;
 		public GameObject pointerEnter;
-		public GameObject pointerPress;
+		// As in the engine, a change of the pressed object keeps the one before (for the click count).
+		GameObject press;
+		public GameObject pointerPress { get { return press; } set { if (press == value) return; lastPress = press; press = value; } }
+		public GameObject lastPress { get; private set; }
 		public GameObject rawPointerPress;
 		public GameObject pointerDrag;
 		public RaycastResult pointerCurrentRaycast;

@@ -111,7 +111,7 @@ namespace UnityEngine.EventSystems {
 			GameObject press = ExecuteEvents.ExecuteHierarchy(target, d, ExecuteEvents.pointerDownHandler);
 			if (press == null) press = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
 			float now = Time.realtimeSinceStartup;
-			if (press != null && press == d.pointerPress && now - d.clickTime < 0.3f) d.clickCount++; else d.clickCount = 1;
+			if (press != null && press == d.lastPress && now - d.clickTime < 0.3f) d.clickCount++; else d.clickCount = 1;
 			d.clickTime = now;
 			d.pointerPress = press;
 			d.rawPointerPress = target;
@@ -186,8 +186,13 @@ namespace UnityEngine.EventSystems {
 			return false;
 		}
 
+		// The device's clicks on named objects share one pointer, so two quick clicks on one object make a double click.
+		static PointerEventData deviceData;
 		static PointerEventData DeviceData(PointerEventData.InputButton button, Vector2 pos) {
-			return new PointerEventData(current) { button = button, pointerId = -1 - (int)button, position = pos };
+			PointerEventData last = deviceData;
+			deviceData = new PointerEventData(current) { button = button, pointerId = -1 - (int)button, position = pos };
+			if (last != null && last.button == button) { deviceData.pointerPress = last.lastPress; deviceData.pointerPress = null; deviceData.clickTime = last.clickTime; deviceData.clickCount = last.clickCount; }
+			return deviceData;
 		}
 
 		// Enter, down, up, click and exit on the object (and its parents, as a pointer does). True if something took the click or the press.
@@ -218,6 +223,10 @@ namespace UnityEngine.EventSystems {
 			PointerEventData d = DeviceData(PointerEventData.InputButton.Left, start);
 			SendEnterExit(d, null, target);
 			Press(d, target, 0);
+			// As on the device, the button is held over the frames of the drag (one after the press,
+			// one after each move), so what polls the button (Input.GetButton) sees it down.
+			Input.HoldMouseButton(0, true);
+			PlayerLoop.RunFrame();
 			d.useDragThreshold = false;
 			Move(d, 0);
 			bool took = d.pointerDrag != null;
@@ -228,7 +237,9 @@ namespace UnityEngine.EventSystems {
 				Vector2 p = new Vector2(start.x + (screenEnd.x - start.x) * f, start.y + (screenEnd.y - start.y) * f);
 				d.position = p; d.delta = p - last; last = p;
 				Move(d, 0);
+				PlayerLoop.RunFrame();
 			}
+			Input.HoldMouseButton(0, false);
 			GameObject under = PointerTarget(screenEnd);
 			Release(d, under);
 			SendEnterExit(d, target, null);

@@ -9,6 +9,8 @@ namespace UnityEngine {
 		public sealed class Record {
 			public string kind, text, image, style;
 			public Rect rect;
+			// GUI.color's alpha when it was drawn: at 0 nothing shows.
+			public float alpha;
 			public override string ToString() { return kind + " '" + text + "'" + (string.IsNullOrEmpty(image) ? "" : " image=" + image) + (string.IsNullOrEmpty(style) ? "" : " style=" + style) + " " + rect; }
 		}
 		public static readonly List<Record> records = new List<Record>();
@@ -77,7 +79,8 @@ namespace UnityEngine {
 				kind = kind, rect = visible,
 				text = content != null ? content.text : string.Empty,
 				image = content != null && content.image != null ? content.image.name : null,
-				style = style != null ? style.name : null
+				style = style != null ? style.name : null,
+				alpha = color.a
 			});
 		}
 
@@ -325,7 +328,9 @@ namespace UnityEngine {
 	}
 
 	public class GUIUtility {
-		public static string systemCopyBuffer { get; set; }
+		// The system clipboard: what is copied goes to the log.
+		static string copyBuffer;
+		public static string systemCopyBuffer { get { return copyBuffer; } set { copyBuffer = value; Debug.Log("GUIUtility.systemCopyBuffer: " + value); } }
 		public static int keyboardControl;
 
 		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint) {

@@ -28,6 +28,9 @@ namespace UnityEngine {
 			if (!pressed && held[button]) up[button] = true;
 			held[button] = pressed;
 		}
+		// A button held through a simulated pointer drag, without the press and release edges that the
+		// drag delivers itself.
+		internal static void HoldMouseButton(int button, bool pressed) { held[button] = pressed; }
 		public static void SetKey(KeyCode key, bool pressed) {
 			if (pressed && keysHeld.Add(key)) keysDown.Add(key);
 			if (!pressed && keysHeld.Remove(key)) keysUp.Add(key);

@@ -1,0 +1,79 @@
+using UnityEngine;
+
+// The start scene's layout window, menu window and text game.
+public static partial class StartScene {
+	static void AddWindowsC() {
+		// The layout window: data.xml's seventh child (<layout>: a page of rows with labels, an image
+		// and styles). It starts hidden, in the middle of the screen; the menu window's "Layout window"
+		// item opens it.
+		var layoutObject = new GameObject("LayoutWindow");
+		layoutObject.AddComponent<ImageLoader>();
+		var layout = layoutObject.AddComponent<WindowLayout>();
+		layout.xmlChildIndex = 6;
+		layout.enabled = false;
+		layout.horizontalAlign = HorizontalAlign.Center;
+		layout.verticalAlign = VerticalAlign.Center;
+
+		// The text game (Player/StartScene.Labels.cs adds it) asks three of the scene's four labels, so
+		// the help button has a label to hide; its window has the inspector defaults that the editor
+		// gives it when it is added (Reset): header and footer, the text game icon; it shows at the
+		// right, beside the labels, tall enough for the three words.
+		var textGame = GameObject.Find("Text Game");
+		textGame.GetComponent<kTextGame>().maxQuestion = 3;
+		var textGameWindow = textGame.GetComponent<kTextGameWindow>();
+		textGameWindow.Reset();
+		textGameWindow.height = 200;
+		textGameWindow.horizontalAlign = HorizontalAlign.Right;
+		textGameWindow.verticalAlign = VerticalAlign.Center;
+
+		// The menu window: data.xml's eighth child (<menus>) names the menus and their items. The
+		// first menu toggles the layout window (its item's template events) and opens the "Labels"
+		// submenu, whose items are radio buttons reported to a handler: "Name the labels" starts the
+		// text game, "All labels" ends it. It starts hidden, at the right; the "menu" control button
+		// opens it.
+		var menuObject = new GameObject("MenuWindow");
+		var menuWindow = menuObject.AddComponent<EventGUI>();
+		menuWindow.xmlChildNum = 7;
+		menuWindow.enabled = false;
+		menuWindow.horizontalAlign = HorizontalAlign.Right;
+		var showLayout = new GameObject("MenuShowLayout").AddComponent<TemplateEventWindow>();
+		showLayout.id = "menu shows layout";
+		showLayout.windowObject = layoutObject;
+		showLayout.window = layout;
+		showLayout.visible = new TemplateEventWindowSettingsVisible { setVariable = true, value = true };
+		var hideLayout = new GameObject("MenuHidesLayout").AddComponent<TemplateEventWindow>();
+		hideLayout.id = "menu hides layout";
+		hideLayout.windowObject = layoutObject;
+		hideLayout.window = layout;
+		hideLayout.visible = new TemplateEventWindowSettingsVisible { setVariable = true, value = false };
+		var layoutItem = new EventGUIMenuItemData { id = "layout", onEnable = new TemplateEvent[] { showLayout }, onDisable = new TemplateEvent[] { hideLayout } };
+		var labelsItem = new EventGUIMenuItemData { id = "labels" };
+		labelsItem.settings.subMenuSettings.enabled = true;
+		labelsItem.settings.subMenuSettings.index = 1;
+		var mainMenu = new EventGUIMenuData { xmlChildNum = 0, menuItems = new[] { layoutItem, labelsItem } };
+		mainMenu.settings.deselectableStates = true;
+		var labelsMenu = new EventGUIMenuData { xmlChildNum = 1, menuItems = new[] { new EventGUIMenuItemData { id = "game" }, new EventGUIMenuItemData { id = "common" } } };
+		labelsMenu.settings.preservedStates = true;
+		labelsMenu.settings.menuHandlerObject = menuObject;
+		labelsMenu.settings.menuHandlerFunction = "OnLabelsMenu";
+		menuObject.AddComponent<MenuHandler>();
+		menuWindow.menu = new[] { mainMenu, labelsMenu };
+		var openMenu = new GameObject("OpenMenu").AddComponent<TemplateEventWindow>();
+		openMenu.id = "open menu";
+		openMenu.actions = new[] { new TemplateEventActionData(TemplateEventActionType.Button, "menu") };
+		openMenu.windowObject = menuObject;
+		openMenu.window = menuWindow;
+		openMenu.visible = new TemplateEventWindowSettingsVisible { setVariable = true, value = true };
+	}
+}
+
+// The handler of the menu window's "Labels" menu (EventGUI sends menu, item and active state): the
+// chosen item sets the labels' text mode, "game" the text game, "common" all labels.
+public class MenuHandler : MonoBehaviour {
+	public void OnLabelsMenu(object[] parameters) {
+		var menu = GetComponent<EventGUI>().menu[(int)parameters[0]];
+		var item = menu.menuItems[(int)parameters[1]];
+		Debug.Log("MenuHandler: " + item.id + " active " + parameters[2]);
+		if ((bool)parameters[2]) k.textManager.SetTextMode(item.id == "game" ? TextMode.Game : TextMode.Common);
+	}
+}
