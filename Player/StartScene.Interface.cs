@@ -109,6 +109,7 @@ public static partial class StartScene {
 	static AnimationClip ActiveClip(string name, float active, params string[] children) {
 		var clip = new AnimationClip();
 		clip.name = name;
+		clip.wrapMode = WrapMode.ClampForever;
 		foreach (var child in children)
 			clip.SetCurve(child, typeof(GameObject), "m_IsActive", new AnimationCurve(new Keyframe(0f, 1f - active), new Keyframe(0.25f, active)));
 		return clip;

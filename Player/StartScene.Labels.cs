@@ -25,6 +25,15 @@ public static partial class StartScene {
 		};
 		// The 3D label's pointer line: from the label down to the river bed, a cone at its peak.
 		AddLine(texts.transform, "River line", GameObject.Find("River"), new Vector3(-1.5f, -1.5f, 0f), LineEndSymbol.Cone);
+		// A label stuck to its line, placed near the top left edge behind where the windows show at
+		// start: the stick areas (Text2DStickAreaManager) move it out along its line, clear of them. The text
+		// game leaves it out.
+		kText2D lake = AddText2D(texts.transform, "Lake", new Vector3(-8.3f, 4.8f, 0f), DataType.Json, 2);
+		lake.excludedFrom = TextModeExclusion.GameOnly;
+		lake.lines = new kLine[] { AddLine(texts.transform, "Lake line", lake.gameObject, new Vector3(-5.5f, 2.5f, 0f), LineEndSymbol.None) };
+		var start = texts.GetComponent<LabelsStart>();
+		start.labels = new System.Collections.Generic.List<Behaviour>(start.labels) { lake }.ToArray();
+		start.stuckLabels = new kText2D[] { lake };
 	}
 
 	// A pointer line from a label (its base) to a point of the scene (its peak, an object named after the line).
@@ -91,14 +100,20 @@ public static partial class StartScene {
 	// the language data: they are in the scene from the start (kTextManager finds them), disabled until then.
 	public class LabelsStart : MonoBehaviour {
 		public Behaviour[] labels;
+		// Labels stuck to their lines: stuck (taken by the stick areas) once they run, the frame after they are enabled.
+		public kText2D[] stuckLabels = new kText2D[0];
 
 		bool started;
 
 		// Once the scene has started, the labels of the start camera show (as after a camera change).
 		public virtual void Update() {
 			if (kData.language == null) return;
-			if (!started) foreach (Behaviour label in labels) label.enabled = true;
-			started = true;
+			if (!started) {
+				foreach (Behaviour label in labels) label.enabled = true;
+				started = true;
+				return;
+			}
+			foreach (kText2D label in stuckLabels) label.stuck = true;
 			if (!kGlobals.sceneStarted) return;
 			k.textManager.ActivateTexts();
 			enabled = false;

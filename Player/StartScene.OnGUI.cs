@@ -73,6 +73,12 @@ public static partial class StartScene {
 			Style("Tool Bar Button Forward Inactive", 24f, 24f, 0, TextAnchor.MiddleCenter),
 			Style("Evaluate Button Restart", 0f, 32f, 14, TextAnchor.MiddleCenter),
 			Style("Text Game Evaluation Icon", 0f, 50f, 0, TextAnchor.MiddleCenter),
+			Style("Related", 0f, 106f, 0, TextAnchor.UpperLeft),
+			Style("Related Image", 120f, 90f, 0, TextAnchor.MiddleCenter),
+			Style("Related Title", 0f, 0f, 0, TextAnchor.UpperLeft),
+			Style("Related Label", 0f, 0f, 16, TextAnchor.UpperLeft),
+			Style("Related Label Description", 0f, 0f, 14, TextAnchor.UpperLeft),
+			Style("Related Separator", 0f, 2f, 0, TextAnchor.MiddleCenter),
 		};
 		string folder = "Skins/" + kConstants.SKIN_DEFAULT_ID + "/";
 		Resources.Add(folder + "GUISkin", skin);

@@ -34,8 +34,8 @@ public static partial class StartScene {
 				typeof(kPopupMenu), typeof(kSubmenu), typeof(kToolBar), typeof(kToolButtons), typeof(kControlButtons), typeof(kControlIcons), typeof(kControlBar),
 				typeof(kZoom), typeof(kZoomBar), typeof(kContrast), typeof(kVirtualJoystick), typeof(kMenuButton), typeof(kMenuButtonBar) })
 				gui.AddComponent(type);
-			// The pages start hidden: Show enables them.
-			foreach (kPage page in gui.GetComponents(typeof(kPage))) page.enabled = false;
+			// The pages start hidden: Show enables them. The related page stays enabled: its Update fetches the list of a new language.
+			foreach (kPage page in gui.GetComponents(typeof(kPage))) if (!(page is kRelatedPage)) page.enabled = false;
 			new GameObject("Hint").AddComponent<kTextHint>();
 
 			new GameObject("Dialog").AddComponent<kWindowDialog>();

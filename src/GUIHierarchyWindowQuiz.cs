@@ -296,6 +296,9 @@ public class GUIHierarchyWindowQuiz : GUIHierarchyWindowQuizBase
 				if (buttons[i].horizontalLayoutGroup == null) buttons[i].horizontalLayoutGroup = (HorizontalLayoutGroup) buttons[i].GetComponent (typeof(HorizontalLayoutGroup));
 				buttonPadding = buttons[i].horizontalLayoutGroup.padding.left + buttons[i].horizontalLayoutGroup.padding.right;
 				
+				// Before the first layout pass the rects still have their default size and the width
+				// comes out negative: the label waits for the next pass, its conversion still pending.
+				if (windowScrollRect.rectTransform.rect.width - buttonPadding - buttons[i].iconPadding.rectTransform.rect.width < 0) continue;
 				buttons[i].label.SetMaxWidth (windowScrollRect.rectTransform.rect.width - buttonPadding - buttons[i].iconPadding.rectTransform.rect.width);
 				buttons[i].label.UpdateAutoLayout ();
 				buttons[i].label.UpdateLabelLayoutElement ();

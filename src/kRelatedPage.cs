@@ -799,6 +799,7 @@ public class kRelatedPage : kPage
     public override void OnLanguageChanged(object[] _params)
     {
         base.OnLanguageChanged(_params);
+        updateRelated = true;
     }
 
     public override void OnSkinChanged(object[] _params)

@@ -246,6 +246,16 @@ public class BarsTests {
 	}
 
 	[Fact]
+	public void TheRelatedListIsCachedPerLanguage() {
+		// A new language downloads its list; switching back serves English from the cache (no third entry).
+		string output = PlayerRun.Run(Start + "click button_02(Related)\nframes 60\nclick button_04(Settings)\nframes 30\nclick setting_Languages_he\nframes 60\n"
+			+ "click setting_Languages_en\nframes 60\nget GUI kRelatedPage relatedLangs\nquit\n");
+		Assert.Contains("relatedLangs: 2", output);
+		Assert.Contains("relatedLangs[0]: langId=en related=2", output);
+		Assert.Contains("relatedLangs[1]: langId=he related=2", output);
+	}
+
+	[Fact]
 	public void WithoutARelatedAddressTheMissingKeyIsLogged() {
 		string options = DataWith("dbinit.json", s => s.Replace("\"relatedAddress\"", "\"unusedAddress\""));
 		string output = PlayerRun.Run(Start + "quit\n", options);

@@ -22,6 +22,14 @@ public class InterfaceTests {
 		Assert.Equal(1, Count(output, "controlBar: Overview"));
 	}
 
+	// The watermark logo clicked while the bars still close: they open once the closing has ended.
+	[Fact]
+	public void TheBarsComeBackAfterAQuickFullscreenToggle() {
+		string output = PlayerRun.Run("frames 40\nclick controlBarLogo\nframes 5\nclick waterMarkLogo\nframes 40\nscreen\nquit\n");
+		Assert.Contains("toolBar: The Water Cycle", output);
+		Assert.Contains("controlBar: Overview", output);
+	}
+
 	// A drag that starts over an interface element (the left contrast bar) is not free for the 3D scene: the camera
 	// stays; the same drag over the free scene turns it.
 	[Fact]
@@ -181,6 +189,16 @@ public class InterfaceTests {
 		int first = output.IndexOf("transformedValue: ");
 		Assert.StartsWith("transformedValue: 0\n", output.Substring(first));
 		Assert.StartsWith("transformedValue: 1\n", output.Substring(output.IndexOf("transformedValue: ", first + 1)));
+	}
+
+	// The Info window covers the whole Data window: a real pointer click on the Data window's close button goes to the Info
+	// window; once a click on the Data window brings it to the front, the same click reaches its close button.
+	[Fact]
+	public void AClickOnAWindowBringsItToTheFrontOfThePointer() {
+		string close = "mouse 205 652\nframes 30\nscreen\n";
+		string output = PlayerRun.Run("frames 30\nmouse 100 500\nframes 3\n" + close + "click window[Data Window](WindowData)\nframes 3\n" + close + "quit\n");
+		Assert.Equal(1, Count(output, "window[Data Window](WindowData): Water on Earth"));
+		Assert.Equal(2, Count(output, "window[Info](WindowInfo): Water facts"));
 	}
 
 	static int Count(string text, string part) {

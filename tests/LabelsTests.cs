@@ -83,7 +83,7 @@ public class LabelsTests {
 	public void ALabelWhoseTextKeyIsMissingShowsThreeDotsAndTheWarning() {
 		string data = CopyOfTheSampleData();
 		string dbinit = Path.Combine(data, "languages", "en", "dbinit.json");
-		File.WriteAllText(dbinit, File.ReadAllText(dbinit).Replace(",\n\t\t\t{ \"text\": \"Sea\", \"hint\": \"Most evaporation happens here.\" }", ""));
+		File.WriteAllText(dbinit, File.ReadAllText(dbinit).Replace(",\n\t\t\t{ \"text\": \"Sea\", \"hint\": \"Most evaporation happens here.\" },\n\t\t\t{ \"text\": \"Lake\", \"hint\": \"A lake holds fresh water.\" }", ""));
 		string output = PlayerRun.Run("frames 130\nscreen\nquit\n", "--data " + data);
 		Assert.Contains(kLogMessages.WRN_TEXT_DATA_MISSINGKEY + " (labels/1)", output);
 		Assert.Contains("label: ...", output);
@@ -166,6 +166,16 @@ public class LabelsTests {
 		string output = PlayerRun.Run("frames 130\nmouse 900 500 up\nkey LeftControl C\nframes 15\nclick Sea\nframes 10\nkey LeftControl C\nframes 15\nmouse 547 329\nframes 15\nmouse 900 500 up\nframes 3\nkey LeftControl C\nframes 5\nquit\n");
 		var copies = output.Split('\n').Where(l => l.StartsWith("GUIUtility.systemCopyBuffer:")).ToArray();
 		Assert.Equal(new[] { "GUIUtility.systemCopyBuffer: Sea", "GUIUtility.systemCopyBuffer: River" }, copies);
+	}
+
+	// The Lake label stands behind the windows at the top left, stuck to its line: the stick areas move it
+	// out along the line, clear of them, where a click selects it; at its own place the window takes the click.
+	[Fact]
+	public void AStuckLabelBehindTheWindowsMovesClearOfThemAlongItsLine() {
+		string output = PlayerRun.Run("frames 130\nget Lake kText2D isStuck\nmouse 105 604\nframes 15\nmouse 900 500 up\nframes 3\nkey LeftControl C\nframes 15\nmouse 255 491\nframes 15\nmouse 900 500 up\nframes 3\nkey LeftControl C\nframes 5\nquit\n");
+		Assert.Contains("isStuck: True", output);
+		var copies = output.Split('\n').Where(l => l.StartsWith("GUIUtility.systemCopyBuffer:")).ToArray();
+		Assert.Equal(new[] { "GUIUtility.systemCopyBuffer: Lake" }, copies);
 	}
 
 	// In the extra-hidden mode the labels' texts are hidden; a double click (two quick clicks) shows one.

@@ -81,6 +81,22 @@ public class OnGUITests {
 	}
 
 	[Fact]
+	public void TheRelatedPageShowsEveryCardWithItsDescription() {
+		string output = PlayerRun.Run("frames 30\nclick GUI Tool Button Icon Related Disabled\nframes 60\nscreen\nquit\n", "--ongui");
+		Assert.Contains("Label: How raindrops form inside a cloud and fall to the ground.", output);
+		Assert.Contains("Label: Rivers", output);
+		Assert.Contains("Label: A short film about rivers.", output);
+	}
+
+	[Fact]
+	public void TheToolBarsBackAndForwardButtonsAskTheRenderPlayerOnceTheWindowsOverThemAreClosed() {
+		string close = "click Window Close Button\nframes 20\n";
+		string output = PlayerRun.Run("frames 30\n" + close + close + close + close + "click Tool Bar Button Back\nframes 5\nclick Tool Bar Button Forward\nframes 5\nquit\n", "--ongui --scene Bundle");
+		Assert.Contains("renderPlayer: LoadPreviousBundle", output);
+		Assert.Contains("renderPlayer: LoadNextBundle", output);
+	}
+
+	[Fact]
 	public void ClickingTextThatOnGUIDidNotDrawFindsNothing() {
 		string output = PlayerRun.Run("frames 30\nclick No Such Button\nquit\n", "--ongui");
 		Assert.Contains("not found: No Such Button", output);

@@ -126,4 +126,17 @@ public class WindowsBTests {
 		Assert.Contains("Label: Try again.\nButton: Restart", screens[3]);
 		Assert.Contains("Label: 1/2\nLabel: 0\nLabel: 0\nButton: [GUI Quiz State Button Waiting]", screens[4]);
 	}
+
+	// In Hebrew the answer labels show their right-to-left texts on both questions: the first
+	// layout of the quiz (before the layout pass sized its rects) leaves their conversion pending.
+	[Fact]
+	public void InHebrewTheQuizShowsItsAnswerTexts() {
+		string output = PlayerRun.Run("frames 40\nclick button_04(Settings)\nframes 30\nclick setting_Languages_he\nframes 60\nclick button_04(Settings)\n"
+			+ OpenQuiz + "screen\n" + Right + Next + "screen\nquit\n");
+		string[] screens = Screens(output);
+		Assert.Equal(2, screens.Length);
+		foreach (string answer in new[] { "\u05DD\u05D9\u05E1\u05D5\u05E0\u05D9\u05D9\u05E7\u05D5\u05D0", "\u05EA\u05D5\u05D9\u05E8\u05D1\u05D3\u05DE", "\u05EA\u05D5\u05E8\u05E2\u05D9",
+			"\u05DD\u05E9\u05D2", "\u05DC\u05D5\u05D7", "\u05DF\u05E9\u05E2" })
+			Assert.Contains(Quiz + ": " + answer + "\n", output);
+	}
 }

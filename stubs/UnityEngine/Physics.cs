@@ -76,7 +76,9 @@ namespace UnityEngine {
 			if (!local.Slab(o, d, out distance, out axis, out inside) || inside || axis < 0) return false;
 			Vector3 n = Vector3.zero;
 			n[axis] = d[axis] > 0f ? -1f : 1f;
-			normal = transform.TransformDirection(n).normalized;
+			// A face normal goes to world space by the inverse transpose: a mirrored or stretched box keeps its outward normals.
+			Vector3 s = transform.lossyScale;
+			normal = transform.TransformDirection(new Vector3(n.x / s.x, n.y / s.y, n.z / s.z)).normalized;
 			return true;
 		}
 	}
