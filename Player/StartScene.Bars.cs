@@ -19,8 +19,9 @@ public static partial class StartScene {
 		clips.thumbnailOpen = PageClip("thumbnailOpen", 0f, 1f, false);
 		clips.thumbnailClose = PageClip("thumbnailClose", 1f, 0f, false);
 		new GameObject("Scene Script").AddComponent<SceneEventLog>();
-		// The host's web scene access (not in use here: a scene card raises DoExecuteRelated).
+		// The hosts' scene access, uGUI's and OnGUI's (not in use here: a scene card raises DoExecuteRelated).
 		GameObject.Find("GUI").AddComponent<kValdatroWebSceneAccessManager>();
+		GameObject.Find("GUI").AddComponent<kGalvoDexSceneAccessManager>();
 		// The sample scene's corner button (top left), a toggle with blank art.
 		var corner = new GameObject("Corner Button").AddComponent<CornerButton>();
 		corner.id = "compass";

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 // The start scene's interface framework: a second skin ("Contrast") beside the default one, offered in the settings,
-// the interface size's speed of change, and the bars' open and close clips (fullscreen hides the bars' contents).
+// the interface size's speed of change, the bars' open and close clips (fullscreen hides the bars' contents), and
+// a VR panel quad that the canvases move onto.
 public static partial class StartScene {
 	static void AddInterface() {
 		var manager = (GUIHierarchyManager)Object.FindObjectOfType(typeof(GUIHierarchyManager));
@@ -30,6 +31,16 @@ public static partial class StartScene {
 		if (!PlayerLoop.editMode) AddTableWindow();
 		AddJoystickCamera();
 		AddSceneUI();
+		AddVRPanel();
+	}
+
+	// The VR panel: a quad before the main camera that the interface's canvases move onto when its inspector's setup
+	// flag is set (GUIHierarchyVirtualRealityPanelHandler).
+	static void AddVRPanel() {
+		var quad = new GameObject("VRPanelQuad");
+		quad.transform.position = new Vector3(0f, 2f, -7f);
+		quad.transform.localScale = new Vector3(4.9f, 3.05f, 1f);
+		new GameObject("VRPanel").AddComponent<GUIHierarchyVirtualRealityPanelHandler>().vrPanelQuad = quad.transform;
 	}
 
 	// The scene's own interface: a note (not a pointer target) on its own canvas, marked to move onto the virtual screen.

@@ -82,6 +82,15 @@ public static partial class StartScene {
 		};
 		string folder = "Skins/" + kConstants.SKIN_DEFAULT_ID + "/";
 		Resources.Add(folder + "GUISkin", skin);
+		// The second skin ("Contrast", offered in the settings): the same styles with yellow texts, the same art.
+		var contrast = new GUISkin();
+		contrast.name = "GUISkin";
+		contrast.customStyles = System.Array.ConvertAll(skin.customStyles, s => { var c = new GUIStyle(s); c.normal.textColor = Color.yellow; return c; });
+		Resources.Add("Skins/Contrast/GUISkin", contrast);
+		foreach (string file in System.IO.Directory.GetFiles(System.IO.Path.Combine(Resources.folder, folder), "*.png")) {
+			string name = System.IO.Path.GetFileNameWithoutExtension(file);
+			Resources.Add("Skins/Contrast/" + name, Resources.Load(folder + name, typeof(Texture2D)));
+		}
 		// The tool buttons' icons: a blank placeholder under each icon name ("GUI Tool Button Icon <id> Enabled").
 		foreach (var id in new[] { "Volume", kConstants.TB_ID_INFO, kConstants.TB_ID_RELATED, kConstants.TB_ID_HELP, kConstants.TB_ID_SETTINGS })
 			foreach (var state in new[] { kConstants.ENABLED, kConstants.DISABLED })
@@ -96,6 +105,7 @@ public static partial class StartScene {
 		var texture = new Texture2D(size, size);
 		texture.name = name;
 		Resources.Add(folder + name, texture);
+		Resources.Add("Skins/Contrast/" + name, texture);
 	}
 
 	static GUIStyle Style(string name, float width, float height, int fontSize, TextAnchor alignment) {

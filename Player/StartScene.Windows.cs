@@ -8,8 +8,8 @@ public static partial class StartScene {
 		var clips = UnityEngine.Object.FindObjectOfType<GUIHierarchyManagerAssetDatabase>().animationClips;
 		clips.windowOpen = FadeClip("windowOpen", 0f, 1f, 0.8f, 1f);
 		clips.windowClose = FadeClip("windowClose", 1f, 0f, 1f, 0.8f);
-		clips.windowContentFadeOut = FadeClip("windowContentFadeOut", 1f, 0f, 1f, 1f);
-		clips.windowContentFadeIn = FadeClip("windowContentFadeIn", 0f, 1f, 1f, 1f);
+		clips.windowContentFadeOut = ContentFadeClip("windowContentFadeOut", 1f, 0f);
+		clips.windowContentFadeIn = ContentFadeClip("windowContentFadeIn", 0f, 1f);
 
 		// The data window: data.xml's second child (title "cim", rows "adat1"/"adat2").
 		var dataWindow = new GameObject("Data Window").AddComponent<WindowData>();
@@ -20,8 +20,15 @@ public static partial class StartScene {
 		AddWindowsC();
 	}
 
+	// The content fades run the window's contentVisibility, which its pages follow (the title and frame stay).
+	static AnimationClip ContentFadeClip(string name, float from, float to) {
+		var clip = new AnimationClip { name = name, wrapMode = WrapMode.ClampForever };
+		clip.SetCurve("", typeof(GUIHierarchyWindow), "contentVisibility", AnimationCurve.Linear(0f, from, 0.25f, to));
+		return clip;
+	}
+
 	static AnimationClip FadeClip(string name, float alphaFrom, float alphaTo, float scaleFrom, float scaleTo) {
-		var clip = new AnimationClip { name = name };
+		var clip = new AnimationClip { name = name, wrapMode = WrapMode.ClampForever };
 		clip.SetCurve("", typeof(GUIHierarchyGraphic), "visibility", AnimationCurve.Linear(0f, alphaFrom, 0.25f, alphaTo));
 		foreach (var axis in new[] { "x", "y" })
 			clip.SetCurve("", typeof(Transform), "m_LocalScale." + axis, AnimationCurve.Linear(0f, scaleFrom, 0.25f, scaleTo));

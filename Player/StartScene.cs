@@ -85,6 +85,7 @@ public static partial class StartScene {
 			AddInterface();
 			AddOnGUI();
 			AddDrawTool();
+			AddConverter();
 		});
 	}
 
@@ -179,7 +180,8 @@ public static partial class StartScene {
 	static bool Visible(Transform t) {
 		for (; t != null; t = t.parent) {
 			var group = t.GetComponent<CanvasGroup>();
-			if (group != null && group.alpha <= 0f) return false;
+			// Below half a step of an 8-bit colour (the player bar fades to 0.001) nothing is drawn.
+			if (group != null && group.alpha < 0.5f / 255f) return false;
 		}
 		return true;
 	}

@@ -33,6 +33,9 @@ public class GUIHierarchyPage : GUIHierarchyWindow, UnityEngine.EventSystems.IPo
         this.scrollPanelVisibility = System.Convert.ToSingle(1);
         this.style = PageStyle.Light;
         this.lastScrollPanelVisibility = System.Convert.ToSingle(1);
+        // A page sizes itself (pageWidth wide, as high as its place) and scrolls its own panel, so
+        // the window's content-fitting layout element is not used.
+        this.useGUIHierarchyExtendedLayoutElement = false;
         this.graphicsFromHierarchyElementListQueue = new GUIHierarchyElement[0];
         this.tempGraphicsFromHierarchyElementListQueue = new GUIHierarchyElement[0];
     }

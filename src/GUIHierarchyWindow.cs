@@ -1461,8 +1461,9 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 		}
 
 		// Restarting the late layout countdown lets the new page lay itself out again a few frames
-		// later.
+		// later; LateDoContentChange (the fade-in state) follows on the same count.
 		lateUpdateAutoLayoutCountdown = lateUpdateAutoLayoutCountdownStart;
+		lateDoContentChangeCountdown = lateUpdateAutoLayoutCountdownStart;
 
 		SelectContent(windowContentIndex);
 

@@ -160,6 +160,14 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
         base.Hide();
     }
     
+    // A hide that keeps the player enabled (its uptime ran out) is the bar's own fade (UpdateFade),
+    // so the bar stays open for the pointer to bring it back.
+    public override void Hide(bool _disableAfterHide, bool _closedWithButton)
+    {
+        if (_disableAfterHide)
+            base.Hide(_disableAfterHide, _closedWithButton);
+    }
+    
     public override void UpdateSprite()
     {
         base.UpdateSprite();

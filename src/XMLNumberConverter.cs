@@ -7,8 +7,7 @@ public class XMLNumberConverter : MonoBehaviour
 	protected bool numbersArticulated = false; // Have numbers been articulated
 
 	/// <summary>
-	/// Runs once per component. Nothing here resets numbersArticulated, so a later dataXML is left
-	/// ungrouped.
+	/// Runs once per component, and again after a language change.
 	/// </summary>
 	public virtual void Update () 
 	{
@@ -71,6 +70,11 @@ public class XMLNumberConverter : MonoBehaviour
 		{
 			ArticulateNumbers(node.children[i]);
 		}
+	}
+
+	public virtual void OnLanguageChanged(object[] @params)
+	{
+		numbersArticulated = false;
 	}
 
 	public virtual bool IsStringInArray(string s, string[] array)

@@ -175,6 +175,7 @@ public class kControl : kAsset {
 		kData.service = language.service;
 		kGlobals.languageId = language.id;
 		if (kData.secondaryLanguage == null) kData.secondaryLanguage = GetLoadedLanguage(kGlobals.secondaryLanguageId);
+		MarkSetting(kConstants.SETTING_GROUP_ID_LANGUAGES, kConstants.SETTING_PREFIX_LANGUAGES + language.id);
 		if (previous != language.id) k.events.DoCustomEvent("OnLanguageChanged", previous, language.id);
 		// The tool bar slides out and back in with the new language's title.
 		if (previous != language.id && k.toolBar) k.toolBar.Change();
@@ -194,13 +195,41 @@ public class kControl : kAsset {
 
 	/// <summary>
 	/// A settings-page language item (Languages_&lt;id&gt;) switches to that language, a font-size
-	/// item (FontSize_&lt;percent&gt;) sets the labels' font size.
+	/// item (FontSize_&lt;percent&gt;) sets the labels' font size; on the OnGUI path a skin item
+	/// (Skins_&lt;id&gt;) and a skin-size item (SkinSize_&lt;percent&gt;) switch the skin (the uGUI
+	/// layout switches its own).
 	/// </summary>
 	public virtual void OnSettingClick(object[] @params) {
 		SettingStruct setting = @params[1] as SettingStruct;
-		if (setting != null && setting.id != null && setting.id.StartsWith(kConstants.SETTING_PREFIX_LANGUAGES)) SetLanguage(setting.id.Substring(kConstants.SETTING_PREFIX_LANGUAGES.Length));
+		if (setting == null || setting.id == null) return;
+		if (setting.id.StartsWith(kConstants.SETTING_PREFIX_LANGUAGES)) SetLanguage(setting.id.Substring(kConstants.SETTING_PREFIX_LANGUAGES.Length));
 		// A font-size item (FontSize_<percent>) sizes the labels' texts.
-		else if (setting != null && setting.id != null && setting.id.StartsWith(kConstants.SETTING_PREFIX_FONTSIZE) && k.textManager) k.textManager.SetRelativeFontSize(System.Convert.ToSingle(setting.data));
+		else if (setting.id.StartsWith(kConstants.SETTING_PREFIX_FONTSIZE) && k.textManager) k.textManager.SetRelativeFontSize(System.Convert.ToSingle(setting.data));
+		else if (setting.id.StartsWith(kConstants.SETTING_PREFIX_SKINS) && k.service.UsingOnGUI()) SetSkin((string)setting.data, kGlobals.skinSize);
+		else if (setting.id.StartsWith(kConstants.SETTING_PREFIX_SKINSIZE) && k.service.UsingOnGUI()) SetSkin(kGlobals.skinId, System.Convert.ToSingle(setting.data) / 100f);
+	}
+
+	/// <summary>
+	/// The skin manager loads the skin (its id and size) and the settings page marks both.
+	/// </summary>
+	public virtual void SetSkin(string skinId, float skinSize) {
+		k.skinManager.SetSkin(skinId, skinSize);
+		MarkSkinSettings();
+	}
+
+	public virtual void MarkSkinSettings() {
+		MarkSetting(kConstants.SETTING_GROUP_ID_SKINS, kConstants.SETTING_PREFIX_SKINS + kGlobals.skinId);
+		MarkSetting(kConstants.SETTING_GROUP_ID_SKINSIZE, kConstants.SETTING_PREFIX_SKINSIZE + Mathf.RoundToInt(kGlobals.skinSize * 100));
+	}
+
+	/// <summary>
+	/// The settings page marks the item of a setting's current value alone in its group; before the
+	/// page has built that item (at start) the page queues the mark and applies it when it has.
+	/// </summary>
+	protected virtual void MarkSetting(string groupId, string settingId) {
+		if (!k.settingsPage) return;
+		k.settingsPage.ResetSettingStates(groupId);
+		k.settingsPage.SetSettingState(groupId, settingId, true);
 	}
 
 	/// <summary>
@@ -239,6 +268,7 @@ public class kControl : kAsset {
 
 	public virtual void SetFontSize(float fontSize, SenderType sender) {
 		kGlobals.fontSize = fontSize;
+		MarkSetting(kConstants.SETTING_GROUP_ID_FONTSIZE, kConstants.SETTING_PREFIX_FONTSIZE + Mathf.RoundToInt(fontSize));
 	}
 
 	/// <summary>

@@ -30,7 +30,19 @@ public class kSkinManager : kAsset {
 		LoadSkin(kGlobals.skinId);
 		// The managers take the loaded skin's icons and styles.
 		k.events.DoCustomEvent("OnSkinChanged");
+		if (k.control) k.control.MarkSkinSettings();
 		EndInitialization();
+	}
+
+	/// <summary>
+	/// Another skin or size (kGlobals.skinSize 1.5 for 150 %): its assets are loaded and the
+	/// managers rescale and take its icons and styles on OnSkinChanged.
+	/// </summary>
+	public virtual void SetSkin(string id, float size) {
+		kGlobals.skinId = id;
+		kGlobals.skinSize = size;
+		LoadSkin(id);
+		k.events.DoCustomEvent("OnSkinChanged");
 	}
 
 	protected virtual void LoadSkin(string id) {

@@ -246,6 +246,21 @@ public class BarsTests {
 	}
 
 	[Fact]
+	public void OnGUIThePageMarksTheValuesSetBeforeItWasBuiltAndAClickMovesTheMark() {
+		// The language and the skin are set at start, before the page has its items: the page queues their marks.
+		string output = PlayerRun.Run(Start + "click GUI Tool Button Icon Settings Disabled\nframes 30\nscreen\nclick 125%\nframes 5\nclick עברית\nframes 60\nscreen\nquit\n", "--ongui");
+		int second = output.LastIndexOf("camera:");
+		string first = output.Substring(0, second);
+		Assert.Contains("Box: [GUI Settings Toggle Icon Enabled]\nLabel: English", first);
+		Assert.Contains("Box: [GUI Settings Toggle Icon Enabled]\nLabel: Default", first);
+		Assert.Contains("Box: [GUI Settings Toggle Icon Enabled]\nLabel: 100%\nBox: [GUI Settings Toggle Icon Disabled]\nLabel: 150%\nLabel: Language", first);
+		// Right to left: the label, then its icon. The text size clicked is the only one on.
+		string last = output.Substring(second);
+		Assert.Contains("Label: 100%\nBox: [GUI Settings Toggle Icon Disabled]\nLabel: 125%\nBox: [GUI Settings Toggle Icon Enabled]\nLabel: 150%\nBox: [GUI Settings Toggle Icon Disabled]", last);
+		Assert.Contains("Label: English\nBox: [GUI Settings Toggle Icon Disabled]\nLabel: עברית\nBox: [GUI Settings Toggle Icon Enabled]", last);
+	}
+
+	[Fact]
 	public void TheRelatedListIsCachedPerLanguage() {
 		// A new language downloads its list; switching back serves English from the cache (no third entry).
 		string output = PlayerRun.Run(Start + "click button_02(Related)\nframes 60\nclick button_04(Settings)\nframes 30\nclick setting_Languages_he\nframes 60\n"

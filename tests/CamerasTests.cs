@@ -181,10 +181,13 @@ public class CamerasTests {
 		Assert.Equal(new[] { "Play", "Pause", "Play" }, events.Select(m => m.Groups[1].Value).ToArray());
 	}
 
+	// The bar fades out its uptime (2 s) after it opened while nothing is over it; the pointer moved over
+	// its place (no click) fades it in again, still playing.
 	[Fact]
-	public void TheBarHidesAfterItsUptimeWhilePlaying() {
-		string output = PlayerRun.Run("frames 5\nclick button_02(layers)\nframes 30\nscreen\nframes 45\nscreen\nquit\n");
-		Assert.Equal(new[] { "0:01 / 0:04", "hidden" }, BarTimes(output));
+	public void TheBarHidesAfterItsUptimeWhilePlayingAndThePointerOverItBringsItBack() {
+		string output = PlayerRun.Run("frames 5\nclick button_02(layers)\nframes 30\nscreen\nframes 60\nscreen\nmouse 700 50 left up\nframes 5\nscreen\nquit\n");
+		Assert.Equal(new[] { "0:01 / 0:04", "hidden", "0:03 / 0:04" }, BarTimes(output));
+		Assert.DoesNotContain("OnAnimationPlayerPause", output);
 	}
 
 	[Fact]

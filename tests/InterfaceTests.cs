@@ -1,3 +1,7 @@
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // The interface framework (GUIHierarchyManager and GUIHierarchyLayoutDefault), through the start program.
@@ -86,13 +90,13 @@ public class InterfaceTests {
 	}
 
 	// The viewport between the bars is handed to k.screen (the layout's virtualScreenRectOffset): the open settings page
-	// (158 wide, less 4) takes its width off the right; closed, the viewport reaches the right edge again.
+	// (its pageWidth 300, less 4) takes its width off the right; closed, the viewport reaches the right edge again.
 	[Fact]
 	public void TheViewportSitsBetweenTheBarsMinusTheOpenPage() {
 		string get = "get Layout GUIHierarchyLayoutDefault virtualScreenRectOffset\n";
 		string output = PlayerRun.Run("frames 40\n" + get + "click button_04(Settings)\nframes 30\n" + get + "click button_04(Settings)\nframes 30\n" + get + "quit\n");
 		Assert.Equal(2, Count(output, "virtualScreenRectOffset: left=0 right=1280 top=44 bottom=676"));
-		Assert.Contains("virtualScreenRectOffset: left=0 right=1126 top=44 bottom=676", output);
+		Assert.Contains("virtualScreenRectOffset: left=0 right=984 top=44 bottom=676", output);
 	}
 
 	// The "table" control button opens the table window: its draft became a table whose title and cells come from
@@ -138,7 +142,7 @@ public class InterfaceTests {
 		Assert.Contains("m_AnchoredPosition: (1084.0, -22.0)\nm_AnchoredPosition: (55.0, -22.0)", rtl);
 		Assert.Contains("m_AnchorMin: (1.0, 0.0)", output);
 		Assert.Contains("m_AnchorMin: (0.0, 0.0)", rtl);
-		Assert.Contains("virtualScreenRectOffset: left=154 right=1280 top=44 bottom=676", rtl);
+		Assert.Contains("virtualScreenRectOffset: left=296 right=1280 top=44 bottom=676", rtl);
 		// The labels' right-to-left conversion finds the style of each label's font id.
 		Assert.DoesNotContain("GUIFontDatabaseItem.GetGUIStyle", output);
 	}
@@ -199,6 +203,74 @@ public class InterfaceTests {
 		string output = PlayerRun.Run("frames 30\nmouse 100 500\nframes 3\n" + close + "click window[Data Window](WindowData)\nframes 3\n" + close + "quit\n");
 		Assert.Equal(1, Count(output, "window[Data Window](WindowData): Water on Earth"));
 		Assert.Equal(2, Count(output, "window[Info](WindowInfo): Water facts"));
+	}
+
+	// A page is as high as its place between the bars: at 100 % the settings fit and its scroll bar hides; at an
+	// interface size of 150 % they are longer than the page, the bar shows, and the wheel and a drag over the page
+	// scroll the content (its y offset), the wheel back up to the top.
+	[Fact]
+	public void ALongPageScrollsWithTheWheelAndADragAndItsScrollBarShowsOnlyThen() {
+		string panel = "page[Settings]/layoutContainer/scrollPanel";
+		string bar = "get " + panel + "/scrollBar GUIHierarchyScrollBar scrollVisibility\n";
+		string content = "get " + panel + "/scrollContentRect/contentWrapper RectTransform m_AnchoredPosition\n";
+		string drag = "mouse 1000 300 left down\nmouse 1000 320 left down\nmouse 1000 340 left down\nmouse 1000 360 left down\nmouse 1000 360 left up\nframes 30\n";
+		string output = PlayerRun.Run("frames 40\nclick button_04(Settings)\nframes 40\n" + bar + "click setting_SkinSize_150\nframes 60\n" + bar + content
+			+ "mouse 1000 300\nwheel -1\nframes 10\n" + content + "wheel 3\nframes 10\n" + content + drag + content + "quit\n");
+		var bars = Regex.Matches(output, "scrollVisibility: (\\S+)").Select(m => m.Groups[1].Value).ToArray();
+		var offsets = Regex.Matches(output, @"m_AnchoredPosition: \(0\.0, ([0-9.-]+)\)").Select(m => float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)).ToArray();
+		Assert.Equal(new[] { "0", "1" }, bars);
+		Assert.Equal(4, offsets.Length);
+		Assert.Equal(0f, offsets[0]);
+		Assert.True(offsets[1] > 40f);
+		Assert.Equal(0f, offsets[2]);
+		Assert.True(offsets[3] > 10f);
+	}
+
+	// The Cloud label moved (inspector position) just below the Sea label on screen: nearer to the camera it is sorted
+	// in front of Sea, and a click where the two overlap selects it (Ctrl+C copies its text); farther away Sea stays
+	// in front and takes the click.
+	[Fact]
+	public void OverlappingLabelsSortByDepthAndTheNearerTakesTheClick() {
+		string select = "mouse 750 233\nframes 15\nmouse 900 500 up\nframes 3\nkey LeftControl C\nframes 5\nquit\n";
+		string nearer = PlayerRun.Run("frames 130\nset Cloud Transform position 1.6,-0.55,-2\nframes 10\n" + select);
+		string farther = PlayerRun.Run("frames 130\nset Cloud Transform position 2.6,-2.15,3\nframes 10\n" + select);
+		Assert.Contains("GUIUtility.systemCopyBuffer: Cloud", nearer);
+		Assert.DoesNotContain("GUIUtility.systemCopyBuffer: Sea", nearer);
+		Assert.Contains("GUIUtility.systemCopyBuffer: Sea", farther);
+		Assert.DoesNotContain("GUIUtility.systemCopyBuffer: Cloud", farther);
+	}
+
+	// A screenshot (the draw tool's screenshot mode) tells the layout first: the labels' and the overlay's canvases go
+	// into world space before the current camera, at the world canvas size of 980 x 610, and the labels still show.
+	[Fact]
+	public void AScreenshotPlacesTheLabelAndOverlayCanvasesInWorldSpaceBeforeTheCamera() {
+		string folder = Path.Combine(Path.GetTempPath(), "interface-" + System.Guid.NewGuid().ToString("N"));
+		try {
+			foreach (string file in Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "Data"), "*", SearchOption.AllDirectories)) {
+				string target = Path.Combine(folder, "Data", Path.GetRelativePath(Path.Combine(System.AppContext.BaseDirectory, "Data"), file));
+				Directory.CreateDirectory(Path.GetDirectoryName(target));
+				File.Copy(file, target);
+			}
+			string get = "get 3_canvas_text2D Canvas m_RenderMode\nget 8_canvas_overlay Canvas m_RenderMode\n";
+			string output = PlayerRun.Run("frames 40\n" + get + "click icon_00(Draw)\nframes 40\nclick button_4_screenshot\nframes 10\nclick takeScreenshotButton\nframes 10\n"
+				+ get + "get 3_canvas_text2D Canvas worldCamera\nget 3_canvas_text2D RectTransform m_SizeDelta\nscreen\nquit\n", "--data \"" + Path.Combine(folder, "Data") + "\"").Replace("\r", "");
+			Assert.Contains("m_RenderMode: ScreenSpaceOverlay\nm_RenderMode: ScreenSpaceOverlay\n", output);
+			Assert.Contains("m_RenderMode: WorldSpace\nm_RenderMode: WorldSpace\nworldCamera: Main Camera\nm_SizeDelta: (980.0, 610.0)\n", output);
+			Assert.Contains("label: Cloud", output.Substring(output.IndexOf("m_SizeDelta")));
+		} finally {
+			if (Directory.Exists(folder)) Directory.Delete(folder, true);
+		}
+	}
+
+	// The VR panel's setup (its inspector flag) moves every canvas of the interface onto its quad in world space, at the
+	// world canvas size; the interface still shows.
+	[Fact]
+	public void TheVRPanelSetupPutsTheCanvasesOntoItsQuad() {
+		string output = PlayerRun.Run("frames 40\nget VRPanelQuad/4_canvas_windows Canvas m_RenderMode\nset VRPanel GUIHierarchyVirtualRealityPanelHandler setup true\nframes 5\n"
+			+ "get VRPanelQuad/4_canvas_windows Canvas m_RenderMode\nget VRPanelQuad/3_canvas_text2D RectTransform m_SizeDelta\nget VRPanelQuad/5_canvas_toolBar_controlBar_watermark Canvas m_RenderMode\nscreen\nquit\n").Replace("\r", "");
+		Assert.Contains("not found: VRPanelQuad/4_canvas_windows Canvas m_RenderMode\nm_RenderMode: WorldSpace\nm_SizeDelta: (980.0, 610.0)\nm_RenderMode: WorldSpace\n", output);
+		Assert.Contains("toolBar: The Water Cycle", output);
+		Assert.Contains("label: Cloud", output);
 	}
 
 	static int Count(string text, string part) {

@@ -219,4 +219,42 @@ public class LabelsTests {
 		Assert.Contains("GUIUtility.systemCopyBuffer: Cloud", output);
 		Assert.Contains("Label: Water vapour condenses into droplets.", output);
 	}
+
+	const string Census = "window[CensusWindow](WindowInfo): ";
+	const string OpenCensus = "frames 30\nset CensusWindow WindowInfo enabled true\nframes 30\n";
+
+	// Job 6: the census window (hidden at start, opened by its inspector check box) shows data.xml's <census> sheet as
+	// XMLDataConverter reshapes it: cim as the title, each paired field as header and text, the population
+	// filled into its template with the postfix, its number grouped by XMLNumberConverter.
+	[Fact]
+	public void TheCensusWindowShowsTheReshapedSheetWithGroupedNumbers() {
+		string output = PlayerRun.Run("frames 30\nscreen\n" + OpenCensus + "screen\nquit\n");
+		string[] screens = output.Split("camera:").Skip(1).ToArray();
+		Assert.DoesNotContain(Census, screens[0]);
+		foreach (string text in new[] { "A town by the sea", "Town", "Harbour Bay", "Country", "Waterland", "Year", "1850", "Population", "1 234 567 people" })
+			Assert.Contains(Census + text + Environment.NewLine, screens[1]);
+	}
+
+	// After a switch to Hebrew the window shows the Hebrew sheet, right to left, and its number is grouped
+	// again (the number converter runs again after a language change); back in English it stays grouped.
+	[Fact]
+	public void AfterALanguageSwitchTheCensusWindowShowsTheOtherSheetWithGroupedNumbers() {
+		string output = PlayerRun.Run(OpenCensus + "click button_04(Settings)\nframes 30\nclick setting_Languages_he\nframes 60\nscreen\nclick setting_Languages_en\nframes 60\nscreen\nquit\n");
+		string[] screens = output.Split("camera:").Skip(1).ToArray();
+		Assert.Contains(Census + "םיה ףוח לע ריע", screens[0]);
+		Assert.Contains(Census + "םיבשות 1 234 567", screens[0]);
+		Assert.DoesNotContain(Census + "A town by the sea", screens[0]);
+		Assert.Contains(Census + "1 234 567 people", screens[1]);
+	}
+
+	// OnGUI: the census window shows the same reshaped sheet, and the Hebrew settings item turns it to Hebrew.
+	[Fact]
+	public void TheOnGUICensusWindowShowsTheReshapedSheetInBothLanguages() {
+		string output = PlayerRun.Run(OpenCensus + "screen\nclick GUI Tool Button Icon Settings Disabled\nframes 30\nclick עברית\nframes 60\nscreen\nquit\n", "--ongui");
+		string[] screens = output.Split("camera:").Skip(1).ToArray();
+		Assert.Contains("Label: A town by the sea", screens[0]);
+		Assert.Contains("Label: Harbour Bay", screens[0]);
+		Assert.Contains("Label: 1 234 567 people", screens[0]);
+		Assert.Contains("Label: םיבשות 1 234 567", screens[1]);
+	}
 }

@@ -89,6 +89,28 @@ public class OnGUITests {
 	}
 
 	[Fact]
+	public void ASceneCardRaisesExecuteRelatedAndAnotherOpensItsAddress() {
+		string output = PlayerRun.Run("frames 30\nclick GUI Tool Button Icon Related Disabled\nframes 60\nclick How raindrops form inside a cloud and fall to the ground.\nframes 5\nclick A short film about rivers.\nframes 5\nquit\n", "--ongui");
+		Assert.Contains("scene: OnExecuteRelated rain", output);
+		Assert.Matches("Application.OpenURL: file://.*/Data/videos/river.html", output);
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Fact]
+	public void TheSkinSizeItemScalesTheLabelsAndTheSkinItemSwitchesTheSkin() {
+		// "150%" of the interface size (drawn after the text size's "150%").
+		string output = PlayerRun.Run("frames 30\nget Cloud kText2D fontSize\nclick " + Settings + "\nframes 30\nclick 150%\nframes 10\nget Cloud kText2D fontSize\nclick Contrast\nframes 10\nscreen\nquit\n", "--ongui");
+		Assert.Contains("fontSize: 20", output);
+		Assert.Contains("fontSize: 30", output);
+		string screen = output.Substring(output.LastIndexOf("Label: Settings"));
+		// One item of each group is on: the new skin and the new size.
+		Assert.Contains("Box: [GUI Settings Toggle Icon Disabled]\nLabel: Default", screen);
+		Assert.Contains("Box: [GUI Settings Toggle Icon Enabled]\nLabel: Contrast", screen);
+		Assert.Contains("Box: [GUI Settings Toggle Icon Disabled]\nLabel: 100%\nBox: [GUI Settings Toggle Icon Enabled]\nLabel: 150%\nLabel: Language", screen);
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Fact]
 	public void TheToolBarsBackAndForwardButtonsAskTheRenderPlayerOnceTheWindowsOverThemAreClosed() {
 		string close = "click Window Close Button\nframes 20\n";
 		string output = PlayerRun.Run("frames 30\n" + close + close + close + close + "click Tool Bar Button Back\nframes 5\nclick Tool Bar Button Forward\nframes 5\nquit\n", "--ongui --scene Bundle");

@@ -45,7 +45,8 @@ public class WindowsATests {
 	// (title and counter follow, << appears, >> goes), << steps back.
 	[Fact]
 	public void TheGalleryStepsAndItsTitleAndCounterFollow() {
-		string output = PlayerRun.Run("frames 40\nscreen\nclick buttonRight\nframes 10\nscreen\nclick buttonLeft\nframes 10\nscreen\nquit\n");
+		// Each step cross-fades the picture out and in (20 frames).
+		string output = PlayerRun.Run("frames 40\nscreen\nclick buttonRight\nframes 30\nscreen\nclick buttonLeft\nframes 30\nscreen\nquit\n");
 		string[] screens = output.Split("camera:");
 		Assert.Equal(4, screens.Length);
 		Assert.Contains("window[Gallery](WindowImages): The sea", screens[1]);

@@ -34,7 +34,8 @@ public class WindowsBTests {
 	// buttons keep the data order while their rows are shuffled.
 	const string Right = "click " + Quiz + "/button_0\nframes 40\n";
 	const string Wrong = "click " + Quiz + "/button_1\nframes 40\n";
-	const string Next = "click " + Quiz + "/footerStateButton\nframes 40\n";
+	// The next question cross-fades in (out, a pause, in), and the quiz takes answers half a second after.
+	const string Next = "click " + Quiz + "/footerStateButton\nframes 60\n";
 
 	// The screens of a run, each from its camera line on.
 	static string[] Screens(string output) {
@@ -74,7 +75,7 @@ public class WindowsBTests {
 	[Fact]
 	public void TheQuizEndsOnTheEvaluationPageAndRestartStartsANewRound() {
 		string output = PlayerRun.Run(OpenQuiz + Right + Next + Right + Next + "screen\nget QuizWindow WindowQuiz textureEvaluation\n"
-			+ "click " + Quiz + "/evaluateRestartButton\nframes 40\nscreen\n" + Right + Next + Wrong + Next + "screen\nget QuizWindow WindowQuiz textureEvaluation\nquit\n");
+			+ "click " + Quiz + "/evaluateRestartButton\nframes 60\nscreen\n" + Right + Next + Wrong + Next + "screen\nget QuizWindow WindowQuiz textureEvaluation\nquit\n");
 		string[] screens = Screens(output);
 		Assert.Contains(Quiz + ": Excellent!", screens[0]);
 		Assert.Contains(Quiz + ": Restart", screens[0]);

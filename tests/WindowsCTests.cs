@@ -136,4 +136,56 @@ public class WindowsCTests {
 		Assert.Contains("Label: 3\n", end);
 		Assert.Contains("Button: Restart", end);
 	}
+
+	// Issue 8, job 1 (window frame). The windows' open and close clips run to their end: the info
+	// window is Opened after its open animation; its close button plays the close animation to Closed
+	// and the window leaves the screen.
+	[Fact]
+	public void AWindowOpensToOpenedAndItsCloseButtonClosesItToClosed() {
+		const string state = "get window[Info](WindowInfo) GUIHierarchyWindowInfo windowAnimationState\n";
+		string output = PlayerRun.Run("frames 60\n" + state + "click window[Info](WindowInfo)/closeButton\nframes 2\n" + state + "frames 30\n" + state + "screen\nquit\n");
+		Assert.Equal(new[] { "Opened", "Closing", "Closed" }, output.Split('\n').Where(l => l.StartsWith("windowAnimationState: ")).Select(l => l.Substring(22).Trim()).ToArray());
+		Assert.DoesNotContain("window[Info](WindowInfo): ", Last(output));
+		Assert.Contains("window[Map](Map): Map of the valley", Last(output));
+	}
+
+	// Job 1: a window dragged by its title with the pointer follows it; dragged near the bottom right
+	// corner it snaps its alignment to those edges (right and bottom), and stays inside the screen.
+	[Fact]
+	public void AWindowDraggedByItsTitleMovesAndSnapsToTheEdgeItComesNear() {
+		const string get = "get window[Map](Map) GUIHierarchyWindowMap horizontalAlign\nget window[Map](Map) GUIHierarchyWindowMap verticalAlign\nget window[Map](Map) GUIHierarchyWindowMap edgeOffset\n";
+		string output = PlayerRun.Run("frames 60\nmouse 100 655 left down\nmouse 400 400 left down\nmouse 400 400 left up\nframes 5\n" + get
+			+ "mouse 400 400 left down\nmouse 900 200 left down\nmouse 1270 10 left down\nmouse 1270 10 left up\nframes 5\n" + get + "quit\n").Replace("\r", "");
+		// 300 to the right and 255 down from (21, 10): still nearer the left and top than the snap distance allows.
+		Assert.Contains("horizontalAlign: Left\nverticalAlign: Top\nedgeOffset: left=321 right=769 top=265 bottom=133", output);
+		Assert.Contains("horizontalAlign: Right\nverticalAlign: Bottom\nedgeOffset: left=1090 right=0 ", output);
+	}
+
+	// Job 1: a page change cross-fades the content (the window's contentVisibility) out and in while
+	// the window stays; the gallery's next picture shows at the end.
+	[Fact]
+	public void AGalleryStepCrossFadesTheContentOutAndIn() {
+		const string get = "get window[Gallery](WindowImages) GUIHierarchyWindowImages contentAnimationState\nget window[Gallery](WindowImages) GUIHierarchyWindowImages contentVisibility\nget window[Gallery](WindowImages) GUIHierarchyWindowImages contentChangeState\n";
+		string output = PlayerRun.Run("frames 40\nclick buttonRight\nframes 2\n" + get + "frames 10\n" + get + "frames 20\n" + get + "screen\nquit\n");
+		string[] states = output.Split('\n').Where(l => l.StartsWith("contentAnimationState: ")).Select(l => l.Substring(23).Trim()).ToArray();
+		float[] visibility = output.Split('\n').Where(l => l.StartsWith("contentVisibility: ")).Select(l => float.Parse(l.Substring(19), System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+		Assert.Equal(new[] { "FadingOut", "FadingIn", "FadedIn" }, states);
+		Assert.Equal("contentChangeState: None", output.Split('\n').Last(l => l.StartsWith("contentChangeState: ")).Trim());
+		Assert.InRange(visibility[0], 0.01f, 0.99f);
+		Assert.InRange(visibility[1], 0.01f, 0.99f);
+		Assert.Equal(1f, visibility[2]);
+		Assert.Contains("window[Gallery](WindowImages): A cloud", Last(output));
+	}
+
+	// Job 1 on the OnGUI path: the window dragged by its header follows the pointer; let go within its
+	// offset of the right edge it sticks to that edge.
+	[Fact]
+	public void OnGUIAWindowDraggedByItsHeaderMovesAndSticksToTheEdge() {
+		const string get = "get Map Map left\nget Map Map top\nget Map Map horizontalStick\n";
+		// Set lower first (the inspector's top), so its header is clear of the tool bar.
+		string output = PlayerRun.Run("frames 30\nset Map Map top 200\nframes 5\nmouse 100 495 left down\nmouse 300 400 left down\nmouse 500 300 left down\nmouse 500 300 left up\nframes 5\n" + get
+			+ "mouse 479 295 left down\nmouse 900 200 left down\nmouse 1275 200 left down\nmouse 1275 200 left up\nframes 5\n" + get + "quit\n", "--ongui").Replace("\r", "");
+		Assert.Contains("left: 421\ntop: 395\nhorizontalStick: None", output);
+		Assert.Contains("left: 1080\ntop: 490\nhorizontalStick: Right", output);
+	}
 }
