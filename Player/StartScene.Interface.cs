@@ -2,7 +2,7 @@ using UnityEngine;
 
 // The start scene's interface framework: a second skin ("Contrast") beside the default one, offered in the settings,
 // the interface size's speed of change, the bars' open and close clips (fullscreen hides the bars' contents), and
-// a VR panel quad that the canvases move onto.
+// a VR panel quad that the canvases move onto; the scene UI's search box (an input field with a clear button).
 public static partial class StartScene {
 	static void AddInterface() {
 		var manager = (GUIHierarchyManager)Object.FindObjectOfType(typeof(GUIHierarchyManager));
@@ -31,6 +31,7 @@ public static partial class StartScene {
 		if (!PlayerLoop.editMode) AddTableWindow();
 		AddJoystickCamera();
 		AddSceneUI();
+		AddInputField(manager);
 		AddVRPanel();
 	}
 
@@ -56,6 +57,24 @@ public static partial class StartScene {
 		rect.pivot = new Vector2(0.5f, 1f);
 		rect.sizeDelta = new Vector2(80f, 20f);
 		note.AddComponent<GUIHierarchyVirtualScreenLink>();
+	}
+
+	// The scene's search box: an input field made by the manager's factory on the scene UI's canvas, in a panel marked
+	// to move onto the virtual screen (where the pointer reaches it). The field fills its parent, so a box sizes it: at
+	// the top right of the 3D view. Its clear button empties it.
+	static void AddInputField(GUIHierarchyManager manager) {
+		// The OnGUI path builds no GUIHierarchy* objects (and has no input field).
+		if (manager.usingOnGUI) return;
+		var panel = new GameObject("searchPanel", typeof(RectTransform));
+		panel.transform.SetParent(GameObject.Find("SceneUI").transform, false);
+		panel.AddComponent<GUIHierarchyVirtualScreenLink>();
+		var box = new GameObject("searchBox", typeof(RectTransform));
+		box.transform.SetParent(panel.transform, false);
+		var rect = (RectTransform)box.transform;
+		rect.anchorMin = rect.anchorMax = rect.pivot = new Vector2(1f, 1f);
+		rect.anchoredPosition = new Vector2(-10f, -10f);
+		rect.sizeDelta = new Vector2(220f, 30f);
+		manager.CreateGUIHierarchyInputField("searchField", box.transform, "GUI Input Field");
 	}
 
 	// The walk: an orbit camera navigated by the virtual joystick (its inspector flag), reached by the "walk" control

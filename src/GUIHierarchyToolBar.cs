@@ -631,7 +631,7 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 
 		// The layout settings are created in InitializeHierarchy. Until then the mode is computed
 		// but nothing is applied.
-		if(!RuntimeServices.EqualityOperator(layoutElementSettings, null))
+		if(initialized)
 		{
 			switch(toolBarDisplayMode)
 			{

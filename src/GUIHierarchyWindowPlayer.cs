@@ -353,10 +353,10 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
         if (clickBlock == null)
         {
             // clickBlock is a fully transparent button that covers the window. ignoreLayout keeps
-            // it out of the layout.
+            // it out of the layout. As an empty image it stays enabled (a raycast target) at alpha 0.
             clickBlock = manager.CreateGUIHierarchyButton("clickBlock", this.layoutContainer.transform, "GUI Player Button Play");
             clickBlock.image.color = new Color(clickBlock.image.color.r, clickBlock.image.color.g, clickBlock.image.color.b, (float)0);
-            clickBlock.visibility = 0;
+            clickBlock.SetEmptyImage(true);
         }
         clickBlock.CreateRectTransformData(TextAnchor.MiddleCenter, Vector2.zero);
         clickBlock.layoutElementSettings = new GUIHierarchyElementLayoutElementSettings();

@@ -190,6 +190,16 @@ public class CamerasTests {
 		Assert.DoesNotContain("OnAnimationPlayerPause", output);
 	}
 
+	// A click at the play button's point of the faded bar lands on the bar's transparent click block: it only
+	// brings the bar back, still playing; the next click there (the bar fully shown) pauses the tide.
+	[Fact]
+	public void AClickOnTheFadedBarOnlyBringsItBackAndTheNextClickPauses() {
+		string output = PlayerRun.Run("frames 5\nclick button_02(layers)\nframes 90\nscreen\nmouse 464 71 left\nframes 5\nscreen\nmouse 464 71 left\nframes 30\nscreen\nquit\n");
+		Assert.Equal(new[] { "hidden", "0:03 / 0:04", "0:03 / 0:04" }, BarTimes(output));
+		var events = Regex.Matches(output, "scene: OnAnimationPlayer(\\w+) tide");
+		Assert.Equal(new[] { "Play", "Pause" }, events.Select(m => m.Groups[1].Value).ToArray());
+	}
+
 	[Fact]
 	public void WithoutAutoplayTheTideWaitsForThePlayButton() {
 		string output = PlayerRun.Run("frames 5\nset AnimationPlayer kAnimationPlayer animationList[0].autoplay false\nclick button_02(layers)\nframes 60\nscreen\nclick " + Bar + "playButton\nframes 40\nscreen\nquit\n");
@@ -234,6 +244,17 @@ public class CamerasTests {
 		Assert.DoesNotContain("Label: /", screens[1]);
 		Assert.Contains("Label: 0:03\nLabel: /\nLabel: 0:04", screens[2]);
 		Assert.Contains("Label: 0:01\nLabel: /\nLabel: 0:04", screens[3]);
+	}
+
+	// On OnGUI a click at the play button's place of the hidden bar only brings the bar back; the next one pauses.
+	[Fact]
+	public void OnGUIAClickOnTheHiddenBarOnlyBringsItBackAndTheNextClickPauses() {
+		string output = PlayerRun.Run("frames 5\nclick Layers\nmouse 1000 450\nframes 70\nscreen\nmouse 455 37 left\nframes 5\nscreen\nmouse 455 37 left\nframes 30\nscreen\nquit\n", "--ongui");
+		var screens = output.Replace("\r", "").Split("camera: ");
+		Assert.DoesNotContain("Label: /", screens[1]);
+		Assert.Contains("Label: 0:02\nLabel: /\nLabel: 0:04", screens[2]);
+		Assert.Contains("Label: 0:02\nLabel: /\nLabel: 0:04", screens[3]);
+		Assert.Equal(new[] { "Play", "Pause" }, Regex.Matches(output, "scene: OnAnimationPlayer(\\w+) tide").Select(m => m.Groups[1].Value).ToArray());
 	}
 
 	[Fact]

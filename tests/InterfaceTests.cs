@@ -278,4 +278,14 @@ public class InterfaceTests {
 		for (int i = text.IndexOf(part); i >= 0; i = text.IndexOf(part, i + part.Length)) count++;
 		return count;
 	}
+
+	// The scene's search box (an input field on the virtual screen): the typed text shows, and its clear button empties it.
+	[Fact]
+	public void TheInputFieldsClearButtonEmptiesTheTypedText() {
+		string output = PlayerRun.Run("frames 40\nset inputFieldElement InputField text rain cloud\nscreen\nclick searchField/clearButton\nscreen\nquit\n").Replace("\r", "");
+		int second = output.IndexOf("camera: ", output.IndexOf("camera: ") + 1);
+		Assert.Contains("inputLabel: rain cloud", output.Substring(0, second));
+		Assert.DoesNotContain("inputLabel:", output.Substring(second));
+		Assert.DoesNotContain("not found", output);
+	}
 }

@@ -19,4 +19,18 @@ public class StartTests {
 		Assert.DoesNotContain("Unhandled exception", output);
 		Assert.DoesNotContain("toolBar:", output);
 	}
+
+	[Fact]
+	public void TheStartLogsNoExceptionBeforeTheToolBarIsInitialized() {
+		string output = PlayerRun.Run("frames 30\nscreen\nquit\n");
+		Assert.Contains("toolBar: The Water Cycle", output);
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Fact]
+	public void OnGUIARightToLeftLanguageSwitchForcesNoLayoutUpdateWithoutALayout() {
+		string output = PlayerRun.Run("frames 30\nclick GUI Tool Button Icon Settings Disabled\nframes 30\nclick עברית\nframes 60\nscreen\nquit\n", "--ongui");
+		Assert.Contains("Label: הגדרות", output);
+		Assert.DoesNotContain("Exception", output);
+	}
 }
