@@ -217,9 +217,14 @@ public class kControl : kAsset {
 		MarkSkinSettings();
 	}
 
+	/// <summary>
+	/// Marks the skin, the skin size and the text size (which the skin size scales) on the settings
+	/// page: at start (when the skin has loaded) and on a skin change.
+	/// </summary>
 	public virtual void MarkSkinSettings() {
 		MarkSetting(kConstants.SETTING_GROUP_ID_SKINS, kConstants.SETTING_PREFIX_SKINS + kGlobals.skinId);
 		MarkSetting(kConstants.SETTING_GROUP_ID_SKINSIZE, kConstants.SETTING_PREFIX_SKINSIZE + Mathf.RoundToInt(kGlobals.skinSize * 100));
+		MarkSetting(kConstants.SETTING_GROUP_ID_FONTSIZE, kConstants.SETTING_PREFIX_FONTSIZE + Mathf.RoundToInt(kGlobals.fontSize));
 	}
 
 	/// <summary>

@@ -284,4 +284,14 @@ public class BarsTests {
 		string output = PlayerRun.Run(Start + "quit\n", options);
 		Assert.Contains(kLogMessages.ERR_RELATED_DOWNLOAD_ERROR, output);
 	}
+
+	[Fact]
+	public void ThePageMarksTheCurrentValuesAtStartAndAClickMovesTheMark() {
+		// The uGUI toggles mirror the settings' states: English, Default, 100 % skin and 100 % text are on at start.
+		string[] items = { "Languages_en", "Skins_Default", "SkinSize_100", "FontSize_100", "FontSize_150" };
+		string get = string.Concat(items.Select(id => "get setting_" + id + " GUIHierarchySettingsPageButton activeState\n"));
+		string output = PlayerRun.Run(Start + "click button_04(Settings)\nframes 30\n" + get + "click setting_FontSize_150\nframes 5\n" + get + "quit\n");
+		string[] states = Regex.Matches(output, "activeState: (\\w+)").Select(m => m.Groups[1].Value).ToArray();
+		Assert.Equal(new[] { "True", "True", "True", "True", "False", "True", "True", "True", "False", "True" }, states);
+	}
 }
