@@ -205,16 +205,8 @@ public class kControl : kAsset {
 		if (setting.id.StartsWith(kConstants.SETTING_PREFIX_LANGUAGES)) SetLanguage(setting.id.Substring(kConstants.SETTING_PREFIX_LANGUAGES.Length));
 		// A font-size item (FontSize_<percent>) sizes the labels' texts.
 		else if (setting.id.StartsWith(kConstants.SETTING_PREFIX_FONTSIZE) && k.textManager) k.textManager.SetRelativeFontSize(System.Convert.ToSingle(setting.data));
-		else if (setting.id.StartsWith(kConstants.SETTING_PREFIX_SKINS) && k.service.UsingOnGUI()) SetSkin((string)setting.data, kGlobals.skinSize);
-		else if (setting.id.StartsWith(kConstants.SETTING_PREFIX_SKINSIZE) && k.service.UsingOnGUI()) SetSkin(kGlobals.skinId, System.Convert.ToSingle(setting.data) / 100f);
-	}
-
-	/// <summary>
-	/// The skin manager loads the skin (its id and size) and the settings page marks both.
-	/// </summary>
-	public virtual void SetSkin(string skinId, float skinSize) {
-		k.skinManager.SetSkin(skinId, skinSize);
-		MarkSkinSettings();
+		else if (setting.id.StartsWith(kConstants.SETTING_PREFIX_SKINS) && k.service.UsingOnGUI()) k.skinManager.SetSkin((string)setting.data, kGlobals.skinSize);
+		else if (setting.id.StartsWith(kConstants.SETTING_PREFIX_SKINSIZE) && k.service.UsingOnGUI()) k.skinManager.SetSkin(kGlobals.skinId, System.Convert.ToSingle(setting.data) / 100f);
 	}
 
 	/// <summary>

@@ -27,22 +27,20 @@ public class kSkinManager : kAsset {
 	/// </summary>
 	public override void Initialize() {
 		base.Initialize();
-		LoadSkin(kGlobals.skinId);
-		// The managers take the loaded skin's icons and styles.
-		k.events.DoCustomEvent("OnSkinChanged");
-		if (k.control) k.control.MarkSkinSettings();
+		SetSkin(kGlobals.skinId, kGlobals.skinSize);
 		EndInitialization();
 	}
 
 	/// <summary>
-	/// Another skin or size (kGlobals.skinSize 1.5 for 150 %): its assets are loaded and the
-	/// managers rescale and take its icons and styles on OnSkinChanged.
+	/// A skin and size (kGlobals.skinSize 1.5 for 150 %): its assets are loaded, the managers
+	/// rescale and take its icons and styles on OnSkinChanged, and the settings page marks both.
 	/// </summary>
 	public virtual void SetSkin(string id, float size) {
 		kGlobals.skinId = id;
 		kGlobals.skinSize = size;
 		LoadSkin(id);
 		k.events.DoCustomEvent("OnSkinChanged");
+		if (k.control) k.control.MarkSkinSettings();
 	}
 
 	protected virtual void LoadSkin(string id) {

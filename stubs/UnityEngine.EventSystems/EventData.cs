@@ -52,7 +52,7 @@ namespace UnityEngine.EventSystems {
 		// As in the engine, a change of the pressed object keeps the one before (for the click count).
 		GameObject press;
 		public GameObject pointerPress { get { return press; } set { if (press == value) return; lastPress = press; press = value; } }
-		public GameObject lastPress { get; private set; }
+		public GameObject lastPress { get; internal set; }
 		public GameObject rawPointerPress;
 		public GameObject pointerDrag;
 		public RaycastResult pointerCurrentRaycast;

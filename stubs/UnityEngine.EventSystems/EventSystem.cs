@@ -191,7 +191,7 @@ namespace UnityEngine.EventSystems {
 		static PointerEventData DeviceData(PointerEventData.InputButton button, Vector2 pos) {
 			PointerEventData last = deviceData;
 			deviceData = new PointerEventData(current) { button = button, pointerId = -1 - (int)button, position = pos };
-			if (last != null && last.button == button) { deviceData.pointerPress = last.lastPress; deviceData.pointerPress = null; deviceData.clickTime = last.clickTime; deviceData.clickCount = last.clickCount; }
+			if (last != null && last.button == button) { deviceData.lastPress = last.lastPress; deviceData.clickTime = last.clickTime; deviceData.clickCount = last.clickCount; }
 			return deviceData;
 		}
 
