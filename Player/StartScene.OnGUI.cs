@@ -80,6 +80,8 @@ public static partial class StartScene {
 			Style("Related Label Description", 0f, 0f, 14, TextAnchor.UpperLeft),
 			Style("Related Separator", 0f, 2f, 0, TextAnchor.MiddleCenter),
 		};
+		// The menu buttons (kMenuButtonBar) sit in the lower corners above the control bar.
+		System.Array.Find(skin.customStyles, s => s.name == "Menu Button").margin.bottom = 42;
 		string folder = "Skins/" + kConstants.SKIN_DEFAULT_ID + "/";
 		Resources.Add(folder + "GUISkin", skin);
 		// The second skin ("Contrast", offered in the settings): the same styles with yellow texts, the same art.

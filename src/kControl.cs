@@ -231,8 +231,8 @@ public class kControl : kAsset {
 
 	/// <summary>
 	/// The popup menu's language submenu (Languages_&lt;id&gt;) switches the language, or with its
-	/// right icon (the secondary flag) the secondary language; its text-mode submenu (the mode's
-	/// name) sets the text mode.
+	/// right icon (the secondary flag) the secondary language; its text-size submenu (Texts_&lt;percent&gt;)
+	/// sizes the labels' texts; its text-mode submenu (the mode's name) sets the text mode.
 	/// </summary>
 	public virtual void OnSubmenuItemClick(object[] @params) {
 		PopupMenuItemStruct item = @params[0] as PopupMenuItemStruct;
@@ -240,6 +240,7 @@ public class kControl : kAsset {
 		if (submenuItem == null || submenuItem.id == null) return;
 		if (submenuItem.id.StartsWith(kConstants.SMI_PREFIX_LANGUAGES) && @params.Length > 2 && @params[2] is SubmenuItemRegion && (SubmenuItemRegion)@params[2] == SubmenuItemRegion.IconRight) SetSecondaryLanguage(submenuItem.id.Substring(kConstants.SMI_PREFIX_LANGUAGES.Length));
 		else if (submenuItem.id.StartsWith(kConstants.SMI_PREFIX_LANGUAGES)) SetLanguage(submenuItem.id.Substring(kConstants.SMI_PREFIX_LANGUAGES.Length));
+		else if (submenuItem.id.StartsWith(kConstants.SMI_PREFIX_TEXTS) && k.textManager) k.textManager.SetRelativeFontSize(System.Convert.ToSingle(submenuItem.data));
 		else if (item != null && item.id == kConstants.PMI_ID_TEXTMODE && k.textManager) k.textManager.SetTextMode(k.textManager.TextModeStringToEnum(submenuItem.id));
 	}
 

@@ -829,6 +829,12 @@ public class kRelatedPage : kPage
                 if (text == related[i].imageUrl)
                     related[i].image = externalFileStruct.texture;
             }
+            // The uGUI cards hold the items first added to the page data, not the cached copies in related.
+            for (int i = 0; i < k.guiTextDataManager.relatedPage.projects.Length; i++)
+            {
+                if (text == k.guiTextDataManager.relatedPage.projects[i].relatedStruct.imageUrl)
+                    k.guiTextDataManager.relatedPage.projects[i].relatedStruct.image = externalFileStruct.texture;
+            }
         }
     }
 

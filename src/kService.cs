@@ -77,9 +77,11 @@ public class kService : k {
 			k.toolBar.Initialize();
 			StartCoroutine(k.toolBar.Show());
 		}
+		if (k.menuButtonBar) k.menuButtonBar.Initialize();
 		if (k.pageManager) k.pageManager.Initialize();
 		if (k.popupMenu) k.popupMenu.Initialize();
 		kGlobals.sceneStarted = true;
+		if (k.menuButtonBar) k.menuButtonBar.Show();
 		EndInitialization();
 		k.events.DoCustomEvent("OnReady");
 	}

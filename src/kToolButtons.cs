@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The tool bar's buttons: the volume slider and the buttons of the info, related, help and settings
-/// pages, each shown unless the dbinit "controls/&lt;id in lower case&gt;" turns it off. A page button opens its page, or closes it when it is open;
+/// pages, each shown unless the dbinit "controls/&lt;id in lower case&gt;" ("controls/volumeSlider" for the slider) turns it off. A page button opens its page, or closes it when it is open;
 /// the slider sets the volume.
 /// </summary>
 [System.Serializable]
@@ -15,7 +15,7 @@ public class kToolButtons : kAsset {
 	public override void Initialize() {
 		base.Initialize();
 		buttons = new ToolButtonStruct[0];
-		AddButton(VOLUME_ID, ToolButtonType.Slider, "controls/volume");
+		AddButton(VOLUME_ID, ToolButtonType.Slider, "controls/volumeSlider");
 		AddButton(kConstants.TB_ID_INFO, ToolButtonType.Button, "controls/info");
 		AddButton(kConstants.TB_ID_RELATED, ToolButtonType.Button, "controls/related");
 		AddButton(kConstants.TB_ID_HELP, ToolButtonType.Button, "controls/help");

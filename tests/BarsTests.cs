@@ -126,6 +126,14 @@ public class BarsTests {
 	}
 
 	[Fact]
+	public void WithTheVolumeSliderOffTheOnGUIToolBarDrawsNone() {
+		string options = DataWith("dbinit.json", s => s.Replace("\"volumeSlider\": true", "\"volumeSlider\": false"));
+		string output = PlayerRun.Run(Start + "screen\nquit\n", options + " --ongui");
+		Assert.Contains("Box: [GUI Tool Button Icon Info Disabled]", output);
+		Assert.DoesNotContain("GUI Tool Button Icon Volume", output);
+	}
+
+	[Fact]
 	public void OnGUIALanguageChangeRetitlesTheToolBarAndAClickSpeaksTheTitle() {
 		// The Hebrew title shows reordered for drawing; it is spoken as written.
 		string output = PlayerRun.Run(Start + "set TextToSpeech kTextToSpeech testMode true\nclick GUI Tool Button Icon Settings Disabled\nframes 30\nclick עברית\nframes 60\nscreen\nclick םימה רוזחמ\nframes 5\nquit\n", "--ongui");
@@ -219,7 +227,10 @@ public class BarsTests {
 
 	[Fact]
 	public void ASceneCardRaisesExecuteRelatedAndAnotherOpensItsAddress() {
-		string output = PlayerRun.Run(Start + "click button_02(Related)\nframes 60\nclick project_rain\nclick project_river\nquit\n");
+		string output = PlayerRun.Run(Start + "click button_02(Related)\nframes 60\nget projectThumbnail GUIHierarchyImage imageEnabled\nclick project_rain\nclick project_river\nquit\n");
+		// The card shows its thumbnail from the service data's relatedImgAddress.
+		Assert.Contains("imageEnabled: True", output);
+		Assert.DoesNotContain(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE, output);
 		Assert.Contains("scene: OnExecuteRelated rain", output);
 		Assert.Matches("Application.OpenURL: file://.*/Data/videos/river.html", output);
 	}

@@ -35,11 +35,19 @@ public class OnGUITests {
 
 	[Fact]
 	public void ARightClickOpensThePopupMenuAndAnItemOpensItsSubmenu() {
-		string output = PlayerRun.Run("frames 30\nmouse 640 360 right\nframes 20\nclick Text size\nframes 20\nscreen\nquit\n", "--ongui");
+		string output = PlayerRun.Run("frames 30\nmouse 640 360 right\nframes 20\nclick Text size\nframes 20\nscreen\nclick 150%\nframes 10\nget Cloud kText2D fontSize\nquit\n", "--ongui");
 		Assert.Contains("Label: Language", output);
 		Assert.Contains("scene: OnPopupMenuItemClick Texts", output);
-		// The submenu of text sizes (the evaluation window's "0%" is no size).
+		// The submenu of text sizes (the evaluation window's "0%" is no size); 150% sizes the labels from 20.
 		Assert.Matches(@"Label: \d{2,}%", output);
+		Assert.Contains("fontSize: 30", output);
+	}
+
+	[Fact]
+	public void TheMenuButtonShowsOnceTheSceneHasStartedAndOpensThePopupMenu() {
+		string output = PlayerRun.Run("frames 30\nclick Menu Button\nframes 20\nscreen\nquit\n", "--ongui");
+		Assert.DoesNotContain("not found: Menu Button", output);
+		Assert.Contains("Label: Language", output);
 	}
 
 	[Fact]
