@@ -152,14 +152,11 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 
 	protected bool doContentChangeInbound;
 
-	protected static System.Array AddArrays(System.Array a, System.Array b) {
-		return Boo.Lang.Runtime.RuntimeServices.AddArrays(b.GetType().GetElementType(), a, b);
-	}
 	public virtual void AddContentHierarchyGraphic(GUIHierarchyGraphic hierarchyGraphic) {
-		if (hierarchyGraphic != null) contentGraphic = (GUIHierarchyGraphic[])AddArrays(contentGraphic, new GUIHierarchyGraphic[]{ hierarchyGraphic });
+		if (hierarchyGraphic != null) contentGraphic = (GUIHierarchyGraphic[])contentGraphic.AddArrays(new GUIHierarchyGraphic[]{ hierarchyGraphic });
 	}
 	public virtual void AddContentGraphic(Graphic contentGraphic) {
-		if (contentGraphic != null) contentBaseGraphic = (Graphic[])AddArrays(contentBaseGraphic, new Graphic[]{ contentGraphic });
+		if (contentGraphic != null) contentBaseGraphic = (Graphic[])contentBaseGraphic.AddArrays(new Graphic[]{ contentGraphic });
 	}
 
 	/// <summary>
@@ -579,7 +576,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 
 		AddGraphicException(this);
 
-		if (title) graphicExceptions = (GUIHierarchyGraphic[])AddArrays(graphicExceptions, new GUIHierarchyGraphic[]{ title as GUIHierarchyGraphic });
+		if (title) graphicExceptions = (GUIHierarchyGraphic[])graphicExceptions.AddArrays(new GUIHierarchyGraphic[]{ title as GUIHierarchyGraphic });
 
 		if (windowScrollRect != null) {
 			AddGraphicException(windowScrollRect.scrollShadowTop);
@@ -647,13 +644,13 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 	/// </summary>
 	public virtual void AddGraphicException(GUIHierarchyGraphic item, bool recursive) {
 		if (item != null) {
-			graphicExceptions = (GUIHierarchyGraphic[])AddArrays(graphicExceptions, new GUIHierarchyGraphic[]{ item });
+			graphicExceptions = (GUIHierarchyGraphic[])graphicExceptions.AddArrays(new GUIHierarchyGraphic[]{ item });
 
 			int i;
 			GUIHierarchyGraphic[] tempArray = new GUIHierarchyGraphic[0];
 			for (i = 0; i < graphic.Length; i++) {
 				if (graphic[i] != null && graphic[i] != item && graphic[i].rectTransform != item.rectTransform) {
-					tempArray = (GUIHierarchyGraphic[])AddArrays(tempArray, new GUIHierarchyGraphic[]{ graphic[i] });
+					tempArray = (GUIHierarchyGraphic[])tempArray.AddArrays(new GUIHierarchyGraphic[]{ graphic[i] });
 				}
 			}
 			graphic = tempArray;
@@ -946,10 +943,10 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 					titleWrapper = manager.CreateGUIHierarchyElement("titleWrapper", (Transform) labelParent);
 					
 					if (labelParent == headerContentLeft.rectTransform) {
-						headerContentLeftChildren = (GUIHierarchyElement[])AddArrays(headerContentLeftChildren, new GUIHierarchyElement[]{ titleWrapper });
+						headerContentLeftChildren = (GUIHierarchyElement[])headerContentLeftChildren.AddArrays(new GUIHierarchyElement[]{ titleWrapper });
 					}
 					else if (labelParent == headerContentCenter.rectTransform) {
-						headerContentCenterChildren = (GUIHierarchyElement[])AddArrays(headerContentCenterChildren, new GUIHierarchyElement[]{ titleWrapper });
+						headerContentCenterChildren = (GUIHierarchyElement[])headerContentCenterChildren.AddArrays(new GUIHierarchyElement[]{ titleWrapper });
 					}
 				}
 				
@@ -969,8 +966,8 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 				if (icon && title) {
 					GUIHierarchyElementRectTransformOrder rectTransformOrder = new GUIHierarchyElementRectTransformOrder();
 					rectTransformOrder.elements = new GUIHierarchyElement[0];
-					rectTransformOrder.elements = (GUIHierarchyElement[])AddArrays(rectTransformOrder.elements, new GUIHierarchyElement[]{ icon as GUIHierarchyElement });
-					rectTransformOrder.elements = (GUIHierarchyElement[])AddArrays(rectTransformOrder.elements, new GUIHierarchyElement[]{ title as GUIHierarchyElement });
+					rectTransformOrder.elements = (GUIHierarchyElement[])rectTransformOrder.elements.AddArrays(new GUIHierarchyElement[]{ icon as GUIHierarchyElement });
+					rectTransformOrder.elements = (GUIHierarchyElement[])rectTransformOrder.elements.AddArrays(new GUIHierarchyElement[]{ title as GUIHierarchyElement });
 					AddRectTransformOrder(rectTransformOrder);
 				}
 				
@@ -989,7 +986,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 				
 				if (!closeButtonPadding) {
 					closeButtonPadding = manager.CreateGUIHierarchyElement("closeButtonPadding", headerContentRight.rectTransform);
-					headerContentRightChildren = (GUIHierarchyElement[])AddArrays(headerContentRightChildren, new GUIHierarchyElement[]{ closeButtonPadding });
+					headerContentRightChildren = (GUIHierarchyElement[])headerContentRightChildren.AddArrays(new GUIHierarchyElement[]{ closeButtonPadding });
 				}
 				
 				layoutGroupSettings = new GUIHierarchyElementLayoutGroupSettings();
@@ -1198,10 +1195,10 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 
 			// The icon's outermost wrapper joins its column's child list for the header width.
 			if (iconParent == headerContentLeft.rectTransform) {
-				headerContentLeftChildren = (GUIHierarchyElement[])AddArrays(headerContentLeftChildren, new GUIHierarchyElement[]{ iElement });
+				headerContentLeftChildren = (GUIHierarchyElement[])headerContentLeftChildren.AddArrays(new GUIHierarchyElement[]{ iElement });
 			}
 			else if (iconParent == headerContentCenter.rectTransform) {
-				headerContentCenterChildren = (GUIHierarchyElement[])AddArrays(headerContentCenterChildren, new GUIHierarchyElement[]{ iElement });
+				headerContentCenterChildren = (GUIHierarchyElement[])headerContentCenterChildren.AddArrays(new GUIHierarchyElement[]{ iElement });
 			}
 		}
 	}
@@ -1567,13 +1564,13 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 
 				// Without an index, the page is appended and gets the next free index.
 				for (int i = 0; i <= _windowContentIndex; i++) {
-					if (windowContents.Length < i + 1) windowContents = (GUIHierarchyWindowContent[])AddArrays(windowContents, new GUIHierarchyWindowContent[1]);
+					if (windowContents.Length < i + 1) windowContents = (GUIHierarchyWindowContent[])windowContents.AddArrays(new GUIHierarchyWindowContent[1]);
 					if (i == _windowContentIndex) windowContents[i] = content;
 				}
 			}
 			else {
 				content.windowContentIndex = windowContents.Length;
-				windowContents = (GUIHierarchyWindowContent[])AddArrays(windowContents, new GUIHierarchyWindowContent[]{ content });
+				windowContents = (GUIHierarchyWindowContent[])windowContents.AddArrays(new GUIHierarchyWindowContent[]{ content });
 			}
 		}
 	}

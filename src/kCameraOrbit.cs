@@ -357,34 +357,25 @@ public class kCameraOrbit : kCameraControl {
 	/// into the new range).
 	/// </summary>
 	public virtual void SetSoftZoomPositionMinimum(float value) {
-		float current = ValueFromZoom(zoomValue), desired = ValueFromZoom(desiredZoomValue);
-		softZoomPositionMinimum = Mathf.Clamp(value, zoomPositionMinimum, zoomPositionMaximum);
-		softZoomPositionMinimumSet = true;
-		KeepZoom(current, desired);
+		SetSoftZoomLimit(ref softZoomPositionMinimum, ref softZoomPositionMinimumSet, value, zoomPositionMinimum, zoomPositionMaximum);
 	}
 
 	public virtual void SetSoftZoomPositionMaximum(float value) {
-		float current = ValueFromZoom(zoomValue), desired = ValueFromZoom(desiredZoomValue);
-		softZoomPositionMaximum = Mathf.Clamp(value, zoomPositionMinimum, zoomPositionMaximum);
-		softZoomPositionMaximumSet = true;
-		KeepZoom(current, desired);
+		SetSoftZoomLimit(ref softZoomPositionMaximum, ref softZoomPositionMaximumSet, value, zoomPositionMinimum, zoomPositionMaximum);
 	}
 
 	public virtual void SetSoftZoomFOVMinimum(float value) {
-		float current = ValueFromZoom(zoomValue), desired = ValueFromZoom(desiredZoomValue);
-		softZoomFOVMinimum = Mathf.Clamp(value, zoomFieldOfViewMinimum, zoomFieldOfViewMaximum);
-		softZoomFOVMinimumSet = true;
-		KeepZoom(current, desired);
+		SetSoftZoomLimit(ref softZoomFOVMinimum, ref softZoomFOVMinimumSet, value, zoomFieldOfViewMinimum, zoomFieldOfViewMaximum);
 	}
 
 	public virtual void SetSoftZoomFOVMaximum(float value) {
-		float current = ValueFromZoom(zoomValue), desired = ValueFromZoom(desiredZoomValue);
-		softZoomFOVMaximum = Mathf.Clamp(value, zoomFieldOfViewMinimum, zoomFieldOfViewMaximum);
-		softZoomFOVMaximumSet = true;
-		KeepZoom(current, desired);
+		SetSoftZoomLimit(ref softZoomFOVMaximum, ref softZoomFOVMaximumSet, value, zoomFieldOfViewMinimum, zoomFieldOfViewMaximum);
 	}
 
-	protected virtual void KeepZoom(float current, float desired) {
+	protected virtual void SetSoftZoomLimit(ref float limit, ref bool limitSet, float value, float minimum, float maximum) {
+		float current = ValueFromZoom(zoomValue), desired = ValueFromZoom(desiredZoomValue);
+		limit = Mathf.Clamp(value, minimum, maximum);
+		limitSet = true;
 		if (!initializedOrbit) return;
 		zoomValue = ZoomFromValue(current);
 		desiredZoomValue = ZoomFromValue(desired);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 using LitJson;
 
 /// <summary>
@@ -19,7 +20,7 @@ public class kControl : kAsset {
 
 	public ControlAutomatedStruct automated = new ControlAutomatedStruct();
 
-	private PendingLanguageDataLoad[] pendingLanguages = new PendingLanguageDataLoad[0];
+	private List<PendingLanguageDataLoad> pendingLanguages = new List<PendingLanguageDataLoad>();
 	private bool otherLanguagesRequested = false;
 	private bool loadingLanguages = false;
 	private string requestedLanguageId = string.Empty;
@@ -70,23 +71,15 @@ public class kControl : kAsset {
 	protected virtual void QueueLanguage(string languageId, bool first) {
 		PendingLanguageDataLoad pending = new PendingLanguageDataLoad(languageId);
 		if (GetLoadedLanguage(pending.langId) != null) return;
-		for (int i = 0; i < pendingLanguages.Length; i++) {
+		for (int i = 0; i < pendingLanguages.Count; i++) {
 			if (pendingLanguages[i].langId == pending.langId) {
 				if (!first) return;
 				pending = pendingLanguages[i];
-				pendingLanguages = Remove(pendingLanguages, i);
+				pendingLanguages.RemoveAt(i);
 				break;
 			}
 		}
-		PendingLanguageDataLoad[] one = new PendingLanguageDataLoad[] { pending };
-		pendingLanguages = (PendingLanguageDataLoad[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(PendingLanguageDataLoad), first ? one : pendingLanguages, first ? pendingLanguages : one);
-	}
-
-	private static PendingLanguageDataLoad[] Remove(PendingLanguageDataLoad[] list, int index) {
-		PendingLanguageDataLoad[] result = new PendingLanguageDataLoad[list.Length - 1];
-		System.Array.Copy(list, 0, result, 0, index);
-		System.Array.Copy(list, index + 1, result, index, list.Length - index - 1);
-		return result;
+		pendingLanguages.Insert(first ? 0 : pendingLanguages.Count, pending);
 	}
 
 	/// <summary>
@@ -95,11 +88,11 @@ public class kControl : kAsset {
 	/// </summary>
 	protected virtual IEnumerator LoadLanguages() {
 		loadingLanguages = true;
-		while (pendingLanguages.Length > 0) {
+		while (pendingLanguages.Count > 0) {
 			PendingLanguageDataLoad pending = pendingLanguages[0];
 			LanguageStruct language = new LanguageStruct();
 			yield return StartCoroutine(LoadLanguage(pending, language));
-			pendingLanguages = Remove(pendingLanguages, 0);
+			pendingLanguages.RemoveAt(0);
 			if (GetLoadedLanguage(language.id) == null) {
 				kData.languages = (LanguageStruct[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LanguageStruct), kData.languages, new LanguageStruct[] { language });
 			}
@@ -113,7 +106,7 @@ public class kControl : kAsset {
 		language.id = pending.langId;
 		language.caption = pending.langId;
 		language.order = kData.languages.Length;
-		if (kJson.JsonContainsKey(kData.dbinit, "settings/allowedLanguages")) language.visible = ListContains(kData.dbinit["settings"]["allowedLanguages"], pending.langId);
+		if (kJson.JsonContainsKey(kData.dbinit, "settings/allowedLanguages")) language.visible = kData.ListContains(kData.dbinit["settings"]["allowedLanguages"], pending.langId);
 
 		yield return StartCoroutine(Load(pending.dbinitData, folder + FILENAME_LANGUAGE_DBINIT, true));
 		language.dbinit = ToJson(pending.dbinitData, kLogMessages.ERR_DATA_FORMATERROR_DBINIT);
@@ -159,14 +152,6 @@ public class kControl : kAsset {
 			Debug.LogError(formatError, this);
 			return null;
 		}
-	}
-
-	private static bool ListContains(JsonData list, string id) {
-		if (list == null || !list.IsArray) return false;
-		for (int i = 0; i < list.Count; i++) {
-			if (kUtils.StringsEqual(kJson.JsonToString(list[i]), id)) return true;
-		}
-		return false;
 	}
 
 	protected virtual void ApplyLanguage(LanguageStruct language) {

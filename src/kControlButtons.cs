@@ -23,7 +23,7 @@ public class kControlButtons : kAsset {
 			foreach (KeyValuePair<string, JsonData> buttonJson in kData.dbinit["controlButtons"]) {
 				ControlButtonStruct button = new ControlButtonStruct();
 				button.JsonToObject(buttonJson.Key, buttonJson.Value);
-				buttons = buttons.Concat(new ControlButtonStruct[] { button }).ToArray();
+				buttons = buttons.AddArrays(new ControlButtonStruct[] { button });
 			}
 		}
 		// A stable sort, so buttons of the same order keep their JSON order.

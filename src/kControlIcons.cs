@@ -25,7 +25,7 @@ public class kControlIcons : kAsset {
 				if (kJson.JsonContainsKey(iconJson.Value, "order")) icon.order = kJson.JsonToInt(iconJson.Value["order"]);
 				if (kJson.JsonContainsKey(iconJson.Value, "visible")) icon.visible = kJson.JsonToBoolean(iconJson.Value["visible"]);
 				if (kJson.JsonContainsKey(iconJson.Value, "state")) icon.state = kJson.JsonToBoolean(iconJson.Value["state"]);
-				icons = icons.Concat(new ControlIconStruct[] { icon }).ToArray();
+				icons = icons.AddArrays(new ControlIconStruct[] { icon });
 			}
 		}
 		icons = icons.OrderBy(i => i.order).ToArray();

@@ -70,7 +70,7 @@ public class kData : kAsset {
 		return true;
 	}
 
-	private static bool ListContains(JsonData list, string id) {
+	public static bool ListContains(JsonData list, string id) {
 		if (!list.IsArray) return false;
 		for (int i = 0; i < list.Count; i++) {
 			if (kJson.JsonToString(list[i]) == id) return true;

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -71,7 +70,7 @@ public class kToolButtons : kAsset {
 		button.order = buttons.Length;
 		button.visible = !kJson.JsonContainsKey(kData.dbinit, visibleKey) || kJson.JsonToBool(kJson.JsonGetData(kData.dbinit, visibleKey));
 		if (type == ToolButtonType.Slider) button.sliderValue = kGlobals.volume;
-		buttons = buttons.Concat(new ToolButtonStruct[] { button }).ToArray();
+		buttons = buttons.AddArrays(new ToolButtonStruct[] { button });
 	}
 
 	/// <summary>"GUI Tool Button Icon &lt;id&gt; Enabled/Disabled"; the slider also has RTL icons.</summary>

@@ -1,27 +1,3 @@
 // Stand-in for the host app's ValdatroBook message builder: it gathers the functions that the next message asks the host to run.
-using System.Collections.Generic;
-using LitJson;
-
-public class kValdatroBookJsonInspector : kAsset {
-	private List<JsonData> functions = new List<JsonData>();
-
-	public virtual void AddLexiconItemOpenFunction(string id, string languageId) {
-		JsonData function = new JsonData();
-		function["function"] = "openLexiconItem";
-		function["id"] = id;
-		function["lang"] = languageId;
-		functions.Add(function);
-	}
-
-
-	/// <summary>
-	/// The gathered functions as a JSON array; the list starts again empty.
-	/// </summary>
-	public virtual string TakeMessage() {
-		JsonData list = new JsonData();
-		list.SetJsonType(JsonType.Array);
-		foreach (JsonData function in functions) list.Add(function);
-		functions.Clear();
-		return list.ToJson();
-	}
+public class kValdatroBookJsonInspector : kHostJsonInspector {
 }
