@@ -47,6 +47,12 @@ public static partial class StartScene {
 		var toOverview = new GameObject("Overview Event").AddComponent<TemplateEventCamera>();
 		toOverview.cameraTo = camera.GetComponent<Camera>();
 		toOverview.actions = new[] { new TemplateEventActionData(TemplateEventActionType.Button, "overview") };
+		// The gallery's event handler: its cloud picture takes the camera to the close-up, its sea
+		// picture back to the overview.
+		var galleryEvents = GameObject.Find("Gallery").AddComponent<WindowImagesEventHandler>();
+		galleryEvents.groups = new[] { new WindowImageEventHandlerGroupStruct { eventData = new[] {
+			new WindowImageEventHandlerEventStruct { imageIndex = 1, events = new TemplateEvent[] { toCloseup } },
+			new WindowImageEventHandlerEventStruct { imageIndex = 0, events = new TemplateEvent[] { toOverview } } } } };
 
 		// The flight: an animated camera whose clip flies it past the globe (from left to right in
 		// 4 seconds, over and over) while it looks at the globe, reached by the "Flight" control

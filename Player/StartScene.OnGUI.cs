@@ -50,6 +50,8 @@ public static partial class StartScene {
 			Style("Window Title Label", 0f, 28f, 16, TextAnchor.MiddleLeft),
 			Style("Window Close Button", 24f, 24f, 0, TextAnchor.MiddleCenter),
 			Style("Window Dialog Button", 0f, 32f, 14, TextAnchor.MiddleCenter),
+			Style("Window Button Enabled", 0f, 24f, 14, TextAnchor.MiddleCenter),
+			Style("Window Button Disabled", 0f, 24f, 14, TextAnchor.MiddleCenter),
 			Style("Window Dialog Label", 0f, 0f, 14, TextAnchor.UpperLeft),
 			Style("EventGUI Button", 0f, 0f, 14, TextAnchor.UpperLeft),
 			Style("Panel Window Submenu Icon", 16f, 16f, 0, TextAnchor.MiddleCenter),

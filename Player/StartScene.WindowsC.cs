@@ -14,6 +14,15 @@ public static partial class StartScene {
 		layout.horizontalAlign = HorizontalAlign.Center;
 		layout.verticalAlign = VerticalAlign.Center;
 
+		// The labelled gallery: data.xml's fifth child (the gallery's pictures), each picture with a
+		// button labelled by its data (button). It starts hidden; the menu window's "Labelled gallery"
+		// item opens it.
+		var labeledObject = new GameObject("LabeledGallery");
+		labeledObject.AddComponent<ImageLoader>();
+		var labeled = labeledObject.AddComponent<WindowImagesLabeled>();
+		labeled.xmlChildIndex = 4;
+		labeled.enabled = false;
+
 		// The text game (Player/StartScene.Labels.cs adds it) asks three of the scene's four labels, so
 		// the help button has a label to hide; its window has the inspector defaults that the editor
 		// gives it when it is added (Reset): header and footer, the text game icon; it shows at the
@@ -27,10 +36,10 @@ public static partial class StartScene {
 		textGameWindow.verticalAlign = VerticalAlign.Center;
 
 		// The menu window: data.xml's eighth child (<menus>) names the menus and their items. The
-		// first menu toggles the layout window (its item's template events) and opens the "Labels"
-		// submenu, whose items are radio buttons reported to a handler: "Name the labels" starts the
-		// text game, "All labels" ends it. It starts hidden, at the right; the "menu" control button
-		// opens it.
+		// first menu toggles the layout window and the labelled gallery (their items' template
+		// events) and opens the "Labels" submenu, whose items are radio buttons reported to a handler:
+		// "Name the labels" starts the text game, "All labels" ends it. It starts hidden, at the
+		// right; the "menu" control button opens it.
 		var menuObject = new GameObject("MenuWindow");
 		var menuWindow = menuObject.AddComponent<EventGUI>();
 		menuWindow.xmlChildNum = 7;
@@ -47,10 +56,21 @@ public static partial class StartScene {
 		hideLayout.window = layout;
 		hideLayout.visible = new TemplateEventWindowSettingsVisible { setVariable = true, value = false };
 		var layoutItem = new EventGUIMenuItemData { id = "layout", onEnable = new TemplateEvent[] { showLayout }, onDisable = new TemplateEvent[] { hideLayout } };
+		var showLabeled = new GameObject("MenuShowsLabeledGallery").AddComponent<TemplateEventWindow>();
+		showLabeled.id = "menu shows labelled gallery";
+		showLabeled.windowObject = labeledObject;
+		showLabeled.window = labeled;
+		showLabeled.visible = new TemplateEventWindowSettingsVisible { setVariable = true, value = true };
+		var hideLabeled = new GameObject("MenuHidesLabeledGallery").AddComponent<TemplateEventWindow>();
+		hideLabeled.id = "menu hides labelled gallery";
+		hideLabeled.windowObject = labeledObject;
+		hideLabeled.window = labeled;
+		hideLabeled.visible = new TemplateEventWindowSettingsVisible { setVariable = true, value = false };
+		var labeledItem = new EventGUIMenuItemData { id = "gallery", onEnable = new TemplateEvent[] { showLabeled }, onDisable = new TemplateEvent[] { hideLabeled } };
 		var labelsItem = new EventGUIMenuItemData { id = "labels" };
 		labelsItem.settings.subMenuSettings.enabled = true;
 		labelsItem.settings.subMenuSettings.index = 1;
-		var mainMenu = new EventGUIMenuData { xmlChildNum = 0, menuItems = new[] { layoutItem, labelsItem } };
+		var mainMenu = new EventGUIMenuData { xmlChildNum = 0, menuItems = new[] { layoutItem, labelsItem, labeledItem } };
 		mainMenu.settings.deselectableStates = true;
 		var labelsMenu = new EventGUIMenuData { xmlChildNum = 1, menuItems = new[] { new EventGUIMenuItemData { id = "game" }, new EventGUIMenuItemData { id = "common" } } };
 		labelsMenu.settings.preservedStates = true;

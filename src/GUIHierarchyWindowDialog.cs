@@ -263,6 +263,10 @@ public override void InitializeHierarchy()
         this.cancelButton.label.label.SetText("[Cancel]");
         this.cancelButton.label.AddAnimationStateData(this.manager.assetDatabase.animationClips.buttonClick, null);
     }
+    // The row is registered in its order, so right-to-left reverses it (cancel, no, yes).
+    GUIHierarchyElementRectTransformOrder rectTransformOrder = new GUIHierarchyElementRectTransformOrder();
+    rectTransformOrder.elements = new GUIHierarchyElement[] {this.yesButton, this.verticalSeparators[0], this.noButton, this.verticalSeparators[1], this.cancelButton};
+    this.AddRectTransformOrder(rectTransformOrder);
 }
 
 public virtual void SetupButton(GUIHierarchyButton button)

@@ -57,7 +57,7 @@ public class GUIHierarchyWindowImagesContent : GUIHierarchyWindowContent
 
 	public virtual void UpdateImageSize()
 	{
-		if (guiHierarchyWindowImages != null)
+		if (guiHierarchyWindowImages != null && contentData.image != null)
 		{
 			contentOuterWidth = guiHierarchyWindowImages.GetContentOuterWidth();
 			contentOuterHeight = guiHierarchyWindowImages.GetContentOuterHeight();

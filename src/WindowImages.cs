@@ -540,10 +540,10 @@ public class WindowImages : kWindow
 		if (step != 0)
 		{
 			imageFadingState = WindowImagesFadingState.Fading;
-			// During a fade imageIndex moves at once but desiredImageIndex does not;
-			// lastImageIndex then marks the outgoing image.
-			SetImageIndex(imageIndex + step);
+			// lastImageIndex marks the outgoing image; imageIndex and desiredImageIndex move at once.
 			lastImageIndex = imageIndex;
+			SetImageIndex(imageIndex + step);
+			desiredImageIndex = imageIndex;
 		}
 
 		// Keeps room for both buttons plus three borders, e.g. 2*80 + 3*5 = 175 at skin size 1.

@@ -353,10 +353,8 @@ public class kWindowDialog : kWindow
 		// buttons with separators, and the measured message. For example, header 180, minWidth 250
 		// at skinSize 1.2 giving 300, buttons 260 and message 290 give 300.
 		newWidth 	= ((int)Mathf.Max(new float[] {minimumHeaderWidth, minWidth * kGlobals.skinSize, buttonWidth, dialogWidth}));
-		// Height is the height of an empty button plus the message's height measured at
-		// maxButtonWidth, which stays 50 after each text refresh, so the message is measured as if
-		// wrapped to about 50 pixels.
-		newHeight	= ((int)(buttonStyle.CalcHeight(new GUIContent(string.Empty), maxButtonWidth) + ((dialogMsg != string.Empty) ? labelStyle.CalcHeight(new GUIContent(dialogMsg), maxButtonWidth) : 0)	));
+		// Height is the laid-out height of the message, its separator and the row of buttons.
+		newHeight	= ((int)lastRect.height);
 
 		// IMGUI runs Content once for layout and again for repaint, and GetLastRect only holds
 		// real sizes during repaint, so the resize is applied there alone.

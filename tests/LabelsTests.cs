@@ -16,7 +16,7 @@ public class LabelsTests {
 		finally { Environment.SetEnvironmentVariable("http_proxy", old); }
 	}
 
-	static string CopyOfTheSampleData() {
+	internal static string CopyOfTheSampleData() {
 		string data = Directory.CreateTempSubdirectory().FullName;
 		foreach (string file in Directory.GetFiles(StartScene.dataFolder, "*", SearchOption.AllDirectories)) {
 			string copy = Path.Combine(data, Path.GetRelativePath(StartScene.dataFolder, file));

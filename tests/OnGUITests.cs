@@ -118,6 +118,21 @@ public class OnGUITests {
 		Assert.Contains("renderPlayer: LoadNextBundle", output);
 	}
 
+	// The gallery (once the map over it is closed) stays on the picture that » stepped to.
+	[Fact]
+	public void TheGalleryStaysOnThePictureItSteppedTo() {
+		string output = PlayerRun.Run("frames 30\nclick Window Close Button\nframes 30\nclick »\nframes 60\nscreen\nquit\n", "--ongui");
+		Assert.Contains("Label: A cloud\nButton: «", output);
+	}
+
+	// The dialog from the Mountain label's scene link is tall enough for its Yes/No row: Yes opens the related scene.
+	[Fact]
+	public void TheDialogsYesButtonIsShownAndOpensTheRelatedScene() {
+		string output = PlayerRun.Run("frames 40\nmouse 768 420\nframes 20\nclick Yes\nframes 20\nquit\n", "--ongui");
+		Assert.DoesNotContain("not found", output);
+		Assert.Contains("scene: OnExecuteRelated rain-cycle", output);
+	}
+
 	[Fact]
 	public void ClickingTextThatOnGUIDidNotDrawFindsNothing() {
 		string output = PlayerRun.Run("frames 30\nclick No Such Button\nquit\n", "--ongui");

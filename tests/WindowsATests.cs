@@ -1,3 +1,7 @@
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class WindowsATests {
@@ -12,6 +16,17 @@ public class WindowsATests {
 		Assert.Contains("window[Dialog](kWindowDialog): No", output);
 		Assert.Contains("OnExecuteRelated rain-cycle", output);
 		Assert.DoesNotContain("window[Dialog]", output.Substring(closed));
+	}
+
+	// Job 2: the dialog's row keeps Yes left of No in English and is mirrored in Hebrew (No left of Yes).
+	[Fact]
+	public void TheDialogsYesAndNoSwapSidesInHebrew() {
+		const string open = "click link\nframes 20\nget yesButton RectTransform m_AnchoredPosition\nget noButton RectTransform m_AnchoredPosition\n";
+		string output = PlayerRun.Run("frames 40\n" + open + "click window[Dialog](kWindowDialog)/noButton\nframes 20\nclick button_04(Settings)\nframes 30\nclick setting_Languages_he\nframes 30\nclick button_04(Settings)\nframes 20\n" + open + "quit\n");
+		float[] x = Regex.Matches(output, @"m_AnchoredPosition: \(([-0-9.]+),").Select(m => float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)).ToArray();
+		Assert.Equal(4, x.Length);
+		Assert.True(x[0] < x[1] && x[2] > x[3], output);
+		Assert.DoesNotContain("Exception", output);
 	}
 
 	// Job 2: No closes the dialog without opening the related scene.
@@ -42,7 +57,8 @@ public class WindowsATests {
 	}
 
 	// Job 5: the gallery starts on its first picture with title and counter; >> steps to the second
-	// (title and counter follow, << appears, >> goes), << steps back.
+	// (title and counter follow, << appears, >> goes), << steps back. Its event handler takes the
+	// camera to the close-up at the cloud and back to the overview at the sea.
 	[Fact]
 	public void TheGalleryStepsAndItsTitleAndCounterFollow() {
 		// Each step cross-fades the picture out and in (20 frames).
@@ -57,5 +73,19 @@ public class WindowsATests {
 		Assert.Contains("window[Gallery](WindowImages): <<", screens[2]);
 		Assert.DoesNotContain("window[Gallery](WindowImages): >>", screens[2]);
 		Assert.Contains("window[Gallery](WindowImages): The sea", screens[3]);
+		Assert.Contains("Main Camera", screens[1]);
+		Assert.Contains("Closeup Camera", screens[2]);
+		Assert.Contains("Main Camera", screens[3]);
+	}
+
+	// Job 5: a picture that is missing (the loader marks it Error) leaves its view waiting: the
+	// gallery steps to it without an exception.
+	[Fact]
+	public void TheGalleryStepsToAMissingPictureWithoutAnException() {
+		string data = LabelsTests.CopyOfTheSampleData();
+		File.Delete(Path.Combine(data, "images", "cloud.png"));
+		string output = PlayerRun.Run("frames 40\nclick buttonRight\nframes 30\nscreen\nquit\n", "--data " + data);
+		Assert.Contains("window[Gallery](WindowImages): A cloud", output);
+		Assert.DoesNotContain("Exception", output);
 	}
 }

@@ -48,6 +48,17 @@ public class WindowsCTests {
 		Assert.DoesNotContain(Layout + ": ", Last(output));
 	}
 
+	// Jobs 5 and 8: the labelled gallery opens from its menu item; its step buttons carry the labels
+	// of the pictures beside (data.xml's button) and step it.
+	[Fact]
+	public void TheLabelledGalleryOpensFromItsMenuItemAndItsLabelledButtonsStepIt() {
+		const string Labeled = "window[LabeledGallery](WindowImagesLabeled): ";
+		string output = PlayerRun.Run(OpenMenu + "click button_2_gallery\nframes 40\nscreen\nclick window[LabeledGallery](WindowImagesLabeled)/buttonRight\nframes 30\nscreen\nquit\n");
+		string first = output.Substring(0, output.LastIndexOf("camera:"));
+		Assert.Contains(Labeled + "The sea\n" + Labeled + "Sky\n", first);
+		Assert.Contains(Labeled + "A cloud\n" + Labeled + "Ocean\n", Last(output));
+	}
+
 	// Job 8: the "Labels" items are radio buttons reported to the menu's handler: "Name the labels"
 	// starts the text game (labels hide, word buttons show), "All labels" ends it.
 	[Fact]
@@ -118,6 +129,13 @@ public class WindowsCTests {
 		Assert.Contains("Label: The sea holds most of the water.", output);
 		Assert.Contains("Button: Name the labels", output);
 		Assert.Contains("Button: All labels", output);
+	}
+
+	// The OnGUI path: the labelled gallery draws a button for each picture; a click steps to it.
+	[Fact]
+	public void OnGUITheLabelledGalleryStepsToTheClickedButtonsPicture() {
+		string output = PlayerRun.Run("frames 30\nclick Menu\nframes 30\nclick Labelled gallery\nframes 40\nclick Window Close Button\nframes 30\nclick Sky\nframes 60\nscreen\nquit\n", "--ongui");
+		Assert.Contains("Label: A cloud\nButton: Sky\nButton: Ocean", output);
 	}
 
 	// The OnGUI path: "Name the labels" starts the text game; its window shows the title, the score
