@@ -61,7 +61,8 @@ public static class Program {
 			StartScene.RunFrames(3);
 			break;
 		case "get":
-			Get(w[1], w[2], w[3]);
+			// The name may hold spaces (window[Text Game](kTextGameWindow)): all the words but the last two.
+			Get(string.Join(" ", w, 1, w.Length - 3), w[w.Length - 2], w[w.Length - 1]);
 			break;
 		case "frames":
 			StartScene.RunFrames(int.Parse(w[1]));

@@ -25,6 +25,10 @@ public static partial class StartScene {
 		textGameWindow.height = 200;
 		textGameWindow.horizontalAlign = HorizontalAlign.Right;
 		textGameWindow.verticalAlign = VerticalAlign.Center;
+		// The reward pictures of a round scored 80% or more.
+		var reward = new Texture2D(4, 2) { name = "reward" };
+		textGameWindow.imagesExcellent = new[] { reward };
+		textGameWindow.imagesRight = new[] { reward };
 
 		// The menu window: data.xml's eighth child (<menus>) names the menus and their items. The
 		// first menu toggles the layout window (its item's template events) and opens the "Labels"

@@ -2878,10 +2878,12 @@ public virtual void AddWindow (kCustomWindow _customWindow)
 	public virtual void OnScreenShot (params object[] @params)
 	{
 		if(text2DCanvasWorldSpaceCanvasHandler!=null){
+			text2DCanvasWorldSpaceCanvasHandler.returnToOverlay = true;
 			text2DCanvasWorldSpaceCanvasHandler.SetRenderCamera();
 			text2DCanvasWorldSpaceCanvasHandler.SetWorldPosition();
 		}
 		if(overlayCanvasWorldSpaceCanvasHandler!=null){
+			overlayCanvasWorldSpaceCanvasHandler.returnToOverlay = true;
 			overlayCanvasWorldSpaceCanvasHandler.SetRenderCamera();
 			overlayCanvasWorldSpaceCanvasHandler.SetWorldPosition();
 		}

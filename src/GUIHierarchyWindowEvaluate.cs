@@ -327,7 +327,7 @@ public class GUIHierarchyWindowEvaluate : GUIHierarchyWindow
 		}
 
 		/// <summary>
-		/// The texture is stored even when it is null. A null texture leaves both images unchanged.
+		/// The texture is stored even when it is null. A null texture hides both images.
 		/// Each image gets its own sprite built from the same texture.
 		/// </summary>
 		public virtual void SetTexture(Texture2D _texture)
@@ -346,6 +346,11 @@ public class GUIHierarchyWindowEvaluate : GUIHierarchyWindow
 								imageRight.image.sprite = manager.CreateSprite(_texture);
 								imageRight.image.enabled = true;
 						}
+				}
+				else
+				{
+						if(imageLeft != null && imageLeft.image != null) imageLeft.image.enabled = false;
+						if(imageRight != null && imageRight.image != null) imageRight.image.enabled = false;
 				}
 		}
 

@@ -720,6 +720,7 @@ public class GUIHierarchyWindowTextGame : GUIHierarchyWindowQuizBase {
     }
 
     public virtual void SetTexture(Texture2D texture) {
+        this.SetTextures(texture);
     }
 
     // -------------------------------------------------------------

@@ -259,7 +259,7 @@ public class GUIHierarchyWindowTextGameButton : GUIHierarchyButton, IPointerEnte
             Rect rect = GetRect();
             // The copy's rect on release is tested against the game text.
             guiHierarchyWindowTextGame.textGameWindow.CheckTextIntersection(GetRect());
-            source.textGameButton.state = TextGameButtonState.None;
+            if (source != null) guiHierarchyWindowTextGame.textGameWindow.UnselectButton(source.textGameButton);
         }
     }
     public virtual void OnDrag(PointerEventData eventData)

@@ -138,12 +138,11 @@ public class WindowEvaluate : kWindow
 				SetTextures(SmoothTexture(texture), MirrorTexture(texture));
 				SetTexturesVisible(true);
 			}
-
-			if (guiHierarchyWindowEvaluate != null) guiHierarchyWindowEvaluate.SetTexture(texture);
 		}
 
 		if (guiHierarchyWindowEvaluate != null)
 		{
+			guiHierarchyWindowEvaluate.SetTexture(texture);
 			guiHierarchyWindowEvaluate.SetScores(_scoreCorrect, _scoreWrong, _currentQuestion, _maxQuestion);
 			guiHierarchyWindowEvaluate.SetScorePercent(scorePercent);
 			guiHierarchyWindowEvaluate.SetEvaluationText(GetEvaluationText(scorePercent));

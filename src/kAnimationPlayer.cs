@@ -247,8 +247,8 @@ public class kAnimationPlayer : kPlayer {
 			remoteInput = false;	
 		} 
 
-		// currentItem is dereferenced without a null check here, so UpdateGUI needs an item with
-		// its longestAnimation already set by SetupLength.
+		// Without an item (an index out of range) there is no time to show.
+		if (currentItem == null) return;
 		currentTime = currentItem.longestAnimation[currentItem.longestAnimation.clip.name].time;
 		time = currentTime; 
 		

@@ -200,6 +200,16 @@ public class CamerasTests {
 		Assert.Equal(new[] { "Play", "Pause" }, events.Select(m => m.Groups[1].Value).ToArray());
 	}
 
+	// An index out of range is the code's own error, and the player waits without an item; the tide's index plays it again.
+	[Fact]
+	public void AnAnimationIndexOutOfRangeIsLoggedAndTheTideIndexPlaysAgain() {
+		string output = PlayerRun.Run("frames 5\nclick button_02(layers)\nframes 15\nset AnimationPlayer kAnimationPlayer animationIndex 5\nframes 10\n"
+			+ "set AnimationPlayer kAnimationPlayer animationIndex 0\nframes 40\nscreen\nquit\n");
+		Assert.Contains(kLogMessages.ERR_ANIMATION_PLAYER_INVALID_INDEX, output);
+		Assert.DoesNotContain("NullReferenceException", output);
+		Assert.Equal(new[] { "Play", "Play" }, Regex.Matches(output, "scene: OnAnimationPlayer(\\w+) tide").Select(m => m.Groups[1].Value).ToArray());
+	}
+
 	[Fact]
 	public void WithoutAutoplayTheTideWaitsForThePlayButton() {
 		string output = PlayerRun.Run("frames 5\nset AnimationPlayer kAnimationPlayer animationList[0].autoplay false\nclick button_02(layers)\nframes 60\nscreen\nclick " + Bar + "playButton\nframes 40\nscreen\nquit\n");

@@ -241,9 +241,10 @@ public class InterfaceTests {
 	}
 
 	// A screenshot (the draw tool's screenshot mode) tells the layout first: the labels' and the overlay's canvases go
-	// into world space before the current camera, at the world canvas size of 980 x 610, and the labels still show.
+	// into world space before the current camera for the shot, and then back to the overlay; the draw tool goes on (its
+	// close button brings the bars back) and the labels still show.
 	[Fact]
-	public void AScreenshotPlacesTheLabelAndOverlayCanvasesInWorldSpaceBeforeTheCamera() {
+	public void AScreenshotPlacesTheLabelAndOverlayCanvasesBeforeTheCameraForTheShotAndTheDrawToolGoesOn() {
 		string folder = Path.Combine(Path.GetTempPath(), "interface-" + System.Guid.NewGuid().ToString("N"));
 		try {
 			foreach (string file in Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "Data"), "*", SearchOption.AllDirectories)) {
@@ -251,12 +252,14 @@ public class InterfaceTests {
 				Directory.CreateDirectory(Path.GetDirectoryName(target));
 				File.Copy(file, target);
 			}
-			string get = "get 3_canvas_text2D Canvas m_RenderMode\nget 8_canvas_overlay Canvas m_RenderMode\n";
+			string get = "get 3_canvas_text2D Canvas m_RenderMode\nget 8_canvas_overlay Canvas m_RenderMode\nget 3_canvas_text2D Canvas worldCamera\n";
 			string output = PlayerRun.Run("frames 40\n" + get + "click icon_00(Draw)\nframes 40\nclick button_4_screenshot\nframes 10\nclick takeScreenshotButton\nframes 10\n"
-				+ get + "get 3_canvas_text2D Canvas worldCamera\nget 3_canvas_text2D RectTransform m_SizeDelta\nscreen\nquit\n", "--data \"" + Path.Combine(folder, "Data") + "\"").Replace("\r", "");
-			Assert.Contains("m_RenderMode: ScreenSpaceOverlay\nm_RenderMode: ScreenSpaceOverlay\n", output);
-			Assert.Contains("m_RenderMode: WorldSpace\nm_RenderMode: WorldSpace\nworldCamera: Main Camera\nm_SizeDelta: (980.0, 610.0)\n", output);
-			Assert.Contains("label: Cloud", output.Substring(output.IndexOf("m_SizeDelta")));
+				+ get + "click button_9_toolClose\nframes 20\nscreen\nquit\n", "--data \"" + Path.Combine(folder, "Data") + "\"").Replace("\r", "");
+			Assert.Contains("m_RenderMode: ScreenSpaceOverlay\nm_RenderMode: ScreenSpaceOverlay\nworldCamera: \n", output);
+			Assert.Contains("m_RenderMode: ScreenSpaceOverlay\nm_RenderMode: ScreenSpaceOverlay\nworldCamera: Main Camera\n", output);
+			Assert.DoesNotContain("not found: button_9_toolClose", output);
+			Assert.Contains("toolBar: The Water Cycle", output);
+			Assert.Contains("label: Cloud", output);
 		} finally {
 			if (Directory.Exists(folder)) Directory.Delete(folder, true);
 		}

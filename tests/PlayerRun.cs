@@ -1,17 +1,29 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 
 // Runs the start program as a user does: the commands go to its standard input, and what it prints comes back.
 static class PlayerRun {
-	public static string Run(string commands, string options = "") {
+	public static string Run(string commands, string options = "") { return Run(commands, null, options); }
+
+	// Then the user reads what the commands printed and goes on with the commands that then makes of it.
+	public static string Run(string commands, Func<string, string> then, string options = "") {
 		var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(System.AppContext.BaseDirectory, "Player.dll") + "\" " + options) {
 			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = System.AppContext.BaseDirectory
 		};
 		using var process = Process.Start(start);
 		var error = process.StandardError.ReadToEndAsync();
+		string output = "";
+		if (then != null) {
+			// "read" is no command: the program says so once the commands before it have run.
+			process.StandardInput.Write(commands + "read\n");
+			process.StandardInput.Flush();
+			for (string line; (line = process.StandardOutput.ReadLine()) != null && line != "unknown command: read";) output += line + "\n";
+			commands = then(output);
+		}
 		process.StandardInput.Write(commands);
 		process.StandardInput.Close();
-		string output = process.StandardOutput.ReadToEnd();
+		output += process.StandardOutput.ReadToEnd();
 		process.WaitForExit(120000);
 		return output + error.Result;
 	}

@@ -16,16 +16,29 @@ public class WindowsBTests {
 	}
 
 	// The score bands: 100% is the top phrase, a third rounds up to 34% (the 20-39 band), none right
-	// is the lowest.
+	// is the lowest. Once the window is built, 100% shows the reward picture and a lower score after
+	// it hides the picture again.
 	[Fact]
 	public void TheEvaluationPhraseFollowsTheScoreBand() {
+		const string picture = "get imageLeft Image enabledValue\nget imageRight Image enabledValue\n";
 		string output = PlayerRun.Run("frames 30\nset EvaluateWindow EvaluateScores correct 3\nframes 20\nscreen\n"
-			+ "set EvaluateWindow EvaluateScores wrong 6\nframes 10\nscreen\nset EvaluateWindow EvaluateScores correct 0\nframes 10\nscreen\nquit\n");
+			+ "set EvaluateWindow EvaluateScores wrong 6\nframes 10\nscreen\nset EvaluateWindow EvaluateScores correct 0\nframes 10\nscreen\n"
+			+ "set EvaluateWindow EvaluateScores correct 3\nset EvaluateWindow EvaluateScores wrong 0\nframes 10\n" + picture
+			+ "set EvaluateWindow EvaluateScores wrong 6\nframes 10\n" + picture + "quit\n");
+		Assert.Contains("enabledValue: True\nenabledValue: True\nenabledValue: False\nenabledValue: False\n", output.Replace("\r", ""));
 		Assert.Contains("window[EvaluateWindow](WindowEvaluate): Excellent!", output);
 		Assert.Contains("window[EvaluateWindow](WindowEvaluate): 34%", output);
 		Assert.Contains("window[EvaluateWindow](WindowEvaluate): Keep practising.", output);
 		Assert.Contains("window[EvaluateWindow](WindowEvaluate): 0%", output);
 		Assert.Contains("window[EvaluateWindow](WindowEvaluate): Try again.", output);
+	}
+
+	// On OnGUI the window grows to its content when it is drawn, so the Restart button below the
+	// phrase shows.
+	[Fact]
+	public void OnGUITheEvaluationWindowGrowsToShowItsRestartButton() {
+		string output = PlayerRun.Run("frames 30\nset EvaluateWindow EvaluateScores correct 4\nset EvaluateWindow EvaluateScores wrong 1\nframes 20\nscreen\nquit\n", "--ongui");
+		Assert.Contains("Label: Very good!\nButton: Restart\n", output.Replace("\r", ""));
 	}
 
 	const string Quiz = "window[QuizWindow](WindowQuiz)";

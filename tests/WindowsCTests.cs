@@ -91,13 +91,14 @@ public class WindowsCTests {
 		foreach (string word in words.Where(w => w != "River")) Assert.Contains("label: " + word, end);
 	}
 
-	// Job 10: Restart deals new words; the compact mode shows one word at a time; the help button
-	// hides the label that is not asked.
+	// Job 10: Restart deals new words; a word clicked is selected, and the compact mode shows it alone,
+	// still after a drop that doesn't score; the help button hides the label that is not asked.
 	[Fact]
 	public void RestartCompactModeAndHelpToggle() {
 		string drops = "";
 		for (int b = 0; b < 3; b++) foreach (string point in Points) drops += "drag button_" + b + "_clone " + point + "\n";
-		string output = PlayerRun.Run(StartGame + drops + "frames 30\nscreen\nclick evaluateRestartButton\nframes 30\nscreen\nclick windowModeButton\nframes 20\nscreen\n"
+		string output = PlayerRun.Run(StartGame + drops + "frames 30\nscreen\nclick evaluateRestartButton\nframes 30\nscreen\nclick button_0\nclick windowModeButton\nframes 20\n"
+			+ "drag button_0_clone 640 600\nframes 20\nscreen\n"
 			+ "click helpButton\nframes 10\nget Cloud kText2D visible\nget Sea kText2D visible\nget Mountain kText2D visible\nget River kText3D visible\nquit\n");
 		int restarted = output.IndexOf(TextGame + ": Restart");
 		Assert.True(restarted > 0);
@@ -107,6 +108,18 @@ public class WindowsCTests {
 		string compact = Last(output);
 		Assert.Single(compact.Split('\n'), l => l.StartsWith(TextGame + ": ") && Labels.Contains(l.Substring(TextGame.Length + 2)));
 		Assert.Single(output.Split('\n'), l => l == "visible: False");
+		Assert.DoesNotContain("NullReferenceException", output);
+	}
+
+	// A user who reads the words drops each on its own label: a round without a wrong drop shows the
+	// reward picture.
+	[Fact]
+	public void ARoundWithoutAWrongDropShowsTheRewardPicture() {
+		string output = PlayerRun.Run(StartGame + "screen\n", shown => string.Concat(Words(shown).Select((word, b) => "drag button_" + b + "_clone " + Points[Array.IndexOf(Labels, word)] + "\n"))
+			+ "frames 30\nscreen\nget " + TextGame + " GUIHierarchyWindowTextGame texture\nquit\n");
+		Assert.Contains(TextGame + ": 0\n", Last(output));
+		Assert.Contains(TextGame + ": Excellent!", Last(output));
+		Assert.Contains("texture: reward", Last(output));
 	}
 
 	// The OnGUI path: the same menu and layout window, drawn by the windows themselves.

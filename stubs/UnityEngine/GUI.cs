@@ -164,6 +164,10 @@ namespace UnityEngine {
 			GUILayoutUtility.Begin(b, e.type == EventType.Layout);
 		}
 		static void EndOnGUI(MonoBehaviour b) {
+			for (int i = 0; i < pendingWindows.Count; i++) {
+				try { pendingWindows[i](); } catch (Exception ex) { Debug.LogException(ex); }
+			}
+			pendingWindows.Clear();
 			GUILayoutUtility.End();
 			depths[b] = depth;
 			groups.Clear(); origin = Vector2.zero;
@@ -280,7 +284,25 @@ namespace UnityEngine {
 		}
 		public static void EndScrollView() { PopGroup(); }
 
+		// The engine runs a window function of the Layout and Repaint passes after the OnGUI code that placed the window (here at the
+		// end of that OnGUI), in the GUI state of the GUI.Window call: what the OnGUI does after GUI.Window comes first, and a size
+		// that the window function sets stays. Input reaches a window at once, as the engine gives it to the windows first.
+		static readonly List<Action> pendingWindows = new List<Action>();
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) {
+			var e = Event.current;
+			if (e.type == EventType.Layout || e.type == EventType.Repaint) {
+				var skinThen = currentSkin; Color colorThen = color, contentThen = contentColor;
+				Vector2 scaleThen = scale, offsetThen = offset, originThen = origin; Rect clipThen = clip;
+				pendingWindows.Add(() => {
+					currentSkin = skinThen; color = colorThen; contentColor = contentThen;
+					scale = scaleThen; offset = offsetThen; origin = originThen; clip = clipThen;
+					DoWindow(id, clientRect, func, text, style);
+				});
+				return clientRect;
+			}
+			return DoWindow(id, clientRect, func, text, style);
+		}
+		static Rect DoWindow(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) {
 			var e = Event.current;
 			var content = Content(text);
 			Draw("Window", clientRect, content, style);
