@@ -705,10 +705,11 @@ public class GUIHierarchyWindowTable : GUIHierarchyWindow {
     public override void Update () {
         base.Update ();
 
-        // The title is compared every frame and set only when it differs from the current table's
-        // title, so a table title change or a language change appears without another call.
-        if (this.tableIndex > -1 && this.tableIndex < this.tables.Length && this.tables[this.tableIndex] != null && this.title.label.GetText () != this.tables[this.tableIndex].GetTitle ()) {
-            SetTitle (this.tables[this.tableIndex].GetTitle ());
+        // The title's raw text is compared every frame and set only when it differs from the current
+        // table's title, so a table title change or a language change appears without another call;
+        // the raw text lets a right-to-left title be converted.
+        if (this.tableIndex > -1 && this.tableIndex < this.tables.Length && this.tables[this.tableIndex] != null && this.title.label.GetRawText () != this.tables[this.tableIndex].GetTitle ()) {
+            SetTitle (this.tables[this.tableIndex].GetTitle (), this.tables[this.tableIndex].GetTitle ());
         }
     }
 

@@ -75,7 +75,8 @@ public class HelpContent{
 	
 	private void ParseImage(){
 		if (label != null){
-			tempText = label.GetRawText();
+			if(label.GetRawText() != string.Empty) tempText = label.GetRawText();
+			else tempText = label.GetText();
 			if (!kUtils.StringEmpty(tempText) && tempText.Length > 1 && tempText.IndexOf("[") == 0 && tempText.IndexOf("]") > 0){
 				imageId = tempText.Substring(1, tempText.IndexOf("]") - 1);
 				tempText = tempText.Replace("[" + imageId + "]", string.Empty).Trim();

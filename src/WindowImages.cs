@@ -742,10 +742,14 @@ public class WindowImages : kWindow
 	public override void OnLanguageChanged(object[] @params)
 	{
 		// Data is re-read before the reload so new titles and language flags apply before images
-		// reset.
+		// reset; a content change then shows the new title in the view.
 		GetXMLData();
 		ReloadImages();
 		base.OnLanguageChanged(@params);
+		if ((bool)guiHierarchyWindowImages)
+		{
+			guiHierarchyWindowImages.StartContentChange();
+		}
 	}
 
 	public virtual void OnSkinChanged(object[] @params)

@@ -36,7 +36,7 @@ public class kHelpPage : kPage{
 		if (contents.Length == 0) UpdateTexts();
 	}
 
-	public virtual void UpdateTexts(){
+	public override void UpdateTexts(){
 		int i = 0;
 		
 		// Get texts from json
@@ -117,11 +117,13 @@ public class kHelpPage : kPage{
 
 	public virtual string GetContentRawTexts(){
 		string result = string.Empty;
+		string text = string.Empty;
 		foreach (HelpContent content in contents){
+			if (content.label != null) text = (content.label.GetRawText() != string.Empty) ? content.label.GetRawText() : content.label.GetText();
 			if (content.style == "Title" || content.style == "Subtitle"){
-				if (content.label != null) result += content.label.GetRawText() + ". ";
+				if (content.label != null) result += text + ". ";
 			}
-			else if (content.label != null) result += content.label.GetRawText() + " ";
+			else if (content.label != null) result += text + " ";
 		}
 		return result;
 	}

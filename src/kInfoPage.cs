@@ -189,7 +189,7 @@ kPage
 	}
 	
 
-	public virtual void
+	public override void
 	UpdateTexts
 	( )
 	{

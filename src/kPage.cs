@@ -115,10 +115,13 @@ public class kPage : kGUIBase {
 		return IsTouchOverPage();
 	}
 
-	/// <summary>The title from the language's service data ("&lt;id&gt;/title"), or the id.</summary>
+	/// <summary>The title from the language's service data ("&lt;id&gt;/title"), or the id; converted for display in a right-to-left language.</summary>
 	public virtual string GetPageTitle() {
 		string path = id + "/title";
-		if (kData.language != null && kJson.JsonContainsKey(kData.language.service, path)) return kJson.JsonToString(kJson.JsonGetData(kData.language.service, path));
+		if (kData.language != null && kJson.JsonContainsKey(kData.language.service, path)) {
+			string text = kJson.JsonToString(kJson.JsonGetData(kData.language.service, path));
+			return k.data.IsRightToLeft() ? kConverter.TextToRTL(text) : text;
+		}
 		return id;
 	}
 
@@ -215,6 +218,16 @@ public class kPage : kGUIBase {
 	protected virtual void Content(bool isRTL, Event @event) {
 	}
 
+	/// <summary>Reads the page's texts from the language data; the base page has none.</summary>
+	public virtual void UpdateTexts() {
+	}
+
+	public virtual void UpdateTexts(SettingsGroupStruct group) {
+	}
+
+	public virtual void UpdateTexts(SettingStruct setting) {
+	}
+
 	public virtual void OnSkinChanged(object[] @params) {
 		guiUpdated = false;
 		UpdateRects();
@@ -224,6 +237,7 @@ public class kPage : kGUIBase {
 
 	public virtual void OnLanguageChanged(object[] @params) {
 		if (title != null && initialized) title.SetText(GetPageTitle());
+		if (initialized) UpdateTexts();
 		ResetScrollPosition();
 		UpdateRects();
 	}

@@ -283,13 +283,13 @@ public class kSettingsPage : kPage
 		}
 	}
 
-	public virtual void UpdateTexts ()
+	public override void UpdateTexts ()
 	{
 		foreach (SettingsGroupStruct group in groups)
 			UpdateTexts (group);
 	}
 
-	public virtual void UpdateTexts (SettingsGroupStruct group)
+	public override void UpdateTexts (SettingsGroupStruct group)
 	{
 		// Without localized data for the group, its title becomes an ellipsis and its settings'
 		// texts are not updated.
@@ -304,7 +304,7 @@ public class kSettingsPage : kPage
 			group.SetText (kConstants.STRING_TRIPLE_DOTS, GetContentMaxWidth ());
 	}
 
-	public virtual void UpdateTexts (SettingStruct setting)
+	public override void UpdateTexts (SettingStruct setting)
 	{
 		// The owning group is found by searching; a setting that belongs to no group leaves group
 		// null, and the next line then fails.

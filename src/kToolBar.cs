@@ -618,7 +618,7 @@ public class kToolBar : kAsset
 			GUILayout.FlexibleSpace();
 			if (GUILayout.Button(title.GetText(), labelStyle, new GUILayoutOption[1] { GUILayout.MaxWidth((float)num) }))
             {
-				k.textToSpeech.GetSpeechByType(title.GetRawText(), "Title");
+				k.textToSpeech.GetSpeechByType((title.GetRawText() != string.Empty) ? title.GetRawText() : title.GetText(), "Title");
 			}
 			if (hasBundleHistory && k.service.HasRenderPlayer())
 			{
@@ -687,7 +687,7 @@ public class kToolBar : kAsset
 					GUILayout.MaxWidth((float)num)
 			}))
             {
-				k.textToSpeech.GetSpeechByType(title.GetRawText(), "Title");
+				k.textToSpeech.GetSpeechByType((title.GetRawText() != string.Empty) ? title.GetRawText() : title.GetText(), "Title");
 			}
 			GUILayout.FlexibleSpace();
 		}
@@ -703,6 +703,8 @@ public class kToolBar : kAsset
 	private void GUIDrawButtons(bool isRTL, Event @event)
 	{
 		int i;
+		// Only the sliders' changes count here, not a click on the title drawn before the buttons.
+		GUI.changed = false;
 		GUILayout.BeginVertical(string.Empty, toolbuttonsStyle, new GUILayoutOption[0]);
 		GUILayout.BeginHorizontal(new GUILayoutOption[0]);
 		if (isRTL)

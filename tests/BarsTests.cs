@@ -83,7 +83,9 @@ public class BarsTests {
 	public void TheHelpPageShowsItsContentsAfterItsOpeningAndHidesOnClose() {
 		string output = PlayerRun.Run(Start + "click button_03(Help)\nframes 60\nscreen\nclick button_03(Help)\nframes 30\nscreen\nquit\n");
 		Assert.Single(Regex.Matches(output, "page\\[Help\\]: How to use"));
-		Assert.Contains("page[Help]: [mouse] Drag with the mouse to rotate.", output);
+		// The image marker of the item's text is no part of what shows.
+		Assert.Contains("page[Help]: Drag with the mouse to rotate.", output);
+		Assert.DoesNotContain("[mouse]", output);
 	}
 
 	[Fact]
@@ -258,6 +260,8 @@ public class BarsTests {
 		string last = output.Substring(second);
 		Assert.Contains("Label: 100%\nBox: [GUI Settings Toggle Icon Disabled]\nLabel: 125%\nBox: [GUI Settings Toggle Icon Enabled]\nLabel: 150%\nBox: [GUI Settings Toggle Icon Disabled]", last);
 		Assert.Contains("Label: English\nBox: [GUI Settings Toggle Icon Disabled]\nLabel: עברית\nBox: [GUI Settings Toggle Icon Enabled]", last);
+		// The page's title and groups follow the language, converted for display.
+		Assert.Contains("Label: תורדגה\nLabel: טסקט לדוג", last);
 	}
 
 	[Fact]

@@ -9,10 +9,10 @@ using Xunit;
 public class LabelsTests {
 	// Runs the program with its HTTP proxy setting pointed at this machine: the speech service's fixed URL
 	// then reaches the local stand-in (or nothing, for a closed port).
-	static string RunWithProxy(string proxy, string commands) {
+	static string RunWithProxy(string proxy, string commands, string options = "") {
 		string old = Environment.GetEnvironmentVariable("http_proxy");
 		Environment.SetEnvironmentVariable("http_proxy", proxy);
-		try { return PlayerRun.Run(commands); }
+		try { return PlayerRun.Run(commands, options); }
 		finally { Environment.SetEnvironmentVariable("http_proxy", old); }
 	}
 
@@ -34,6 +34,18 @@ public class LabelsTests {
 		Assert.Equal(new[] { "en 1 0 Layers " }, service.requests.ToArray());
 		Assert.DoesNotContain("Error decoding audio", output);
 		Assert.DoesNotContain("at kTextToSpeech", output);
+	}
+
+	// On OnGUI, once the windows over it are closed, a click on the English title (a left-to-right text keeps no raw
+	// text) speaks it and changes no tool button; the help page speaks its English contents.
+	[Fact]
+	public void OnGUIAClickOnTheEnglishToolBarTitleAndTheHelpPageAreSpoken() {
+		using var service = new SpeechService();
+		string close = "click Window Close Button\nframes 20\n";
+		string output = RunWithProxy(service.proxy, "frames 30\n" + close + close + close + close + "click The Water Cycle\nframes 60\nclick GUI Tool Button Icon Help Disabled\nframes 60\nquit\n", "--ongui");
+		Assert.Contains("en 1 0 The Water Cycle ", service.requests);
+		Assert.Contains("en 4 0 How to use. ", service.requests);
+		Assert.DoesNotContain("OnToolButtonChange", output);
 	}
 
 	// The chunk count in the URL also counts the empty chunk after the last sentence, which is not fetched.
@@ -113,14 +125,21 @@ public class LabelsTests {
 		Assert.DoesNotContain("toolBar: The Water Cycle", after);
 	}
 
-	// The settings page gets a language item for each language that loads, and choosing one switches to it.
+	// The settings page gets a language item for each language that loads, and choosing one switches to it: the pages'
+	// titles and texts, the gallery's caption and the table's title follow, converted for right-to-left display.
 	[Fact]
 	public void TheSettingsPageListsTheLanguagesAndSwitchesToTheChosenOne() {
-		string output = PlayerRun.Run("frames 40\nclick button_04(Settings)\nframes 30\nscreen\nclick setting_Languages_he\nframes 30\nscreen\nquit\n");
-		Assert.Contains("page[Settings]: English", output);
-		string after = output.Substring(output.LastIndexOf("camera:"));
-		Assert.Contains("label: \u05DF\u05E0\u05E2", after);
-		Assert.DoesNotContain("controlBar: Overview", after);
+		string output = PlayerRun.Run("frames 40\nclick button_04(Settings)\nframes 30\nscreen\nclick setting_Languages_he\nframes 30\nscreen\n"
+			+ "click button_03(Help)\nframes 60\nclick button_09(table)\nframes 40\nscreen\nquit\n");
+		string[] screens = output.Split("camera:");
+		Assert.Contains("page[Settings]: English", screens[1]);
+		Assert.Contains("label: \u05DF\u05E0\u05E2", screens[2]);
+		Assert.DoesNotContain("controlBar: Overview", screens[2]);
+		Assert.Contains("page[Settings]: תורדגה", screens[2]);
+		Assert.Contains("page[Settings]: טסקט לדוג", screens[2]);
+		Assert.Contains("window[Gallery](WindowImages): םיה", screens[2]);
+		Assert.Contains("page[Help]: שמתשהל ךיא", screens[3]);
+		Assert.Contains("window[TableWindow](WindowTable): םינסחואמ םימה הפיא", screens[3]);
 	}
 
 	// The popup text-mode submenu sets the mode through k.control: "No labels" hides them, "All labels" shows them.

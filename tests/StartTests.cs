@@ -30,7 +30,7 @@ public class StartTests {
 	[Fact]
 	public void OnGUIARightToLeftLanguageSwitchForcesNoLayoutUpdateWithoutALayout() {
 		string output = PlayerRun.Run("frames 30\nclick GUI Tool Button Icon Settings Disabled\nframes 30\nclick עברית\nframes 60\nscreen\nquit\n", "--ongui");
-		Assert.Contains("Label: הגדרות", output);
+		Assert.Contains("Label: תורדגה", output);
 		Assert.DoesNotContain("Exception", output);
 	}
 }
