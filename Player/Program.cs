@@ -15,6 +15,9 @@ public static class Program {
 		if (data >= 0) StartScene.dataFolder = Path.GetFullPath(args[data + 1]);
 		int scene = Array.IndexOf(args, "--scene");
 		if (scene >= 0) StartScene.sceneName = args[scene + 1];
+		// The speech service's fixed URL reaches the speech stand-in through the HTTP proxy setting, unless one is set.
+		using var speech = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("http_proxy")) ? new SpeechServiceStandIn.SpeechService() : null;
+		if (speech != null) Environment.SetEnvironmentVariable("http_proxy", speech.proxy);
 		StartScene.Build(onGUI);
 		StartScene.RunFrames(30);
 		string line;

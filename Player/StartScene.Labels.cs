@@ -30,10 +30,18 @@ public static partial class StartScene {
 		// game leaves it out.
 		kText2D lake = AddText2D(texts.transform, "Lake", new Vector3(-8.3f, 4.8f, 0f), DataType.Json, 2);
 		lake.excludedFrom = TextModeExclusion.GameOnly;
+		lake.stuck = true;
 		lake.lines = new kLine[] { AddLine(texts.transform, "Lake line", lake.gameObject, new Vector3(-5.5f, 2.5f, 0f), LineEndSymbol.None) };
-		var start = texts.GetComponent<LabelsStart>();
-		start.labels = new System.Collections.Generic.List<Behaviour>(start.labels) { lake }.ToArray();
-		start.stuckLabels = new kText2D[] { lake };
+		AddToLabelsStart(lake);
+		// The stick areas (kTextManager's Text2DStickAreaManager) move the stuck labels: they start with them.
+		AddToLabelsStart(texts.AddComponent<Text2DStickAreaManager>());
+	}
+
+	// A part of the scene's 3D content: disabled, and enabled with the labels once the language data is in.
+	static void AddToLabelsStart(Behaviour part) {
+		part.enabled = false;
+		var start = GameObject.Find("Texts").GetComponent<LabelsStart>();
+		start.labels = new System.Collections.Generic.List<Behaviour>(start.labels) { part }.ToArray();
 	}
 
 	// A pointer line from a label (its base) to a point of the scene (its peak, an object named after the line).
@@ -98,24 +106,13 @@ public static partial class StartScene {
 
 	// The labels belong to the scene's 3D content, which the engine player starts once the loader has
 	// the language data: they are in the scene from the start (kTextManager finds them), disabled until then.
+	// The start-up then shows those of the start camera (kCameraManager).
 	public class LabelsStart : MonoBehaviour {
 		public Behaviour[] labels;
-		// Labels stuck to their lines: stuck (taken by the stick areas) once they run, the frame after they are enabled.
-		public kText2D[] stuckLabels = new kText2D[0];
 
-		bool started;
-
-		// Once the scene has started, the labels of the start camera show (as after a camera change).
 		public virtual void Update() {
 			if (kData.language == null) return;
-			if (!started) {
-				foreach (Behaviour label in labels) label.enabled = true;
-				started = true;
-				return;
-			}
-			foreach (kText2D label in stuckLabels) label.stuck = true;
-			if (!kGlobals.sceneStarted) return;
-			k.textManager.ActivateTexts();
+			foreach (Behaviour label in labels) label.enabled = true;
 			enabled = false;
 		}
 	}

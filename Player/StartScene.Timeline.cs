@@ -62,6 +62,7 @@ public static partial class StartScene {
 
 		points.statePoint.gameObject.AddComponent<MeshRenderer>();
 		points.yearText = Child(root, "YearText").AddComponent<kText2D>();
+		AddToLabelsStart(points.yearText);
 
 		// The layered graph: three layers (the Overview and Base layers on, the Layers layer that its
 		// control button turns on and the Overview button off), the country of the timeline above, which the Labels button toggles.

@@ -68,9 +68,6 @@ public static partial class StartScene {
 			manager.canvas = canvas;
 			manager.usedLayout = layout;
 			manager.usingOnGUI = onGUI;
-			// Without a layout the manager has nothing to force a layout update on: the forced update on a
-			// right-to-left change (the only one on by default; a protected field) is switched off.
-			if (onGUI) typeof(GUIHierarchyManager).GetField("doForceUpdateOnRTLChange", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(manager, false);
 			manager.imageDataManager = images;
 			manager.universalImageDataManager = images;
 			manager.guiFontDatabase = fonts;

@@ -115,11 +115,9 @@ public class DbInitData : kAsset
             if (string.IsNullOrEmpty(www.error))
             {
                 dbinit = GetDbinit(www.text);
-                // Additive pieces are merged before the null check, so a download that fails to
-                // parse reaches MergeAdditiveDbInit with null.
-                dbinit = MergeAdditiveDbInit(dbinit);
                 if (dbinit != null)
                 {
+                    dbinit = MergeAdditiveDbInit(dbinit);
                     langList = dbinit["settings"]["languages"] as IList;
                     if (langList.Contains(kConstants.LANGUAGE_SR))
                     {
@@ -171,9 +169,9 @@ public class DbInitData : kAsset
             if (k.dataSource.internalFiles.dbinit != null)
             {
                 dbinit = GetDbinit(k.dataSource.internalFiles.dbinit.text);
-                dbinit = MergeAdditiveDbInit(dbinit);
                 if (dbinit != null)
                 {
+                    dbinit = MergeAdditiveDbInit(dbinit);
                     langList = dbinit["settings"]["languages"] as IList;
                     if (langList.Contains(kConstants.LANGUAGE_SR))
                     {

@@ -702,7 +702,10 @@ public class GUIHierarchyManager : MonoBehaviour
 
 	public virtual void ForceUpdateAutoLayout(GUIHierarchyLayoutChangeType changeType)
 	{
-		usedLayout.ForceUpdateAutoLayout(changeType);
+		if (usedLayout != null)
+		{
+			usedLayout.ForceUpdateAutoLayout(changeType);
+		}
 	}
 
 	public virtual GUIHierarchyElement CreateGUIHierarchyElement(string name, Transform parent)

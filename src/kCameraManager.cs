@@ -43,6 +43,19 @@ public class kCameraManager : kAsset {
 			if (cameras[i] != null) SetCameraActive(cameras[i], cameras[i] == currentCamera);
 		}
 		ApplyCameraSettings();
+		StartCoroutine(ActivateFirstCameraTexts());
+	}
+
+	/// <summary>
+	/// The first camera's labels and lines show as after a change to it: once the start-up (kService) has
+	/// ended, a frame later, when the uGUI layout has made the labels' interface objects.
+	/// </summary>
+	protected virtual System.Collections.IEnumerator ActivateFirstCameraTexts() {
+		while (!kGlobals.sceneStarted) yield return null;
+		yield return null;
+		if (k.textManager == null) yield break;
+		k.textManager.ActivateTexts();
+		k.textManager.ActivateLines();
 	}
 
 	public virtual void Update() {

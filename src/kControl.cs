@@ -148,6 +148,7 @@ public class kControl : kAsset {
 		if (!data.loaded && required) {
 			k.events.DoDataLoadError(url, data.GetDownload().error);
 			k.dataSource.SetLoadingState(DataLoadingState.Error);
+			Debug.LogError(kLogMessages.ERR_DATA_LOADERROR_LANGUAGE + " (" + url + ")", this);
 		}
 	}
 

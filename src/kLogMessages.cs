@@ -4,6 +4,7 @@
 public static class kLogMessages {
 	// Data
 	public const string ERR_DATA_LOADERROR_DBINIT = "The dbinit file could not be loaded.";
+	public const string ERR_DATA_LOADERROR_LANGUAGE = "A file of the language data could not be loaded.";
 	public const string ERR_DATA_FORMATERROR_DBINIT = "The dbinit data is not valid JSON or has a wrong format.";
 	public const string ERR_DATA_MISSINGKEY_DBINIT = "A key is missing from the dbinit data.";
 	public const string ERR_DATA_MISSINGKEY_DBINIT_LANG = "A key is missing from the language's dbinit data.";

@@ -8,7 +8,7 @@ using Xunit;
 
 public class LabelsTests {
 	// Runs the program with its HTTP proxy setting pointed at this machine: the speech service's fixed URL
-	// then reaches the local stand-in (or nothing, for a closed port).
+	// then reaches the local stand-in (or nothing, for a closed port; without the setting, the stand-in that the program starts).
 	static string RunWithProxy(string proxy, string commands) {
 		string old = Environment.GetEnvironmentVariable("http_proxy");
 		Environment.SetEnvironmentVariable("http_proxy", proxy);
@@ -61,6 +61,13 @@ public class LabelsTests {
 		Assert.Contains("label: Sea", output);
 		Assert.Contains("label: Mountain", output);
 		Assert.Equal(new[] { "en 1 0 Sea " }, service.requests.ToArray());
+	}
+
+	// The start command without an HTTP proxy setting brings up the speech stand-in itself: a clicked label is spoken.
+	[Fact]
+	public void WithoutAProxySettingTheProgramStartsTheSpeechStandInAndAClickedLabelIsSpoken() {
+		string output = RunWithProxy(null, "frames 130\nset TextToSpeech kTextToSpeech testMode true\nclick Sea\nframes 60\nget TextToSpeech kTextToSpeech speechData\nquit\n");
+		Assert.Matches(@"speechData\[0\]: chunk=Sea .* endTime=0\.\d+", output);
 	}
 
 	[Fact]

@@ -12,6 +12,7 @@ public class SceneTests {
 		Assert.Contains("scene: TimelineWindow hidden", output.Substring(0, second));
 		Assert.Contains("scene: Block active, renderer on", output.Substring(second));
 		Assert.Contains("scene: TimelineWindow shown", output.Substring(second));
+		Assert.DoesNotContain("Exception", output);
 	}
 
 	[Fact]

@@ -21,6 +21,24 @@ public class StartTests {
 	}
 
 	[Fact]
+	public void AMalformedDbinitGivesTheFormatError() {
+		string data = Directory.CreateTempSubdirectory().FullName;
+		File.WriteAllText(Path.Combine(data, "dbinit.json"), "{ \"settings\": ");
+		string output = PlayerRun.Run("frames 10\nquit\n", "--data " + data);
+		Assert.Contains(kLogMessages.ERR_DATA_FORMATERROR_DBINIT, output);
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	// A language's dbinit that fails to load is named in the log.
+	[Fact]
+	public void AMissingLanguageDbinitGivesTheLoadErrorWithItsAddress() {
+		string data = Directory.CreateTempSubdirectory().FullName;
+		File.Copy(Path.Combine(StartScene.dataFolder, "dbinit.json"), Path.Combine(data, "dbinit.json"));
+		string output = PlayerRun.Run("frames 10\nquit\n", "--data " + data);
+		Assert.Contains(kLogMessages.ERR_DATA_LOADERROR_LANGUAGE + " (file://" + data + "/languages/en/dbinit.json)", output);
+	}
+
+	[Fact]
 	public void TheStartLogsNoExceptionBeforeTheToolBarIsInitialized() {
 		string output = PlayerRun.Run("frames 30\nscreen\nquit\n");
 		Assert.Contains("toolBar: The Water Cycle", output);

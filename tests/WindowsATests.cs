@@ -23,6 +23,14 @@ public class WindowsATests {
 		Assert.DoesNotContain("window[Dialog]", output.Substring(output.LastIndexOf("camera:")));
 	}
 
+	// In Hebrew the dialog's message shows right to left, as its title, in the skin's dialog fonts.
+	[Fact]
+	public void InHebrewTheLinkDialogShowsItsMessageRightToLeft() {
+		string output = PlayerRun.Run("frames 40\nclick button_04(Settings)\nframes 30\nclick setting_Languages_he\nframes 60\nclick link\nframes 20\nscreen\nquit\n");
+		Assert.Contains("window[Dialog](kWindowDialog): ?הרושקה הנצסה תא חותפל", output);
+		Assert.DoesNotContain("Exception", output);
+	}
+
 	// Job 7: the map window shows its title from data.xml.
 	[Fact]
 	public void TheMapWindowShowsItsTitleFromTheData() {
