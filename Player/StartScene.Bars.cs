@@ -22,9 +22,10 @@ public static partial class StartScene {
 		// The hosts' scene access, uGUI's and OnGUI's (not in use here: a scene card raises DoExecuteRelated).
 		GameObject.Find("GUI").AddComponent<kValdatroWebSceneAccessManager>();
 		GameObject.Find("GUI").AddComponent<kGalvoDexSceneAccessManager>();
-		// The sample scene's corner button (top left), a toggle with blank art.
+		// The sample scene's corner button (top right, clear of the windows), a toggle with blank art.
 		var corner = new GameObject("Corner Button").AddComponent<CornerButton>();
 		corner.id = "compass";
+		corner.horizontalAlign = HorizontalCornerButtonAlign.Right;
 		corner.textureEnabled = corner.textureDisabled = corner.textureEnabledScalable = corner.textureDisabledScalable = new Texture2D(4, 4);
 		// --scene Bundle: the scene as the render player (a host) loads it, with its bundle history
 		// and the control-button thumbnails that a bundle carries.

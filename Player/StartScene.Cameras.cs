@@ -29,7 +29,7 @@ public static partial class StartScene {
 		rotationTarget.rotationTarget = globe.transform;
 		rotationTarget.useCameraRotaionX = true;
 		camera.AddComponent<CameraUseDynamicMinimumYSettings>();
-		camera.AddComponent<CameraZoomOverflowSettings>();
+		var overflow = camera.AddComponent<CameraZoomOverflowSettings>();
 		camera.AddComponent<CameraAngleOffsetWindowSettings>();
 
 		// The close-up: a fixed camera near the sea that looks at the globe, reached by the
@@ -70,6 +70,9 @@ public static partial class StartScene {
 		var toFlight = new GameObject("Flight Event").AddComponent<TemplateEventCamera>();
 		toFlight.cameraTo = flight.GetComponent<Camera>();
 		toFlight.actions = new[] { new TemplateEventActionData(TemplateEventActionType.Button, "flight") };
+		// Zoomed past the nearest soft limit the view goes to the close-up, past the farthest to the flight.
+		overflow.overflowMinEvent = toCloseup.gameObject;
+		overflow.overflowMaxEvent = toFlight.gameObject;
 
 		AddAnimationPlayer(globe);
 		AddSoundPlayer();

@@ -109,6 +109,9 @@ public static partial class StartScene {
 		}
 		tables.drafts = new[] { table };
 		window.guiHierarchyTableManager = tables;
+		// While it shows (at the left), the main camera's view turns so that the globe stays in the middle of the part
+		// that the window leaves free.
+		GameObject.Find("Main Camera").GetComponent<CameraAngleOffsetWindowSettings>().window = window;
 		var open = new GameObject("OpenTable").AddComponent<TemplateEventWindow>();
 		open.id = "open table";
 		open.actions = new[] { new TemplateEventActionData(TemplateEventActionType.Button, "table") };

@@ -57,8 +57,10 @@ public static partial class StartScene {
 		points.dates = dates;
 		points.statePoint = Child(root, "StatePoint").transform;
 		points.progressPoint = Child(root, "ProgressPoint").transform;
+		// The country's labels in their own group, which the graph moves onto the focused layer.
+		var texts = Child(root, "CountryTexts");
 		points.texts = new kText3D[3];
-		for (int i = 0; i < 3; i++) points.texts[i] = Child(path, "text3d_" + (i + 1)).AddComponent<kText3D>();
+		for (int i = 0; i < 3; i++) points.texts[i] = Child(texts, "text3d_" + (i + 1)).AddComponent<kText3D>();
 
 		points.statePoint.gameObject.AddComponent<MeshRenderer>();
 		points.yearText = Child(root, "YearText").AddComponent<kText2D>();
@@ -101,6 +103,19 @@ public static partial class StartScene {
 		country.windowObject = graphManager.gameObject;
 		country.callFunction = new[] { new TemplateEventWindowSettingsFunction { functionName = "SetCountryIndex", intParameters = new[] { 0 } } };
 
+		// The layer and country menus (data.xml's eleventh child), which the "menu" control button opens
+		// beside the menu window: a layer's item starts its on and off events, the country's item toggles
+		// the country; the second menu holds the country labels' states.
+		var layerItems = new EventGUIMenuItemData[3];
+		for (int i = 0; i < 3; i++) {
+			var layer = graphManager.graphData[i];
+			layerItems[i] = new EventGUIMenuItemData { id = layerIds[i], active = layer.active, onEnable = new[] { layer.eventOn }, onDisable = layer.eventOff != null ? new[] { layer.eventOff } : new TemplateEvent[0] };
+		}
+		var layersMenu = Menu(root, "LayersMenu", VerticalAlign.Center, new EventGUIMenuData { xmlChildNum = 0, menuItems = layerItems });
+		var countryItem = new EventGUIMenuItemData { id = "country", onEnable = new TemplateEvent[] { country }, onDisable = new TemplateEvent[] { country } };
+		var countriesMenu = Menu(root, "CountriesMenu", VerticalAlign.Bottom, new EventGUIMenuData { xmlChildNum = 1, menuItems = new[] { countryItem } },
+			new EventGUIMenuData { xmlChildNum = 2, menuItems = new[] { new EventGUIMenuItemData { id = "country" } } });
+
 		// The laser pointer: its ray activates the graph segment that it hits.
 		var graph = Child(root, "Graph").AddComponent<TriangleGraphData>();
 		graph.segmentData = new TriangleGraphSegmentData[2];
@@ -113,9 +128,14 @@ public static partial class StartScene {
 		graphs.graphData = new[] { graph };
 		graphs.laserPointer = Child(root, "LaserPointer").transform;
 
-		// The QR state of the view.
+		// The QR state of the view: the current button, the menus' layers, countries and country labels,
+		// the progress of the animation player's tide.
 		var qr = Child(root, "QR");
 		var qrManager = qr.AddComponent<TriangleQRManager>();
+		qrManager.eventGUILayers = layersMenu;
+		qrManager.eventGUICountries = countriesMenu;
+		qrManager.animationPlayer = GameObject.Find("AnimationPlayer").GetComponent<kAnimationPlayer>();
+		qrManager.animationPlayerDummy = GameObject.Find("Tide Water").GetComponent<Animation>();
 		qr.AddComponent<QRCodeGenerator>();
 		qrManager.qrPanel = Panel(GameObject.Find("Canvas"), "QRReader", 1f);
 		qrManager.qrPanel.AddComponent<QRCodeReader>().receiver = qr;
@@ -207,6 +227,23 @@ public static partial class StartScene {
 		showWarning.text = "VR";
 		vr.helpManager.vrHelpShowWarningButton = showWarning.gameObject.AddComponent<Button>();
 		vr.helpManager.vrHelpShowWarningButton.onClick.AddListener(vr.helpManager.ShowWarning);
+	}
+
+	// A menu window at the right, hidden until the "menu" control button opens it; its first menu's items toggle.
+	static EventGUI Menu(GameObject root, string name, VerticalAlign align, params EventGUIMenuData[] menus) {
+		var menu = Child(root, name).AddComponent<EventGUI>();
+		menu.xmlChildNum = 10;
+		menu.enabled = false;
+		menu.horizontalAlign = HorizontalAlign.Right;
+		menu.verticalAlign = align;
+		menu.menu = menus;
+		menus[0].settings.deselectableStates = true;
+		var open = Child(root, "Open" + name).AddComponent<TemplateEventWindow>();
+		open.actions = new[] { new TemplateEventActionData(TemplateEventActionType.Button, "menu") };
+		open.windowObject = menu.gameObject;
+		open.window = menu;
+		open.visible = new TemplateEventWindowSettingsVisible { setVariable = true, value = true };
+		return menu;
 	}
 
 	static GameObject Child(GameObject parent, string name) {

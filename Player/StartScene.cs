@@ -97,12 +97,11 @@ public static partial class StartScene {
 		return ImageDatabase("Image Database", kConstants.SKIN_DEFAULT_ID, string.Empty, File.ReadAllLines(Path.Combine(Resources.folder, "Skins", kConstants.SKIN_DEFAULT_ID, "images.txt")));
 	}
 
-	// An image database of blank sprites under the given ids; the sprites are named prefix + id, as the skin's assets.
+	// An image database of blank sprites under the given ids; the sprites and their textures are named prefix + id, as the skin's assets.
 	static GUIHierarchyImageDataManager ImageDatabase(string objectName, string id, string spritePrefix, string[] ids) {
 		var manager = new GameObject(objectName).AddComponent<GUIHierarchyImageDataManager>();
 		manager.id = id;
 		manager.imageScale = 1f;
-		var blank = new Texture2D(4, 4);
 		manager.imageData = new GUIHierarchyImageData[ids.Length];
 		for (int i = 0; i < ids.Length; i++) {
 			var item = new GameObject(ids[i]);
@@ -111,7 +110,7 @@ public static partial class StartScene {
 			data.id = ids[i];
 			data.ltr.InitStruct();
 			data.rtl.InitStruct();
-			var sprite = Sprite.Create(blank, new Rect(0f, 0f, 4f, 4f), new Vector2(0.5f, 0.5f));
+			var sprite = Sprite.Create(new Texture2D(4, 4) { name = spritePrefix + ids[i] }, new Rect(0f, 0f, 4f, 4f), new Vector2(0.5f, 0.5f));
 			sprite.name = spritePrefix + ids[i];
 			data.AddSprite(sprite, false, false, false);
 		}

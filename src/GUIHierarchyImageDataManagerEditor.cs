@@ -116,8 +116,16 @@ public class GUIHierarchyImageDataManagerEditor : UnityEngine.MonoBehaviour
             }
         }
     }
+    /// <summary>
+    /// A variant that has its texture but not its sprite is added to missingSprites by the texture's
+    /// name.
+    /// </summary>
     public virtual void PrintMissingSprites(GUIHierarchyImageSpriteStruct imageSpriteStruct)
     {
+        if ((bool)imageSpriteStruct.texture && !(bool)imageSpriteStruct.sprite)
+        {
+            this.missingSprites = (string[])RuntimeServices.AddArrays(typeof(string), this.missingSprites, new string[] { imageSpriteStruct.texture.name });
+        }
     }
     /// <summary>
     /// Does nothing in play mode. Each flag is reset after its action, so it works like a button.

@@ -41,6 +41,7 @@ public class TrianglePathManager : MonoBehaviour {
 
 	public virtual void  Start (){
 		if (Application.isPlaying){
+			k.events.AddToReceivers(gameObject, MessageSendingMethod.Send, false);
 			InitGraph ();
 			InitCountryEventGUI ();
 		}

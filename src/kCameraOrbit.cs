@@ -57,6 +57,7 @@ public class kCameraOrbit : kCameraControl {
 	protected Vector3 panOffset, desiredPanOffset;
 	protected bool rotatingByDrag, panningByDrag, gestureRotating;
 	protected float gestureAngle = float.NaN;
+	protected float joystickMove, joystickTurn;
 
 	// Limits pushed by the settings components (CameraRotation*Settings, CameraOrbitSoftZoomLimitSettings, ...).
 	protected bool useDynamicMinimumY;
@@ -163,6 +164,8 @@ public class kCameraOrbit : kCameraControl {
 
 		float scroll = Input.GetAxis("Mouse ScrollWheel");
 		if (zoom && scroll != 0 && free) ZoomBy(scroll * normalizedZoomSpeed);
+		if (zoom && joystickMove != 0) ZoomBy(joystickMove * Time.deltaTime);
+		if (useCameraRotationY) desiredOrbitX += joystickTurn * orbitSpeedX * 0.5f * Time.deltaTime;
 	}
 
 	/// <summary>
@@ -306,11 +309,14 @@ public class kCameraOrbit : kCameraControl {
 		desiredZoomValue = Mathf.Clamp01(_zoom);
 	}
 
-	/// <summary>params: the joystick's object, move (zooms), turn (rotates).</summary>
+	/// <summary>
+	/// params: the joystick's object, move (zooms), turn (rotates). The camera keeps them each frame
+	/// until the release (zero vectors) stops it.
+	/// </summary>
 	public virtual void OnJoystickMoveTurn(object[] @params) {
-		if (freezed || @params.Length < 3 || (@params[0] as GameObject) != gameObject || !(@params[1] is float)) return;
-		if (zoom) ZoomBy((float)@params[1] * Time.deltaTime);
-		if (useCameraRotationY) desiredOrbitX += (float)@params[2] * orbitSpeedX * 0.5f * Time.deltaTime;
+		if (@params.Length < 3 || (@params[0] as GameObject) != gameObject) return;
+		joystickMove = @params[1] is float ? (float)@params[1] : 0;
+		joystickTurn = @params[2] is float ? (float)@params[2] : 0;
 	}
 
 	public virtual void SetUseDynamicMinimumY(bool use) {

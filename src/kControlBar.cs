@@ -46,6 +46,11 @@ public class kControlBar : kGUIBase {
 		return (IsBarVisible() && iconsRect.Contains(position)) || (logoAlpha > 0 && logoRect.Contains(position));
 	}
 
+	/// <summary>The bar's top while it shows, else the screen's bottom.</summary>
+	public virtual int GetTop() {
+		return IsBarVisible() && barRect != kConstants.NULLRECT ? (int)barRect.y : Screen.height;
+	}
+
 	public override bool IsMouseOver() {
 		return IsMouseOverBar();
 	}

@@ -2,8 +2,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Keeps kScreen.rect, the area that the GUI uses: the whole screen, or the virtual screen that the
-/// uGUI layout reports between its bars. Also scales control button thumbnails.
+/// Keeps kScreen.rect, the area that the GUI uses: between the OnGUI tool bar and control bar, or the
+/// virtual screen that the uGUI layout reports between its bars. Also scales control button thumbnails.
 /// </summary>
 public class kScreen : kAsset {
 	public static kScreenRect rect = new kScreenRect(0, 0, Screen.width, Screen.height);
@@ -11,7 +11,7 @@ public class kScreen : kAsset {
 	private bool hasVirtualScreenRect;
 
 	public virtual void Update() {
-		if (!hasVirtualScreenRect) rect.Set(0, 0, Screen.width, Screen.height);
+		if (!hasVirtualScreenRect) rect.Set(0, k.toolBar ? (int)k.toolBar.GetRect().yMax : 0, Screen.width, k.controlBar ? k.controlBar.GetTop() : Screen.height);
 	}
 
 	/// <summary>

@@ -81,6 +81,7 @@ public class kVirtualJoystick : kGUIBase {
 			@event.Use();
 		}
 		if (@event.type == EventType.MouseUp) {
+			if (dragging && cameraToAttach != null) k.events.DoJoystickMoveTurn(cameraToAttach.gameObject, 0f, 0f);
 			dragging = false;
 			axes = Vector2.zero;
 		}

@@ -43,11 +43,22 @@ public class CamerasTests {
 		Assert.Equal(19.1f, Distance(c[1]), 0.2f);
 	}
 
+	// Wheeled on past the farthest limit, the zoom overflow's event object (the flight's) starts.
 	[Fact]
 	public void TheSoftZoomLimitsHoldTheWheelBetweenFourAndTwenty() {
-		var c = Cameras(PlayerRun.Run("mouse 640 300\nwheel 5\nframes 60\nscreen\nwheel -5\nframes 90\nscreen\nquit\n"));
+		var c = Cameras(PlayerRun.Run("mouse 640 300\nwheel 5\nframes 60\nscreen\nwheel -5\nframes 90\nscreen\nwheel -5\nframes 60\nscreen\nquit\n"));
 		Assert.Equal(4f, Distance(c[0]), 0.1f);
 		Assert.Equal(20f, Distance(c[1]), 0.1f);
+		Assert.Equal("Flight Camera", c[2].name);
+	}
+
+	// While the table window shows at the left, the view turns left so that the globe stays in the middle of the free
+	// part; closed, the view turns back.
+	[Fact]
+	public void TheAngleOffsetTurnsTheViewWhileItsWindowShows() {
+		var c = Cameras(PlayerRun.Run("frames 30\nclick button_09(table)\nframes 60\nscreen\nclick window[TableWindow](WindowTable)/closeButton\nframes 60\nscreen\nquit\n"));
+		Assert.InRange(c[0].yaw, 340f, 357f);
+		Assert.True(c[1].yaw < 0.6f || c[1].yaw > 359.4f);
 	}
 
 	[Fact]
@@ -238,8 +249,8 @@ public class CamerasTests {
 
 	[Fact]
 	public void OnGUITheBarHidesAfterItsUptimeAndItsSliderSeeksAndItsButtonPauses() {
-		// The bar lies at the bottom centre (440..840); its slider from 775 to 840 (4 s), 37 above the bottom.
-		string output = PlayerRun.Run("frames 5\nclick Layers\nmouse 1000 450\nframes 70\nscreen\nmouse 1000 450\nframes 15\nscreen\nmouse 795 37\nclick Player Button Pause\nframes 60\nscreen\nquit\n", "--ongui");
+		// The bar lies at the bottom centre (440..840), above the control bar; its slider from 775 to 840 (4 s), 77 above the bottom.
+		string output = PlayerRun.Run("frames 5\nclick Layers\nmouse 1000 450\nframes 70\nscreen\nmouse 1000 450\nframes 15\nscreen\nmouse 795 77\nclick Player Button Pause\nframes 60\nscreen\nquit\n", "--ongui");
 		var screens = output.Replace("\r", "").Split("camera: ");
 		Assert.DoesNotContain("Label: /", screens[1]);
 		Assert.Contains("Label: 0:03\nLabel: /\nLabel: 0:04", screens[2]);
@@ -249,7 +260,7 @@ public class CamerasTests {
 	// On OnGUI a click at the play button's place of the hidden bar only brings the bar back; the next one pauses.
 	[Fact]
 	public void OnGUIAClickOnTheHiddenBarOnlyBringsItBackAndTheNextClickPauses() {
-		string output = PlayerRun.Run("frames 5\nclick Layers\nmouse 1000 450\nframes 70\nscreen\nmouse 455 37 left\nframes 5\nscreen\nmouse 455 37 left\nframes 30\nscreen\nquit\n", "--ongui");
+		string output = PlayerRun.Run("frames 5\nclick Layers\nmouse 1000 450\nframes 70\nscreen\nmouse 455 77 left\nframes 5\nscreen\nmouse 455 77 left\nframes 30\nscreen\nquit\n", "--ongui");
 		var screens = output.Replace("\r", "").Split("camera: ");
 		Assert.DoesNotContain("Label: /", screens[1]);
 		Assert.Contains("Label: 0:02\nLabel: /\nLabel: 0:04", screens[2]);

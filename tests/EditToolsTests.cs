@@ -55,9 +55,11 @@ public class EditToolsTests {
 
 	[Fact]
 	public void ImageDataManagerReportsBordersInEditModeAndUnusedImagesInPlayMode() {
-		string edit = PlayerRun.Run("set ReportsImages GUIHierarchyImageDataManager printVisualBorderInconsistency true\nset ImageDataEditor GUIHierarchyImageDataManagerEditor printMissingSprites true\nset ImageDataEditor GUIHierarchyImageDataManagerEditor updateReferences true\nget ImageDataEditor GUIHierarchyImageDataManagerEditor missingSprites\nquit\n", Edit);
+		// The Panel entry's sprite cleared (its texture stays): the missing-sprites report lists it, updateReferences clears the report.
+		string edit = PlayerRun.Run("set ReportsImages GUIHierarchyImageDataManager printVisualBorderInconsistency true\nset ReportsImages GUIHierarchyImageDataManager imageData[1].ltr.normal.sprite None\n"
+			+ "set ImageDataEditor GUIHierarchyImageDataManagerEditor printMissingSprites true\nget ImageDataEditor GUIHierarchyImageDataManagerEditor missingSprites\nset ImageDataEditor GUIHierarchyImageDataManagerEditor updateReferences true\nget ImageDataEditor GUIHierarchyImageDataManagerEditor missingSprites\nquit\n", Edit).Replace("\r", "");
 		Assert.Contains("all consistent!", edit);
-		Assert.Contains("missingSprites: 0", edit);
+		Assert.Contains("missingSprites: 1\nmissingSprites[0]: (Reports) Panel\nmissingSprites: 0\n", edit);
 		string play = PlayerRun.Run("set ReportsImages GUIHierarchyImageDataManager printUnusedImageData true\nquit\n");
 		Assert.Matches("\nButton\\r?\nPanel", play);
 	}

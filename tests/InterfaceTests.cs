@@ -110,15 +110,20 @@ public class InterfaceTests {
 	}
 
 	// On the joystick-navigated walk camera the virtual joystick shows: a drag upwards moves the stick and the camera
-	// forwards; released, the stick springs back to the centre.
+	// forwards; released, the stick springs back to the centre. A stick held still to the right keeps turning the camera
+	// until its release stops it.
 	[Fact]
 	public void AJoystickDragMovesTheCameraAndTheStickSpringsBack() {
 		string output = PlayerRun.Run("frames 40\nclick button_10(walk)\nframes 60\nscreen\nmouse 68 112\nmouse 68 112 left down\nmouse 68 130 left down\nmouse 68 160 left down\n"
-			+ "get joystickStick RectTransform m_Pivot\nmouse 68 160 left up\nframes 10\nget joystickStick RectTransform m_Pivot\nscreen\nquit\n");
-		Assert.Contains("camera: Walk Camera at (0.0, 2.0, -8.0)", output);
+			+ "get joystickStick RectTransform m_Pivot\nmouse 68 160 left up\nframes 10\nget joystickStick RectTransform m_Pivot\nscreen\n"
+			+ "mouse 68 112\nmouse 68 112 left down\nmouse 98 112 left down\nmouse 128 112 left down\nframes 30\nscreen\nframes 30\nscreen\nmouse 128 112 left up\nframes 90\nscreen\nframes 30\nscreen\nquit\n");
+		var cameras = Regex.Matches(output, "camera: .*").Select(m => m.Value).ToArray();
+		Assert.StartsWith("camera: Walk Camera at (0.0, 2.0, -8.0)", cameras[0]);
 		Assert.Contains("m_Pivot: (0.5, 0.2)\n", output.Replace("\r", ""));
-		Assert.EndsWith("m_Pivot: (0.5, 0.5)", output.Substring(0, output.LastIndexOf("camera:")).TrimEnd());
-		Assert.DoesNotContain("camera: Walk Camera at (0.0, 2.0, -8.0)", output.Substring(output.LastIndexOf("camera:")));
+		Assert.Contains("m_Pivot: (0.5, 0.5)\ncamera:", output.Replace("\r", ""));
+		Assert.DoesNotContain("camera: Walk Camera at (0.0, 2.0, -8.0)", cameras[1]);
+		Assert.NotEqual(cameras[2], cameras[3]);
+		Assert.Equal(cameras[4], cameras[5]);
 	}
 
 	// On a camera that it does not navigate (the start's orbit camera) the joystick is hidden (its objects inactive),
@@ -195,12 +200,12 @@ public class InterfaceTests {
 		Assert.StartsWith("transformedValue: 1\n", output.Substring(output.IndexOf("transformedValue: ", first + 1)));
 	}
 
-	// The Info window covers the whole Data window: a real pointer click on the Data window's close button goes to the Info
+	// The Info window dragged over the Data window's close button: a real pointer click on that button goes to the Info
 	// window; once a click on the Data window brings it to the front, the same click reaches its close button.
 	[Fact]
 	public void AClickOnAWindowBringsItToTheFrontOfThePointer() {
 		string close = "mouse 205 652\nframes 30\nscreen\n";
-		string output = PlayerRun.Run("frames 30\nmouse 100 500\nframes 3\n" + close + "click window[Data Window](WindowData)\nframes 3\n" + close + "quit\n");
+		string output = PlayerRun.Run("frames 30\ndrag window[Info](WindowInfo) 161 550\nmouse 100 500\nframes 3\n" + close + "click window[Data Window](WindowData)\nframes 3\n" + close + "quit\n");
 		Assert.Equal(1, Count(output, "window[Data Window](WindowData): Water on Earth"));
 		Assert.Equal(2, Count(output, "window[Info](WindowInfo): Water facts"));
 	}

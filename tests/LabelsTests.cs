@@ -168,11 +168,11 @@ public class LabelsTests {
 		Assert.Equal(new[] { "GUIUtility.systemCopyBuffer: Sea", "GUIUtility.systemCopyBuffer: River" }, copies);
 	}
 
-	// The Lake label stands behind the windows at the top left, stuck to its line: the stick areas move it
-	// out along the line, clear of them, where a click selects it; at its own place the window takes the click.
+	// The Lake label stands behind the data window at the top left, stuck to its line: the stick areas move it
+	// out along the line, clear of it, where a click selects it; at its own place the window takes the click.
 	[Fact]
 	public void AStuckLabelBehindTheWindowsMovesClearOfThemAlongItsLine() {
-		string output = PlayerRun.Run("frames 130\nget Lake kText2D isStuck\nmouse 105 604\nframes 15\nmouse 900 500 up\nframes 3\nkey LeftControl C\nframes 15\nmouse 255 491\nframes 15\nmouse 900 500 up\nframes 3\nkey LeftControl C\nframes 5\nquit\n");
+		string output = PlayerRun.Run("frames 130\nget Lake kText2D isStuck\nmouse 105 604\nframes 15\nmouse 900 500 up\nframes 3\nkey LeftControl C\nframes 15\nmouse 188 541\nframes 15\nmouse 900 500 up\nframes 3\nkey LeftControl C\nframes 5\nquit\n");
 		Assert.Contains("isStuck: True", output);
 		var copies = output.Split('\n').Where(l => l.StartsWith("GUIUtility.systemCopyBuffer:")).ToArray();
 		Assert.Equal(new[] { "GUIUtility.systemCopyBuffer: Lake" }, copies);

@@ -42,11 +42,13 @@ public class OnGUITests {
 		Assert.Matches(@"Label: \d{2,}%", output);
 	}
 
+	// The player bar that the button opens lies above the control bar (kScreen.rect), so the next button still answers.
 	[Fact]
 	public void AControlButtonClickedByItsTextReachesTheScene() {
-		string output = PlayerRun.Run("frames 30\nclick Layers\nframes 10\nscreen\nquit\n", "--ongui");
+		string output = PlayerRun.Run("frames 30\nclick Layers\nframes 10\nscreen\nclick Sounds\nframes 5\nquit\n", "--ongui");
 		Assert.Contains("scene: OnControlButtonClick layers", output);
 		Assert.Contains("Label: 0:04", output);
+		Assert.Contains("scene: OnControlButtonClick sounds", output);
 	}
 
 	[Fact]
@@ -73,9 +75,8 @@ public class OnGUITests {
 	}
 
 	[Fact]
-	public void TheCornerButtonTogglesOnAClickOnceTheWindowsOverItAreClosed() {
-		string close = "click Window Close Button\nframes 20\n";
-		string output = PlayerRun.Run("frames 30\n" + close + close + close + close + "click Corner Button\nframes 5\nclick Corner Button\nframes 5\nquit\n", "--ongui");
+	public void TheCornerButtonTogglesOnAClick() {
+		string output = PlayerRun.Run("frames 30\nclick Corner Button\nframes 5\nclick Corner Button\nframes 5\nquit\n", "--ongui");
 		Assert.Contains("scene: OnCornerButtonClick compass True", output);
 		Assert.Contains("scene: OnCornerButtonClick compass False", output);
 	}
@@ -110,10 +111,10 @@ public class OnGUITests {
 		Assert.DoesNotContain("Exception", output);
 	}
 
+	// The windows lie between the bars (kScreen.rect), so they leave the tool bar free.
 	[Fact]
-	public void TheToolBarsBackAndForwardButtonsAskTheRenderPlayerOnceTheWindowsOverThemAreClosed() {
-		string close = "click Window Close Button\nframes 20\n";
-		string output = PlayerRun.Run("frames 30\n" + close + close + close + close + "click Tool Bar Button Back\nframes 5\nclick Tool Bar Button Forward\nframes 5\nquit\n", "--ongui --scene Bundle");
+	public void TheToolBarsBackAndForwardButtonsAskTheRenderPlayerWhileTheWindowsShow() {
+		string output = PlayerRun.Run("frames 30\nclick Tool Bar Button Back\nframes 5\nclick Tool Bar Button Forward\nframes 5\nquit\n", "--ongui --scene Bundle");
 		Assert.Contains("renderPlayer: LoadPreviousBundle", output);
 		Assert.Contains("renderPlayer: LoadNextBundle", output);
 	}

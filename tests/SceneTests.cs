@@ -18,21 +18,24 @@ public class SceneTests {
 	public void LayersStackAndSlideAndTheCountryToggleDrivesItsPointsPathsAndArrows() {
 		string output = PlayerRun.Run("frames 60\nscreen\nclick button_02(layers)\nframes 60\nscreen\nclick button_00(overview)\nframes 60\nclick button_03(labels)\nset TimelinePath TrianglePathPointDataManager year 1960\nscreen\nquit\n", Scene);
 		Assert.Contains("scene: arrows off 2 of 2, countries , point off, path layer off, laser off, layers overview on at 10 offset 0 layers off at 8 offset -5 base on at 8 offset 0", output);
-		Assert.Contains("scene: arrows off 2 of 2, countries , point off, path layer off, laser off, layers overview on at 10 offset 0 layers on at 8 offset 0 base on at 6 offset 0", output);
+		// The Layers button focuses its layer (the graph hears the control buttons).
+		Assert.Contains("scene: arrows off 2 of 2, countries , point off, path layer off, laser off, layers overview on at 10 offset 0 layers on focused at 8 offset 0 base on at 6 offset 0", output);
 		Assert.Contains("scene: arrows on 1 of 2, countries 0, point on, path layer on, laser on, layers overview on at 10 offset 0 layers off at 8 offset -5 base on at 8 offset 0", output);
 	}
 
+	// The country chosen in the menu (the "menu" button opens it) goes into the QR state with the button, the layers on
+	// and the tide's progress; chosen off again, a scan of the code chooses it again.
 	[Fact]
 	public void TheQRStateIsMadeEachFrameAndAScannedCodeRestoresTheView() {
 		string code = System.IO.Path.Combine(System.IO.Directory.CreateTempSubdirectory().FullName, "code.png");
-		string output = PlayerRun.Run("frames 10\nclick button_02(layers)\nframes 5\nscreen\nset QR QRCodeGenerator codeFile " + code + "\nset QR TriangleQRManager generateQr true\nclick button_00(overview)\nframes 5\nscreen\n"
-			+ "set QR TriangleQRManager readQr true\nset QRReader QRCodeReader cameraPictureFile " + code + "\nframes 120\nscreen\nquit\n", Scene);
+		string output = PlayerRun.Run("frames 10\nclick button_08(menu)\nframes 30\nclick button_0_country\nframes 5\nscreen\nset QR QRCodeGenerator codeFile " + code + "\nset QR TriangleQRManager generateQr true\n"
+			+ "click button_0_country\nclick button_02(layers)\nframes 5\nscreen\nset QR TriangleQRManager readQr true\nset QRReader QRCodeReader cameraPictureFile " + code + "\nframes 150\nscreen\nquit\n", Scene);
 		string[] parts = output.Split("scene: QR state ");
-		Assert.StartsWith("layers|||||\n", parts[1]);
-		Assert.StartsWith("overview|||||\n", parts[2]);
-		Assert.Contains("UseScanResult layers|||||", output);
-		Assert.StartsWith("layers|||||\n", parts[3]);
-		Assert.Contains(" layers on at ", output.Substring(output.LastIndexOf("scene: arrows")));
+		Assert.StartsWith("menu|0,2|0||0|\n", parts[1]);
+		Assert.StartsWith("layers|0,2|||", parts[2]);
+		Assert.Contains("UseScanResult menu|0,2|0||0|", output);
+		Assert.StartsWith("menu|0,2|0|", parts[3]);
+		Assert.Contains("countries 0,", output.Substring(output.LastIndexOf("scene: arrows")));
 	}
 
 	[Fact]

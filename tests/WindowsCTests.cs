@@ -149,16 +149,16 @@ public class WindowsCTests {
 		Assert.Contains("window[Map](Map): Map of the valley", Last(output));
 	}
 
-	// Job 1: a window dragged by its title with the pointer follows it; dragged near the bottom right
-	// corner it snaps its alignment to those edges (right and bottom), and stays inside the screen.
+	// Job 1: a window dragged by its title with the pointer follows it; dragged near the top right
+	// corner it snaps its alignment to those edges (right and top), and stays inside the screen.
 	[Fact]
 	public void AWindowDraggedByItsTitleMovesAndSnapsToTheEdgeItComesNear() {
 		const string get = "get window[Map](Map) GUIHierarchyWindowMap horizontalAlign\nget window[Map](Map) GUIHierarchyWindowMap verticalAlign\nget window[Map](Map) GUIHierarchyWindowMap edgeOffset\n";
-		string output = PlayerRun.Run("frames 60\nmouse 100 655 left down\nmouse 400 400 left down\nmouse 400 400 left up\nframes 5\n" + get
-			+ "mouse 400 400 left down\nmouse 900 200 left down\nmouse 1270 10 left down\nmouse 1270 10 left up\nframes 5\n" + get + "quit\n").Replace("\r", "");
-		// 300 to the right and 255 down from (21, 10): still nearer the left and top than the snap distance allows.
-		Assert.Contains("horizontalAlign: Left\nverticalAlign: Top\nedgeOffset: left=321 right=769 top=265 bottom=133", output);
-		Assert.Contains("horizontalAlign: Right\nverticalAlign: Bottom\nedgeOffset: left=1090 right=0 ", output);
+		string output = PlayerRun.Run("frames 60\nmouse 260 270 left down\nmouse 560 400 left down\nmouse 560 400 left up\nframes 5\n" + get
+			+ "mouse 560 400 left down\nmouse 900 600 left down\nmouse 1270 710 left down\nmouse 1270 710 left up\nframes 5\n" + get + "quit\n").Replace("\r", "");
+		// 300 to the right and 130 up from its place at the bottom left (181): farther from the edges than the snap distance.
+		Assert.Contains("horizontalAlign: Left\nverticalAlign: Bottom\nedgeOffset: left=481 right=609 top=268 bottom=130", output);
+		Assert.Contains("horizontalAlign: Right\nverticalAlign: Top\nedgeOffset: left=1090 right=0 top=0 ", output);
 	}
 
 	// Job 1: a page change cross-fades the content (the window's contentVisibility) out and in while
@@ -182,10 +182,10 @@ public class WindowsCTests {
 	[Fact]
 	public void OnGUIAWindowDraggedByItsHeaderMovesAndSticksToTheEdge() {
 		const string get = "get Map Map left\nget Map Map top\nget Map Map horizontalStick\n";
-		// Set lower first (the inspector's top), so its header is clear of the tool bar.
-		string output = PlayerRun.Run("frames 30\nset Map Map top 200\nframes 5\nmouse 100 495 left down\nmouse 300 400 left down\nmouse 500 300 left down\nmouse 500 300 left up\nframes 5\n" + get
+		// From its place at the bottom left (181, 470) to the middle, then to the right edge.
+		string output = PlayerRun.Run("frames 30\nmouse 260 240 left down\nmouse 400 270 left down\nmouse 500 300 left down\nmouse 500 300 left up\nframes 5\n" + get
 			+ "mouse 479 295 left down\nmouse 900 200 left down\nmouse 1275 200 left down\nmouse 1275 200 left up\nframes 5\n" + get + "quit\n", "--ongui").Replace("\r", "");
-		Assert.Contains("left: 421\ntop: 395\nhorizontalStick: None", output);
-		Assert.Contains("left: 1080\ntop: 490\nhorizontalStick: Right", output);
+		Assert.Contains("left: 421\ntop: 410\nhorizontalStick: None", output);
+		Assert.Contains("left: 1080\ntop: 480\nhorizontalStick: Right", output);
 	}
 }
