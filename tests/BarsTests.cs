@@ -10,13 +10,7 @@ public class BarsTests {
 
 	// A copy of the sample data with one file changed, for the error paths.
 	static string DataWith(string file, Func<string, string> change) {
-		string folder = Directory.CreateTempSubdirectory().FullName;
-		string source = Path.Combine(AppContext.BaseDirectory, "Data");
-		foreach (string path in Directory.GetFiles(source, "*", SearchOption.AllDirectories)) {
-			string target = Path.Combine(folder, Path.GetRelativePath(source, path));
-			Directory.CreateDirectory(Path.GetDirectoryName(target));
-			File.Copy(path, target);
-		}
+		string folder = PlayerRun.CopyOfTheSampleData();
 		string changed = Path.Combine(folder, file);
 		File.WriteAllText(changed, change(File.ReadAllText(changed)));
 		return "--data " + folder;
@@ -72,11 +66,15 @@ public class BarsTests {
 		Assert.Contains("scene: OnCornerButtonClick compass False", output);
 	}
 
+	// The settings tool button opens the settings page (kGlobals.pageId follows the page manager and the layout shows
+	// the page), and a second click closes it again; the tool bar stays.
 	[Fact]
 	public void TheSettingsToolButtonOpensAndClosesTheSettingsPage() {
-		string output = PlayerRun.Run(Start + "click button_04(Settings)\nframes 30\nscreen\nclick button_04(Settings)\nframes 20\nscreen\nquit\n");
+		string output = PlayerRun.Run(Start + "click button_04(Settings)\nframes 30\nscreen\nclick button_04(Settings)\nframes 30\nscreen\nquit\n");
 		Assert.Contains("scene: OnToolButtonClick Settings", output);
 		Assert.Single(Regex.Matches(output, "page\\[Settings\\]: View"));
+		Assert.Single(Regex.Matches(output, "page\\[Settings\\]: Interface size"));
+		Assert.Equal(2, Regex.Matches(output, "toolBar: The Water Cycle").Count);
 	}
 
 	[Fact]
@@ -86,13 +84,8 @@ public class BarsTests {
 		// The image marker of the item's text is no part of what shows.
 		Assert.Contains("page[Help]: Drag with the mouse to rotate.", output);
 		Assert.DoesNotContain("[mouse]", output);
-	}
-
-	[Fact]
-	public void TheHelpPageTakesTheDesktopVariantsAndFollowsItsLinks() {
-		string output = PlayerRun.Run(Start + "click button_03(Help)\nframes 60\nscreen\nquit\n");
+		// The desktop variants: reset_desktop links to reset_mobile, whose text shows once, through the desktop item.
 		Assert.DoesNotContain("[touch] Swipe to rotate.", output);
-		// reset_desktop links to reset_mobile: the mobile item's text shows once, through the desktop item.
 		Assert.Single(Regex.Matches(output, "page\\[Help\\]: The Overview button turns the view back to its start."));
 	}
 
@@ -188,13 +181,6 @@ public class BarsTests {
 	}
 
 	[Fact]
-	public void AClosedPageStaysHidden() {
-		// The settings page is built open-ready but starts closed: neither its title nor its items show.
-		string output = PlayerRun.Run(Start + "screen\nquit\n");
-		Assert.DoesNotContain("page[Settings]", output);
-	}
-
-	[Fact]
 	public void TheExitButtonQuits() {
 		string output = PlayerRun.Run(Start + "screen\nclick toolBar/closeButton\nframes 5\nscreen\nquit\n");
 		Assert.Single(Regex.Matches(output, "toolBar: The Water Cycle"));
@@ -246,9 +232,10 @@ public class BarsTests {
 
 	[Fact]
 	public void TheSkinAndSkinSizeItemsChangeTheSkin() {
-		string output = PlayerRun.Run(Start + "click button_04(Settings)\nframes 30\nclick setting_Skins_Contrast\nclick setting_SkinSize_150\nquit\n");
-		Assert.Contains("Canvas - SetSkinIndex Contrast", output);
-		Assert.Contains("Canvas - SetSkinSize 150", output);
+		const string get = "get Canvas GUIHierarchyManager skinIndex\nget Canvas GUIHierarchyManager scaleFactor\n";
+		string output = PlayerRun.Run(Start + get + "click button_04(Settings)\nframes 30\nclick setting_Skins_Contrast\nclick setting_SkinSize_150\nframes 90\n" + get + "quit\n").Replace("\r", "");
+		Assert.Contains("skinIndex: 0\nscaleFactor: 1\n", output);
+		Assert.Contains("skinIndex: 1\nscaleFactor: 1.5\n", output);
 	}
 
 	[Fact]

@@ -125,20 +125,9 @@ public class CamerasTests {
 		Assert.EndsWith("contrast 0.50", lines[2].Value.TrimEnd());
 	}
 
-	static string CopyOfTheSampleData() {
-		string folder = System.IO.Directory.CreateTempSubdirectory().FullName;
-		string source = System.IO.Path.Combine(AppContext.BaseDirectory, "Data");
-		foreach (string path in System.IO.Directory.GetFiles(source, "*", System.IO.SearchOption.AllDirectories)) {
-			string target = System.IO.Path.Combine(folder, System.IO.Path.GetRelativePath(source, path));
-			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(target));
-			System.IO.File.Copy(path, target);
-		}
-		return folder;
-	}
-
 	[Fact]
 	public void TheDbinitsControlsContrastFalseStartsWithoutTheFilter() {
-		string folder = CopyOfTheSampleData();
+		string folder = PlayerRun.CopyOfTheSampleData();
 		string dbinit = System.IO.Path.Combine(folder, "dbinit.json");
 		System.IO.File.WriteAllText(dbinit, System.IO.File.ReadAllText(dbinit).Replace("\"controls\": {", "\"controls\": {\n\t\t\"contrast\": false,"));
 		string output = PlayerRun.Run("frames 30\nscreen\nquit\n", "--data " + folder);
@@ -280,7 +269,7 @@ public class CamerasTests {
 
 	[Fact]
 	public void WhenTheNarrationsDownloadFailsTheTidePlaysWithoutIt() {
-		string folder = CopyOfTheSampleData();
+		string folder = PlayerRun.CopyOfTheSampleData();
 		System.IO.File.Delete(System.IO.Path.Combine(folder, "sounds", "narration-en.ogg"));
 		string output = PlayerRun.Run("frames 5\nclick button_02(layers)\nframes 30\nscreen\nquit\n", "--data " + folder);
 		Assert.Contains("ExternalAudio: sounds/narration-en.ogg: Couldn't open file", output);

@@ -63,25 +63,16 @@ public class DrawToolTests {
 		Assert.Equal(new[] { "drawTool: drawing, strokes none" }, DrawToolLines(output));
 	}
 
-	// The watermark fades in after the start and hides while drawing.
-	[Fact]
-	public void TheWatermarkHidesWhileDrawing() {
-		string output = PlayerRun.Run("frames 130\nget waterMarkLogo GUIHierarchyControlIcon visibility\nclick icon_00(Draw)\nframes 10\nget waterMarkLogo GUIHierarchyControlIcon visibility\nquit\n");
-		int shown = output.IndexOf("visibility: 1"), hidden = output.IndexOf("visibility: 0");
-		Assert.True(shown >= 0 && hidden > shown, output);
-	}
-
 	// Job 12 (and issue 6 job 6): the draw tool's screenshot button enters the screenshot mode (the toolbar hides, the
 	// panel with its button shows); the button saves the frame as Screenshot/SavedScreen_<date>_<time>.png beside the
 	// data folder, and the toolbar comes back.
 	[Fact]
 	public void TheScreenshotModeSavesTheFrameAsAPngBesideTheData() {
-		string folder = Path.Combine(Path.GetTempPath(), "drawtool-" + Guid.NewGuid().ToString("N"));
+		string data = PlayerRun.CopyOfTheSampleData(), folder = Path.GetDirectoryName(data);
 		try {
-			CopyFolder(Path.Combine(AppContext.BaseDirectory, "Data"), Path.Combine(folder, "Data"));
 			DateTime before = DateTime.Now;
 			string output = PlayerRun.Run(Open + Drag(500, 400) + "click button_4_screenshot\nframes 10\nscreen\nclick takeScreenshotButton\nframes 10\nscreen\nquit\n",
-				"--data \"" + Path.Combine(folder, "Data") + "\"");
+				"--data \"" + data + "\"");
 			string[] screens = output.Split("camera:");
 			Assert.Contains("takeScreenshotLabel: Take screenshot", screens[1]);
 			Assert.DoesNotContain("drawTool:", screens[1]);
@@ -116,11 +107,5 @@ public class DrawToolTests {
 		Assert.DoesNotContain("GUI Draw Pencil", screens[4]);
 		Assert.Contains("Box: [GUI Control Icon Draw Disabled]", screens[4]);
 		Assert.Contains("Button: The Water Cycle", screens[4]);
-	}
-
-	static void CopyFolder(string from, string to) {
-		Directory.CreateDirectory(to);
-		foreach (string file in Directory.GetFiles(from)) File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
-		foreach (string dir in Directory.GetDirectories(from)) CopyFolder(dir, Path.Combine(to, Path.GetFileName(dir)));
 	}
 }

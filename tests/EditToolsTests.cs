@@ -127,10 +127,15 @@ public class EditToolsTests {
 		Assert.DoesNotContain("gizmo:", PlayerRun.Run("screen\nquit\n"));
 	}
 
+	// In play mode the inspector follows kGlobals (the start, a language change); in edit mode nothing overwrites a value
+	// typed into it.
 	[Fact]
 	public void GlobalsInspectorMirrorsKGlobalsInPlayModeOnly() {
-		Assert.Contains("sceneStarted: True", PlayerRun.Run("get GlobalsInspector GlobalsInspector sceneStarted\nquit\n"));
-		Assert.Contains("languageId: " + kConstants.LANGUAGE_DEFAULT, PlayerRun.Run("get GlobalsInspector GlobalsInspector languageId\nget GlobalsInspector GlobalsInspector sceneStarted\nquit\n", Edit));
+		const string get = "get GlobalsInspector GlobalsInspector languageId\nget GlobalsInspector GlobalsInspector sceneStarted\n";
+		string play = PlayerRun.Run("frames 30\nclick button_04(Settings)\nframes 30\nclick setting_Languages_he\nframes 60\n" + get + "quit\n").Replace("\r", "");
+		Assert.Contains("languageId: he\nsceneStarted: True\n", play);
+		string edit = PlayerRun.Run("set GlobalsInspector GlobalsInspector languageId he\nframes 5\n" + get + "quit\n", Edit).Replace("\r", "");
+		Assert.Contains("languageId: he\nsceneStarted: False\n", edit);
 	}
 
 	[Fact]

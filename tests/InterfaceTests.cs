@@ -6,15 +6,6 @@ using Xunit;
 
 // The interface framework (GUIHierarchyManager and GUIHierarchyLayoutDefault), through the start program.
 public class InterfaceTests {
-	[Fact]
-	public void TheLayoutBuildsTheBarsThePagesAndTheLabelsOntoItsCanvases() {
-		string output = PlayerRun.Run("frames 40\nscreen\nquit\n");
-		Assert.Contains("toolBar: The Water Cycle", output);
-		Assert.Contains("controlBar: Overview", output);
-		Assert.Contains("label: Cloud", output);
-		Assert.DoesNotContain("StackOverflow", output);
-	}
-
 	// The control bar logo asks for fullscreen: the bars close; the watermark logo asks for the window again: they open.
 	// (The screens go to standard output and the log to standard error, so the screens are told apart by count.)
 	[Fact]
@@ -43,15 +34,6 @@ public class InterfaceTests {
 		string overScene = PlayerRun.Run("frames 40\n" + string.Format(drag, 640, 300, 710, 790) + "quit\n");
 		Assert.Contains("camera: Main Camera at (0.0, 2.0, -10.0) turned (6, 0, 0)", overBar);
 		Assert.DoesNotContain("camera: Main Camera at (0.0, 2.0, -10.0) turned (6, 0, 0)", overScene);
-	}
-
-	// The settings tool button opens the settings page (kGlobals.pageId follows the page manager and the layout shows
-	// the page), and a second click closes it again.
-	[Fact]
-	public void TheToolButtonOpensAndClosesItsPage() {
-		string output = PlayerRun.Run("frames 40\nscreen\nclick button_04(Settings)\nframes 30\nscreen\nclick button_04(Settings)\nframes 30\nscreen\nquit\n");
-		Assert.Equal(1, Count(output, "page[Settings]: Interface size"));
-		Assert.Equal(3, Count(output, "toolBar: The Water Cycle"));
 	}
 
 	// A settings click on Skins_Contrast swaps the databases and keeps the new index: the inspector then shows 1,
@@ -201,11 +183,12 @@ public class InterfaceTests {
 	}
 
 	// The Info window dragged over the Data window's close button: a real pointer click on that button goes to the Info
-	// window; once a click on the Data window brings it to the front, the same click reaches its close button.
+	// window; once a click on the part of the Data window that shows (its left edge) brings it to the front, the same
+	// click reaches its close button.
 	[Fact]
 	public void AClickOnAWindowBringsItToTheFrontOfThePointer() {
 		string close = "mouse 205 652\nframes 30\nscreen\n";
-		string output = PlayerRun.Run("frames 30\ndrag window[Info](WindowInfo) 161 550\nmouse 100 500\nframes 3\n" + close + "click window[Data Window](WindowData)\nframes 3\n" + close + "quit\n");
+		string output = PlayerRun.Run("frames 30\ndrag window[Info](WindowInfo) 161 550\nmouse 100 500\nframes 3\n" + close + "mouse 40 600\nframes 3\n" + close + "quit\n");
 		Assert.Equal(1, Count(output, "window[Data Window](WindowData): Water on Earth"));
 		Assert.Equal(2, Count(output, "window[Info](WindowInfo): Water facts"));
 	}
@@ -250,16 +233,11 @@ public class InterfaceTests {
 	// close button brings the bars back) and the labels still show.
 	[Fact]
 	public void AScreenshotPlacesTheLabelAndOverlayCanvasesBeforeTheCameraForTheShotAndTheDrawToolGoesOn() {
-		string folder = Path.Combine(Path.GetTempPath(), "interface-" + System.Guid.NewGuid().ToString("N"));
+		string data = PlayerRun.CopyOfTheSampleData(), folder = Path.GetDirectoryName(data);
 		try {
-			foreach (string file in Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "Data"), "*", SearchOption.AllDirectories)) {
-				string target = Path.Combine(folder, "Data", Path.GetRelativePath(Path.Combine(System.AppContext.BaseDirectory, "Data"), file));
-				Directory.CreateDirectory(Path.GetDirectoryName(target));
-				File.Copy(file, target);
-			}
 			string get = "get 3_canvas_text2D Canvas m_RenderMode\nget 8_canvas_overlay Canvas m_RenderMode\nget 3_canvas_text2D Canvas worldCamera\n";
 			string output = PlayerRun.Run("frames 40\n" + get + "click icon_00(Draw)\nframes 40\nclick button_4_screenshot\nframes 10\nclick takeScreenshotButton\nframes 10\n"
-				+ get + "click button_9_toolClose\nframes 20\nscreen\nquit\n", "--data \"" + Path.Combine(folder, "Data") + "\"").Replace("\r", "");
+				+ get + "click button_9_toolClose\nframes 20\nscreen\nquit\n", "--data \"" + data + "\"").Replace("\r", "");
 			Assert.Contains("m_RenderMode: ScreenSpaceOverlay\nm_RenderMode: ScreenSpaceOverlay\nworldCamera: \n", output);
 			Assert.Contains("m_RenderMode: ScreenSpaceOverlay\nm_RenderMode: ScreenSpaceOverlay\nworldCamera: Main Camera\n", output);
 			Assert.DoesNotContain("not found: button_9_toolClose", output);

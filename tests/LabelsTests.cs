@@ -7,29 +7,10 @@ using SpeechServiceStandIn;
 using Xunit;
 
 public class LabelsTests {
-	// Runs the program with its HTTP proxy setting pointed at this machine: the speech service's fixed URL
-	// then reaches the local stand-in (or nothing, for a closed port; without the setting, the stand-in that the program starts).
-	static string RunWithProxy(string proxy, string commands, string options = "") {
-		string old = Environment.GetEnvironmentVariable("http_proxy");
-		Environment.SetEnvironmentVariable("http_proxy", proxy);
-		try { return PlayerRun.Run(commands, options); }
-		finally { Environment.SetEnvironmentVariable("http_proxy", old); }
-	}
-
-	internal static string CopyOfTheSampleData() {
-		string data = Directory.CreateTempSubdirectory().FullName;
-		foreach (string file in Directory.GetFiles(StartScene.dataFolder, "*", SearchOption.AllDirectories)) {
-			string copy = Path.Combine(data, Path.GetRelativePath(StartScene.dataFolder, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(copy));
-			File.Copy(file, copy);
-		}
-		return data;
-	}
-
 	[Fact]
 	public void AClickOnAControlButtonSpeaksItsLabelThroughTheSpeechService() {
 		using var service = new SpeechService();
-		string output = RunWithProxy(service.proxy, "frames 30\nset TextToSpeech kTextToSpeech testMode true\nclick button_02(layers)\nframes 60\nquit\n");
+		string output = PlayerRun.RunWithProxy(service.proxy, "frames 30\nset TextToSpeech kTextToSpeech testMode true\nclick button_02(layers)\nframes 60\nquit\n");
 		Assert.Contains("Layers [en] - ControlButton", output);
 		Assert.Equal(new[] { "en 1 0 Layers " }, service.requests.ToArray());
 		Assert.DoesNotContain("Error decoding audio", output);
@@ -42,7 +23,7 @@ public class LabelsTests {
 	public void OnGUIAClickOnTheEnglishToolBarTitleAndTheHelpPageAreSpoken() {
 		using var service = new SpeechService();
 		string close = "click Window Close Button\nframes 20\n";
-		string output = RunWithProxy(service.proxy, "frames 30\n" + close + close + close + close + "click The Water Cycle\nframes 60\nclick GUI Tool Button Icon Help Disabled\nframes 60\nquit\n", "--ongui");
+		string output = PlayerRun.RunWithProxy(service.proxy, "frames 30\n" + close + close + close + close + "click The Water Cycle\nframes 60\nclick GUI Tool Button Icon Help Disabled\nframes 60\nquit\n", "--ongui");
 		Assert.Contains("en 1 0 The Water Cycle ", service.requests);
 		Assert.Contains("en 4 0 How to use. ", service.requests);
 		Assert.DoesNotContain("OnToolButtonChange", output);
@@ -51,15 +32,11 @@ public class LabelsTests {
 	// The chunk count in the URL also counts the empty chunk after the last sentence, which is not fetched.
 	[Fact]
 	public void ALabelOfTwoSentencesIsFetchedInTwoChunks() {
-		string data = CopyOfTheSampleData();
+		string data = PlayerRun.CopyOfTheSampleData();
 		string dbinit = Path.Combine(data, "languages", "en", "dbinit.json");
 		File.WriteAllText(dbinit, File.ReadAllText(dbinit).Replace("\"text\": \"Sea\"", "\"text\": \"Sea. Water evaporates from it.\""));
 		using var service = new SpeechService();
-		string old = Environment.GetEnvironmentVariable("http_proxy");
-		Environment.SetEnvironmentVariable("http_proxy", service.proxy);
-		string output;
-		try { output = PlayerRun.Run("frames 130\nclick Sea\nframes 60\nquit\n", "--data " + data); }
-		finally { Environment.SetEnvironmentVariable("http_proxy", old); }
+		string output = PlayerRun.RunWithProxy(service.proxy, "frames 130\nclick Sea\nframes 60\nquit\n", "--data " + data);
 		// The chunks are downloaded at the same time, so they may reach the service in either order.
 		Assert.Equal(new[] { "en 3 0 Sea. ", "en 3 1 Water evaporates from it. " }, service.requests.OrderBy(r => r).ToArray());
 		Assert.DoesNotContain("Error decoding audio", output);
@@ -68,7 +45,7 @@ public class LabelsTests {
 	[Fact]
 	public void TheLabelsShowTheirTextsFromTheLanguageDataAndAClickOnOneSpeaksIt() {
 		using var service = new SpeechService();
-		string output = RunWithProxy(service.proxy, "frames 130\nscreen\nclick Sea\nframes 60\nquit\n");
+		string output = PlayerRun.RunWithProxy(service.proxy, "frames 130\nscreen\nclick Sea\nframes 60\nquit\n");
 		Assert.Contains("label: Cloud", output);
 		Assert.Contains("label: Sea", output);
 		Assert.Contains("label: Mountain", output);
@@ -78,7 +55,7 @@ public class LabelsTests {
 	// The start command without an HTTP proxy setting brings up the speech stand-in itself: a clicked label is spoken.
 	[Fact]
 	public void WithoutAProxySettingTheProgramStartsTheSpeechStandInAndAClickedLabelIsSpoken() {
-		string output = RunWithProxy(null, "frames 130\nset TextToSpeech kTextToSpeech testMode true\nclick Sea\nframes 60\nget TextToSpeech kTextToSpeech speechData\nquit\n");
+		string output = PlayerRun.RunWithProxy(null, "frames 130\nset TextToSpeech kTextToSpeech testMode true\nclick Sea\nframes 60\nget TextToSpeech kTextToSpeech speechData\nquit\n");
 		Assert.Matches(@"speechData\[0\]: chunk=Sea .* endTime=0\.\d+", output);
 	}
 
@@ -100,7 +77,7 @@ public class LabelsTests {
 
 	[Fact]
 	public void ALabelWhoseTextKeyIsMissingShowsThreeDotsAndTheWarning() {
-		string data = CopyOfTheSampleData();
+		string data = PlayerRun.CopyOfTheSampleData();
 		string dbinit = Path.Combine(data, "languages", "en", "dbinit.json");
 		File.WriteAllText(dbinit, File.ReadAllText(dbinit).Replace(",\n\t\t\t{ \"text\": \"Sea\", \"hint\": \"Most evaporation happens here.\" },\n\t\t\t{ \"text\": \"Lake\", \"hint\": \"A lake holds fresh water.\" }", ""));
 		string output = PlayerRun.Run("frames 130\nscreen\nquit\n", "--data " + data);
@@ -109,15 +86,18 @@ public class LabelsTests {
 		Assert.Contains("label: Cloud", output);
 	}
 
+	// A download that fails (a closed port) leaves its chunk not playing, and the next click's speech is asked for.
 	[Fact]
 	public void AFailedSpeechDownloadIsSkippedAndTheProgramGoesOn() {
 		var closed = new TcpListener(IPAddress.Loopback, 0);
 		closed.Start();
 		int port = ((IPEndPoint)closed.LocalEndpoint).Port;
 		closed.Stop();
-		string output = RunWithProxy("http://127.0.0.1:" + port, "frames 30\nclick button_02(layers)\nframes 30\nclick button_00(overview)\nframes 30\nscreen\nquit\n");
+		string output = PlayerRun.RunWithProxy("http://127.0.0.1:" + port, "frames 30\nset TextToSpeech kTextToSpeech testMode true\nclick button_02(layers)\nframes 30\nclick button_00(overview)\nframes 30\nget TextToSpeech kTextToSpeech speechData\nquit\n");
 		Assert.DoesNotContain("at kTextToSpeech", output);
-		Assert.Contains("controlBar: Overview", output);
+		Assert.Contains("Overview [en] - ControlButton", output);
+		Assert.Contains("speechData[0]: chunk=Layers  speechType=ControlButton isPlaying=False", output);
+		Assert.Contains("speechData[1]: chunk=Overview  speechType=ControlButton isPlaying=False", output);
 	}
 
 	// The popup menu's language submenu lists the loaded languages; Hebrew reloads the bars, titles and labels
@@ -178,11 +158,12 @@ public class LabelsTests {
 		Assert.Contains("window[Dialog](kWindowDialog): Open the related scene?", output.Substring(output.LastIndexOf("camera:")));
 	}
 
-	// A JSON label takes no translation id from data.xml, so it gets no link of an XML label.
+	// A JSON label takes no translation id from data.xml, so it gets no link of an XML label: Cloud (JSON, index 0) has
+	// none, while Mountain (XML, index 0) has its scene link.
 	[Fact]
 	public void AJsonLabelHasNoLinkOfTheXmlLabelAtItsIndices() {
-		string output = PlayerRun.Run("frames 130\nclick Cloud/link\nframes 20\nscreen\nquit\n");
-		Assert.DoesNotContain("Open the related scene?", output);
+		string output = PlayerRun.Run("frames 130\nget Cloud kText2D hasLink\nget Mountain kText2D hasLink\nquit\n").Replace("\r", "");
+		Assert.Contains("hasLink: False\nhasLink: True\n", output);
 	}
 
 	[Fact]

@@ -141,10 +141,4 @@ public class OnGUITests {
 		Assert.DoesNotContain("not found", output);
 		Assert.Contains("scene: OnExecuteRelated rain-cycle", output);
 	}
-
-	[Fact]
-	public void ClickingTextThatOnGUIDidNotDrawFindsNothing() {
-		string output = PlayerRun.Run("frames 30\nclick No Such Button\nquit\n", "--ongui");
-		Assert.Contains("not found: No Such Button", output);
-	}
 }

@@ -27,4 +27,25 @@ static class PlayerRun {
 		process.WaitForExit(120000);
 		return output + error.Result;
 	}
+
+	// Runs the program with its HTTP proxy setting pointed at this machine: the speech service's fixed URL
+	// then reaches the local stand-in (or nothing, for a closed port; without the setting, the stand-in that the program starts).
+	public static string RunWithProxy(string proxy, string commands, string options = "") {
+		string old = Environment.GetEnvironmentVariable("http_proxy");
+		Environment.SetEnvironmentVariable("http_proxy", proxy);
+		try { return Run(commands, options); }
+		finally { Environment.SetEnvironmentVariable("http_proxy", old); }
+	}
+
+	// A copy of the sample data, a folder "Data" of its own (the program saves its screenshots beside it), for the runs
+	// that change it.
+	public static string CopyOfTheSampleData() {
+		string data = Path.Combine(Directory.CreateTempSubdirectory().FullName, "Data");
+		foreach (string file in Directory.GetFiles(StartScene.dataFolder, "*", SearchOption.AllDirectories)) {
+			string copy = Path.Combine(data, Path.GetRelativePath(StartScene.dataFolder, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		return data;
+	}
 }

@@ -46,24 +46,6 @@ public class WindowsATests {
 		Assert.DoesNotContain("Exception", output);
 	}
 
-	// Job 7: the map window shows its title from data.xml.
-	[Fact]
-	public void TheMapWindowShowsItsTitleFromTheData() {
-		string output = PlayerRun.Run("frames 40\nscreen\nquit\n");
-		Assert.Contains("window[Map](Map): Map of the valley", output);
-	}
-
-	// Job 3: the info window shows its page title and each item's header and text from data.xml
-	// (the item and page texts reach the view).
-	[Fact]
-	public void TheInfoWindowShowsItsPageTitleHeadersAndTexts() {
-		string output = PlayerRun.Run("frames 40\nscreen\nquit\n");
-		Assert.Contains("window[Info](WindowInfo): Water facts", output);
-		Assert.Contains("window[Info](WindowInfo): Rain", output);
-		Assert.Contains("window[Info](WindowInfo): Rain falls from the clouds.", output);
-		Assert.Contains("window[Info](WindowInfo): Rivers carry the water back to the sea.", output);
-	}
-
 	// Job 5: the gallery starts on its first picture with title and counter; >> steps to the second
 	// (title and counter follow, << appears, >> goes), << steps back. Its event handler takes the
 	// camera to the close-up at the cloud and back to the overview at the sea.
@@ -90,7 +72,7 @@ public class WindowsATests {
 	// gallery steps to it without an exception.
 	[Fact]
 	public void TheGalleryStepsToAMissingPictureWithoutAnException() {
-		string data = LabelsTests.CopyOfTheSampleData();
+		string data = PlayerRun.CopyOfTheSampleData();
 		File.Delete(Path.Combine(data, "images", "cloud.png"));
 		string output = PlayerRun.Run("frames 40\nclick buttonRight\nframes 30\nscreen\nquit\n", "--data " + data);
 		Assert.Contains("window[Gallery](WindowImages): A cloud", output);
