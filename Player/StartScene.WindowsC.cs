@@ -49,28 +49,8 @@ public static partial class StartScene {
 		menuWindow.xmlChildNum = 7;
 		menuWindow.enabled = false;
 		menuWindow.horizontalAlign = HorizontalAlign.Right;
-		var showLayout = new GameObject("MenuShowLayout").AddComponent<TemplateEventWindow>();
-		showLayout.id = "menu shows layout";
-		showLayout.windowObject = layoutObject;
-		showLayout.window = layout;
-		showLayout.visible = new TemplateEventWindowSettingsVisible { setVariable = true, value = true };
-		var hideLayout = new GameObject("MenuHidesLayout").AddComponent<TemplateEventWindow>();
-		hideLayout.id = "menu hides layout";
-		hideLayout.windowObject = layoutObject;
-		hideLayout.window = layout;
-		hideLayout.visible = new TemplateEventWindowSettingsVisible { setVariable = true, value = false };
-		var layoutItem = new EventGUIMenuItemData { id = "layout", onEnable = new TemplateEvent[] { showLayout }, onDisable = new TemplateEvent[] { hideLayout } };
-		var showLabeled = new GameObject("MenuShowsLabeledGallery").AddComponent<TemplateEventWindow>();
-		showLabeled.id = "menu shows labelled gallery";
-		showLabeled.windowObject = labeledObject;
-		showLabeled.window = labeled;
-		showLabeled.visible = new TemplateEventWindowSettingsVisible { setVariable = true, value = true };
-		var hideLabeled = new GameObject("MenuHidesLabeledGallery").AddComponent<TemplateEventWindow>();
-		hideLabeled.id = "menu hides labelled gallery";
-		hideLabeled.windowObject = labeledObject;
-		hideLabeled.window = labeled;
-		hideLabeled.visible = new TemplateEventWindowSettingsVisible { setVariable = true, value = false };
-		var labeledItem = new EventGUIMenuItemData { id = "gallery", onEnable = new TemplateEvent[] { showLabeled }, onDisable = new TemplateEvent[] { hideLabeled } };
+		var layoutItem = WindowToggleItem("layout", "Layout", "layout", layout);
+		var labeledItem = WindowToggleItem("gallery", "LabeledGallery", "labelled gallery", labeled);
 		var labelsItem = new EventGUIMenuItemData { id = "labels" };
 		labelsItem.settings.subMenuSettings.enabled = true;
 		labelsItem.settings.subMenuSettings.index = 1;
@@ -88,6 +68,21 @@ public static partial class StartScene {
 		openMenu.windowObject = menuObject;
 		openMenu.window = menuWindow;
 		openMenu.visible = new TemplateEventWindowSettingsVisible { setVariable = true, value = true };
+	}
+
+	// A menu item whose template events show the window when it is chosen and hide it when it is chosen off.
+	static EventGUIMenuItemData WindowToggleItem(string id, string name, string caption, kCustomWindow window) {
+		return new EventGUIMenuItemData { id = id, onEnable = new TemplateEvent[] { WindowVisibleEvent("MenuShows" + name, "menu shows " + caption, window, true) },
+			onDisable = new TemplateEvent[] { WindowVisibleEvent("MenuHides" + name, "menu hides " + caption, window, false) } };
+	}
+
+	static TemplateEventWindow WindowVisibleEvent(string name, string id, kCustomWindow window, bool visible) {
+		var windowEvent = new GameObject(name).AddComponent<TemplateEventWindow>();
+		windowEvent.id = id;
+		windowEvent.windowObject = window.gameObject;
+		windowEvent.window = window;
+		windowEvent.visible = new TemplateEventWindowSettingsVisible { setVariable = true, value = visible };
+		return windowEvent;
 	}
 }
 

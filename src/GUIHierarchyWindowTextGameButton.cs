@@ -259,7 +259,8 @@ public class GUIHierarchyWindowTextGameButton : GUIHierarchyButton, IPointerEnte
             Rect rect = GetRect();
             // The copy's rect on release is tested against the game text.
             guiHierarchyWindowTextGame.textGameWindow.CheckTextIntersection(GetRect());
-            if (source != null) guiHierarchyWindowTextGame.textGameWindow.UnselectButton(source.textGameButton);
+            // In compact mode the word stays selected, as the only one shown.
+            if (source != null && guiHierarchyWindowTextGame.textGameWindow.mode != TextGameWindowMode.Compact) source.textGameButton.state = TextGameButtonState.None;
         }
     }
     public virtual void OnDrag(PointerEventData eventData)

@@ -17,13 +17,12 @@ public class LabelsTests {
 		Assert.DoesNotContain("at kTextToSpeech", output);
 	}
 
-	// On OnGUI, once the windows over it are closed, a click on the English title (a left-to-right text keeps no raw
-	// text) speaks it and changes no tool button; the help page speaks its English contents.
+	// On OnGUI a click on the English title (a left-to-right text keeps no raw text) speaks it and changes no tool
+	// button; the help page speaks its English contents.
 	[Fact]
 	public void OnGUIAClickOnTheEnglishToolBarTitleAndTheHelpPageAreSpoken() {
 		using var service = new SpeechService();
-		string close = "click Window Close Button\nframes 20\n";
-		string output = PlayerRun.RunWithProxy(service.proxy, "frames 30\n" + close + close + close + close + "click The Water Cycle\nframes 60\nclick GUI Tool Button Icon Help Disabled\nframes 60\nquit\n", "--ongui");
+		string output = PlayerRun.RunWithProxy(service.proxy, "frames 30\nclick The Water Cycle\nframes 60\nclick GUI Tool Button Icon Help Disabled\nframes 60\nquit\n", "--ongui");
 		Assert.Contains("en 1 0 The Water Cycle ", service.requests);
 		Assert.Contains("en 4 0 How to use. ", service.requests);
 		Assert.DoesNotContain("OnToolButtonChange", output);
