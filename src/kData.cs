@@ -71,9 +71,9 @@ public class kData : kAsset {
 	}
 
 	public static bool ListContains(JsonData list, string id) {
-		if (!list.IsArray) return false;
+		if (list == null || !list.IsArray) return false;
 		for (int i = 0; i < list.Count; i++) {
-			if (kJson.JsonToString(list[i]) == id) return true;
+			if (kUtils.StringsEqual(kJson.JsonToString(list[i]), id)) return true;
 		}
 		return false;
 	}
