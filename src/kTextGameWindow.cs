@@ -126,9 +126,10 @@ public class kTextGameWindow : kWindow
 	public virtual void SetMode(TextGameWindowMode _mode)
 	{
 		// Compact mode shows only the selected button, so the first button is picked if nothing is
-		// selected; otherwise the content area would be empty.
-		if (_mode == TextGameWindowMode.Compact && selectedButton == null && buttons.Length > 0)
-			SelectButton(buttons[0]);
+		// selected, and a button released after a drag (its state back to None) is selected again;
+		// otherwise the content area would be empty.
+		if (_mode == TextGameWindowMode.Compact && (selectedButton == null || selectedButton.state == TextGameButtonState.None) && buttons.Length > 0)
+			SelectButton(selectedButton != null ? selectedButton : buttons[0]);
 
 		mode = _mode;
 		lastMode = _mode;

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -57,6 +58,18 @@ public class WindowsCTests {
 		string first = output.Substring(0, output.LastIndexOf("camera:"));
 		Assert.Contains(Labeled + "The sea\n" + Labeled + "Sky\n", first);
 		Assert.Contains(Labeled + "A cloud\n" + Labeled + "Ocean\n", Last(output));
+	}
+
+	// A project whose only language is Hebrew starts without an exception, and the labelled gallery's
+	// buttons show their labels turned for right-to-left drawing ("הים", "שמיים").
+	[Fact]
+	public void InAHebrewProjectTheLabelledGalleryShowsItsTurnedLabels() {
+		const string Labeled = "window[LabeledGallery](WindowImagesLabeled): ";
+		string data = PlayerRun.CopyOfTheSampleData(), dbinit = Path.Combine(data, "dbinit.json");
+		File.WriteAllText(dbinit, File.ReadAllText(dbinit).Replace("\"allowedLanguages\": [\"en\", \"he\"]", "\"allowedLanguages\": [\"he\"]"));
+		string output = PlayerRun.Run(OpenMenu + "click button_2_gallery\nframes 40\nscreen\nquit\n", "--data " + data);
+		Assert.Contains(Labeled + "םיה\n" + Labeled + "םיימש\n", output);
+		Assert.DoesNotContain("Exception", output);
 	}
 
 	// Job 8: the "Labels" items are radio buttons reported to the menu's handler: "Name the labels"
@@ -120,6 +133,15 @@ public class WindowsCTests {
 		Assert.Single(compact.Split('\n'), l => l.StartsWith(TextGame + ": ") && Labels.Contains(l.Substring(TextGame.Length + 2)));
 		Assert.Single(output.Split('\n'), l => l == "visible: False");
 		Assert.DoesNotContain("NullReferenceException", output);
+	}
+
+	// A word dropped on no label, then the compact mode: the window shows that word alone, and its drop
+	// on another label counts one wrong.
+	[Fact]
+	public void AfterAMissedDropTheCompactModeShowsTheWordAndAWrongDropCountsOnce() {
+		string output = PlayerRun.Run(StartGame + "drag button_0_clone 100 600\nframes 5\nclick windowModeButton\nframes 20\nscreen\n",
+			shown => "drag button_0_clone " + Points[(Array.IndexOf(Labels, Words(shown).Single()) + 1) % Labels.Length] + "\nframes 20\nscreen\nquit\n");
+		Assert.Contains(TextGame + ": 0\n" + TextGame + ": 1\n" + TextGame + ": " + Words(output).Single() + "\n", Last(output));
 	}
 
 	// A user who reads the words drops each on its own label: a round without a wrong drop shows the
