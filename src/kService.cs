@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The service component of the scene: it fills the locator's references when it wakes, holds
-/// the service-wide settings and runs the start-up in order: skin, dbinit, then the language
-/// data, then links, config, texts, and then the interface; it is initialized when all is done.
+/// the service-wide settings and runs the start-up in order: dbinit, then the language data,
+/// then links, config, skin, texts, and then the interface; it is initialized when all is done.
 /// Messages to the host programs (render player, TelriLia, ValdatroBook) go to their receiver
 /// object, found by name, or to the log when there is none.
 /// </summary>
@@ -63,14 +63,16 @@ public class kService : k {
 	/// </summary>
 	protected virtual IEnumerator StartUp() {
 		yield return null;
-		// The windows take the skin of the language's direction when it is applied, and the texts
-		// their fonts and textures.
-		yield return StartCoroutine(InitializeAndWait(k.skinManager));
+		// The windows take the skin of the language's direction when the dbinit applies it; the
+		// managers hear of the skin (OnSkinChanged) in its step below.
+		if (k.skinManager) k.skinManager.LoadSkin(kGlobals.skinId);
 		yield return StartCoroutine(InitializeAndWait(FindObjectOfType(typeof(DbInitData)) as kAsset));
 		while (kData.language == null && !LoadFailed()) yield return null;
 		if (LoadFailed()) yield break;
 		yield return StartCoroutine(InitializeAndWait(k.links));
 		yield return StartCoroutine(InitializeAndWait(FindObjectOfType(typeof(ConfigData)) as kAsset));
+		// The texts take their fonts and textures from the skin.
+		yield return StartCoroutine(InitializeAndWait(k.skinManager));
 		yield return StartCoroutine(InitializeAndWait(k.textManager));
 		if (k.controlButtons) k.controlButtons.Initialize();
 		if (k.controlIcons) k.controlIcons.Initialize();

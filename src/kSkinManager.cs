@@ -43,7 +43,7 @@ public class kSkinManager : kAsset {
 		if (k.control) k.control.MarkSkinSettings();
 	}
 
-	protected virtual void LoadSkin(string id) {
+	public virtual void LoadSkin(string id) {
 		skin.Reset();
 		skin.id = id;
 		skinId = id;
