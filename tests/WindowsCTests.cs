@@ -8,6 +8,7 @@ public class WindowsCTests {
 	const string SubMenu = "window[MenuWindow](EventGUI)_subMenu_labels";
 	const string Layout = "window[LayoutWindow](WindowLayout)";
 	const string TextGame = "window[Text Game](kTextGameWindow)";
+	const string Labeled = "window[LabeledGallery](WindowImagesLabeled): ";
 	// The "menu" control button opens the menu window, its arrow the "Labels" submenu.
 	const string OpenMenu = "frames 30\nclick button_08(menu)\nframes 30\n";
 	const string OpenLabels = OpenMenu + "click button_1_labels/subMenuButton\nframes 20\n";
@@ -53,7 +54,6 @@ public class WindowsCTests {
 	// of the pictures beside (data.xml's button) and step it.
 	[Fact]
 	public void TheLabelledGalleryOpensFromItsMenuItemAndItsLabelledButtonsStepIt() {
-		const string Labeled = "window[LabeledGallery](WindowImagesLabeled): ";
 		string output = PlayerRun.Run(OpenMenu + "click button_2_gallery\nframes 40\nscreen\nclick window[LabeledGallery](WindowImagesLabeled)/buttonRight\nframes 30\nscreen\nquit\n");
 		string first = output.Substring(0, output.LastIndexOf("camera:"));
 		Assert.Contains(Labeled + "The sea\n" + Labeled + "Sky\n", first);
@@ -64,7 +64,6 @@ public class WindowsCTests {
 	// buttons show their labels turned for right-to-left drawing ("הים", "שמיים").
 	[Fact]
 	public void InAHebrewProjectTheLabelledGalleryShowsItsTurnedLabels() {
-		const string Labeled = "window[LabeledGallery](WindowImagesLabeled): ";
 		string data = PlayerRun.CopyOfTheSampleData(), dbinit = Path.Combine(data, "dbinit.json");
 		File.WriteAllText(dbinit, File.ReadAllText(dbinit).Replace("\"allowedLanguages\": [\"en\", \"he\"]", "\"allowedLanguages\": [\"he\"]"));
 		string output = PlayerRun.Run(OpenMenu + "click button_2_gallery\nframes 40\nscreen\nquit\n", "--data " + data);
