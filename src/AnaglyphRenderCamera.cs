@@ -55,9 +55,14 @@ public class AnaglyphRenderCamera : MonoBehaviour
             GL.PopMatrix();
         }
         
-        // The contrast filter runs after the anaglyph quad and reads and writes the same target
-        // texture.
-        if(kGlobals.contrastVisible && (bool)this.contrastMaterial)
-            Graphics.Blit(this.GetComponent<Camera>().targetTexture, this.GetComponent<Camera>().targetTexture, this.contrastMaterial);
+        // The contrast filter runs after the anaglyph quad; it copies the target texture to a
+        // temporary one and writes the filtered result back to the target.
+        RenderTexture target = this.GetComponent<Camera>().targetTexture;
+        if(kGlobals.contrastVisible && (bool)this.contrastMaterial && target != null){
+            RenderTexture temp = RenderTexture.GetTemporary(target.width, target.height, 0, target.format);
+            Graphics.Blit(target, temp);
+            Graphics.Blit(temp, target, this.contrastMaterial);
+            RenderTexture.ReleaseTemporary(temp);
+        }
     }
 }

@@ -16,5 +16,7 @@ namespace UnityEngine {
 		public bool Create() { created = true; return true; }
 		public void Release() { created = false; }
 		public bool IsCreated() { return created; }
+		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return new RenderTexture(width, height, depthBuffer, format); }
+		public static void ReleaseTemporary(RenderTexture temp) { temp.Release(); }
 	}
 }
