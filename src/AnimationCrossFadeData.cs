@@ -34,10 +34,15 @@ public class AnimationCrossFadeData
 	
 	public virtual void UpdateCrossFade()
 	{
-		// A missing animation or a passed end time snaps to the final weights. With a zero
+		// A missing animation finishes at once; a passed end time snaps to the final weights. With a zero
 		// duration the change finishes on the first update.
 		if (!anim || transitionEnd <= Time.time)
 		{
+			if (!anim)
+			{
+				done = true;
+				return;
+			}
 			anim[clipFrom].enabled = false;
 		    anim[clipFrom].weight = 0.0f;
 		    anim[clipTo].weight = 1.0f;
