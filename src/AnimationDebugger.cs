@@ -109,6 +109,10 @@ public class AnimationDebugger : MonoBehaviour {
 	
 	public virtual void Awake(){}
 	
+	public virtual void OnEnable(){
+		lastDataCount	=	data.Length;
+	}
+	
 	public virtual void Update(){
 		if(!Application.isPlaying){
 			// In the editor, rows added to the array are replaced with fresh instances so they
