@@ -68,21 +68,25 @@ public class ControlButtonStruct
 	
 	public ControlButtonStruct(string _id, string _text, ControlButtonType _type, ControlButtonStyle _style, ControlSeparatorStyle _separatorStyle, int _order, bool _toggle, bool _visible, bool _state, string _infoId) 
 	{  
-		id = string.Empty;
-		type = ControlButtonType.None;
-		style = ControlButtonStyle.None;
+		id = _id;
+		type = _type;
+		style = _style;
 		imageStyle = ControlButtonImageStyle.None;
-		separatorStyle = ControlSeparatorStyle.None;
-		infoId = string.Empty;
+		separatorStyle = _separatorStyle;
+		order = _order;
+		toggle = _toggle;
+		visible = _visible;
+		state = _state;
+		infoId = _infoId;
 		popupButtons = new ControlButtonStruct[0];
 		rect = kConstants.NULLRECT;
 		serviceLangId = string.Empty; 
 		
-		origType = ControlButtonType.None;
-		origStyle = ControlButtonStyle.None;
+		origType = _type;
+		origStyle = _style;
 		origImageStyle = ControlButtonImageStyle.None;
-		origSeparatorStyle = ControlSeparatorStyle.None;
-		origVisible = true;
+		origSeparatorStyle = _separatorStyle;
+		origVisible = _visible;
 	}
 	
 	public ControlButtonStruct() 
