@@ -215,9 +215,8 @@ public class GUIHierarchyGraphic : GUIHierarchyElement
 		}
 		for(int n=0;n < graphic.Length;n++) 
 		{
-			// Recurses into child hierarchy graphics. Unlike the loop above, a null entry here is
-			// not skipped.
-			if(graphic[n].GraphicIncluded(searchedGraphic)) return true;
+			// Recurses into child hierarchy graphics. A null entry here is skipped.
+			if(graphic[n] != null && graphic[n].GraphicIncluded(searchedGraphic)) return true;
 		}
 
 		return false;
