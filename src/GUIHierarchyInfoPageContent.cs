@@ -350,9 +350,8 @@ public class GUIHierarchyInfoPageContent : GUIHierarchyWindowContent
             if (index > 0) {
                 // Exact type match, so a subclass of HTMLImage does not count as an image here.
                 if (RuntimeServices.EqualityOperator (infoStructData.htmlBlocks [index - 1].GetType (), typeof(HTMLImage))) {
-                    // The block after an image must be an HTMLText. Otherwise the cast gives null
-                    // and reading text throws.
-                    if (IsItalic ((infoStructData.htmlBlocks [index] as HTMLText).text)) {
+                    // Only an HTMLText block after an image is checked for a caption.
+                    if (infoStructData.htmlBlocks [index] is HTMLText && IsItalic ((infoStructData.htmlBlocks [index] as HTMLText).text)) {
                         imageCaptionBlockOverride = true;
                     }
                 }
