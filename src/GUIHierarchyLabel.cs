@@ -74,7 +74,7 @@ public class GUIHierarchyLabel : GUIHierarchyGraphic{
 		textGenerationSettings.generationExtents = new Vector2(maxWidth, Mathf.Infinity);
 		textGenerationSettings.pivot = new Vector2(System.Convert.ToSingle(0), System.Convert.ToSingle(0));
 		textGenerationSettings.font = fontData.font;
-		textGenerationSettings.fontSize = fontData.fontSize;
+		textGenerationSettings.fontSize = System.Convert.ToInt32(fontData.fontSize * manager.skinSize);
 		textGenerationSettings.generateOutOfBounds = System.Convert.ToBoolean(1);
 		textGenerationSettings.color = fontData.color;
 		textGenerationSettings.fontStyle = fontData.fontStyle;
