@@ -438,8 +438,8 @@ public class GUIHierarchyRelatedPageProject : GUIHierarchyButton, IPointerEnterH
 	//Callbacks --------------------------------------------------------------------------
 	public override void OnPointerEnter(PointerEventData eventData)
 	{
-		// Hover changes are ignored when the event reports the left button.
-		if(eventData != null && eventData.button != PointerEventData.InputButton.Left)
+		// Hover changes are applied whenever event data is given.
+		if(eventData != null)
 		{
 			SetHoverState(true);
 		}
@@ -447,7 +447,7 @@ public class GUIHierarchyRelatedPageProject : GUIHierarchyButton, IPointerEnterH
 	
 	public override void OnPointerExit(PointerEventData eventData)
 	{
-		if(eventData != null && eventData.button != PointerEventData.InputButton.Left)
+		if(eventData != null)
 		{
 			SetHoverState(false);
 		}
