@@ -158,9 +158,9 @@ public class GUIHierarchyScrollBar : GUIHierarchyGraphic
 			wrapper.AddEventTrigger(new UnityEngine.Events.UnityAction(this.OnMove), UnityEngine.EventSystems.EventTriggerType.Move);
 		}
 
-		// A vertical bar runs bottom to top and a horizontal bar runs right to left.
+		// A vertical bar runs bottom to top and a horizontal bar runs left to right.
 		if (orientation == GUIHierarchyScrollPanelOrientation.Vertical && scrollBar) scrollBar.direction = UnityEngine.UI.Scrollbar.Direction.BottomToTop;
-		if (orientation == GUIHierarchyScrollPanelOrientation.Horizontal && scrollBar) scrollBar.direction = UnityEngine.UI.Scrollbar.Direction.RightToLeft;
+		if (orientation == GUIHierarchyScrollPanelOrientation.Horizontal && scrollBar) scrollBar.direction = UnityEngine.UI.Scrollbar.Direction.LeftToRight;
 		if (!slidingArea) slidingArea = manager.CreateGUIHierarchyElement("slidingArea", wrapper.transform);
 		slidingArea.CreateRectTransformData(UnityEngine.TextAnchor.MiddleCenter, new UnityEngine.Vector2(0, 0));
 		if (slidingArea)
