@@ -105,7 +105,7 @@ public class GUIHierarchyScrollPanel : GUIHierarchyGraphic
 	{
 		base.InitializeHierarchy();
 		InitializeScrollContent();
-		InitializeScrollBar();
+		if (useScrollBar && !scrollBar) InitializeScrollBar();
 		// Sets the sibling order to content first, then the bar's wrapper, so the bar is laid out
 		// after the content.
 		if (scrollContentRect != null && scrollBar != null && scrollBar.wrapper != null)
