@@ -37,11 +37,11 @@ public class GUIHierarchySettingsPage : GUIHierarchyPage, IDragHandler {
         
         for(int i = 0; i < groups.Length; i++)
         {
-            // Shows or hides group objects to match their flags; separators and layout are handled
-            // only in UpdateEndSeparators.
+            // When a group object no longer matches its flag, UpdateEndSeparators syncs the groups,
+            // separators and layout.
             if(groups[i].settingsGroupStruct.visible != groups[i].gameObject.activeSelf)
             {
-                groups[i].gameObject.SetActive(groups[i].settingsGroupStruct.visible);
+                UpdateEndSeparators();
             }
         }
     }
