@@ -424,7 +424,12 @@ public class GUIHierarchyTableRow : GUIHierarchyTableElement
 		// cells, otherwise cells[i] is an older cell.
 		for(int i=0; i<draft.children.Length; i++)
 		{
-			this.cells = (GUIHierarchyTableCell[])RuntimeServices.AddArrays(typeof(GUIHierarchyTableCell), this.cells, new GUIHierarchyTableCell[1]{this.CreateCell()});
+			GUIHierarchyTableCell cell = this.CreateCell();
+			if(cell == null)
+			{
+				continue;
+			}
+			this.cells = (GUIHierarchyTableCell[])RuntimeServices.AddArrays(typeof(GUIHierarchyTableCell), this.cells, new GUIHierarchyTableCell[1]{cell});
 			this.cells[i].SetManager(this.manager);
 			this.cells[i].UseDraft(draft.children[i]);
 		}
