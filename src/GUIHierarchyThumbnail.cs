@@ -74,9 +74,9 @@ public class GUIHierarchyThumbnail : GUIHierarchyGraphic {
 		int i = 0;
 		
 		float baseVisibility = visibility;
-		// Buttons without a thumbnail texture keep the whole preview fully transparent whatever
-		// visibility is set.
-		if (controlButtonStruct.thumbnail == null) baseVisibility = 0;
+		// Without a thumbnail texture from the Inspector or the button data, the whole preview
+		// stays fully transparent whatever visibility is set.
+		if (thumbnail == null && controlButtonStruct.thumbnail == null) baseVisibility = 0;
 		
 		if (thumbnailBackground != null && thumbnailImage != null) {
 			thumbnailBackground.visibility = baseVisibility;
