@@ -624,7 +624,7 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 	{
 		// The narrow layout needs both a portrait screen and a bar too small for the icons plus
 		// the full title. A landscape screen always falls back to wide, whatever the bar width.
-		if(Screen.width < Screen.height && rectTransform.rect.width < (toolIconsWrapper.rectTransform.rect.width + title.labelLayoutElement.preferredWidth))
+		if(toolIconsWrapper && title && Screen.width < Screen.height && rectTransform.rect.width < (toolIconsWrapper.rectTransform.rect.width + title.labelLayoutElement.preferredWidth))
 			toolBarDisplayMode = GUIHierarchyToolBarDisplayMode.Narrow;
 		else
 			toolBarDisplayMode = GUIHierarchyToolBarDisplayMode.Wide;
@@ -750,13 +750,14 @@ public class GUIHierarchyToolBar : GUIHierarchyElement, IPointerEnterHandler, IP
 			float width = rectTransform.rect.width;
 
 			// In wide mode the close button and tool icons share the title's row, so their widths
-			// are taken away. In narrow mode the icons sit on their own row, so they are not
-			// subtracted.
+			// are taken away. In narrow mode the icons sit on their own row, so only the close
+			// button is subtracted.
 			if(toolBarDisplayMode == GUIHierarchyToolBarDisplayMode.Wide)
 			{
                 width -= toolIconsWrapper.rectTransform.rect.width;
-				width -= closeButton.rectTransform.rect.width;
 			}
+
+			width -= closeButton.rectTransform.rect.width;
 
 			if(bundleButtonBack != null && bundleButtonBack.gameObject.activeSelf)
 				width -= bundleButtonBack.rectTransform.rect.width;
