@@ -95,9 +95,9 @@ public override void Update()
             this.UpdateSlider(this.slider.normalizedValue);
         }
     }
-    // This reads toolButtonStruct without a null check, unlike the steps above. SetActive runs
+    // This also checks toolButtonStruct for null, like the steps above. SetActive runs
     // only when the combined flag changes, not every frame.
-    if (this.visible != (toolButtonStruct.visible && toolButtonStruct.enabled))
+    if (toolButtonStruct != null && this.visible != (toolButtonStruct.visible && toolButtonStruct.enabled))
     {
         this.visible = toolButtonStruct.visible && toolButtonStruct.enabled;
         this.gameObject.SetActive(this.visible);
@@ -247,7 +247,7 @@ public override void OnPointerClick(PointerEventData eventData)
     kService.events.DoToolButtonClick(toolButtonStruct);
     if (this.slider)
     {
-        this.slider.SetSliderValue(toolButtonStruct.sliderValue);
+        this.slider.SetSliderValue((toolButtonStruct.sliderValue - toolButtonStruct.sliderMin) / (toolButtonStruct.sliderMax - toolButtonStruct.sliderMin));
         this.slider.sliderValue = toolButtonStruct.sliderValue;
     }
 }
