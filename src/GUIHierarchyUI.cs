@@ -42,9 +42,8 @@ public class GUIHierarchyImageData : UnityEngine.MonoBehaviour {
 	}
 	
 	public virtual void AddSprite(UnityEngine.Sprite sprite, bool rtlState, bool activeState, bool hoverState) {
-		// sprite.name is read before the null check, so a missing sprite fails here rather than
-		// being skipped.
-		debugString = (debugString + (((((((((sprite.name + " rtlState:") + rtlState) + " activeState:") + activeState) + " hoverState:") + hoverState) + "\n"))));
+		// A missing sprite is recorded as null here and then skipped.
+		debugString = (debugString + ((((((((((sprite ? sprite.name : "null") + " rtlState:") + rtlState) + " activeState:") + activeState) + " hoverState:") + hoverState) + "\n"))));
 		if (sprite) {
 			if (rtlState) rtl.AddSprite(sprite, activeState, hoverState);
 			else ltr.AddSprite(sprite, activeState, hoverState);
