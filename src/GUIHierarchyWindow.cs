@@ -1643,7 +1643,7 @@ public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler
 				if (horizontalAlign == HorizontalAlign.Right) {
 					rectTransform.localPosition = new Vector3((rectTransform.parent as RectTransform).rect.width - ((rectTransform.rect.width * 0.5f) + horizontalOffset), rectTransform.localPosition.y, rectTransform.localPosition.z);
 
-					Debug.Log(gameObject.name + " - rectTransform.localPosition.x (" + rectTransform.localPosition.x + ")  = virtualScreen.rectTransform.rect.width (" + virtualScreen.rectTransform.rect.width + ")  - (rectTransform.rect.width (" + rectTransform.rect.width + ")  * 0.5 + horizontalOffset (" + horizontalOffset + ") );");
+					if (virtualScreen != null) Debug.Log(gameObject.name + " - rectTransform.localPosition.x (" + rectTransform.localPosition.x + ")  = virtualScreen.rectTransform.rect.width (" + virtualScreen.rectTransform.rect.width + ")  - (rectTransform.rect.width (" + rectTransform.rect.width + ")  * 0.5 + horizontalOffset (" + horizontalOffset + ") );");
 				}
 			}
 
