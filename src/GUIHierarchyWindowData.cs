@@ -98,7 +98,10 @@ public class GUIHierarchyWindowData : GUIHierarchyWindow
 				AddContent(_contentIndex);
 			}
 
-			contents[_contentIndex].SetTitleText(_title, _rawtitle);
+			if(contents[_contentIndex] != null)
+			{
+				contents[_contentIndex].SetTitleText(_title, _rawtitle);
+			}
 		}
 
 		// Before initialization Initialize builds every page itself; afterwards the page is built
@@ -192,7 +195,7 @@ public class GUIHierarchyWindowData : GUIHierarchyWindow
 			size1 = 0;
 			size2 = 0;
 
-			if(contentIndex > -1 && contentIndex < contents.Length)
+			if(contentIndex > -1 && contentIndex < contents.Length && contents[contentIndex] != null)
 			{
 				for(int i = 0; i < contents[contentIndex].rows.Length; i++)
 				{
@@ -339,7 +342,7 @@ public class GUIHierarchyWindowData : GUIHierarchyWindow
 
 	public override float	GetMinimumContentWidth()
 	{
-		if(contentIndex >= 0 && contentIndex < contents.Length)
+		if(contentIndex >= 0 && contentIndex < contents.Length && contents[contentIndex] != null)
 		{
 			// 100 is treated as a width not yet laid out and skipped, so the last measured width
 			// is kept instead.
@@ -467,7 +470,7 @@ public class GUIHierarchyWindowData : GUIHierarchyWindow
 	{
 		base.EndContentChange();
 
-		if(contentIndex < contents.Length)
+		if(contentIndex < contents.Length && contents[contentIndex] != null)
 		{
 			contents[contentIndex].SetContentActive();
 		}
