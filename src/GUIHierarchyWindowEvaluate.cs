@@ -154,6 +154,7 @@ public class GUIHierarchyWindowEvaluate : GUIHierarchyWindow
 				Vector3 _imageRightScale = imageRight.rectTransform.localScale;
 				_imageRightScale.x = -1;
 				imageRight.rectTransform.localScale = _imageRightScale;
+				SetTexture(texture);
 				
 				if(allWrapper == null) allWrapper = manager.CreateGUIHierarchyElement("allWrapper", centerWrapper.transform);
 				allWrapper.layoutGroupSettings = new GUIHierarchyElementLayoutGroupSettings();
