@@ -105,10 +105,18 @@ public class GUIHierarchyWindowInfo : GUIHierarchyWindow
 	{
 		int i;
 
-		// The loop runs over the existing sheets and indexes data with the same counter. New data
-		// must have at least as many entries as there are sheets, or the index goes out of range.
-		for (i = 0; i < dataSheets.Length; i++)
+		// The loop runs over the existing sheets and indexes data with the same counter. Sheets
+		// beyond the new data keep their previous data, and extra entries get new sheets.
+		for (i = 0; i < dataSheets.Length && i < data.Length; i++)
 			dataSheets[i].UpdateDataSheet(data[i]);
+
+		int existing = dataSheets.Length;
+
+		for (i = existing; i < data.Length; i++)
+			dataSheets = (GUIHierarchyWindowInfoDataSheet[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GUIHierarchyWindowInfoDataSheet), dataSheets, new GUIHierarchyWindowInfoDataSheet[] { CreateDataItem("dataSheet_" + i, contentWrapper.rectTransform, data[i]) });
+
+		for (i = existing; i < dataSheets.Length; i++)
+			dataContents = (GUIHierarchyWindowContent[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GUIHierarchyWindowContent), dataContents, new GUIHierarchyWindowContent[] { CreateDataContent(dataSheets[i]) });
 	}
 
 	public virtual void CreateDataSheets()
