@@ -77,7 +77,7 @@ public class GUIHierarchyWindowInfoDataItem : GUIHierarchyElement
 				UpdateHeaderButton();
 
 			//if the closable state has changed, change the icon padding's visible component status
-			if(itemData.closable != headerButton.iconPadding.gameObject.activeSelf)
+			if(headerButton.iconPadding != null && itemData.closable != headerButton.iconPadding.gameObject.activeSelf)
 				headerButton.iconPadding.gameObject.SetActive(itemData.closable);
 		}
 
