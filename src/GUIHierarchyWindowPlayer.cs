@@ -69,10 +69,8 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
         // This reads the counter before it is updated. The player is told about user input for two
         // more frames after the pointer leaves (1, then 0) and stops once the counter drops below
         // zero.
-        if (setUsingUserInput < 0)
-            player.SetUsingUserInput(false);
-        else
-            player.SetUsingUserInput(true);
+        if (player != null)
+            player.SetUsingUserInput(setUsingUserInput >= 0);
 
         // While the pointer is over the bar the counter is held at 1. After the pointer leaves it
         // counts down by one each frame.
@@ -558,7 +556,7 @@ public class GUIHierarchyWindowPlayer : GUIHierarchyWindow, IPointerEnterHandler
     {
         // The idle timer only advances while playback runs and the pointer is outside. Once it
         // passes player.uptime seconds the bar fades out and the timer restarts.
-        if (pointerOut && player.IsPlaying())
+        if (pointerOut && player != null && player.IsPlaying())
         {
             fadeTimer += Time.deltaTime;
             if (fadeTimer > player.uptime)
