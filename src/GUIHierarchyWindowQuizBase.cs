@@ -399,8 +399,8 @@ public class GUIHierarchyWindowQuizBase : GUIHierarchyWindow
             evaluateLabel = manager.CreateGUIHierarchyLabel("evaluateLabel", evaluateLabelWrapper.transform, evaluateLabelStyle);
         // Applies text that SetEvaluateText stored before the label existed.
         if (evaluateLabelText != string.Empty) evaluateLabel.label.SetNewText(evaluateLabelText);
-        int scorePercent = 81;
-        if (scorePercent > 80) evaluateLabelStyle = "Label Green Bold";
+        int scorePercent = GetScorePercent(scoreCorrect, scoreWrong);
+        if (scorePercent >= 80) evaluateLabelStyle = "Label Green Bold";
         else evaluateLabelStyle = "Label Red Bold";
         // The font lookup is skipped when no font database is set, and the label keeps the style
         // it was created with.
