@@ -31,7 +31,7 @@ public class GUIHierarchyWindowTextGame : GUIHierarchyWindowQuizBase {
     /// Answers queued through AddButton(TextGameButton) for the next content rebuild. ClearButtons
     /// resets this to an empty array.
     /// </summary>
-    protected TextGameButton[] newButtons;
+    protected TextGameButton[] newButtons = new TextGameButton[0];
     protected string[] newAnswers;
     /// <summary>
     /// Frames left before the queued answers are built. -1 means nothing is pending.
@@ -464,9 +464,9 @@ public class GUIHierarchyWindowTextGame : GUIHierarchyWindowQuizBase {
 
         int i;
         for(i = 0; i < this.buttons.Length; i++) {
-            // Only items that were used are marked done, which hides their buttons. Every view
-            // button is flagged done either way.
-            if(this.buttons[i].textGameButton.textGameItem.used) this.buttons[i].textGameButton.textGameItem.done = true;
+            // Items that were used, and items in slots this round will not refill, are marked done,
+            // which hides their buttons. Every view button is flagged done either way.
+            if(this.buttons[i].textGameButton.textGameItem.used || i >= this.newButtons.Length) this.buttons[i].textGameButton.textGameItem.done = true;
             this.buttons[i].done = true;
         }
 
