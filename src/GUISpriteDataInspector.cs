@@ -217,9 +217,9 @@ public class GUISpriteDataInspector : MonoBehaviour {
 			tempImageData = new GUIHierarchyImageData[0];
 			for(int j = 0; j < imageDataNames.Length; j++){
 				for(int i = 0; i < skinStruct.imageDataManager.imageData.Length; i++){
-					// Each sorted name is mapped back to the first data entry with that id;
-					// entries sharing an id collapse to the first one.
-					if(imageDataNames[j] == skinStruct.imageDataManager.imageData[i].id){
+					// Each sorted name is mapped back to the first data entry with that id
+					// not yet taken, so entries sharing an id are all kept.
+					if(imageDataNames[j] == skinStruct.imageDataManager.imageData[i].id && !tempImageData.Contains(skinStruct.imageDataManager.imageData[i])){
 						tempImageData = tempImageData.Concat(new GUIHierarchyImageData[]{skinStruct.imageDataManager.imageData[i]}).ToArray();
 						break;
 					}
