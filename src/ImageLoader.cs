@@ -216,7 +216,8 @@ public class ImageLoaderRenderTextureData
 		// The sizes are compared as floats. For example, a base of 256 at skin size 1.5 wants 384.
 		// A non-integer product never equals the truncated int size, so the texture is rebuilt on
 		// every call.
-		if( renderTexture.width != baseSize.x * skinSize || renderTexture.height != baseSize.y * skinSize )
+		// A target that no camera renders into keeps its texture: a new one would stay blank.
+		if( renderCamera && ( renderTexture.width != baseSize.x * skinSize || renderTexture.height != baseSize.y * skinSize ) )
 		{
 			// The old texture is released before it is replaced, and the camera is pointed at the
 			// new one so it keeps rendering into the resized target.
