@@ -108,7 +108,7 @@ public class InfoText2D : kText2D
             bool flag = this.hasInfo;
             
             if (flag)
-              flag = this.visible;
+              flag = this.visible && k.links.GetVisible() && this.guiInfoComponent.gameObject.activeInHierarchy && !this.isFaded;
             
             ((Behaviour) guiInfoComponent).enabled = flag;
         }
