@@ -197,6 +197,8 @@ public class RectTransformInspector : MonoBehaviour
 	{
 		if (!targetGameObject)
 			SetTarget (gameObject);
+		else if (!rectTransform || rectTransform.gameObject != targetGameObject)
+			SetTarget (targetGameObject);
 		if (!rectTransform)
 			rectTransform = (RectTransform)GetComponent (typeof(RectTransform));
 		UpdateReferences ();
