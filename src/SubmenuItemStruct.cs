@@ -233,7 +233,7 @@ public virtual void			SetText					(string				_text)
 		}
 	}
 
-	label.SetText(tempText);
+	label.SetText(_text);
 	// Any text change can alter the item's size, so the cached rect is dropped.
 	ResetRect();
 }
@@ -252,7 +252,7 @@ public virtual void			SetAltText				(string				_altText)
 	if(kService.data.IsRightToLeft() && !kUtils.StringEmpty(_altText))
 		_altText		= kConverter.TextToRTL(_altText);
 
-	altLabel.SetText(tempText);
+	altLabel.SetText(_altText);
 	ResetRect();
 }
 

@@ -625,6 +625,8 @@ public class kPopupMenu : kGUIBase
 								// appended either way.
 								tempText = Runtime.RuntimeServices.op_Addition(((object)k.data == null) ? ((object)num) : kConverter.TextToRTL(Runtime.RuntimeServices.op_Addition(string.Empty, (object)num)), kConstants.SMI_TEXTS_MEASURE);
 								popupMenuItemStruct.submenu[j].SetText(tempText);
+								// The number is converted above; SetText's conversion would move the measure in front of it.
+								popupMenuItemStruct.submenu[j].label.SetText(tempText);
 								popupMenuItemStruct.submenu[j].data = num;
 								popupMenuItemStruct.submenu[j].type = SubmenuItemType.Common;
 								popupMenuItemStruct.submenu[j].order = j;
@@ -793,6 +795,7 @@ public class kPopupMenu : kGUIBase
 					submenuItemStruct.id = Runtime.RuntimeServices.op_Addition(kConstants.SMI_PREFIX_TEXTS, (object)num2);
 					tempText = Runtime.RuntimeServices.op_Addition(((object)k.data == null) ? ((object)num2) : kConverter.TextToRTL(Runtime.RuntimeServices.op_Addition(string.Empty, (object)num2)), kConstants.SMI_TEXTS_MEASURE);
 					submenuItemStruct.SetText(tempText);
+					submenuItemStruct.label.SetText(tempText);
 					submenuItemStruct.data = num2;
 					submenuItemStruct.type = SubmenuItemType.Common;
 					submenuItemStruct.order = num;
