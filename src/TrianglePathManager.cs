@@ -234,7 +234,9 @@ public class TrianglePathManager : MonoBehaviour {
 		if (countryData.Length > countryIndex){
 			if (countryData[countryIndex].pathPointDataManager != null){
 				countryData[countryIndex].selected = IsIntInArray(countryIndex, countryIndexes);
-				countryData[countryIndex].laser.gameObject.renderer.enabled = countryData[countryIndex].IsVisible();
+				if (countryData[countryIndex].laser != null){
+					countryData[countryIndex].laser.gameObject.renderer.enabled = countryData[countryIndex].IsVisible();
+				}
 				if (countryData[countryIndex].selected){
 					countryData[countryIndex].pathPointDataManager.SetYearText();
 				}
@@ -364,7 +366,9 @@ public class TrianglePathManager : MonoBehaviour {
 					for (int j = 0; j < graphData.Length; j++){
 						if (graphData[j].active){
 							if (graphData[j].IsStill()){
-								countryData[i].laser.setPosition.@object = graphData[j].points[i].gameObject;
+								if (graphData[j].points[i] != null){
+									countryData[i].laser.setPosition.@object = graphData[j].points[i].gameObject;
+								}
 								break;
 							}
 						}
