@@ -387,7 +387,7 @@ public class TriangleQRManager : UnityEngine.MonoBehaviour
 	}
 
 	/// <summary>
-	/// An empty list still splits into one empty string, which parses to 0, so "" yields {0}.
+	/// Empty entries are skipped, so "" yields an empty array.
 	/// </summary>
 	public virtual int[] ListToIntArray(string list)
 	{
@@ -396,7 +396,10 @@ public class TriangleQRManager : UnityEngine.MonoBehaviour
 		int i = 0;
 		while (i < array.Length)
 		{
-			result = (int[])(RuntimeServices.AddArrays(typeof(int), result, (new int[] {IntParseFast(array[i])})));
+			if (array[i] != string.Empty)
+			{
+				result = (int[])(RuntimeServices.AddArrays(typeof(int), result, (new int[] {IntParseFast(array[i])})));
+			}
 			i += 1;
 		}
 		return result;
