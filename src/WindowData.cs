@@ -246,8 +246,8 @@ public class WindowData : kWindow
 			lastIconType = iconType;
 			// Only the first row's text is measured. CalcColumnsWidth then applies these sizes to
 			// every two-column row.
-			Vector2 column1Size = GUI.skin.label.CalcSize( new GUIContent(data[0].data1) );
-			Vector2 column2Size = GUI.skin.label.CalcSize( new GUIContent(data[0].data2) );
+			Vector2 column1Size = GUI.skin.label.CalcSize( new GUIContent(data.Length > 0 ? data[0].data1 : string.Empty) );
+			Vector2 column2Size = GUI.skin.label.CalcSize( new GUIContent(data.Length > 0 ? data[0].data2 : string.Empty) );
 			CalcTitleWidth();
 			CalcColumnsWidth(column1Size, column2Size);
 		}
