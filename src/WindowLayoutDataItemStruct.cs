@@ -88,7 +88,7 @@ public class WindowLayoutDataItemStruct
 					// give 100 each.
 					if(rows[i].items[j].fixedWidth > 0)
 					{
-						itemWidths[j] = rows[i].items[j].fixedWidth;
+						itemWidths[j] = rows[i].items[j].fixedWidth * kGlobals.skinSize;
 						layoutWidthMaxsRemaining-=itemWidths[j];
 
 					}
