@@ -183,8 +183,9 @@ public class GUIHierarchyWindowDataContent : GUIHierarchyWindowContent
 			ShowRow(i);
 		}
 
-		// With no data rows nothing is hidden or added, so old rows stay visible.
-		if(rows.Length > 0 && contentData.data.Length > 0)
+		// Rows are added only once the content has built its own; with no data rows nothing is
+		// hidden or added, so old rows stay visible.
+		if(initialized && contentData.data.Length > 0)
 		{
 			if(rows.Length > contentData.data.Length)
 			{
