@@ -346,6 +346,7 @@ public class kAnimationPlayer : kPlayer {
 			// Playing from the end restarts from startTime instead of ending again at once.
 			if (time >= currentItem.startTime + length) Rewind();
 			pausedByHint = false;
+			lastPauseTime = -1f;
 			base.Play();
 			UnfreezeAnimation();
 			k.events.DoAnimationPlayerPlay(currentItem);
@@ -371,7 +372,8 @@ public class kAnimationPlayer : kPlayer {
 	
 	public override void Pause() {
 		// After a pause, further Pause calls are ignored for 10 frames (counted down in Update). A
-		// second pause at the same time is also skipped, so the pause event is raised only once.
+		// second pause at the same time is also skipped until the next Play, so the pause event is
+		// raised only once.
 		if (pauseCountDown < 0) {
 			if (currentItem != null && lastPauseTime != time) {
 				pausedByHint = false;
@@ -810,8 +812,10 @@ public class kAnimationPlayer : kPlayer {
             // Pencil is now off.
             else {
                 // Resume animation.
-                if (this.pausedByDrawTool)
+                if (this.pausedByDrawTool) {
+                    this.pausedByDrawTool = false;
                     this.Play();        
+                }
             }
         }
 
