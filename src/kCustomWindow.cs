@@ -324,7 +324,7 @@ public class kCustomWindow : kGUIBase
 			if(guiHierarchyWindow)
 				guiHierarchyWindow.Hide(_disableAfterHide, _closedWithButton);	
 
-			if(_closedWithButton && controllerWindow != null)
+			if(_closedWithButton && controllerWindow != null && controllerWindow.controlledWindow != this)
 				controllerWindow.Hide(_disableAfterHide, _closedWithButton);
 		}
 	}
@@ -389,6 +389,9 @@ public class kCustomWindow : kGUIBase
 			verticalStick = VerticalStick.None;
 
 		UpdateWindowRect();
+
+		lastLeft = left;
+		lastTop  = top;
 	}
 
 	public virtual void SetVisible(bool visible) {
