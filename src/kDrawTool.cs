@@ -149,6 +149,10 @@ public class kDrawTool : kGUIBase
         bool result = true;
         if (visible)
         {
+            if ((bool)k.service && k.service.UsingOnGUI() && toolBarRect.Contains(kUtils.ReverseY(Input.mousePosition)))
+            {
+                result = false;
+            }
             if (subPanelType == DrawToolSubPanelType.Color)
             {
                 Vector3 mousePosition = Input.mousePosition;
@@ -434,8 +438,8 @@ public class kDrawTool : kGUIBase
                 // Turning less than lineBreakLimit degrees keeps the stroke joined: the previous
                 // section's far edge is averaged halfway toward this section's near edge, so no
                 // new quad starts and the corner is smoothed instead of overlapping.
-                vertices[lastIndex - 1] = Vector3.Lerp(vertices[lastIndex - 1], p1 + side * brushSize * 0.5f, 0.5f);
-                vertices[lastIndex] = Vector3.Lerp(vertices[lastIndex], p1 - side * brushSize * 0.5f, 0.5f);
+                vertices[lastIndex - 1] = Vector3.Lerp(vertices[lastIndex - 1], p1 - side * brushSize * 0.5f, 0.5f);
+                vertices[lastIndex] = Vector3.Lerp(vertices[lastIndex], p1 + side * brushSize * 0.5f, 0.5f);
                 mesh.vertices = vertices;
             }
             mesh.vertices = (Vector3[])(object)RuntimeServices.AddArrays(typeof(Vector3), (Array)mesh.vertices, (Array)new Vector3[1]
@@ -665,13 +669,12 @@ public class kDrawTool : kGUIBase
                     k.menuButtonBar.Show();
                 }
             }
-            // Always passes true, so calling this with false while in full screen still turns draw
-            // mode on.
-            DoSettingDrawMode(true);
+            // In full screen the requested state is applied at once.
+            DoSettingDrawMode(_state);
         }
         else
         {
-            queuedDrawMode = true;
+            queuedDrawMode = _state;
             if (!((UnityEngine.Object)k.control == (UnityEngine.Object)null))
             {
                 k.control.SetFullScreen(_state);
