@@ -366,7 +366,7 @@ public class kHint : kGUIBase
 			{
 				// For right-to-left text the hint is anchored at the right edge of the text, so
 				// the correction is subtracted instead of added.
-				rectOffset.left = (int)(textRectOffset.right - pixelCorrectionVector.x);
+				rectOffset.left = (int)(Screen.width - (textRectOffset.right + pixelCorrectionVector.x + hintRect.width));
 			}
 			else
 			{
@@ -378,7 +378,7 @@ public class kHint : kGUIBase
 		{
 			if (isRTL)
 			{
-				rectOffset.left = (int)(textRectOffset.right - pixelCorrection.text2D.x);
+				rectOffset.left = (int)(Screen.width - (textRectOffset.right + pixelCorrection.text2D.x + hintRect.width));
 			}
 			else
 			{
