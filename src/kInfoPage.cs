@@ -22,8 +22,8 @@ kPage
 	/// </summary>
 	private InfoPageBlockState[]		infoPageBlockStates						= new InfoPageBlockState[0];
 	/// <summary>
-	/// Source text for word wrapping and copying; for right-to-left it is a separate parse,
-	/// otherwise the same array as htmlBlocks.
+	/// Source text for word wrapping and copying; for right-to-left, Japanese, Chinese and Korean
+	/// it is a separate parse, otherwise the same array as htmlBlocks.
 	/// </summary>
 	private HTMLBlock[]			unwrappedHtmlBlocks						= new HTMLBlock[0];
 	private InfoStruct			currentInfo							= null;
@@ -168,6 +168,8 @@ kPage
 	( )
 	{
 		htmlBlocks	= new HTMLBlock[0];
+		unwrappedHtmlBlocks	= new HTMLBlock[0];
+		infoPageBlockStates	= new InfoPageBlockState[0];
 		currentInfo	= null;
 
 		ResetScrollPosition( );
@@ -287,7 +289,7 @@ kPage
 			// overwrites htmlBlocks text from it and needs the original each time.
 			htmlBlocks			= kHTML.Parse( htmlString, k.data.IsRightToLeft( ) );
 
-			if( k.data.IsRightToLeft( ) ) unwrappedHtmlBlocks = kHTML.Parse( htmlString, k.data.IsRightToLeft( ) );
+			if( k.data.IsRightToLeft( ) || kService.data.languageId == kConstants.LANGUAGE_JA || kService.data.languageId == kConstants.LANGUAGE_ZH || kService.data.languageId == kConstants.LANGUAGE_KO ) unwrappedHtmlBlocks = kHTML.Parse( htmlString, k.data.IsRightToLeft( ) );
 			else unwrappedHtmlBlocks = htmlBlocks;
 
 			// The states are rebuilt so their indices match the new blocks; the old selections are
