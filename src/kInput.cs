@@ -65,6 +65,7 @@ public class kInput : kAsset {
             // the check, so GUI elements, the joystick, the bars and the menu button can still
             // count toward it.
             if ((this.leftClicked 
+                        && ((UnityEngine.Time.time - this.doubleClickTime) <= this.doubleClickDelay) 
                         && this.IsMouseFree(new FreeExclude[] {
                                 FreeExclude.GUIElement,
                                 FreeExclude.Joystick,
@@ -154,8 +155,8 @@ public class kInput : kAsset {
                     }
                     else {
                         // The second press came too late to count, so only the double-click state
-                        // is dropped. leftClicked stays set, so a third press still pairs with the
-                        // first one.
+                        // is dropped. leftClicked stays set until a later press restarts the
+                        // timing.
                         if (((dist < this.doubleClickDistance) 
                                     && ((UnityEngine.Time.time - this.doubleClickTime) > this.doubleClickDelay))) {
                             this.doubleClicked = false;
