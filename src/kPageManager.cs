@@ -188,8 +188,8 @@ public class kPageManager : kAsset
 
 	/// <summary>
 	/// The external pages are scanned after the built-in lookup, so an external page with the same
-	/// id wins, and if ids repeat the last match wins. Unlike InitializeExternalPages, this loop
-	/// has no null check on entries.
+	/// id wins, and if ids repeat the last match wins. Like InitializeExternalPages, this loop
+	/// skips null entries.
 	/// </summary>
 	public virtual kPage GetPage(string id)
 	{
@@ -203,7 +203,7 @@ public class kPageManager : kAsset
 		i = 0;
 		while (i < externalPages.Length)
 		{
-			if (externalPages[i].GetId() == id)
+			if (externalPages[i] && externalPages[i].GetId() == id)
 			{
 				result = (kPage)externalPages[i];
 			}
