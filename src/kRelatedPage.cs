@@ -185,9 +185,10 @@ public class kRelatedPage : kPage
     {
         Debug.Log(gameObject.name + " - Show" + "" + string.Empty);
         DoShow();
-        // Only the first show, or a show after ClearRelated, starts a fetch. Passing true makes
-        // the fetch open the window and load thumbnails when it finishes.
-        if (!loaded)
+        // Only the first show, or a show after ClearRelated, starts a fetch, and only when none is
+        // running. Passing true makes the fetch open the window and load thumbnails when it
+        // finishes; a running fetch loads them if the page is then shown.
+        if (!loaded && wwwRelatedData == null)
             UpdateRelated(true);
         // The work is done synchronously above. The returned enumerator is empty, so it finishes
         // at once when started as a coroutine.
@@ -333,8 +334,8 @@ public class kRelatedPage : kPage
         if (hasRelated)
         {
             // The base URL is put in front only when the configured address has no protocol. On
-            // failure the second try also puts a fixed host in front of that already prefixed
-            // value, but only when the address has no protocol. An absolute address is therefore
+            // failure the second try puts a fixed host in front of the configured address
+            // instead, but only when the address has no protocol. An absolute address is therefore
             // simply fetched twice.
             string relatedUrl = url;
             if (!kUtils.HasProtocol(url))
@@ -348,7 +349,7 @@ public class kRelatedPage : kPage
             else
             {
                 if (!kUtils.HasProtocol(url))
-                    relatedUrl = "http://www.related-content.example" + relatedUrl;
+                    relatedUrl = "http://www.related-content.example" + url;
                 wwwRelatedData = k.downloadManager.CreateDownload(relatedUrl);
                 yield return StartCoroutine(wwwRelatedData.WaitForDownload());
                 if (wwwRelatedData.error == null)
@@ -369,10 +370,8 @@ public class kRelatedPage : kPage
             if (loaded && !kUtils.StringEmpty(wwwRelatedData.text))
                 ParseRelatedData(wwwRelatedData.text);
             completed = true;
-            // The updated event fires only when nothing was found. A non-empty result raises no
-            // event here.
-            if (!HasRelated())
-                k.events.DoRelatedUpdated(HasRelated());
+            // The updated event fires with whether any items were found.
+            k.events.DoRelatedUpdated(HasRelated());
             wwwRelatedData = null;
             // Copies of the items are stored per language, so the cache does not share instances
             // with the on-screen items. Later rect and description edits do not reach it.
@@ -390,7 +389,7 @@ public class kRelatedPage : kPage
             relatedLangs = (LanguageRelatedStruct[])(RuntimeServices.AddArrays(typeof(LanguageRelatedStruct), relatedLangs, new LanguageRelatedStruct[] { tempRelatedLang }));
             if (_showWindow)
                 DoShow();
-            if (_showWindow)
+            if (_showWindow || pageState != PageState.Closed)
                 StartCoroutine_Auto(LoadExternalImages());
         }
     }
