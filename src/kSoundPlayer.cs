@@ -661,7 +661,7 @@ public class kSoundPlayer : kPlayer
 				}
 
 				sliderTime = GUILayout.HorizontalSlider(
-															currentTime,
+															time,
 															currentItem.startTime,
 															currentItem.endTime,
 															"Player Slider",
