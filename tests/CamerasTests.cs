@@ -221,6 +221,10 @@ public class CamerasTests {
 		string commands = "frames 5\nset AnimationPlayer kAnimationPlayer uptime 100\n{0}click button_02(layers)\nframes 150\nscreen\nquit\n";
 		Assert.Equal(new[] { "0:01 / 0:04" }, BarTimes(PlayerRun.Run(string.Format(commands, "set AnimationPlayer kAnimationPlayer animationList[0].loop true\n"))));
 		Assert.Equal(new[] { "0:00 / 0:04" }, BarTimes(PlayerRun.Run(string.Format(commands, ""))));
+		// Played again after that rewind, it stops again at its end.
+		string again = PlayerRun.Run(string.Format(commands, "").Replace("screen\n", "click " + Bar + "playButton\nframes 150\nscreen\n"));
+		Assert.Equal(new[] { "0:00 / 0:04" }, BarTimes(again));
+		Assert.Equal(new[] { "Play", "Pause", "Play", "Pause" }, Regex.Matches(again, "scene: OnAnimationPlayer(\\w+) tide").Select(m => m.Groups[1].Value).ToArray());
 	}
 
 	[Fact]
@@ -236,6 +240,9 @@ public class CamerasTests {
 		Assert.Contains("drawTool - if(button == toolCloseButton)", output);
 		Assert.Equal(new[] { "0:01 / 0:04" }, BarTimes(output));
 		Assert.Equal(new[] { "Play", "Pause", "Play" }, Regex.Matches(output, "scene: OnAnimationPlayer(\\w+) tide").Select(m => m.Groups[1].Value).ToArray());
+		// Paused by the user after that, the tide stays paused when the pencil opens and closes again.
+		output = PlayerRun.Run("frames 5\nclick button_02(layers)\nframes 15\nclick icon_00(Draw)\nframes 30\nclick button_9_toolClose\nframes 15\nclick " + Bar + "playButton\nframes 15\nclick icon_00(Draw)\nframes 30\nclick button_9_toolClose\nframes 30\nscreen\nquit\n");
+		Assert.Equal(new[] { "Play", "Pause", "Play", "Pause" }, Regex.Matches(output, "scene: OnAnimationPlayer(\\w+) tide").Select(m => m.Groups[1].Value).ToArray());
 	}
 
 	[Fact]
@@ -244,6 +251,9 @@ public class CamerasTests {
 		string output = PlayerRun.Run("frames 5\nclick button_05(sounds)\nframes 15\ndrag " + sounds + "slider 758 50\nscreen\nclick " + sounds + "playButton\nframes 30\nscreen\nquit\n");
 		Assert.Equal(new[] { "0:03 / 0:04", "0:03 / 0:04" }, BarTimes(output, "SoundPlayer"));
 		Assert.Equal(new[] { "Play", "Pause" }, Regex.Matches(output, "scene: OnSoundPlayer(\\w+) narration").Select(m => m.Groups[1].Value).ToArray());
+		// On OnGUI its slider (from 775 to 840, 77 above the bottom) seeks too.
+		output = PlayerRun.Run("frames 5\nclick Sounds\nmouse 1000 450\nframes 15\nmouse 815 77\nframes 5\nscreen\nquit\n", "--ongui");
+		Assert.Contains("Label: 0:03\nLabel: /\nLabel: 0:04", output.Replace("\r", ""));
 	}
 
 	[Fact]

@@ -72,6 +72,9 @@ public class LabelsTests {
 		Assert.Contains("popupMenu: Labels", output);
 		output = PlayerRun.Run("frames 130\nmouse 30 700 long\nframes 10\nscreen\nquit\n");
 		Assert.DoesNotContain("popupMenu:", output);
+		// A click at the same point a while before is no first half of a double click.
+		output = PlayerRun.Run("frames 130\nmouse 640 360\nframes 30\nmouse 640 360 long\nframes 10\nscreen\nquit\n");
+		Assert.Contains("popupMenu: Labels", output);
 	}
 
 	[Fact]

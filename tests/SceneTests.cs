@@ -22,6 +22,10 @@ public class SceneTests {
 		// The Layers button focuses its layer (the graph hears the control buttons).
 		Assert.Contains("scene: arrows off 2 of 2, countries , point off, path layer off, laser off, layers overview on at 10 offset 0 layers on focused at 8 offset 0 base on at 6 offset 0", output);
 		Assert.Contains("scene: arrows on 1 of 2, countries 0, point on, path layer on, laser on, layers overview on at 10 offset 0 layers off at 8 offset -5 base on at 8 offset 0", output);
+		// A country without a laser still gets its point and path.
+		output = PlayerRun.Run("frames 5\nset TriangleGraph TrianglePathManager countryData[0].laser none\nclick button_03(labels)\nframes 10\nscreen\nquit\n", Scene);
+		Assert.Contains("countries 0, point on, path layer on", output);
+		Assert.DoesNotContain("NullReferenceException", output);
 	}
 
 	// The country chosen in the menu (the "menu" button opens it) goes into the QR state with the button, the layers on
@@ -35,7 +39,7 @@ public class SceneTests {
 		Assert.StartsWith("menu|0,2|0||0|\n", parts[1]);
 		Assert.StartsWith("layers|0,2|||", parts[2]);
 		Assert.Contains("UseScanResult menu|0,2|0||0|", output);
-		Assert.StartsWith("menu|0,2|0|", parts[3]);
+		Assert.StartsWith("menu|0,2|0||", parts[3]);
 		Assert.Contains("countries 0,", output.Substring(output.LastIndexOf("scene: arrows")));
 	}
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 public class WindowsBTests {
@@ -16,16 +17,16 @@ public class WindowsBTests {
 	}
 
 	// The score bands: 100% is the top phrase, a third rounds up to 34% (the 20-39 band), none right
-	// is the lowest. Once the window is built, 100% shows the reward picture and a lower score after
-	// it hides the picture again.
+	// is the lowest. 100% shows the reward picture, also when it is set before the window is built, and
+	// a lower score after it hides the picture again.
 	[Fact]
 	public void TheEvaluationPhraseFollowsTheScoreBand() {
 		const string picture = "get imageLeft Image enabledValue\nget imageRight Image enabledValue\n";
-		string output = PlayerRun.Run("frames 30\nset EvaluateWindow EvaluateScores correct 3\nframes 20\nscreen\n"
+		string output = PlayerRun.Run("frames 30\nset EvaluateWindow EvaluateScores correct 3\nframes 20\nscreen\n" + picture
 			+ "set EvaluateWindow EvaluateScores wrong 6\nframes 10\nscreen\nset EvaluateWindow EvaluateScores correct 0\nframes 10\nscreen\n"
 			+ "set EvaluateWindow EvaluateScores correct 3\nset EvaluateWindow EvaluateScores wrong 0\nframes 10\n" + picture
 			+ "set EvaluateWindow EvaluateScores wrong 6\nframes 10\n" + picture + "quit\n");
-		Assert.Contains("enabledValue: True\nenabledValue: True\nenabledValue: False\nenabledValue: False\n", output.Replace("\r", ""));
+		Assert.Equal(new[] { "True", "True", "True", "True", "False", "False" }, output.Split('\n').Where(l => l.StartsWith("enabledValue: ")).Select(l => l.Substring(14).Trim()).ToArray());
 		Assert.Contains("window[EvaluateWindow](WindowEvaluate): Excellent!", output);
 		Assert.Contains("window[EvaluateWindow](WindowEvaluate): 34%", output);
 		Assert.Contains("window[EvaluateWindow](WindowEvaluate): Keep practising.", output);

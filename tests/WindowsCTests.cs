@@ -43,8 +43,9 @@ public class WindowsCTests {
 	// rows' labels; a second click hides it again.
 	[Fact]
 	public void TheLayoutWindowOpensAndClosesFromItsMenuItem() {
-		string output = PlayerRun.Run(OpenMenu + "click button_0_layout\nframes 30\nscreen\nclick button_0_layout\nframes 30\nscreen\nquit\n");
+		string output = PlayerRun.Run(OpenMenu + "click button_0_layout\nframes 30\nscreen\nget LayoutWindow WindowLayout horizontalAlign\nget LayoutWindow WindowLayout verticalAlign\nclick button_0_layout\nframes 30\nscreen\nquit\n");
 		Assert.Contains(Layout + ": Where the water is", output);
+		Assert.Contains("horizontalAlign: Center\nverticalAlign: Center", output.Replace("\r", ""));
 		Assert.Contains(Layout + ": Water on Earth", output);
 		Assert.Contains(Layout + ": The sea holds most of the water.", output);
 		Assert.DoesNotContain(Layout + ": ", Last(output));
