@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using RenderSharp;
 
 /// <summary>This component applies a anaglyph shader to the attached camera.</summary>
 [System.Serializable]

@@ -173,7 +173,7 @@ public class ControlButtonStruct
 			}
 			catch(System.Exception) {
 				// DB data from array not complete
-				BralaVel.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_DBINIT);
+				UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_DBINIT);
 			}
 		}
 	}
@@ -509,7 +509,7 @@ public class ControlButtonStruct
 				if(!iconDisabled) iconDisabled = (Texture2D)Resources.Load(path + " " + kConstants.DISABLED, typeof(Texture2D));
 				iconEnabled = (Texture2D)Resources.Load(kConstants.SKIN_GUI_CONTROL_BUTTON_IMAGES + "/" + baseId + size + "/" + kConstants.CB_ICON_PREFIX + " " + id + " " + kConstants.ENABLED, typeof(Texture2D));
 				if(!iconEnabled) iconEnabled = (Texture2D)Resources.Load(path + " " + kConstants.ENABLED, typeof(Texture2D));
-			} catch(System.Exception e){BralaVel.Debug.Log(e);}			
+			} catch(System.Exception e){UnityEngine.Debug.Log(e);}			
 			            
 			hasIcon = (iconDisabled != null && iconEnabled != null);
 		}

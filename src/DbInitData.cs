@@ -102,7 +102,7 @@ public class DbInitData : kAsset
                 // with the project file below.
                 k.dataSource.SetLoadingState(DataLoadingState.Error);
                 k.events.DoDataLoadError(string.Empty);
-                RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_FORMATERROR_DBINIT, this);
+                UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_FORMATERROR_DBINIT, this);
             }
         }
 
@@ -154,14 +154,14 @@ public class DbInitData : kAsset
                 {
                     k.dataSource.SetLoadingState(DataLoadingState.Error);
                     k.events.DoDataLoadError(url);
-                    RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_FORMATERROR_DBINIT + " (" + url + ")", this);
+                    UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_FORMATERROR_DBINIT + " (" + url + ")", this);
                 }
             }
             else
             {
                 k.dataSource.SetLoadingState(DataLoadingState.Error);
                 k.events.DoDataLoadError(url, www.error);
-                RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_LOADERROR_DBINIT + " (" + url + ")", this);
+                UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_LOADERROR_DBINIT + " (" + url + ")", this);
             }
         }
         else if (mode == DataAccessMode.Internal)
@@ -206,14 +206,14 @@ public class DbInitData : kAsset
                 {
                     k.dataSource.SetLoadingState(DataLoadingState.Error);
                     k.events.DoDataLoadError(string.Empty);
-                    RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_FORMATERROR_DBINIT, this);
+                    UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_FORMATERROR_DBINIT, this);
                 }
             }
             else
             {
                 k.dataSource.SetLoadingState(DataLoadingState.Error);
                 k.events.DoDataLoadError(string.Empty);
-                RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_LOADERROR_DBINIT, this);
+                UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_LOADERROR_DBINIT, this);
             }
         }
     }
@@ -245,8 +245,8 @@ public class DbInitData : kAsset
                 {
                     // A malformed piece is logged and skipped, so one bad piece does not stop the
                     // others from merging.
-                    RenderSharp.Debug.Log("Érvénytelen Json formátum. MergeAdditiveDbInit");
-                    RenderSharp.Debug.Log(ex);
+                    UnityEngine.Debug.Log("Érvénytelen Json formátum. MergeAdditiveDbInit");
+                    UnityEngine.Debug.Log(ex);
                 }
             }
         }
@@ -273,8 +273,8 @@ public class DbInitData : kAsset
                 }
                 catch (Exception e)
                 {
-                    RenderSharp.Debug.Log("Érvénytelen Json formátum. MergeAdditiveDbInit");
-                    RenderSharp.Debug.Log(e);
+                    UnityEngine.Debug.Log("Érvénytelen Json formátum. MergeAdditiveDbInit");
+                    UnityEngine.Debug.Log(e);
                 }
             }
         }
@@ -425,7 +425,7 @@ public class DbInitData : kAsset
         }
         else
         {
-            RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_DBINIT, this);
+            UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_DBINIT, this);
             k.dataSource.SetLoadingState(DataLoadingState.Error);
         }
 

@@ -4,7 +4,6 @@ using Boo.Lang.Runtime;
 using UnityScript.Lang;
 using Object = UnityEngine.Object;
 using String = System.String;
-using RenderSharp;
 
 /// <summary>
 /// Distances set up for fading; a new instance starts at inner 0.1 and outer 100.

@@ -2,10 +2,9 @@ using Boo.Lang;
 using Boo.Lang.Runtime;
 using System;
 using System.Collections;
-using RenderSharp;
 using UnityEngine;
 using U = UnityEngine;
-using Debug = RenderSharp.Debug;
+using Debug = UnityEngine.Debug;
 
 [System.Serializable]
 public class GUIFontDatabaseItem{

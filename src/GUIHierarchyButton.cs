@@ -244,7 +244,7 @@ public class GUIHierarchyButton : GUIHierarchyImage, IPointerEnterHandler, IPoin
 			// Clicks other than left are only logged. They still reach the listeners below.
 			if (eventData.button != PointerEventData.InputButton.Left)
 			{
-				BralaVel.Debug.Log((((((gameObject.name + " OnClick - ") + eventData.button) + " eventData.pointerId:") + eventData.pointerId)));
+				UnityEngine.Debug.Log((((((gameObject.name + " OnClick - ") + eventData.button) + " eventData.pointerId:") + eventData.pointerId)));
 			}
 			// pointerId -1 is the left mouse button in Unity's event system. Other mouse buttons
 			// use negative ids below -1 and are not forwarded, while touch ids of 0 and up are.

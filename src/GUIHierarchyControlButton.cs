@@ -158,7 +158,7 @@ public class GUIHierarchyControlButton : GUIHierarchyButton, IPointerEnterHandle
 				this.icon.layoutElementSettings.preferredWidth = (float)this.icon.imageData.GetWidth();
 				this.icon.layoutElementSettings.preferredHeight = (float)this.icon.imageData.GetHeight();
 			} else {
-				RenderSharp.Debug.Log("icon.imageData == NULL");
+				UnityEngine.Debug.Log("icon.imageData == NULL");
 			}
 			this.icon.SetLayoutElement(this.icon.layoutElementSettings);
 			
@@ -241,7 +241,7 @@ public class GUIHierarchyControlButton : GUIHierarchyButton, IPointerEnterHandle
 	public override void OnPointerClick(PointerEventData eventData)
 	{
 		if (!RuntimeServices.EqualityOperator(eventData, null)) {
-			if (eventData.button != PointerEventData.InputButton.Left) RenderSharp.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(gameObject.name, " OnClick - "), eventData.button), " eventData.pointerId:"), eventData.pointerId));
+			if (eventData.button != PointerEventData.InputButton.Left) UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(gameObject.name, " OnClick - "), eventData.button), " eventData.pointerId:"), eventData.pointerId));
 			// Only mouse pointer ids of -1 and above are handled. Separators take no click but
 			// still close the thumbnail.
 			if (eventData.pointerId >= -1) {

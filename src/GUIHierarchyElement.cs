@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using Debug = RenderSharp.Debug;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Base component for one on-screen element. It keeps the authored layout values in base settings

@@ -78,7 +78,7 @@ public class GUIHierarchyElementAnimationStateDataStruct
 				animationState.time = animationState.length;
 			}
 		} else if ((stateData != null) && (stateData.hierarchyElement != null) && stateData.hierarchyElement.InTestMode()) {
-			BralaVel.Debug.Log("ResetTime - !animationState");
+			UnityEngine.Debug.Log("ResetTime - !animationState");
 		}
 	}
 
@@ -158,7 +158,7 @@ public class GUIHierarchyElementAnimationStateDataStruct
 	public virtual void DoActionAtStart()
 	{
 		if (stateData != null && stateData.hierarchyElement && stateData.hierarchyElement.InTestMode()) {
-			BralaVel.Debug.Log((((((((((stateData.hierarchyElement.rectTransform.parent).name + ((stateData.alpha == this) ? ("A") : ("ß"))) + " - DoActionAtStart (") + progress) + ")") + " t:") + ((animationState != null) ? ((object)animationState.time) : ("?"))))));
+			UnityEngine.Debug.Log((((((((((stateData.hierarchyElement.rectTransform.parent).name + ((stateData.alpha == this) ? ("A") : ("ß"))) + " - DoActionAtStart (") + progress) + ")") + " t:") + ((animationState != null) ? ((object)animationState.time) : ("?"))))));
 		}
 		if (stateData != null) {
 			switch (action) {
@@ -176,7 +176,7 @@ public class GUIHierarchyElementAnimationStateDataStruct
 	public virtual void DoActionAtEnd()
 	{
 		if (stateData != null && stateData.hierarchyElement && stateData.hierarchyElement.InTestMode()) {
-			BralaVel.Debug.Log((((((stateData.hierarchyElement).name + " - DoActionAtEnd (") + progress) + ")")));
+			UnityEngine.Debug.Log((((((stateData.hierarchyElement).name + " - DoActionAtEnd (") + progress) + ")")));
 		}
 		if (stateData != null) {
 			switch (action) {

@@ -118,7 +118,7 @@ public class GUIHierarchyExtendedLayoutElement : MonoBehaviour {
 				// The first measurement arrives while maxContentWidth is still -1; it is stored
 				// without reporting a change from the unset value.
 				if (maxContentWidth > -1) {
-					if (guiHierarchyWindow.testMode) RenderSharp.Debug.Log(gameObject.name + " - Content Width Change! " + maxContentWidth + " -> " + contentWidth);
+					if (guiHierarchyWindow.testMode) UnityEngine.Debug.Log(gameObject.name + " - Content Width Change! " + maxContentWidth + " -> " + contentWidth);
 					// Old and new sizes include the content's outer width and never fall below
 					// minWidth, so the window is never reported narrower than its header.
 					guiHierarchyWindow.UpdateWidthChange(Mathf.Max(maxContentWidth + guiHierarchyWindow.GetContentOuterWidth(), minWidth), Mathf.Max(contentWidth + guiHierarchyWindow.GetContentOuterWidth(), minWidth));
@@ -130,7 +130,7 @@ public class GUIHierarchyExtendedLayoutElement : MonoBehaviour {
 
 			if (contentHeight > 0 && maxContentHeight != contentHeight && guiHierarchyWindow.heightReference == GUIHierarchyWindowSizeReference.Content) {
 				if (maxContentHeight > -1) {
-					if (guiHierarchyWindow.testMode) RenderSharp.Debug.Log(gameObject.name + " - Content Height Change! " + maxContentHeight + " -> " + contentHeight);
+					if (guiHierarchyWindow.testMode) UnityEngine.Debug.Log(gameObject.name + " - Content Height Change! " + maxContentHeight + " -> " + contentHeight);
 					guiHierarchyWindow.UpdateHeightChange(Mathf.Max(maxContentHeight + guiHierarchyWindow.GetContentOuterHeight(), guiHierarchyWindow.GetMinimumHeight()), Mathf.Max(contentHeight + guiHierarchyWindow.GetContentOuterHeight(), minHeight));
 				}
 

@@ -157,7 +157,7 @@ public class GUIHierarchyGraphic : GUIHierarchyElement
 		// UpdateVisibility each frame regardless.
 		if(visibility != _visibility)
 		{
-			if(testMode) RenderSharp.Debug.Log(gameObject.name + " - SetVisibility(" + _visibility + ")");
+			if(testMode) UnityEngine.Debug.Log(gameObject.name + " - SetVisibility(" + _visibility + ")");
 			visibility = _visibility;
 			UpdateVisibility();
 		}

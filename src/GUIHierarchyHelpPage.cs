@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using Boo.Lang.Runtime;
-using RenderSharp;
 
 /// <summary>
 /// Help page screen: builds one content row per help entry and refreshes the row labels when asked

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using Boo.Lang.Runtime;
-using RenderSharp;
 
 /// <summary>
 /// One help row: an optional icon with its wrapper, label and link button, laid out by the entry's

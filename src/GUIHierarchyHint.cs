@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Debug = RenderSharp.Debug;
+using Debug = UnityEngine.Debug;
 
 [Serializable]
 public class GUIHierarchyHint : GUIHierarchyGraphic, IPointerEnterHandler, IPointerExitHandler, IPointerClickHandler

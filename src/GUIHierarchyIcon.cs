@@ -4,7 +4,6 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Boo.Lang.Runtime;
-using RenderSharp;
 
 /// <summary>
 /// Toolbar icon button with an id, a sort order and a visibility flag that starts true.
@@ -65,7 +64,7 @@ public class GUIHierarchyIcon : GUIHierarchyButton {
 
     public override void OnPointerClick (PointerEventData eventData){
         // Logs any click that is not a left click before passing it to the base handler.
-        if (((eventData != null) && (eventData.button != PointerEventData.InputButton.Left))){ RenderSharp.Debug.Log(this.gameObject.name + " OnClick - " + eventData.button); }
+        if (((eventData != null) && (eventData.button != PointerEventData.InputButton.Left))){ UnityEngine.Debug.Log(this.gameObject.name + " OnClick - " + eventData.button); }
         base.OnPointerClick(eventData);
     }
 }

@@ -133,10 +133,10 @@ public class GUIHierarchyImage : GUIHierarchyGraphic {
         }
         else {
             if (manager == null) {
-                RenderSharp.Debug.Log((GetObjectPath(transform) + " - manager == null") + string.Empty);
+                UnityEngine.Debug.Log((GetObjectPath(transform) + " - manager == null") + string.Empty);
             }
             else {
-                if (manager.imageDataManager == null) RenderSharp.Debug.Log((GetObjectPath(transform) + " - manager.imageDataManager == null") + string.Empty);
+                if (manager.imageDataManager == null) UnityEngine.Debug.Log((GetObjectPath(transform) + " - manager.imageDataManager == null") + string.Empty);
             }
         }
         DoUpdateSprite();
@@ -235,12 +235,12 @@ public class GUIHierarchyImage : GUIHierarchyGraphic {
     public virtual void SetImageData(GUIHierarchyImageData _imageData) {
         // A null argument keeps the current data but still refreshes the enabled state.
         if (_imageData != null) {
-            if (testMode) RenderSharp.Debug.Log((((((UnityEngine.Object)gameObject).name + " - SetImageData") + " ") + _imageData.id));
+            if (testMode) UnityEngine.Debug.Log((((((UnityEngine.Object)gameObject).name + " - SetImageData") + " ") + _imageData.id));
             id = _imageData.id;
             imageData = _imageData;
         }
         else {
-            if (testMode) RenderSharp.Debug.Log((((UnityEngine.Object)gameObject).name + " - SetImageData") + " NULL");
+            if (testMode) UnityEngine.Debug.Log((((UnityEngine.Object)gameObject).name + " - SetImageData") + " NULL");
         }
         DoUpdateSprite();
     }

@@ -351,7 +351,7 @@ public class GUIHierarchyImageDataManager : UnityEngine.MonoBehaviour
         {
             report = "all consistent!";
         }
-        RenderSharp.Debug.Log(report);
+        UnityEngine.Debug.Log(report);
     }
     public virtual string PrintVisualBorderInconsistency(GUIHierarchyImageDataStruct imageDataStruct)
     {
@@ -425,7 +425,7 @@ public class GUIHierarchyImageDataManager : UnityEngine.MonoBehaviour
             }
             else
             {
-                RenderSharp.Debug.Log("imageData[" + i + "] - MISSING!");
+                UnityEngine.Debug.Log("imageData[" + i + "] - MISSING!");
             }
         }
     }
@@ -483,7 +483,7 @@ public class GUIHierarchyImageDataManager : UnityEngine.MonoBehaviour
     }
     public virtual void PrintUnusedImageData()
     {
-        RenderSharp.Debug.Log(this.CollectUnusedImageData());
+        UnityEngine.Debug.Log(this.CollectUnusedImageData());
     }
     public virtual string CollectUnusedImageData()
     {

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using Boo.Lang.Runtime;
-using RenderSharp;
 
 /// <summary>
 /// Info page screen: one content block per entry in kInfos.infos, and only the block for the

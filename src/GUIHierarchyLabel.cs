@@ -152,7 +152,7 @@ public class GUIHierarchyLabel : GUIHierarchyGraphic{
 		// animation.
 		if (text.text.Length > System.Convert.ToInt32(0) && text.text != label.text){
 			if (testMode)
-				BralaVel.Debug.Log(((gameObject.name + System.Convert.ToString(" ")) + text.text + System.Convert.ToString(" -> ")) + label.text);
+				UnityEngine.Debug.Log(((gameObject.name + System.Convert.ToString(" ")) + text.text + System.Convert.ToString(" -> ")) + label.text);
 			transitionInProgress = System.Convert.ToBoolean(1);
 			firstText = text.text;
 			lastText = label.text;
@@ -238,7 +238,7 @@ public class GUIHierarchyLabel : GUIHierarchyGraphic{
 					allowLayoutUpdate = System.Convert.ToBoolean(1);
 				}
 				else
-					BralaVel.Debug.Log("labelLayoutElement.maxWidth < 0");
+					UnityEngine.Debug.Log("labelLayoutElement.maxWidth < 0");
 		}
 		if (allowLayoutUpdate){
 			if (labelLayoutElement != null && text){
@@ -283,7 +283,7 @@ public class GUIHierarchyLabel : GUIHierarchyGraphic{
 				contentSizeFitter.verticalFit = ContentSizeFitter.FitMode.Unconstrained;
 				contentSizeFitter.enabled = System.Convert.ToBoolean(1);
 				if (testMode)
-					BralaVel.Debug.Log((((((((gameObject.name + System.Convert.ToString(" - UpdateLabelLayoutElement - ")) + label.text + System.Convert.ToString(" layoutElement.minWidth - ")) + layoutElement.minWidth + System.Convert.ToString(" layoutElement.preferredWidth - ")) + layoutElement.preferredWidth + System.Convert.ToString(" layoutElement.minHeight - ")) + layoutElement.minHeight + System.Convert.ToString(" layoutElement.preferredHeight - ")) + layoutElement.preferredHeight + System.Convert.ToString(" allowLayoutUpdate - ")) + allowLayoutUpdate + System.Convert.ToString(" text.preferredWidth - ")) + text.preferredWidth);
+					UnityEngine.Debug.Log((((((((gameObject.name + System.Convert.ToString(" - UpdateLabelLayoutElement - ")) + label.text + System.Convert.ToString(" layoutElement.minWidth - ")) + layoutElement.minWidth + System.Convert.ToString(" layoutElement.preferredWidth - ")) + layoutElement.preferredWidth + System.Convert.ToString(" layoutElement.minHeight - ")) + layoutElement.minHeight + System.Convert.ToString(" layoutElement.preferredHeight - ")) + layoutElement.preferredHeight + System.Convert.ToString(" allowLayoutUpdate - ")) + allowLayoutUpdate + System.Convert.ToString(" text.preferredWidth - ")) + text.preferredWidth);
 			}
 			// Lets a parent element redo its auto layout after this label's size changed.
 			if (textUpdateCallbackElement != null)

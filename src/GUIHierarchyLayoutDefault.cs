@@ -1,8 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using RenderSharp;
-using Debug = RenderSharp.Debug;
+using Debug = UnityEngine.Debug;
 
 [System.Serializable]
 public class GUIHierarchyLayoutDefault : GUIHierarchyElement

@@ -1,11 +1,10 @@
 using System;
 using System.Collections;
 using Boo.Lang.Runtime;
-using RenderSharp;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Debug = RenderSharp.Debug;
+using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
 
 [Serializable]

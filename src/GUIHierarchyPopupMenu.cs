@@ -4,7 +4,6 @@ using System;
 using LitJson;
 using RTLService;
 using Boo.Lang.Runtime;
-using RenderSharp;
 using UnityScript.Lang;
 
 /// <summary>
@@ -344,7 +343,7 @@ public class GUIHierarchyPopupMenu : GUIHierarchyWindow, IDragHandler
 				return parentPopupMenu.items[i];
 			}
 		}
-		RenderSharp.Debug.Log(RuntimeServices.op_Addition("GetPopupMenuItem FAIL ", (!(parentPopupMenu != null) ? "parentPopupMenu ???" : parentPopupMenu.name)));
+		UnityEngine.Debug.Log(RuntimeServices.op_Addition("GetPopupMenuItem FAIL ", (!(parentPopupMenu != null) ? "parentPopupMenu ???" : parentPopupMenu.name)));
 		return null;
 	}
 	

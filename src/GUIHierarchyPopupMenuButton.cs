@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using RenderSharp;
 
 /// <summary>
 /// Menu button that opens the layout's popup menu. While the popup is showing, the button fades out
@@ -124,7 +123,7 @@ public class GUIHierarchyPopupMenuButton : GUIHierarchyButton, IPointerEnterHand
 		{
 			if (eventData.button != PointerEventData.InputButton.Left)
 			{
-				RenderSharp.Debug.Log(gameObject.name + " " + "OnClick" + " - " + eventData.button);
+				UnityEngine.Debug.Log(gameObject.name + " " + "OnClick" + " - " + eventData.button);
 			}
 		}
 		// Clicks are ignored while time is stopped (timeScale zero or below).

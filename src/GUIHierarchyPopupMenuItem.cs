@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using RenderSharp;
 
 /// <summary>
 /// One popup menu entry. It builds its child buttons, slider and separator from the item or submenu

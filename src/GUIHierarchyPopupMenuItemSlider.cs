@@ -103,6 +103,6 @@ public class GUIHierarchyPopupMenuItemSlider : GUIHierarchySlider {
 	}
 
 	public override void OnMove () {
-		RenderSharp.Debug.Log("OnMove");
+		UnityEngine.Debug.Log("OnMove");
 	}
 }

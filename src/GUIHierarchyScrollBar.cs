@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using RenderSharp;
 using Boo.Lang;
 using UnityEngine;
 using UnityEngine.UI;
@@ -280,6 +279,6 @@ public class GUIHierarchyScrollBar : GUIHierarchyGraphic
 
 	public virtual void OnMove()
 	{
-		RenderSharp.Debug.Log("OnMove");
+		UnityEngine.Debug.Log("OnMove");
 	}
 }

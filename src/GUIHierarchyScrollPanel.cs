@@ -1,6 +1,5 @@
 using System;
 using Boo.Lang;
-using RenderSharp;
 using UnityEngine;
 
 /// <summary>
@@ -157,6 +156,6 @@ public class GUIHierarchyScrollPanel : GUIHierarchyGraphic
 
 	public virtual void OnMove()
 	{
-		RenderSharp.Debug.Log("OnMove");
+		UnityEngine.Debug.Log("OnMove");
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using RenderSharp;
 using Boo.Lang.Runtime;
 
 [Serializable]
@@ -570,6 +569,6 @@ public class GUIHierarchyScrollRect: GUIHierarchyMask, IDragHandler, IBeginDragH
 	}
 
 	public virtual void OnMove() {
-		RenderSharp.Debug.Log("OnMove");
+		UnityEngine.Debug.Log("OnMove");
 	}
 }

@@ -277,7 +277,7 @@ public class GUIHierarchySettingsPage : GUIHierarchyPage, IDragHandler {
             }
             else
             {
-                RenderSharp.Debug.Log("groups[i].endSeparatorPadding == null");
+                UnityEngine.Debug.Log("groups[i].endSeparatorPadding == null");
             }
         }
         

@@ -1,7 +1,6 @@
 using System;
 using Boo.Lang;
 using Boo.Lang.Runtime;
-using RenderSharp;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -174,7 +173,7 @@ public class GUIHierarchySettingsPageButton : GUIHierarchyButton, IPointerEnterH
         // Non-left clicks are only logged; the setting event still fires for any button.
         if (eventData != null && eventData.button != PointerEventData.InputButton.Left)
         {
-            RenderSharp.Debug.Log(this.gameObject.name + " OnClick - " + eventData.button);
+            UnityEngine.Debug.Log(this.gameObject.name + " OnClick - " + eventData.button);
         }
 
         // Without both structs there is no setting to report, so no event is sent; nor for a

@@ -1,7 +1,6 @@
 using System;
 using Boo.Lang;
 using Boo.Lang.Runtime;
-using RenderSharp;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using System;
 using Boo.Lang;
 using Boo.Lang.Runtime;
-using RenderSharp;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -124,7 +123,7 @@ public class GUIHierarchySettingsPageSlider : GUIHierarchySlider
 
     public override void OnMove()
     {
-        RenderSharp.Debug.Log("OnMove");
+        UnityEngine.Debug.Log("OnMove");
     }
 
     public GUIHierarchySettingsPageSlider()

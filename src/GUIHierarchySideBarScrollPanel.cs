@@ -5,8 +5,7 @@ using UnityEngine.EventSystems;
 
 using Boo.Lang;
 using Boo.Lang.Runtime;
-using RenderSharp;
-using Debug = RenderSharp.Debug;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Scroll indicator beside a side bar: fades in on use, fades out after uptime seconds idle, and

@@ -1,8 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using RenderSharp;
 using Boo.Lang.Runtime;
-using Debug = RenderSharp.Debug;
+using Debug = UnityEngine.Debug;
 
 [System.Serializable]
 public class GUIHierarchySlider : GUIHierarchyGraphic

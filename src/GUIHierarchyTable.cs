@@ -1,5 +1,4 @@
 using Boo.Lang.Runtime;
-using BralaVel;
 using System;
 using UnityEngine;
 
@@ -128,7 +127,7 @@ public class GUIHierarchyTable : GUIHierarchyTableElement {
             // With no manager, no edit action runs this frame; the next frame retries with the
             // manager found here.
             manager = (GUIHierarchyManager)FindObjectOfType(typeof(GUIHierarchyManager));
-            BralaVel.Debug.LogWarning(" /!\\ " + gameObject.name + " - manager = FindObjectOfType(GUIHierarchyManager);");
+            UnityEngine.Debug.LogWarning(" /!\\ " + gameObject.name + " - manager = FindObjectOfType(GUIHierarchyManager);");
         }
 
         if (updateAutoLayout) {

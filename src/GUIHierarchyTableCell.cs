@@ -75,7 +75,7 @@ public class GUIHierarchyTableCell : GUIHierarchyTableElement
 			table.SetFontData(this);
 			if(constantLabel != string.Empty ){ label.label.SetText(constantLabel);
 				}else{ label.label.SetNewText(GetNodeText(node));}
-		}else{ BralaVel.Debug.Log(gameObject.name + " - label = null OR label.label = null"); }
+		}else{ UnityEngine.Debug.Log(gameObject.name + " - label = null OR label.label = null"); }
 		int i;
 		for(i=0;i<subRows.Length;i++){ subRows[i].SetNode(node);}
 	}

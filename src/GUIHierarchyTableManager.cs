@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using LitJson;
 using Boo.Lang.Runtime;
 
-using RenderSharp;
 
 [System.Serializable]
 public class GUIHierarchyTableFontDataDraftStruct
@@ -436,7 +435,7 @@ public class GUIHierarchyTableRow : GUIHierarchyTableElement
 		// The counts differ when CreateCell returned null or cells existed beforehand.
 		if(this.cells.Length != draft.children.Length)
 		{
-			RenderSharp.Debug.LogWarning(this.gameObject.name + " - cells.Length ("+this.cells.Length+") != draft.children.Length ("+draft.children.Length+")" + string.Empty);
+			UnityEngine.Debug.LogWarning(this.gameObject.name + " - cells.Length ("+this.cells.Length+") != draft.children.Length ("+draft.children.Length+")" + string.Empty);
 		}
 	}
 	

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
 
-using RenderSharp;
 
 [System.Serializable]
 [ExecuteInEditMode()] 

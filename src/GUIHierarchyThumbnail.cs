@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 using Boo.Lang;
 using Boo.Lang.Runtime;
-using Debug = RenderSharp.Debug;
+using Debug = UnityEngine.Debug;
 
 [System.Serializable]
 public class GUIHierarchyThumbnail : GUIHierarchyGraphic {

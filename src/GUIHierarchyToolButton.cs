@@ -2,8 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Boo.Lang.Runtime;
-using RenderSharp;
-using Debug = RenderSharp.Debug;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Toolbar button bound to a ToolButtonStruct; each frame it mirrors the struct's state and

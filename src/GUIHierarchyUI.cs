@@ -110,7 +110,7 @@ public class GUIHierarchyImageData : UnityEngine.MonoBehaviour {
 		// manager or sprite the result is 0.
 		if (( !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(spriteStruct, null) && manager != null && manager.imageDataManager != null )) result = (((((float)spriteStruct.width) + ((float)0))) / manager.imageDataManager.imageScale);
 		else {
-			RenderSharp.Debug.Log(gameObject.name + " - GetWidth() 0.0");
+			UnityEngine.Debug.Log(gameObject.name + " - GetWidth() 0.0");
 			result = ((float)0);
 		}
 		return result;
@@ -121,7 +121,7 @@ public class GUIHierarchyImageData : UnityEngine.MonoBehaviour {
 		float result;
 		if (( !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(spriteStruct, null) && manager != null && manager.imageDataManager != null )) result = (((((float)spriteStruct.height) + ((float)0))) / manager.imageDataManager.imageScale);
 		else {
-			RenderSharp.Debug.Log(gameObject.name + " - GetHeight() 0.0");
+			UnityEngine.Debug.Log(gameObject.name + " - GetHeight() 0.0");
 			result = ((float)0);
 		}
 		return result;

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System.Collections;
 using System.Collections.Generic;
-using Debug = BralaVel.Debug;
+using Debug = UnityEngine.Debug;
 
 [System.Serializable]
 public class GUIHierarchyWindow : GUIHierarchyGraphicFrame, IPointerEnterHandler, IPointerExitHandler, IPointerClickHandler, IDragHandler, IPointerDownHandler, IPointerUpHandler {

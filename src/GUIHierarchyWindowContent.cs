@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using Debug = BralaVel.Debug;
+using Debug = UnityEngine.Debug;
 
 /*
 * event callbacks

@@ -3,8 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Boo.Lang.Runtime;
-using RenderSharp;
-using Debug = RenderSharp.Debug;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Dialog window with an optional message and up to three buttons; a part whose text is empty is

@@ -1,7 +1,7 @@
 using UnityEngine;
 using ExtendedActionscriptLib;
 using UnityEngine.EventSystems;
-using Debug = RenderSharp.Debug;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Bottom-centred drawing toolbar window. Each frame it mirrors the drawing state (draw mode,

@@ -361,7 +361,7 @@ public class GUIHierarchyWindowEvaluate : GUIHierarchyWindow
 		/// </summary>
 		public virtual void SetEvaluationText(string text)
 		{
-				RenderSharp.Debug.Log(gameObject.name + " - SetEvaluationText(" + text + ")");
+				UnityEngine.Debug.Log(gameObject.name + " - SetEvaluationText(" + text + ")");
 				if(text != string.Empty)
 				{
 						evaluationFinalLabelText = text;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using Boo.Lang.Runtime;
 using RTLService;
-using Debug = RenderSharp.Debug;
+using Debug = UnityEngine.Debug;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 

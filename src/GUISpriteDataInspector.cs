@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Linq;
-using Debug = BralaVel.Debug;
+using Debug = UnityEngine.Debug;
 
 [Serializable]
 public class GUISpriteDataInspectorImageStruct {

@@ -169,7 +169,7 @@ public partial class HTMLTagsFixer : MonoBehaviour
 		if (PAR)
 		{
 			PAR = false;
-			BralaVel.Debug.Log((object)FixParenthesis(text, PAR_types));
+			UnityEngine.Debug.Log((object)FixParenthesis(text, PAR_types));
 		}
 	}
 

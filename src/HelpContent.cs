@@ -1,6 +1,6 @@
 using UnityEngine;
 using LitJson;
-using Debug = BralaVel.Debug;
+using Debug = UnityEngine.Debug;
 
 [System.Serializable]
 public class HelpContent{

@@ -33,7 +33,7 @@ public class InfoStruct{
 			try{
 				id = _id;
 			} catch(Exception) {
-				RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_DBINIT_LANG);
+				UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_DBINIT_LANG);
 			}
 		}
 	}

@@ -35,7 +35,7 @@ public class LinkStruct {
                 }
             }
             catch (System.Exception ) {
-                RenderSharp.Debug.LogError("A linkek betöltése nem sikerült.");
+                UnityEngine.Debug.LogError("A linkek betöltése nem sikerült.");
             }
         }
     }

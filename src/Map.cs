@@ -1,4 +1,3 @@
-using RenderSharp;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -234,7 +233,7 @@ public class Map : kWindow
 			}
 			catch (System.Exception)
 			{
-				RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_MISSINGATTR_DATA_XML);
+				UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_MISSINGATTR_DATA_XML);
 			}
 		}
 		else if (kJson.JsonContainsKey(kData.language.service, "windows/map"))
@@ -248,7 +247,7 @@ public class Map : kWindow
 			}
 			catch (System.Exception)
 			{
-				RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE_LANG);
+				UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE_LANG);
 			}
 		}
 	}

@@ -166,7 +166,7 @@ public class PopupMenuItemStruct
 			}
 			catch (System.Exception)
 			{
-				RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE);
+				UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE);
 			}
 		}
 	}

@@ -87,7 +87,7 @@ public class SettingStruct
 			}
 			catch( System.Exception )
 			{
-				RenderSharp.Debug.LogError( kLogMessages.ERR_DATA_MISSINGKEY_SERVICE );
+				UnityEngine.Debug.LogError( kLogMessages.ERR_DATA_MISSINGKEY_SERVICE );
 			}
 		}
 	}
@@ -101,7 +101,7 @@ public class SettingStruct
 		if( label != null )
 			label.SetText( _text );
 		else
-			RenderSharp.Debug.Log( "!label - " + id );
+			UnityEngine.Debug.Log( "!label - " + id );
 		
 		// Clearing the rect forces the layout to recompute it after the text changes. The slider
 		// setters do not clear it.
@@ -223,7 +223,7 @@ public class SettingStruct
 					if( group.settingsPage ) group.settingsPage.UpdateTexts( this );
 			}
 			else
-				RenderSharp.Debug.Log( "!label - " + id );
+				UnityEngine.Debug.Log( "!label - " + id );
 		}
 	}
 }
@@ -286,7 +286,7 @@ public class SettingsGroupStruct
 			}
 			catch( System.Exception )
 			{
-				RenderSharp.Debug.LogError( kLogMessages.ERR_DATA_MISSINGKEY_SERVICE );
+				UnityEngine.Debug.LogError( kLogMessages.ERR_DATA_MISSINGKEY_SERVICE );
 			}
 		}
 	}
@@ -300,7 +300,7 @@ public class SettingsGroupStruct
 		if( label != null )
 			label.SetText( _text );
 		else
-			RenderSharp.Debug.Log( "!label - " + id );
+			UnityEngine.Debug.Log( "!label - " + id );
 	}
 	
 	public virtual void SetVisible( bool _visible ) { this.visible = _visible && enabled; }
@@ -313,7 +313,7 @@ public class SettingsGroupStruct
 				if( settingsPage ) settingsPage.UpdateTexts( this );
 		}
 		else
-			RenderSharp.Debug.Log( "!label - " + id );
+			UnityEngine.Debug.Log( "!label - " + id );
 			
 		foreach( SettingStruct setting in settings )
 		{

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using LitJson;
 
-using RenderSharp;
 
 /// <summary>
 /// One entry of a settings submenu. Icons come from the current skin, falling back to the skin's
@@ -131,7 +130,7 @@ public virtual	void					JsonToObject	(string					_id,
 		}
 		catch(Exception)
 		{
-			RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE);
+			UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE);
 		}
 	}
 }

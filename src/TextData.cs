@@ -5,7 +5,6 @@ using UnityScript.Lang;
 using LitJson;
 using Object = UnityEngine.Object;
 using String = System.String;
-using RenderSharp;
 
 [System.Serializable]
 public class TextData{
@@ -26,7 +25,7 @@ public class TextData{
 				// Turns the two-character sequence backslash-n into a real line break.
 				text = text.Replace ("\\n", "\n");
 			} catch (Exception){
-				RenderSharp.Debug.LogError (kLogMessages.ERR_DATA_MISSINGKEY_DBINIT_LANG);
+				UnityEngine.Debug.LogError (kLogMessages.ERR_DATA_MISSINGKEY_DBINIT_LANG);
 			}
 			// The hint is optional, so it is only read when the key is present.
 			if (kJson.JsonContainsKey (jsonData, "hint")) {
@@ -39,7 +38,7 @@ public class TextData{
 					for(;i< kConstants.HTML_TAGS.Length; i++)
 						hint = hint.Replace (kConstants.HTML_TAGS [i], kConstants.HTML_UNITY_TAGS [i]);
 				} catch (Exception){
-					RenderSharp.Debug.LogError (kLogMessages.ERR_DATA_MISSINGKEY_DBINIT_LANG);
+					UnityEngine.Debug.LogError (kLogMessages.ERR_DATA_MISSINGKEY_DBINIT_LANG);
 				}
 			}
 		}
@@ -53,14 +52,14 @@ public class TextData{
 				try {
 					text = xmlNode.attributes ["text"];
 				} catch (Exception){
-					RenderSharp.Debug.LogError (kLogMessages.ERR_DATA_MISSINGATTR_DATA_XML);
+					UnityEngine.Debug.LogError (kLogMessages.ERR_DATA_MISSINGATTR_DATA_XML);
 				}
 			}
 			if (xmlNode.HasAttribute ("hint")) {
 				try {
 					hint = xmlNode.attributes ["hint"];
 				} catch (Exception){
-					RenderSharp.Debug.LogError (kLogMessages.ERR_DATA_MISSINGATTR_DATA_XML);
+					UnityEngine.Debug.LogError (kLogMessages.ERR_DATA_MISSINGATTR_DATA_XML);
 				}
 			}
 		}

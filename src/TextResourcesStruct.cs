@@ -4,7 +4,6 @@ using Boo.Lang.Runtime;
 using UnityScript.Lang;
 using Object = UnityEngine.Object;
 using String = System.String;
-using RenderSharp;
 
 [System.Serializable]
 public class TextResourcesStruct{

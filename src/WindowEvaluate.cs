@@ -1,4 +1,3 @@
-using RenderSharp;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -315,7 +314,7 @@ public class WindowEvaluate : kWindow
 			}
 			catch (Exception)
 			{
-				RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE_LANG);
+				UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE_LANG);
 			}
 		}
 	}
@@ -630,7 +629,7 @@ public class WindowEvaluate : kWindow
 		}
 		catch (System.Exception e)
 		{
-			RenderSharp.Debug.LogWarning(e);
+			UnityEngine.Debug.LogWarning(e);
 		}
 	}
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 
-using RenderSharp;
 
 [AddComponentMenu("Accessories/Windows/WindowQuiz")]
 [Serializable]
@@ -1163,7 +1162,7 @@ public class WindowQuiz:kWindow
             }
             catch (Exception)
             {
-                RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE_LANG);
+                UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE_LANG);
             }
         }
         if (guiHierarchyWindowQuiz) ((GUIHierarchyWindow) guiHierarchyWindowQuiz).SetTitle(rawTitle);
@@ -1292,7 +1291,7 @@ public class WindowQuiz:kWindow
                 text = texts["evaluation_1"];
 
         } catch(Exception err) {
-            RenderSharp.Debug.Log( err.ToString() );
+            UnityEngine.Debug.Log( err.ToString() );
         }
 
         return text;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using RenderSharp;
 
 /// <summary>This component renders a anaglyph background texture to the attached GameObject camera.</summary>
 [System.Serializable]

@@ -1,5 +1,4 @@
 using Boo.Lang.Runtime;
-using RenderSharp;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -933,7 +932,7 @@ public class kDrawTool : kGUIBase
 
     public virtual void SetBrushColor(Color _color)
     {
-        RenderSharp.Debug.Log((object)(((UnityEngine.Object)gameObject).name + " - SetBrushColor" + string.Empty));
+        UnityEngine.Debug.Log((object)(((UnityEngine.Object)gameObject).name + " - SetBrushColor" + string.Empty));
         brushColor = _color;
         if ((bool)(UnityEngine.Object)guiHierarchyDrawTool)
         {
@@ -943,7 +942,7 @@ public class kDrawTool : kGUIBase
 
     public virtual void SetBrushColorByColorIndex(int _id)
     {
-        RenderSharp.Debug.Log((object)(((UnityEngine.Object)gameObject).name + " - SetBrushColorByColorIndex" + string.Empty));
+        UnityEngine.Debug.Log((object)(((UnityEngine.Object)gameObject).name + " - SetBrushColorByColorIndex" + string.Empty));
         if (Extensions.get_length(colors) > _id)
         {
             brushColor = colors[_id];

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Linq;
 using RTLService;
 using LitJson;
-using Debug = BralaVel.Debug;
+using Debug = UnityEngine.Debug;
 
 [System.Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/GUI/HelpPage")]

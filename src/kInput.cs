@@ -149,7 +149,7 @@ public class kInput : kAsset {
                         this.rightClicked = false;
                         this.longClicked = false;
                         this.doubleClicked = false;
-                        RenderSharp.Debug.Log("Input.ResetInputAxes();");
+                        UnityEngine.Debug.Log("Input.ResetInputAxes();");
                         kService.events.DoDoubleClicked(new ClickPosition(this.lastPosition));
                         this.lastPosition = UnityEngine.Vector2.zero;
                     }
@@ -181,7 +181,7 @@ public class kInput : kAsset {
                     this.rightClicked = false;
                     this.longClicked = false;
                     this.doubleClicked = false;
-                    RenderSharp.Debug.Log("Input.ResetInputAxes();");
+                    UnityEngine.Debug.Log("Input.ResetInputAxes();");
                     kService.events.DoLongClicked(new ClickPosition(this.lastPosition));
                     this.lastPosition = UnityEngine.Vector2.zero;
                 }
@@ -204,7 +204,7 @@ public class kInput : kAsset {
                     this.rightClicked = false;
                     this.longClicked = false;
                     this.doubleClicked = false;
-                    RenderSharp.Debug.Log("Input.ResetInputAxes();");
+                    UnityEngine.Debug.Log("Input.ResetInputAxes();");
                     kService.events.DoRightClicked(new ClickPosition(this.lastPosition));
                     this.lastPosition = UnityEngine.Vector2.zero;
                 }

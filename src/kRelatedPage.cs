@@ -3,10 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using Boo.Lang.Runtime;
 using LitJson;
-using RenderSharp;
 using UnityEngine;
 using UnityScript.Lang;
-using Debug = RenderSharp.Debug;
+using Debug = UnityEngine.Debug;
 using Array = System.Array;
 
 [Serializable]

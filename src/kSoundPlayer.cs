@@ -394,7 +394,7 @@ public class kSoundPlayer : kPlayer
 
 		if(!leadObject || !leadAnimation)
 		{
-			BralaVel.Debug.LogError(kLogMessages.ERR_SOUND_PLAYER_LEAD_ANIMATION_CREATE_FAILED, this);
+			UnityEngine.Debug.LogError(kLogMessages.ERR_SOUND_PLAYER_LEAD_ANIMATION_CREATE_FAILED, this);
 		}
 	}
 
@@ -419,12 +419,12 @@ public class kSoundPlayer : kPlayer
 			
 			if(_currentItem == null || !_currentItem.HasSoundAttached())
 			{
-				BralaVel.Debug.LogError(kLogMessages.ERR_SOUND_PLAYER_INVALID_ITEM, this);
+				UnityEngine.Debug.LogError(kLogMessages.ERR_SOUND_PLAYER_INVALID_ITEM, this);
 			}
 		}
 		else
 		{
-			BralaVel.Debug.LogError(kLogMessages.ERR_SOUND_PLAYER_INVALID_INDEX, this);
+			UnityEngine.Debug.LogError(kLogMessages.ERR_SOUND_PLAYER_INVALID_INDEX, this);
 		}
 	}
 	
@@ -516,7 +516,7 @@ public class kSoundPlayer : kPlayer
 		
 		if(length == 0)
 		{
-			BralaVel.Debug.LogError(kLogMessages.ERR_SOUND_PLAYER_LENGTH, this);
+			UnityEngine.Debug.LogError(kLogMessages.ERR_SOUND_PLAYER_LENGTH, this);
 		}
 	}
 

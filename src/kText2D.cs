@@ -1220,7 +1220,7 @@ public class kText2D : kAsset
 
         // A missing prefab or component is only logged. The callers continue, and later uses check
         // each component before touching it.
-        if (!newObject || !guiTextComponent) RenderSharp.Debug.LogError(kLogMessages.ERR_TEXT2D_TEXT_CREATE_FAILED, this);
+        if (!newObject || !guiTextComponent) UnityEngine.Debug.LogError(kLogMessages.ERR_TEXT2D_TEXT_CREATE_FAILED, this);
     }
 
     private void CreateGUIBackground()
@@ -1245,7 +1245,7 @@ public class kText2D : kAsset
             guiBackgroundComponent.enabled = false;
         }
 
-        if (!newObject || !guiBackgroundComponent) RenderSharp.Debug.LogError(kLogMessages.ERR_TEXT2D_BACKGROUND_CREATE_FAILED, this);
+        if (!newObject || !guiBackgroundComponent) UnityEngine.Debug.LogError(kLogMessages.ERR_TEXT2D_BACKGROUND_CREATE_FAILED, this);
     }
 
     private void CreateGUIFlag()
@@ -1267,7 +1267,7 @@ public class kText2D : kAsset
             guiFlagComponent.enabled = false;
         }
 
-        if (!newObject || !guiFlagComponent) RenderSharp.Debug.LogError(kLogMessages.ERR_TEXT2D_FLAG_CREATE_FAILED, this);
+        if (!newObject || !guiFlagComponent) UnityEngine.Debug.LogError(kLogMessages.ERR_TEXT2D_FLAG_CREATE_FAILED, this);
     }
 
     private void CreateGUIHint()
@@ -1289,7 +1289,7 @@ public class kText2D : kAsset
             guiHintComponent.enabled = false;
         }
 
-        if (!newObject || !guiHintComponent) RenderSharp.Debug.LogError(kLogMessages.ERR_TEXT2D_HINT_CREATE_FAILED, this);
+        if (!newObject || !guiHintComponent) UnityEngine.Debug.LogError(kLogMessages.ERR_TEXT2D_HINT_CREATE_FAILED, this);
     }
 
     private void CreateGUILink()
@@ -1311,7 +1311,7 @@ public class kText2D : kAsset
             guiLinkComponent.enabled = false;
         }
 
-        if (!newObject || !guiLinkComponent) RenderSharp.Debug.LogError(kLogMessages.ERR_TEXT2D_HINT_CREATE_FAILED, this);
+        if (!newObject || !guiLinkComponent) UnityEngine.Debug.LogError(kLogMessages.ERR_TEXT2D_HINT_CREATE_FAILED, this);
     }
 
     protected virtual void UpdateGUIEnabledState()

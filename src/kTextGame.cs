@@ -46,7 +46,7 @@ public class kTextGame : kAsset
         availableItems = CollectAvailableItems();
         if (availableItems.get_length() == 0)
         {
-            BralaVel.Debug.LogWarning(kLogMessages.WRN_TEXTGAME_NO_GAME_ITEMS);
+            UnityEngine.Debug.LogWarning(kLogMessages.WRN_TEXTGAME_NO_GAME_ITEMS);
         }
         else
         {

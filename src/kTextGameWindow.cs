@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using Debug = RenderSharp.Debug;
+using Debug = UnityEngine.Debug;
 
 [Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/GUI/TextGameWindow")]
@@ -423,7 +423,7 @@ public class kTextGameWindow : kWindow
 			}
 			catch (Exception)
 			{
-				RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE_LANG);
+				UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE_LANG);
 			}
 		}
 

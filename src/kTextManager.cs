@@ -2,9 +2,8 @@ using System;
 using System.Collections.Generic;
 using Boo.Lang.Runtime;
 using LitJson;
-using RenderSharp;
 using UnityEngine;
-using Debug = RenderSharp.Debug;
+using Debug = UnityEngine.Debug;
 
 [Serializable]
 [AddComponentMenu(@"Teltatix Assets NG/Service/System/TextManager")]

@@ -228,7 +228,7 @@ public class kTextToSpeech : kAsset
 			{
 				if (testMode)
 				{
-					BralaVel.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " ["), lang), "]"), (!(speechType != string.Empty)) ? string.Empty : RuntimeServices.op_Addition(" - ", speechType)));
+					UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " ["), lang), "]"), (!(speechType != string.Empty)) ? string.Empty : RuntimeServices.op_Addition(" - ", speechType)));
 				}
 				if (kGlobals.textToSpeech)
 				{

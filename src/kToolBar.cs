@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 using UnityScript.Lang;
 using Boo.Lang.Runtime;
-using RenderSharp;
 
 //'/Teltatix Assets NG/Service/Service/ToolBar
 [AddComponentMenu("Teltatix Assets NG/Service/Service/ToolBar")]
@@ -397,7 +396,7 @@ public class kToolBar : kAsset
 		}
 		catch (Exception _e)
 		{
-			RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_DBINIT_LANG);
+			UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_DBINIT_LANG);
 		}
 		return text;
 	}
@@ -412,7 +411,7 @@ public class kToolBar : kAsset
 		}
 		catch (Exception _e)
 		{
-			RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_DBINIT_LANG);
+			UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_DBINIT_LANG);
 		}
 		return text;
 	}
