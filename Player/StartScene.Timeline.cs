@@ -195,7 +195,7 @@ public static partial class StartScene {
 		sheet.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
 		sheet.AddComponent<UVAnimator>().uvTile = new UVAnimationTile { xTile = 4, yTile = 2 };
 		sheet.GetComponent<UVAnimator>().infiniteLoops = true;
-		root.AddComponent<gj>().warpTransform = colorDummy.transform;
+		root.AddComponent<ShaderWarpPoint>().warpTransform = colorDummy.transform;
 		var vegetation = Child(shaded, "Vegetation");
 		vegetation.AddComponent<MeshFilter>();
 		vegetation.AddComponent<MeshParticleEmitter>().particles = new[] { new Particle { energy = 2f, startEnergy = 2f }, new Particle { energy = 2f, startEnergy = 2f } };

@@ -97,9 +97,9 @@ public class kPopupMenu : kGUIBase
 
 	private string tempText;
 
-	private CompilerGenerated.gk CompareItemOrders = new CompilerGenerated.gk((object item1, object item2) => (item1 as PopupMenuItemStruct).order >= (item2 as PopupMenuItemStruct).order ? ((item1 as PopupMenuItemStruct).order <= (item2 as PopupMenuItemStruct).order ? 0 : 1) : (-1));
+	private CompilerGenerated.ItemComparer CompareItemOrders = new CompilerGenerated.ItemComparer((object item1, object item2) => (item1 as PopupMenuItemStruct).order >= (item2 as PopupMenuItemStruct).order ? ((item1 as PopupMenuItemStruct).order <= (item2 as PopupMenuItemStruct).order ? 0 : 1) : (-1));
 
-	private CompilerGenerated.gk CompareSubmenuItemOrders = new CompilerGenerated.gk((object item1, object item2) => (item1 as SubmenuItemStruct).order >= (item2 as SubmenuItemStruct).order ? ((item1 as SubmenuItemStruct).order <= (item2 as SubmenuItemStruct).order ? 0 : 1) : (-1));
+	private CompilerGenerated.ItemComparer CompareSubmenuItemOrders = new CompilerGenerated.ItemComparer((object item1, object item2) => (item1 as SubmenuItemStruct).order >= (item2 as SubmenuItemStruct).order ? ((item1 as SubmenuItemStruct).order <= (item2 as SubmenuItemStruct).order ? 0 : 1) : (-1));
 
 	public virtual void Awake()
 	{

@@ -86,13 +86,13 @@ public static class kUtils {
 	}
 
 	/// <summary>Sorts the array in place with the compiled UnityScript comparer.</summary>
-	public static void SelectionSort(object[] array, CompilerGenerated.gk compare) {
+	public static void SelectionSort(object[] array, CompilerGenerated.ItemComparer compare) {
 		SelectionSort(array, new Comparison<object>(compare));
 	}
 
 	/// <summary>
 	/// Sorts the array in place, ascending by compare. Generic, so a method group argument picks
-	/// this overload rather than the CompilerGenerated.gk one.
+	/// this overload rather than the CompilerGenerated.ItemComparer one.
 	/// </summary>
 	public static void SelectionSort<T>(T[] array, Comparison<object> compare) {
 		for (int i = 0; i < array.Length - 1; i++) {

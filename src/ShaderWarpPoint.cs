@@ -5,7 +5,7 @@ using Boo.Lang.Runtime;
 using UnityScript.Lang;
 
 [System.Serializable]
-public class gj : MonoBehaviour
+public class ShaderWarpPoint : MonoBehaviour
 {
     public  Transform warpTransform;
 
