@@ -19,7 +19,7 @@ public class ImagesLoaderData
 	public ImageLoadingState	loadingState;
 	public WWW		www;
 	
-	private bool mb = false;
+	private bool initialized = false;
 	
 	/// <summary>
 	/// Every constructor starts in the None state, which is what ImageLoader.Update looks for to
@@ -27,11 +27,11 @@ public class ImagesLoaderData
 	/// </summary>
 	public ImagesLoaderData()
 	{
-		if(!mb)
+		if(!initialized)
 		{
 			language = string.Empty;
 			loadingState = ImageLoadingState.None;
-			mb = true;
+			initialized = true;
 		}
 		
 		loadingState = ImageLoadingState.None;
@@ -39,11 +39,11 @@ public class ImagesLoaderData
 	
 	public ImagesLoaderData( string _path )
 	{
-		if(!mb)
+		if(!initialized)
 		{
 			language = string.Empty;
 			loadingState = ImageLoadingState.None;
-			mb = true;
+			initialized = true;
 		}
 		
 		path = _path;
@@ -52,11 +52,11 @@ public class ImagesLoaderData
 	
 	public ImagesLoaderData( string _path, Texture2D _texture )
 	{
-		if(!mb)
+		if(!initialized)
 		{
 			language = string.Empty;
 			loadingState = ImageLoadingState.None;
-			mb = true;
+			initialized = true;
 		}
 		
 		// The stored path comes from the texture's name, not from the _path argument.
@@ -66,11 +66,11 @@ public class ImagesLoaderData
 	
 	public ImagesLoaderData( string _path, Texture _texture )
 	{
-		if(!mb)
+		if(!initialized)
 		{
 			language = string.Empty;
 			loadingState = ImageLoadingState.None;
-			mb = true;
+			initialized = true;
 		}
 		
 		path = _texture.name;
@@ -79,11 +79,11 @@ public class ImagesLoaderData
 	
 	public ImagesLoaderData( string _path, string _language )
 	{
-		if(!mb)
+		if(!initialized)
 		{
 			language = string.Empty;
 			loadingState = ImageLoadingState.None;
-			mb = true;
+			initialized = true;
 		}
 		
 		path = _path;
@@ -93,11 +93,11 @@ public class ImagesLoaderData
 	
 	public ImagesLoaderData( string _path, Texture2D _texture, string _language )
 	{
-		if(!mb)
+		if(!initialized)
 		{
 			language = string.Empty;
 			loadingState = ImageLoadingState.None;
-			mb = true;
+			initialized = true;
 		}
 		
 		path = _texture.name;
@@ -107,11 +107,11 @@ public class ImagesLoaderData
 	
 	public ImagesLoaderData( string _path, Texture _texture, string _language )
 	{
-		if(!mb)
+		if(!initialized)
 		{
 			language = string.Empty;
 			loadingState = ImageLoadingState.None;
-			mb = true;
+			initialized = true;
 		}
 		
 		path = _texture.name;

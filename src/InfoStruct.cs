@@ -7,20 +7,20 @@ public class InfoStruct{
 	public string					id;					// Item identifier.
 	public GUITextData				label;
 
-	private bool ye;
+	private bool initialized;
 	public InfoStruct () {
-		if (!ye) {
+		if (!initialized) {
 			id = string.Empty;
-			ye = true;
+			initialized = true;
 		}
 		id = string.Empty;
 		// SetText and HasText need a non-null label, so one is created here.
 		label = new GUITextData();
 	}
 	public InfoStruct (InfoStruct _infoStruct) {
-		if (!ye) {
+		if (!initialized) {
 			id = string.Empty;
-			ye = true;
+			initialized = true;
 		}
 		
 		id = _infoStruct.id;

@@ -603,16 +603,16 @@ public class WindowImageStruct {
 	private string label;
 	public WindowImageLoadingState loadingState;
 
-	private bool og;
+	private bool initialized;
 
 	/// <summary>
 	/// Every constructor starts with no internal image index, marked as -1.
 	/// </summary>
 	public WindowImageStruct( string _title , string _rawTitle , string _filePath ) {
-		if ( !og ) {
+		if ( !initialized ) {
 			internalImageIndex = -1;
 			loadingState = WindowImageLoadingState.None;
-			og = true;
+			initialized = true;
 		}
 		title = _title;
 		rawTitle = _rawTitle;
@@ -621,10 +621,10 @@ public class WindowImageStruct {
 	}
 
 	public WindowImageStruct( string _title , string _filePath ) {
-		if ( !og ) {
+		if ( !initialized ) {
 			internalImageIndex = -1;
 			loadingState = WindowImageLoadingState.None;
-			og = true;
+			initialized = true;
 		}
 		title = _title;
 		rawTitle = _title;
