@@ -301,31 +301,31 @@ public class GUIFontDatabase : MonoBehaviour{
 		if( this.skinLTR != null ){
 			// Collects every built-in skin style plus the custom ones, then copies text colour to
 			// items whose id equals a style name.
-			GUIStyle[] wines = new GUIStyle[0];
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.box } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.button } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.horizontalScrollbar } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.horizontalScrollbarLeftButton } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.horizontalScrollbarRightButton } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.horizontalScrollbarThumb } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.horizontalSlider } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.horizontalSliderThumb } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.label } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.scrollView } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.textArea } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.textField } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.toggle } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.verticalScrollbar } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.verticalScrollbarDownButton } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.verticalScrollbarThumb } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.verticalScrollbarUpButton } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.verticalSlider } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.verticalSliderThumb } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.window } );
+			GUIStyle[] skinStyles = new GUIStyle[0];
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.box } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.button } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.horizontalScrollbar } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.horizontalScrollbarLeftButton } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.horizontalScrollbarRightButton } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.horizontalScrollbarThumb } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.horizontalSlider } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.horizontalSliderThumb } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.label } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.scrollView } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.textArea } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.textField } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.toggle } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.verticalScrollbar } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.verticalScrollbarDownButton } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.verticalScrollbarThumb } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.verticalScrollbarUpButton } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.verticalSlider } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.verticalSliderThumb } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.window } );
 			for( int i = 0; i < this.skinLTR.customStyles.Length; i ++ )
-				wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { this.skinLTR.customStyles[ i ] } );
-			for( int j = 0; j < wines.Length; j ++ )
-				this.UpdateColors( wines[ j ] );
+				skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { this.skinLTR.customStyles[ i ] } );
+			for( int j = 0; j < skinStyles.Length; j ++ )
+				this.UpdateColors( skinStyles[ j ] );
 		}
 	}
 
@@ -342,33 +342,33 @@ public class GUIFontDatabase : MonoBehaviour{
 		if( skin ){
 			// Rebuilds items from scratch, dropping all earlier entries.
 			this.items = new GUIFontDatabaseItem[ 0 ];
-			GUIStyle[] wines = new GUIStyle[0];
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.box } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.button } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.horizontalScrollbar } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.horizontalScrollbarLeftButton } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.horizontalScrollbarRightButton } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.horizontalScrollbarThumb } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.horizontalSlider } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.horizontalSliderThumb } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.label } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.scrollView } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.textArea } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.textField } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.toggle } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.verticalScrollbar } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.verticalScrollbarDownButton } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.verticalScrollbarThumb } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.verticalScrollbarUpButton } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.verticalSlider } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.verticalSliderThumb } );
-			wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.window } );
+			GUIStyle[] skinStyles = new GUIStyle[0];
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.box } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.button } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.horizontalScrollbar } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.horizontalScrollbarLeftButton } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.horizontalScrollbarRightButton } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.horizontalScrollbarThumb } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.horizontalSlider } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.horizontalSliderThumb } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.label } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.scrollView } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.textArea } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.textField } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.toggle } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.verticalScrollbar } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.verticalScrollbarDownButton } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.verticalScrollbarThumb } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.verticalScrollbarUpButton } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.verticalSlider } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.verticalSliderThumb } );
+			skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.window } );
 
 			for( int i = 0; i < skin.customStyles.Length; i ++ )
-				wines = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), wines, new GUIStyle[] { skin.customStyles[ i ] } );
+				skinStyles = (GUIStyle[])RuntimeServices.AddArrays( typeof(GUIStyle), skinStyles, new GUIStyle[] { skin.customStyles[ i ] } );
 
-			for( int j = 0; j < wines.Length; j ++ )
-				this.AddFontFromStyle( wines[j] );
+			for( int j = 0; j < skinStyles.Length; j ++ )
+				this.AddFontFromStyle( skinStyles[j] );
 		}
     }
 }

@@ -652,16 +652,16 @@ kPage
 
 	public virtual int[] GetSelectedTextParagraphIds()
 	{
-		int[] selectedTextagraphIds = new int[0];
+		int[] selectedParagraphIds = new int[0];
 
 		for( int i = 0; i < unwrappedHtmlBlocks.Length; i++ ) {
 			if( unwrappedHtmlBlocks[i].GetType( ) == typeof( HTMLText ) ) if( infoPageBlockStates[i] != null ) if( infoPageBlockStates[i].selected ) {
-				System.Array.Resize( ref selectedTextagraphIds, selectedTextagraphIds.Length + 1 );
+				System.Array.Resize( ref selectedParagraphIds, selectedParagraphIds.Length + 1 );
 				// The value stored is the block index, not a count of paragraphs.
-				selectedTextagraphIds[selectedTextagraphIds.Length - 1] = i;
+				selectedParagraphIds[selectedParagraphIds.Length - 1] = i;
 			}
 		}
 
-		return selectedTextagraphIds;
+		return selectedParagraphIds;
 	}
 }

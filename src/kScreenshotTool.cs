@@ -93,16 +93,16 @@ public class kScreenshotTool : kAsset
         k.events.DoScreenshotTaken();
     }
 
-    public virtual void SendPNG(Texture2D sshot)
+    public virtual void SendPNG(Texture2D screenshot)
     {
-        byte[] day2 = sshot.EncodeToPNG();
+        byte[] pngBytes = screenshot.EncodeToPNG();
 
         // In host-app builds the image goes to the host as Base64, tagged with the current
         // button's label. Otherwise it is written next to the data folder.
         if (kGlobals.telrilia || kGlobals.galvodex)
         {
             k.telriLiaJsonInspector.AddImageDropFunction(
-                Convert.ToBase64String(day2), 
+                Convert.ToBase64String(pngBytes), 
                 k.controlButtons.GetCurrentButton().label.GetText()
             );
 
@@ -110,16 +110,16 @@ public class kScreenshotTool : kAsset
         }
         else
         {
-            String str = DateTime.Now.ToString("HH-mm-ss");
-            String str2 = DateTime.Now.ToString("yyyy-MM-dd");
+            String timeText = DateTime.Now.ToString("HH-mm-ss");
+            String dateText = DateTime.Now.ToString("yyyy-MM-dd");
 
             // Write failures, such as a missing Screenshot folder, are only logged and never reach
             // the caller.
             try
             {
                 File.WriteAllBytes(
-                    RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(Application.dataPath, "/../Screenshot/SavedScreen_"), str2), "_"), str), ".png"), 
-                    day2
+                    RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(Application.dataPath, "/../Screenshot/SavedScreen_"), dateText), "_"), timeText), ".png"), 
+                    pngBytes
                     );
             }
             catch (Exception exception)

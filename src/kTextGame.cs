@@ -284,17 +284,17 @@ public class kTextGame : kAsset
             }
         }
 
-        int k = 0;
+        int itemIndex = 0;
         TextGameItem[] array2 = availableItems;
         int num3 = array2.get_length();
         // Other scene labels sharing a chosen text are marked used as well, so they are not drawn
         // as separate questions.
-        for (; k < num3; k++)
+        for (; itemIndex < num3; itemIndex++)
         {
-            if (textGame.IsStringInItems(array2[k].label.GetText(), array) && !array2[k].used)
+            if (textGame.IsStringInItems(array2[itemIndex].label.GetText(), array) && !array2[itemIndex].used)
             {
-                array2[k].used = true;
-                array2[k].done = false;
+                array2[itemIndex].used = true;
+                array2[itemIndex].done = false;
             }
         }
         return array;

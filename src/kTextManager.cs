@@ -245,7 +245,7 @@ public class kTextManager : kAsset {
 		}
 		float distanceToClick = 0;
 		bool doClick = false;
-		bool doDo_DoCclick = false;
+		bool doDoubleClick = false;
 		// Presses over GUI elements, labels, the zoom bar or the contrast bar are not blocked, so
 		// labels themselves can receive clicks.
 		if(kService.input.IsMouseFree(new FreeExclude[] { FreeExclude.GUIElement, FreeExclude.Text2D, FreeExclude.Text3D, FreeExclude.ZoomBar, FreeExclude.ContrastBar })) {
@@ -264,7 +264,7 @@ public class kTextManager : kAsset {
 			else {
 				// A frame without a new press marks a pending click or double click.
 				if(clicked) doClick = true;
-				if(doubleClicked) doDo_DoCclick = true;
+				if(doubleClicked) doDoubleClick = true;
 			}
 		}
 		// hasDelayPassed is true once clickDelay seconds (0.3 by default) have passed since the
