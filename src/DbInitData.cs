@@ -11,7 +11,6 @@ using LitJson;
 using RTLService;
 using NVorbis;
 using NVorbis.Contracts;
-using RTLService;
 
 /// <summary>
 /// Start-up configuration loader. The configuration comes either from a string handed in through

@@ -8,7 +8,6 @@ using LitJson;
 using RTLService;
 using NVorbis;
 using NVorbis.Contracts;
-using RTLService;
 using UnityScript.Lang;
 
 /// <summary>

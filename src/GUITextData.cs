@@ -9,7 +9,6 @@ using LitJson;
 using RTLService;
 using NVorbis;
 using NVorbis.Contracts;
-using RTLService;
 
 /// <summary>
 /// Text laid out for one fontSize and width pair, cached so GetText(fontSize, width) can return it
