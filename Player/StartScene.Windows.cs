@@ -15,9 +15,9 @@ public static partial class StartScene {
 		var dataWindow = new GameObject("Data Window").AddComponent<WindowData>();
 		dataWindow.xmlChildIndex = 1;
 
-		AddWindowsA();
-		AddWindowsB();
-		AddWindowsC();
+		AddInfoGalleryAndMap();
+		AddEvaluationAndQuiz();
+		AddLayoutMenuAndTextGame();
 	}
 
 	// The content fades run the window's contentVisibility, which its pages follow (the title and frame stay).

@@ -2,7 +2,7 @@ using UnityEngine;
 
 // The start scene's layout window, menu window and text game.
 public static partial class StartScene {
-	static void AddWindowsC() {
+	static void AddLayoutMenuAndTextGame() {
 		// The layout window: data.xml's seventh child (<layout>: a page of rows with labels, an image
 		// and styles). It starts hidden, in the middle of the screen; the menu window's "Layout window"
 		// item opens it.

@@ -2,7 +2,7 @@ using UnityEngine;
 
 // The start scene's dialog link, info window, image gallery and map window with their data.
 public static partial class StartScene {
-	static void AddWindowsA() {
+	static void AddInfoGalleryAndMap() {
 		// The dialog manager shows its dialogs in the scene's dialog window (an inspector value).
 		GameObject.Find("Service").GetComponent<kWindowDialogManager>().windowDialog = GameObject.Find("Dialog").GetComponent<kWindowDialog>();
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 // The start scene's evaluation window and quiz.
 public static partial class StartScene {
-	static void AddWindowsB() {
+	static void AddEvaluationAndQuiz() {
 		// The evaluation window starts hidden; the game that scores (here EvaluateScores, set in the
 		// inspector) fills it and shows it.
 		var evaluateObject = new GameObject("EvaluateWindow");
