@@ -102,16 +102,16 @@ public class EventGUI : kWindow
 		int i = default(int);
 		int j = default(int);
 		i = 0;
-		while (i < ((Array)menu).Length)
+		while (i < menu.Length)
 		{
 			if (!RuntimeServices.EqualityOperator(menu[i], null))
 			{
 				j = 0;
-				while (j < ((Array)menu[i].menuItems).Length)
+				while (j < menu[i].menuItems.Length)
 				{
 					// Moves events saved under the misspelled field into onDisable, then empties
 					// the old field so the move happens only once.
-					if (((Array)menu[i].menuItems[j].onDisbale).Length > 0)
+					if (menu[i].menuItems[j].onDisbale.Length > 0)
 					{
 						menu[i].menuItems[j].onDisable = menu[i].menuItems[j].onDisbale;
 						menu[i].menuItems[j].onDisbale = new TemplateEvent[0];
@@ -137,7 +137,7 @@ public class EventGUI : kWindow
 	{
 		int i = default(int);
 		i = 0;
-		while (i < ((Array)menu[menuIndex].menuItems).Length)
+		while (i < menu[menuIndex].menuItems.Length)
 		{
 			AddSecondaryFunction(menuIndex, i, enabledIcon, disabledIcon, align, targetMenuIndex);
 			i++;
@@ -148,7 +148,7 @@ public class EventGUI : kWindow
 	{
 		int i = default(int);
 		i = 0;
-		while (i < ((Array)menu[menuIndex].menuItems).Length)
+		while (i < menu[menuIndex].menuItems.Length)
 		{
 			AddSecondaryFunction(menuIndex, i, menu[menuIndex].menuItems[i].settings.icon, menu[menuIndex].menuItems[i].settings.icon, align, targetMenuIndex);
 			i++;
@@ -165,7 +165,7 @@ public class EventGUI : kWindow
 		int menuDependencyI = default(int);
 		int[] dependentMenus = new int[0];
 		menuI = 0;
-		while (menuI < ((Array)menu).Length)
+		while (menuI < menu.Length)
 		{
 			// Every menu starts as a root candidate. Each pass replaces the list with the submenu
 			// targets found in it and stamps their owning items with the current depth. The loop
@@ -180,11 +180,11 @@ public class EventGUI : kWindow
 			bool menusFound = false;
 			int[] _dependentMenus = new int[0];
 			menuDependencyI = 0;
-			while (menuDependencyI < ((Array)dependentMenus).Length)
+			while (menuDependencyI < dependentMenus.Length)
 			{
 				menuI = dependentMenus[menuDependencyI];
 				itemI = 0;
-				while (itemI < ((Array)menu[menuI].menuItems).Length)
+				while (itemI < menu[menuI].menuItems.Length)
 				{
 					if (menu[menuI].menuItems[itemI].settings.subMenuSettings.enabled)
 					{
@@ -245,13 +245,13 @@ public class EventGUI : kWindow
 	{
 		int i = default(int);
 		i = 0;
-		while (i < ((Array)eventGUIPanels).Length)
+		while (i < eventGUIPanels.Length)
 		{
 			kCustomWindow panel = eventGUIPanels[i];
 			panel.id = eventGUIPanels[i].GetClassName();
 			// Each panel's internalId is its index in kWindowManager.windows at the time it is
 			// appended.
-			panel.internalId = ((Array)kWindowManager.windows).Length;
+			panel.internalId = kWindowManager.windows.Length;
 			kWindowManager.windows = (kCustomWindow[])RuntimeServices.AddArrays(typeof(kCustomWindow), (Array)kWindowManager.windows, (Array)new kCustomWindow[] { panel });
 			eventGUIPanels[i].InitPanel(this);
 			i++;
@@ -264,7 +264,7 @@ public class EventGUI : kWindow
 		int j = default(int);
 		int borderMargin = -3;
 		int subMenuIndex = menu[menuIndex].menuItems[menuItemIndex].settings.subMenuSettings.index;
-		if (((Array)eventGUIPanels).Length > _depth && eventGUIPanels[_depth])
+		if (eventGUIPanels.Length > _depth && eventGUIPanels[_depth])
 		{
 			// Opening a different submenu at this depth collapses the expanded flags of every open
 			// panel from here down and hides the deeper panels. The panel at this depth is reused
@@ -272,12 +272,12 @@ public class EventGUI : kWindow
 			if (!eventGUIPanels[_depth].enabled || eventGUIPanels[_depth].menuIndex != subMenuIndex)
 			{
 				i = _depth;
-				while (i < ((Array)eventGUIPanels).Length)
+				while (i < eventGUIPanels.Length)
 				{
 					if (eventGUIPanels[i].enabled)
 					{
 						j = 0;
-						while (j < ((Array)menu[eventGUIPanels[i].menuIndex].menuItems).Length)
+						while (j < menu[eventGUIPanels[i].menuIndex].menuItems.Length)
 						{
 							menu[eventGUIPanels[i].menuIndex].menuItems[j].settings.subMenuSettings.expanded = false;
 							j++;
@@ -353,7 +353,7 @@ public class EventGUI : kWindow
 			// expanded.
 			bool isExpanded = true;
 			i = 0;
-			while (i < ((Array)menu[menuIndex].menuItems).Length)
+			while (i < menu[menuIndex].menuItems.Length)
 			{
 				if (menu[menuIndex].menuItems[i].settings.subMenuSettings.expanded)
 				{
@@ -365,7 +365,7 @@ public class EventGUI : kWindow
 			if (isExpanded)
 			{
 				i = depth;
-				while (i < ((Array)eventGUIPanels).Length)
+				while (i < eventGUIPanels.Length)
 				{
 					eventGUIPanels[i].Hide();
 					i++;
@@ -379,7 +379,7 @@ public class EventGUI : kWindow
 		base.OnDisable();
 		int i = default(int);
 		i = 0;
-		while (i < ((Array)eventGUIPanels).Length)
+		while (i < eventGUIPanels.Length)
 		{
 			eventGUIPanels[i].Hide();
 			i++;
@@ -407,16 +407,16 @@ public class EventGUI : kWindow
 		int i = default(int);
 		int j = default(int);
 		i = 0;
-		while (i < ((Array)menu[m].menuItems).Length)
+		while (i < menu[m].menuItems.Length)
 		{
 			menu[m].menuItems[i].settings.hidden = false;
 			i++;
 		}
 		i = 1;
-		while (i < ((Array)@params).Length)
+		while (i < @params.Length)
 		{
 			j = 0;
-			while (j < ((Array)menu[m].menuItems).Length)
+			while (j < menu[m].menuItems.Length)
 			{
 				if (RuntimeServices.EqualityOperator(menu[m].menuItems[j].id, @params[i]))
 				{
@@ -443,12 +443,12 @@ public class EventGUI : kWindow
 		int i = menuIndex;
 		int j = default(int);
 		i = 0;
-		while (i < ((Array)menu).Length)
+		while (i < menu.Length)
 		{
 			if (i == menuIndex)
 			{
 				j = 0;
-				while (j < ((Array)menu[i].menuItems).Length)
+				while (j < menu[i].menuItems.Length)
 				{
 					if (menu[i].settings.resetAtStart)
 					{
@@ -479,7 +479,7 @@ public class EventGUI : kWindow
 			else
 			{
 				j = 0;
-				while (j < ((Array)menu[i].menuItems).Length)
+				while (j < menu[i].menuItems.Length)
 				{
 					menu[i].menuItems[j].lastActive = menu[i].menuItems[j].active;
 					j++;
@@ -495,7 +495,7 @@ public class EventGUI : kWindow
 		int i = default(int);
 		int j = default(int);
 		i = 0;
-		while (i < ((Array)menu[h].menuItems).Length)
+		while (i < menu[h].menuItems.Length)
 		{
 			if (menu[h].settings.resetAtMenuChange || (!menu[h].started && menu[h].settings.resetAtStart))
 			{
@@ -522,13 +522,13 @@ public class EventGUI : kWindow
 		}
 		i = 0;
 		int subMenuI = default(int);
-		while (i < ((Array)menu[h].menuItems).Length)
+		while (i < menu[h].menuItems.Length)
 		{
 			if (menu[h].menuItems[i].settings.subMenuSettings.enabled)
 			{
 				subMenuI = menu[h].menuItems[i].settings.subMenuSettings.index;
 				j = 0;
-				while (j < ((Array)menu[subMenuI].menuItems).Length)
+				while (j < menu[subMenuI].menuItems.Length)
 				{
 					if (menu[h].menuItems[i].settings.activeByDefault)
 					{
@@ -548,7 +548,7 @@ public class EventGUI : kWindow
 			if (menu[h].settings.actionAtMenuChange)
 			{
 				j = 0;
-				while (j < ((Array)menu[subMenuI].menuItems).Length)
+				while (j < menu[subMenuI].menuItems.Length)
 				{
 					menu[subMenuI].menuItems[j].lastActive = !menu[subMenuI].menuItems[j].active;
 					j++;
@@ -557,7 +557,7 @@ public class EventGUI : kWindow
 			else
 			{
 				j = 0;
-				while (j < ((Array)menu[subMenuI].menuItems).Length)
+				while (j < menu[subMenuI].menuItems.Length)
 				{
 					menu[subMenuI].menuItems[j].lastActive = menu[subMenuI].menuItems[j].active;
 					j++;
@@ -566,7 +566,7 @@ public class EventGUI : kWindow
 			i++;
 		}
 		i = 0;
-		while (i < ((Array)eventGUIPanels).Length)
+		while (i < eventGUIPanels.Length)
 		{
 			eventGUIPanels[i].Hide();
 			i++;
@@ -625,7 +625,7 @@ public class EventGUI : kWindow
 	public virtual int[] SetArrayValue(int[] array, int index, int value)
 	{
 		int i = default(int);
-		if (index < ((Array)array).Length)
+		if (index < array.Length)
 		{
 			array[index] = value;
 			return array;
@@ -639,7 +639,7 @@ public class EventGUI : kWindow
 			i = 0;
 			while (i <= index)
 			{
-				if (i < ((Array)array).Length && i != index)
+				if (i < array.Length && i != index)
 				{
 					ret[i] = array[i];
 				}
@@ -661,13 +661,13 @@ public class EventGUI : kWindow
 		if (kData.language.dataXML != null)
 		{
 			rootNode = kData.language.dataXML;
-			if (rootNode != null && ((Array)rootNode.children).Length > xmlChildNum)
+			if (rootNode != null && rootNode.children.Length > xmlChildNum)
 			{
 				XMLNode eventGUIMenus = rootNode.children[xmlChildNum];
 				if (eventGUIMenus != null)
 				{
 					m = 0;
-					while (m < ((Array)menu).Length)
+					while (m < menu.Length)
 					{
 						XMLNode eventGUIMenu = eventGUIMenus.children[menu[m].xmlChildNum];
 						if (eventGUIMenu.HasAttribute("title"))
@@ -690,7 +690,7 @@ public class EventGUI : kWindow
 						menu[m].menuItemsOrder = new int[0];
 						bool isOrderUndefined = true;
 						count = 0;
-						while (count < ((Array)eventGUIMenu.children).Length)
+						while (count < eventGUIMenu.children.Length)
 						{
 							if (!eventGUIMenu.children[count].HasAttribute("nolang_id"))
 							{
@@ -700,7 +700,7 @@ public class EventGUI : kWindow
 							count++;
 						}
 						i = 0;
-						while (i < ((Array)menu[m].menuItems).Length)
+						while (i < menu[m].menuItems.Length)
 						{
 							// Items not matched by id keep "?" as their name; in the id-matched
 							// case they are left out of menuItemsOrder.
@@ -708,7 +708,7 @@ public class EventGUI : kWindow
 							if (isOrderUndefined)
 							{
 								count = 0;
-								while (count < ((Array)eventGUIMenu.children).Length)
+								while (count < eventGUIMenu.children.Length)
 								{
 									if (menu[m].menuItems[i].id == eventGUIMenu.children[count].attributes["nolang_id"])
 									{
@@ -757,7 +757,7 @@ public class EventGUI : kWindow
 		else if (menu[m].menuItems[i].active)
 		{
 			j = 0;
-			while (j < ((Array)menu[m].menuItems[i].onEnable).Length)
+			while (j < menu[m].menuItems[i].onEnable.Length)
 			{
 				if (menu[m].menuItems[i].onEnable[j])
 				{
@@ -773,7 +773,7 @@ public class EventGUI : kWindow
 		else
 		{
 			j = 0;
-			while (j < ((Array)menu[m].menuItems[i].onDisable).Length)
+			while (j < menu[m].menuItems[i].onDisable.Length)
 			{
 				if (menu[m].menuItems[i].onDisable[j])
 				{
@@ -785,10 +785,10 @@ public class EventGUI : kWindow
 		if (menu[m].settings.subMenuSettings.closeOnAction)
 		{
 			k1 = 0;
-			while (k1 < ((Array)menu).Length)
+			while (k1 < menu.Length)
 			{
 				j = 0;
-				while (j < ((Array)menu[k1].menuItems).Length)
+				while (j < menu[k1].menuItems.Length)
 				{
 					menu[k1].menuItems[j].settings.subMenuSettings.expanded = false;
 					j++;
@@ -804,10 +804,10 @@ public class EventGUI : kWindow
 		int j = default(int);
 		int k = default(int);
 		i = 0;
-		while (i < ((Array)menu).Length)
+		while (i < menu.Length)
 		{
 			j = 0;
-			while (j < ((Array)menu[i].menuItems).Length)
+			while (j < menu[i].menuItems.Length)
 			{
 				k = 0;
 				while (k < menu[i].menuItems[j].GetSecondaryFunctionsLength())
@@ -836,10 +836,10 @@ public class EventGUI : kWindow
 			if (rootNode != null)
 			{
 				i = 0;
-				while (i < ((Array)menu).Length)
+				while (i < menu.Length)
 				{
 					j = 0;
-					while (j < ((Array)menu[i].menuItems).Length)
+					while (j < menu[i].menuItems.Length)
 					{
 						if (menu[i].menuItems[j].lastActive != menu[i].menuItems[j].active)
 						{
@@ -849,7 +849,7 @@ public class EventGUI : kWindow
 							if (menu[i].menuItems[j].settings.subMenuSettings.enabled && menu[i].menuItems[j].settings.subMenuSettings.index != i)
 							{
 								k = 0;
-								while (k < ((Array)menu[menu[i].menuItems[j].settings.subMenuSettings.index].menuItems).Length)
+								while (k < menu[menu[i].menuItems[j].settings.subMenuSettings.index].menuItems.Length)
 								{
 									menu[menu[i].menuItems[j].settings.subMenuSettings.index].menuItems[k].SetActive(menu[i].menuItems[j].active);
 									k++;
@@ -882,25 +882,25 @@ public class EventGUI : kWindow
 				LoadkXMLData();
 			}
 		}
-		else if (editorXMLNode != null && ((Array)editorXMLNode.children).Length > 0)
+		else if (editorXMLNode != null && editorXMLNode.children.Length > 0)
 		{
 			// In the editor, an empty menu list is filled with one menu per XML menu node and one
 			// item per child, taking ids from nolang_id. Labels are then refreshed by id without
 			// RTL conversion.
-			if (((Array)menu).Length == 0 && ((Array)editorXMLNode.children).Length > xmlChildNum)
+			if (menu.Length == 0 && editorXMLNode.children.Length > xmlChildNum)
 			{
 				XMLNode eventGUIMenus = editorXMLNode.children[xmlChildNum];
 				if (eventGUIMenus != null)
 				{
-					while (((Array)menu).Length < ((Array)eventGUIMenus.children).Length)
+					while (menu.Length < eventGUIMenus.children.Length)
 					{
-						int newMenuIndex = ((Array)menu).Length;
+						int newMenuIndex = menu.Length;
 						EventGUIMenuData _menu = new EventGUIMenuData();
 						_menu.xmlChildNum = newMenuIndex;
 						_menu.settings = initMenuSettings;
-						while (((Array)_menu.menuItems).Length < ((Array)eventGUIMenus.children[newMenuIndex].children).Length)
+						while (_menu.menuItems.Length < eventGUIMenus.children[newMenuIndex].children.Length)
 						{
-							int newMenuItemIndex = ((Array)_menu.menuItems).Length;
+							int newMenuItemIndex = _menu.menuItems.Length;
 							EventGUIMenuItemData _menuItem = new EventGUIMenuItemData();
 							if (eventGUIMenus.children[newMenuIndex].children[newMenuItemIndex].HasAttribute("nolang_id"))
 							{
@@ -912,7 +912,7 @@ public class EventGUI : kWindow
 						menu = (EventGUIMenuData[])(menu = (EventGUIMenuData[])RuntimeServices.AddArrays(typeof(EventGUIMenuData), (Array)menu, (Array)new EventGUIMenuData[] { _menu }));
 					}
 					i = 0;
-					while (i < ((Array)menu).Length && i < ((Array)eventGUIMenus.children).Length)
+					while (i < menu.Length && i < eventGUIMenus.children.Length)
 					{
 						XMLNode eventGUIMenucpy = eventGUIMenus.children[i];
 						if (eventGUIMenucpy.HasAttribute("title"))
@@ -921,12 +921,12 @@ public class EventGUI : kWindow
 							menu[i].SetTitleText(eventGUIMenucpy.attributes["title"]);
 						}
 						j = 0;
-						while (j < ((Array)menu[i].menuItems).Length && j < ((Array)eventGUIMenucpy.children).Length)
+						while (j < menu[i].menuItems.Length && j < eventGUIMenucpy.children.Length)
 						{
 							menu[i].menuItems[j].name = NO_NAME;
 							menu[i].menuItems[j].SetLabelText(NO_NAME);
 							k = 0;
-							while (k < ((Array)eventGUIMenucpy.children).Length)
+							while (k < eventGUIMenucpy.children.Length)
 							{
 								if (eventGUIMenucpy.children[k].HasAttribute("nolang_id") && menu[i].menuItems[j].id == eventGUIMenucpy.children[k].attributes["nolang_id"])
 								{
@@ -1007,7 +1007,7 @@ public class EventGUI : kWindow
 		else
 		{
 			editorXML = (kXML)UnityEngine.Object.FindObjectOfType(typeof(kXML));
-			if (((Array)menu).Length == 0)
+			if (menu.Length == 0)
 			{
 				editorXMLNode = new XMLNode();
 			}
@@ -1020,7 +1020,7 @@ public class EventGUI : kWindow
 		buttonsLocked = locked;
 		int i = default(int);
 		i = 0;
-		while (i < ((Array)menu).Length)
+		while (i < menu.Length)
 		{
 			menu[i].LockButtons(locked);
 			i++;
@@ -1141,7 +1141,7 @@ public class EventGUI : kWindow
 		maxWindowWidth = Mathf.Max(maxWindowWidth, menu[m].settings.minimumWidth);
 		maxWindowWidth = Mathf.Max(maxWindowWidth, minimumHeaderWidth - (width - rect.width));
 		i = 0;
-		while (i < ((Array)menu[m].menuItemsOrder).Length)
+		while (i < menu[m].menuItemsOrder.Length)
 		{
 			itemIndex = menu[m].menuItemsOrder[i];
 			itemName = menu[m].menuItems[itemIndex].name;
@@ -1162,7 +1162,7 @@ public class EventGUI : kWindow
 					// A submenu that has a single item is drawn inline as that item, using that
 					// item's name. With more items, the submenu's title is used as the label
 					// instead.
-					if (((Array)menu[menuItem.settings.subMenuSettings.index].menuItems).Length == 1)
+					if (menu[menuItem.settings.subMenuSettings.index].menuItems.Length == 1)
 					{
 						itemName = menuItem.name;
 					}
@@ -1193,7 +1193,7 @@ public class EventGUI : kWindow
 			i++;
 		}
 		i = 0;
-		while (i < ((Array)menu[m].menuItemsOrder).Length)
+		while (i < menu[m].menuItemsOrder.Length)
 		{
 			itemIndex = menu[m].menuItemsOrder[i];
 			string itemRawName = menu[m].menuItems[itemIndex].rawName;
@@ -1206,7 +1206,7 @@ public class EventGUI : kWindow
 				bool showSubmenu = menuItem.settings.subMenuSettings.enabled && menuItem.settings.subMenuSettings.index != m;
 				if (menuItem.settings.subMenuSettings.enabled)
 				{
-					if (((Array)menu[menuItem.settings.subMenuSettings.index].menuItems).Length == 1)
+					if (menu[menuItem.settings.subMenuSettings.index].menuItems.Length == 1)
 					{
 						showSubmenu = false;
 						menuItem = menu[menuItem.settings.subMenuSettings.index].menuItems[0];
@@ -1380,7 +1380,7 @@ public class EventGUI : kWindow
 						if (menu[m].settings.subMenuSettings.preservedStates)
 						{
 							j = 0;
-							while (j < ((Array)menu[m].menuItems).Length)
+							while (j < menu[m].menuItems.Length)
 							{
 								if (itemIndex != j)
 								{
@@ -1393,7 +1393,7 @@ public class EventGUI : kWindow
 						if (menu[m].settings.preservedStates && menuItem.active)
 						{
 							j = 0;
-							while (j < ((Array)menu[m].menuItems).Length)
+							while (j < menu[m].menuItems.Length)
 							{
 								if (itemIndex != j)
 								{
@@ -1426,7 +1426,7 @@ public class EventGUI : kWindow
 					if (menu[m].menuItems[itemIndex].settings.subMenuSettings.expanded && menu[m].settings.subMenuSettings.preservedStates)
 					{
 						j = 0;
-						while (j < ((Array)menu[m].menuItems).Length)
+						while (j < menu[m].menuItems.Length)
 						{
 							if (itemIndex != j)
 							{
@@ -1444,7 +1444,7 @@ public class EventGUI : kWindow
 				{
 					menuItemBottomY += separatorStyle.fixedHeight;
 				}
-				if (i < ((Array)menu[m].menuItemsOrder).Length - 1)
+				if (i < menu[m].menuItemsOrder.Length - 1)
 				{
 					if (menu[m].settings.useSeparator)
 					{
@@ -1558,7 +1558,7 @@ public class EventGUI : kWindow
 		int menuI = default(int);
 		int menuAreaHeight = 0;
 		menuI = 0;
-		while (menuI < ((Array)menu).Length)
+		while (menuI < menu.Length)
 		{
 			if (menuI == menuIndex)
 			{
@@ -1587,7 +1587,7 @@ public class EventGUI : kWindow
 		int i = default(int);
 		int itemI = -1;
 		i = 0;
-		while (i < ((Array)menu[menuIndex].menuItems).Length)
+		while (i < menu[menuIndex].menuItems.Length)
 		{
 			if (kUtils.StringsEqual(menu[menuIndex].menuItems[i].GetLinkId(), _linkId))
 			{
@@ -1606,7 +1606,7 @@ public class EventGUI : kWindow
 			}
 		}
 		i = 0;
-		while (i < ((Array)menu[menuIndex].menuItems).Length)
+		while (i < menu[menuIndex].menuItems.Length)
 		{
 			if (kUtils.StringsEqual(menu[menuIndex].menuItems[i].GetLinkId(), _linkId))
 			{

@@ -45,7 +45,7 @@ public class GUIHierarchyEventGUIMenu : GUIHierarchyWindowContent
 		bool flag;
 		flag = false;
 		num = 0;
-		while (num < ((System.Array)menuItems).Length)
+		while (num < menuItems.Length)
 		{
 			if (menuItems[num].labelButton.label.label.GetText() == string.Empty)
 			{
@@ -117,7 +117,7 @@ public class GUIHierarchyEventGUIMenu : GUIHierarchyWindowContent
 	{
 		// Stops at the shorter of menuItems and menuItemsOrder, so extra entries in either array
 		// are ignored; menuItemsOrder holds indices into menuItems.
-		for (int i = 0; i < ((System.Array)menuData.menuItems).Length && i < ((System.Array)menuData.menuItemsOrder).Length; i++)
+		for (int i = 0; i < menuData.menuItems.Length && i < menuData.menuItemsOrder.Length; i++)
 		{
 			// The name carries the position and the item id, e.g. "button_2_" followed by the id,
 			// so duplicate ids still get distinct names.
@@ -191,7 +191,7 @@ public class GUIHierarchyEventGUIMenu : GUIHierarchyWindowContent
 		flag2 = false;
 		bool flag3;
 		flag3 = false;
-		i = ((System.Array)menuItems).Length - 1;
+		i = menuItems.Length - 1;
 		while (i >= 0)
 		{
 			if (!menuItems[i].menuItemData.settings.hidden)
@@ -277,7 +277,7 @@ public class GUIHierarchyEventGUIMenu : GUIHierarchyWindowContent
 		num = 0;
 		// Matches the clicked button by RectTransform against every part of every item; icon and
 		// label both trigger the item's main action.
-		while (num < ((System.Array)menuItems).Length)
+		while (num < menuItems.Length)
 		{
 			if (menuItems[num].iconButton != null)
 			{
@@ -305,7 +305,7 @@ public class GUIHierarchyEventGUIMenu : GUIHierarchyWindowContent
 			EventGUIMenuItemData eventGUIMenuItemData;
 			eventGUIMenuItemData = null;
 			num2 = 0;
-			while (num2 < ((System.Array)menuItems[num].secondaryFunctionIcons).Length)
+			while (num2 < menuItems[num].secondaryFunctionIcons.Length)
 			{
 				if (menuItems[num].secondaryFunctionIcons[num2].rectTransform == guiHierarchyButton.rectTransform)
 				{

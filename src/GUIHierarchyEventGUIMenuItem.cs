@@ -66,7 +66,7 @@ public class GUIHierarchyEventGUIMenuItem : GUIHierarchyImage
 		int num;
 		num = 0;
 		num = 0;
-		while (num < ((System.Array)guiHierarchyEventGUIMenu.menuData.menuItems).Length)
+		while (num < guiHierarchyEventGUIMenu.menuData.menuItems.Length)
 		{
 			if (RuntimeServices.EqualityOperator(menuItemData, guiHierarchyEventGUIMenu.menuData.menuItems[num]))
 			{
@@ -101,7 +101,7 @@ public class GUIHierarchyEventGUIMenuItem : GUIHierarchyImage
 			}
 		}
 		i = 0;
-		while (i < ((System.Array)graphic).Length)
+		while (i < graphic.Length)
 		{
 			if ((bool)graphic[i])
 			{
@@ -110,7 +110,7 @@ public class GUIHierarchyEventGUIMenuItem : GUIHierarchyImage
 			i += 1;
 		}
 		i = 0;
-		while (i < ((System.Array)baseGraphic).Length)
+		while (i < baseGraphic.Length)
 		{
 			if ((bool)baseGraphic[i])
 			{
@@ -133,7 +133,7 @@ public class GUIHierarchyEventGUIMenuItem : GUIHierarchyImage
 			subMenuButton.visibility = visibility;
 		}
 		i = 0;
-		while (i < ((System.Array)secondaryFunctionIcons).Length)
+		while (i < secondaryFunctionIcons.Length)
 		{
 			secondaryFunctionIcons[i].visibility = visibility * desiredVisibility;
 			// The loop index is used as the secondary function index, so it assumes icons line up
@@ -305,7 +305,7 @@ public class GUIHierarchyEventGUIMenuItem : GUIHierarchyImage
 		if (alignment == secondaryFunction.align)
 		{
 			// The name suffix is the current icon count, which is unique within this item.
-			GUIHierarchyButton guiHierarchyButton = manager.CreateGUIHierarchyButton(RuntimeServices.op_Addition("newSecondaryFunctionIcon_", (object)((System.Array)secondaryFunctionIcons).Length), rectTransform, string.Empty, "EMPTY");
+			GUIHierarchyButton guiHierarchyButton = manager.CreateGUIHierarchyButton(RuntimeServices.op_Addition("newSecondaryFunctionIcon_", (object)secondaryFunctionIcons.Length), rectTransform, string.Empty, "EMPTY");
 			guiHierarchyButton.SetClickCallbackObject(guiHierarchyEventGUIMenu.gameObject);
 			guiHierarchyButton.icon.layoutElementSettings = new GUIHierarchyElementLayoutElementSettings();
 			guiHierarchyButton.icon.layoutElementSettings.minWidth = Mathf.Min(24, secondaryFunction.enabledIcon.width);

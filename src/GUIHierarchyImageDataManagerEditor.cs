@@ -59,7 +59,7 @@ public class GUIHierarchyImageDataManagerEditor : UnityEngine.MonoBehaviour
         {
             int i = default(int);
             i = 0;
-            for (; i < ((System.Array)this.guiHierarchyImageDataManager.imageData).Length; i++)
+            for (; i < this.guiHierarchyImageDataManager.imageData.Length; i++)
             {
                 this.UpdateReferences(this.guiHierarchyImageDataManager.imageData[i]);
             }
@@ -98,7 +98,7 @@ public class GUIHierarchyImageDataManagerEditor : UnityEngine.MonoBehaviour
         {
             int i = default(int);
             i = 0;
-            for (; i < ((System.Array)this.guiHierarchyImageDataManager.imageData).Length; i++)
+            for (; i < this.guiHierarchyImageDataManager.imageData.Length; i++)
             {
                 if (this.guiHierarchyImageDataManager.imageData[i] == null)
                 {

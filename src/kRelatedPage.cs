@@ -155,10 +155,10 @@ public class kRelatedPage : kPage
             if (kUtils.StringsEqual(relatedLangs[i].langId, kData.language.id))
             {
                 related = relatedLangs[i].related;
-                if (((Array)related).Length > 0)
+                if (related.Length > 0)
                 {
                     int j = 0;
-                    int length2 = ((Array)related).Length;
+                    int length2 = related.Length;
                     for (; j < length2; j++)
                     {
                         k.guiTextDataManager.relatedPage.AddRelatedStruct(related[j]);
@@ -222,7 +222,7 @@ public class kRelatedPage : kPage
     public virtual void UpdateExternalImages()
     {
         kRelatedPage kRelatedPage = this;
-        if (!externalImagesLoaded && ((Array)related).Length > 0)
+        if (!externalImagesLoaded && related.Length > 0)
             StartCoroutine_Auto(kRelatedPage.LoadExternalImages());
     }
 
@@ -588,9 +588,9 @@ public class kRelatedPage : kPage
         Debug.Log(gameObject.name + " - LoadExternalImages" + "" + string.Empty);
         if (kJson.JsonContainsKey(kData.service, "settings/relatedImgAddress") || kJson.JsonContainsKey(kData.dbinit, "settings/relatedImgAddress"))
         {
-            if (((Array)related).Length > 0)
+            if (related.Length > 0)
             {
-                for (int i = 0; i < ((Array)related).Length; i++)
+                for (int i = 0; i < related.Length; i++)
                 {
                     RelatedStruct relStr = related[i];
                     k.external.LoadTexture(relStr.imageUrl, relStr.imageUrl);
@@ -631,7 +631,7 @@ public class kRelatedPage : kPage
         if (initialized && loaded && completed)
         {
             GUIStyle style = GUI.skin.GetStyle("Related Image");
-            for (int i = 0; i < ((Array)related).Length; i++)
+            for (int i = 0; i < related.Length; i++)
             {
                 RelatedStruct relstr = related[i];
                 Rect tempRect = default(Rect);
@@ -691,7 +691,7 @@ public class kRelatedPage : kPage
                     GUILayout.FlexibleSpace();
                     // A separator is drawn after every item except the last. The last one gets one
                     // too when the content is taller than the scroll view.
-                    if ((!(contentScrollRect.height <= contentEntireRect.height) && i == ((Array)related).Length - 1) || i < ((Array)related).Length - 1)
+                    if ((!(contentScrollRect.height <= contentEntireRect.height) && i == related.Length - 1) || i < related.Length - 1)
                         GUILayout.Box(string.Empty, GUI.skin.GetStyle("Related Separator"));
                     GUILayout.EndVertical();
                     if (relstr.image)
@@ -731,7 +731,7 @@ public class kRelatedPage : kPage
                     }
                     GUILayout.Label(relstr.description, relatedDescriptionStyle);
                     GUILayout.FlexibleSpace();
-                    if ((!(contentScrollRect.height <= contentEntireRect.height) && i == ((Array)related).Length - 1) || i < ((Array)related).Length - 1)
+                    if ((!(contentScrollRect.height <= contentEntireRect.height) && i == related.Length - 1) || i < related.Length - 1)
                         GUILayout.Box(string.Empty, GUI.skin.GetStyle("Related Separator"));
                     GUILayout.EndVertical();
                 }
@@ -821,7 +821,7 @@ public class kRelatedPage : kPage
         ExternalFileStruct externalFileStruct = _params[3] as ExternalFileStruct;
         if (fileType == FileType.Texture)
         {
-            for (int i = 0; i < ((Array)related).Length; i++)
+            for (int i = 0; i < related.Length; i++)
             {
                 // Every item that uses the same image URL gets the loaded texture.
                 if (text == related[i].imageUrl)
