@@ -110,7 +110,7 @@ public class kDrawTool : kGUIBase
             k.events.AddToReceivers(gameObject, MessageSendingMethod.Broadcast, false);
         }
         // The first palette colour is the default brush colour when a palette is set.
-        if (Extensions.get_length(colors) > 0)
+        if (colors.Length > 0)
         {
             brushColor = colors[0];
         }
@@ -131,7 +131,7 @@ public class kDrawTool : kGUIBase
         {
                 '/'
         });
-        GameObject vrHelpObject = GameObject.Find(prefabPathParts[Extensions.get_length(prefabPathParts) - 1]);
+        GameObject vrHelpObject = GameObject.Find(prefabPathParts[prefabPathParts.Length - 1]);
         if ((bool)(UnityEngine.Object)vrHelpObject)
         {
             vrHelpObject.SetActive(false);
@@ -279,7 +279,7 @@ public class kDrawTool : kGUIBase
                     DrawDot(mousePos)
                 }, DrawToolDrawingEventType.strokeCreated);
                 // DrawDot appends to dots, so the last entry is the second dot created above.
-                penTipDot = dots[Extensions.get_length(dots) - 1];
+                penTipDot = dots[dots.Length - 1];
                 // Returning here means the first section is only built on a later frame once the
                 // pointer moves far enough.
                 return;
@@ -292,9 +292,9 @@ public class kDrawTool : kGUIBase
                 // which damps jitter in the ribbon.
                 Vector3 smoothMousePos = GetSmoothMousePos();
                 float distance = 0f;
-                if (Extensions.get_length(line.keypoints) > 0)
+                if (line.keypoints.Length > 0)
                 {
-                    distance = Vector3.Distance(line.keypoints[Extensions.get_length(line.keypoints) - 1], smoothMousePos);
+                    distance = Vector3.Distance(line.keypoints[line.keypoints.Length - 1], smoothMousePos);
                 }
                 // A section is added only when the smoothed point is strictly farther than
                 // minDistance from the last keypoint.
@@ -393,13 +393,13 @@ public class kDrawTool : kGUIBase
     {
         // Needs at least two keypoints; Update only calls this after appending one to a line that
         // already held the start point.
-        p1 = line.keypoints[Extensions.get_length(line.keypoints) - 2];
-        p2 = line.keypoints[Extensions.get_length(line.keypoints) - 1];
+        p1 = line.keypoints[line.keypoints.Length - 2];
+        p2 = line.keypoints[line.keypoints.Length - 1];
         Vector3 direction = (p2 - p1).normalized;
         // Strokes lie in the y = 0 plane, so the cross with world up gives the horizontal offset
         // for the ribbon's half width.
         Vector3 side = Vector3.Cross(direction, Vector3.up).normalized;
-        Mesh mesh = strokeMeshes[Extensions.get_length(strokeMeshes) - 1];
+        Mesh mesh = strokeMeshes[strokeMeshes.Length - 1];
         // Once the stroke mesh passes maxLineVertexCount (20000) vertices, drawing stops for this
         // stroke and a closing dot is placed at p1; the user has to press again to start a new
         // stroke.
@@ -488,7 +488,7 @@ public class kDrawTool : kGUIBase
                 });
             }
             oldLineDirection = direction;
-            strokes[Extensions.get_length(strokes) - 1].GetComponent<MeshFilter>().sharedMesh = mesh;
+            strokes[strokes.Length - 1].GetComponent<MeshFilter>().sharedMesh = mesh;
         }
     }
 
@@ -522,7 +522,7 @@ public class kDrawTool : kGUIBase
                 // Colours fill the 3 by 5 grid row by row; cells beyond the colours array are left
                 // as flexible space so rows keep their shape.
                 int colorIndex = i * colorsColumnNumber + j;
-                if (Extensions.get_length(colors) > colorIndex)
+                if (colors.Length > colorIndex)
                 {
                     GUI.contentColor = colors[colorIndex];
                     if (GUILayout.Button((Texture)paletteColorTexture, paletteIconStyle, new GUILayoutOption[0]))
@@ -568,11 +568,11 @@ public class kDrawTool : kGUIBase
     public virtual void DrawLineWidthIcons()
     {
         GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-        for (int i = 0; i < Extensions.get_length(lineWidthPanelTextures); i++)
+        for (int i = 0; i < lineWidthPanelTextures.Length; i++)
         {
             // In right-to-left layout the widths are drawn in reverse so the smallest sits at the
             // right end.
-            int widthIndex = k.data.IsRightToLeft() ? (Extensions.get_length(lineWidthPanelTextures) - 1 - i) : i;
+            int widthIndex = k.data.IsRightToLeft() ? (lineWidthPanelTextures.Length - 1 - i) : i;
             // The active texture is chosen by exact float equality; this holds because sizes are
             // only ever set from index * 0.5 values.
             if (GUILayout.Button((Texture)((brushSize != (float)(widthIndex + 1) * 0.5f) ? lineWidthPanelTextures[widthIndex] : lineWidthPanelTexturesActive[widthIndex]), lineWidthIconStyle, new GUILayoutOption[0]))
@@ -750,7 +750,7 @@ public class kDrawTool : kGUIBase
 
     public virtual bool IsRedoAvailable()
     {
-        return positionInUndoStack < Extensions.get_length(undoStack);
+        return positionInUndoStack < undoStack.Length;
     }
 
     public virtual bool IsUndoAvailable()
@@ -943,7 +943,7 @@ public class kDrawTool : kGUIBase
     public virtual void SetBrushColorByColorIndex(int _id)
     {
         UnityEngine.Debug.Log((object)(((UnityEngine.Object)gameObject).name + " - SetBrushColorByColorIndex" + string.Empty));
-        if (Extensions.get_length(colors) > _id)
+        if (colors.Length > _id)
         {
             brushColor = colors[_id];
         }
@@ -959,7 +959,7 @@ public class kDrawTool : kGUIBase
     /// </summary>
     public virtual void RemoveUnnecessaryUndoItems()
     {
-        if (Extensions.get_length(undoStack) > positionInUndoStack)
+        if (undoStack.Length > positionInUndoStack)
         {
             int index = 0;
             DrawToolUndoStackEntity[] keptEntries = new DrawToolUndoStackEntity[0];
@@ -982,9 +982,9 @@ public class kDrawTool : kGUIBase
         RemoveUnnecessaryUndoItems();
         // A delete-all right after another delete-all is not stored, but the position still
         // advances past it.
-        if (e != DrawToolDrawingEventType.allDeleted || Extensions.get_length(undoStack) <= 0 || undoStack[Extensions.get_length(undoStack) - 1].registeredEvent != DrawToolDrawingEventType.allDeleted)
+        if (e != DrawToolDrawingEventType.allDeleted || undoStack.Length <= 0 || undoStack[undoStack.Length - 1].registeredEvent != DrawToolDrawingEventType.allDeleted)
         {
-            if (positionInUndoStack > Extensions.get_length(undoStack))
+            if (positionInUndoStack > undoStack.Length)
             {
                 undoStack = (DrawToolUndoStackEntity[])(object)RuntimeServices.AddArrays(typeof(DrawToolUndoStackEntity), (Array)undoStack, (Array)new DrawToolUndoStackEntity[1]
                 {
@@ -994,7 +994,7 @@ public class kDrawTool : kGUIBase
             else
             {
                 undoStack[positionInUndoStack - 1] = new DrawToolUndoStackEntity(o, e);
-                for (int i = positionInUndoStack; i < Extensions.get_length(undoStack); i++)
+                for (int i = positionInUndoStack; i < undoStack.Length; i++)
                 {
                     undoStack[i] = (DrawToolUndoStackEntity)null;
                 }
@@ -1056,7 +1056,7 @@ public class kDrawTool : kGUIBase
 
     public virtual void DoRedo()
     {
-        if (positionInUndoStack < Extensions.get_length(undoStack))
+        if (positionInUndoStack < undoStack.Length)
         {
             if (undoStack[positionInUndoStack].registeredEvent == DrawToolDrawingEventType.strokeCreated)
             {
@@ -1150,7 +1150,7 @@ public class kDrawTool : kGUIBase
             dots = new GameObject[0];
         }
         // Nothing was visible, so no empty delete-all entry is added.
-        if (Extensions.get_length(hiddenObjects) > 0)
+        if (hiddenObjects.Length > 0)
         {
             RegisterUndo(hiddenObjects, DrawToolDrawingEventType.allDeleted);
         }
@@ -1263,7 +1263,7 @@ public class kDrawTool : kGUIBase
         lineWidthPanelTexturesActive = new Texture2D[0];
         // Textures are only added when found, so a missing skin texture shifts later entries and
         // the width indices no longer line up.
-        for (i = 0; i < Extensions.get_length(lineWidthSizes); i++)
+        for (i = 0; i < lineWidthSizes.Length; i++)
         {
             texture = k.skinManager.LoadTextureFromSkin(kConstants.DRW_TEXTURE_PREFIX + " Line Width " + lineWidthSizes[i] + " Disable");
             if ((UnityEngine.Object)texture != (UnityEngine.Object)null)

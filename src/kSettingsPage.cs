@@ -529,12 +529,12 @@ public class kSettingsPage : kPage
 					}
 					// Settings and groups are ordered by their order field with the comparisons
 					// above; equal orders return 0 and keep no particular order.
-					if (UnityScript.Lang.Extensions.get_length (group.settings) > 0)
+					if (group.settings.Length > 0)
 						kUtils.SelectionSort (group.settings, CompareSettingOrders);
 					groups = Push (groups, group);
 				}
 			}
-			if (UnityScript.Lang.Extensions.get_length (groups) > 0)
+			if (groups.Length > 0)
 				kUtils.SelectionSort (groups, CompareGroupOrders);
 
 			UpdateTexts ();
@@ -692,7 +692,7 @@ public class kSettingsPage : kPage
 		bool separatorDrawn = false;
 		guiChangeHandled = false;
 
-		for (int index = 0; index < UnityScript.Lang.Extensions.get_length (groups); index++)
+		for (int index = 0; index < groups.Length; index++)
 		{
 			SettingsGroupStruct group = groups [index];
 			if (group.visible)
@@ -715,7 +715,7 @@ public class kSettingsPage : kPage
 					GUILayout.FlexibleSpace ();
 				}
 				GUILayout.EndHorizontal ();
-				for (int index_ = 0; index_ < UnityScript.Lang.Extensions.get_length (group.settings); index_++)
+				for (int index_ = 0; index_ < group.settings.Length; index_++)
 				{
 					SettingStruct setting = group.settings [index_];
 					if (setting.visible)

@@ -44,7 +44,7 @@ public class kTextGame : kAsset
         SetSelectedItem(null);
         kService.textManager.ClearSelected();
         availableItems = CollectAvailableItems();
-        if (availableItems.get_length() == 0)
+        if (availableItems.Length == 0)
         {
             UnityEngine.Debug.LogWarning(kLogMessages.WRN_TEXTGAME_NO_GAME_ITEMS);
         }
@@ -56,7 +56,7 @@ public class kTextGame : kAsset
             gameItems = GetRandomItems(maxQuestion);
             // ResetScores set realMaxQuestion to maxQuestion. It is lowered here only when fewer
             // items could be drawn.
-            if (gameItems.get_length() < maxQuestion) realMaxQuestion = gameItems.get_length();
+            if (gameItems.Length < maxQuestion) realMaxQuestion = gameItems.Length;
             ShowScores();
             ShowWindow();
             isPlaying = true;
@@ -66,7 +66,7 @@ public class kTextGame : kAsset
     public virtual bool CanPlay()
     {
         kTextGame textGame = this;
-        return (textGame.CollectAvailableItems().get_length() > 0);
+        return (textGame.CollectAvailableItems().Length > 0);
     }
 
     public virtual void PlayNext()
@@ -99,7 +99,7 @@ public class kTextGame : kAsset
             // items hidden as non-game items are made visible again.
             textGame.ShowAvailableItems();
             gameItems = textGame.GetRandomItems(maxQuestion);
-            if (gameItems.get_length() < maxQuestion) realMaxQuestion = gameItems.get_length();
+            if (gameItems.Length < maxQuestion) realMaxQuestion = gameItems.Length;
             textGame.ShowScores();
             textGame.ShowWindow();
             isPlaying = true;
@@ -201,7 +201,7 @@ public class kTextGame : kAsset
         kCameraControl currentCamera = k.cameraManager.GetCurrentCamera();
         int i = 0;
         kText2D[] array2 = k.textManager.text2Ds;
-        int num = array2.get_length();
+        int num = array2.Length;
         for (; i < num; i++)
         {
             text = ((!k.data.IsRightToLeft()) ? array2[i].GetText() : array2[i].GetRawText());
@@ -226,7 +226,7 @@ public class kTextGame : kAsset
 
         int j = 0;
         kText3D[] array3 = k.textManager.text3Ds;
-        int num2 = array3.get_length();
+        int num2 = array3.Length;
 
         for (; j < num2; j++)
         {
@@ -262,18 +262,18 @@ public class kTextGame : kAsset
         TextGameItem[] array = new TextGameItem[0];
         // All used flags are cleared first, so each round can draw from the whole set.
         textGame.ResetAvailableItems();
-        if (count > availableItems.get_length()) count = availableItems.get_length();
+        if (count > availableItems.Length) count = availableItems.Length;
         for (int i = 0; i < count; i++)
         {
             if (textGame.AreAllAvailableItemsUsed()) textGame.ResetAvailableItems();
-            int num2 = ((int)(UnityEngine.Random.Range(0, availableItems.get_length())));
+            int num2 = ((int)(UnityEngine.Random.Range(0, availableItems.Length)));
             TextGameItem textGameItem = availableItems[num2];
             int j = 0;
             // Redraws until it finds an unused label whose text is not already chosen. Compared
             // case-insensitively, duplicate texts become one question.
             for (; (textGameItem.used || textGame.IsStringInItems(textGameItem.label.GetText(), array) || kUtils.StringEmpty(textGameItem.label.GetText()) || textGameItem.label.GetText() == kConstants.STRING_TRIPLE_DOTS) && j < num; j++)
             {
-                num2 = UnityEngine.Random.Range(0, availableItems.get_length());
+                num2 = UnityEngine.Random.Range(0, availableItems.Length);
                 textGameItem = availableItems[num2];
             }
             if (j < num)
@@ -286,7 +286,7 @@ public class kTextGame : kAsset
 
         int itemIndex = 0;
         TextGameItem[] array2 = availableItems;
-        int num3 = array2.get_length();
+        int num3 = array2.Length;
         // Other scene labels sharing a chosen text are marked used as well, so they are not drawn
         // as separate questions.
         for (; itemIndex < num3; itemIndex++)
@@ -307,7 +307,7 @@ public class kTextGame : kAsset
         {
             int i = 0;
             TextGameItem[] array = items;
-            int num = array.get_length();
+            int num = array.Length;
             for (; i < num; i++)
             {
                 // The comparison is case-insensitive, matching how answers are graded.
@@ -326,7 +326,7 @@ public class kTextGame : kAsset
         bool result = true;
         int i = 0;
         TextGameItem[] array = availableItems;
-        int num = array.get_length();
+        int num = array.Length;
         for (; i < num; i++)
         {
             if (!array[i].used)
@@ -342,7 +342,7 @@ public class kTextGame : kAsset
     {
         int i = 0;
         TextGameItem[] array = availableItems;
-        int num = array.get_length();
+        int num = array.Length;
         for (; i < num; i++)
         {
             array[i].used = false;
@@ -354,7 +354,7 @@ public class kTextGame : kAsset
     {
         int i = 0;
         TextGameItem[] array = availableItems;
-        int num = array.get_length();
+        int num = array.Length;
         for (; i < num; i++)
         {
             // Only labels whose visible flag is set are revealed. 3D labels also rebuild their
@@ -375,7 +375,7 @@ public class kTextGame : kAsset
     {
         int i = 0;
         TextGameItem[] array = availableItems;
-        int num = array.get_length();
+        int num = array.Length;
         for (; i < num; i++)
         {
             if (array[i].IsText2D())
@@ -395,7 +395,7 @@ public class kTextGame : kAsset
         kTextGame textGame = this;
         int i = 0;
         TextGameItem[] array = availableItems;
-        int num = array.get_length();
+        int num = array.Length;
         for (; i < num; i++)
         {
             // An item is a non-game item only if it is neither a drawn question nor shares a drawn
@@ -419,7 +419,7 @@ public class kTextGame : kAsset
         kTextGame textGame = this;
         int i = 0;
         TextGameItem[] array = availableItems;
-        int num = array.get_length();
+        int num = array.Length;
         for (; i < num; i++)
         {
             if (!RuntimeServices.op_Member(array[i], gameItems) && !textGame.IsStringInItems(array[i].label.GetText(), gameItems))
@@ -433,7 +433,7 @@ public class kTextGame : kAsset
     {
         int i = 0;
         TextGameItem[] array = availableItems;
-        int num = array.get_length();
+        int num = array.Length;
         for (; i < num; i++)
         {
             if (array[i].IsText2D()) array[i].AsText2D().SetVisible(true, true); else if (array[i].IsText3D()) array[i].AsText3D().SetVisible(true, true);
@@ -445,7 +445,7 @@ public class kTextGame : kAsset
         TextGameItem result = null;
         int i = 0;
         TextGameItem[] array = availableItems;
-        int num = array.get_length();
+        int num = array.Length;
         for (; i < num; i++)
         {
             if (array[i].IsText2D() && text2D == array[i].AsText2D())
@@ -462,7 +462,7 @@ public class kTextGame : kAsset
         TextGameItem result = null;
         int i = 0;
         TextGameItem[] array = availableItems;
-        int num = (int)array.get_length();
+        int num = (int)array.Length;
         for (; i < num; i++)
         {
             if (array[i].IsText3D() && text3D == array[i].AsText3D())
@@ -478,7 +478,7 @@ public class kTextGame : kAsset
     {
         kTextGameWindow win = kService.textGameWindow;
         win.ResetWindow();
-        for (int i = 0; i < gameItems.get_length(); i++)
+        for (int i = 0; i < gameItems.Length; i++)
         {
             win.AddButton(gameItems[i]);
         }
@@ -573,7 +573,7 @@ public class kTextGame : kAsset
                     }
                     int i = 0;
                     TextGameItem[] array = availableItems;
-                    int num = array.get_length();
+                    int num = array.Length;
                     for (; i < num; i++)
                     {
                         // Every label with the same text is revealed and marked done, since they
@@ -658,7 +658,7 @@ public class kTextGame : kAsset
                     }
                     int i = 0;
                     TextGameItem[] array = availableItems;
-                    int num = array.get_length();
+                    int num = array.Length;
                     for (; i < num; i++)
                     {
                         if (kUtils.StringsEqual(array[i].label.GetText(), selectedItem.label.GetText(), true))
