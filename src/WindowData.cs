@@ -189,7 +189,6 @@ public class WindowData : kWindow
 	}
 
 	public override void Update() {
-		WindowData windowData = this;
 		base.Update();
 		// A change of either index stops any playing speech and forces the texts to be rebuilt on
 		// this update.
@@ -199,9 +198,9 @@ public class WindowData : kWindow
 		// The title and rows are reloaded only after UpdateTexts clears this flag. The
 		// right-to-left conversion runs after loading because it rewrites the loaded row text.
 		if ( !textsUpdated ) {
-			windowData.GetWindowTitle();
-			windowData.GetWindowData();
-			windowData.ConvertToRTL();
+			GetWindowTitle();
+			GetWindowData();
+			ConvertToRTL();
 			textsUpdated = true;
 		}
 		// The full-width row and the content width are the two columns plus the gap. For example,
@@ -305,14 +304,13 @@ public class WindowData : kWindow
 	}
 
 	private void GetWindowTitle() {
-		WindowData windowData = this;
 		title = kConstants.STRING_TRIPLE_DOTS;
 		XMLNode xMLNode = null;
 		// The title comes first from the language node itself. If the lookup by content index
 		// succeeds, it overwrites that title. Any failure leaves the last title that worked, or
 		// the triple-dots placeholder.
 		try {
-			xMLNode = windowData.GetNode(false);
+			xMLNode = GetNode(false);
 			title = RuntimeServices.op_Addition( string.Empty , xMLNode.attributes["cim"] );
 			rawTitle = title;
 			if ( k.data.IsRightToLeft() ) {
@@ -321,7 +319,7 @@ public class WindowData : kWindow
 		} catch ( Exception ) {
 		}
 		try {
-			xMLNode = windowData.GetNode(true);
+			xMLNode = GetNode(true);
 			title = RuntimeServices.op_Addition( string.Empty , xMLNode.attributes["cim"] );
 			rawTitle = title;
 			if ( k.data.IsRightToLeft() ) {
@@ -359,14 +357,13 @@ public class WindowData : kWindow
 	}
 
 	private void GetWindowData() {
-		WindowData windowData = this;
 
 		int i;
 
 		// The rows are rebuilt from scratch on every text update.
 		data = new WindowDataStruct[0];
 		try {
-			XMLNode xMLNode = windowData.GetNode(true);
+			XMLNode xMLNode = GetNode(true);
 			i = 0;
 			for ( ; i < xMLNode.children.Length ; i++ ) {
 				WindowDataStruct windowDataStruct = new WindowDataStruct();

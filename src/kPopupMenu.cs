@@ -114,11 +114,10 @@ public class kPopupMenu : kGUIBase
 
 	public virtual void Update()
 	{
-		kPopupMenu kPopupMenu2 = this;
 		// Until initialization finishes, each frame only advances the item build.
 		if (!initialized)
 		{
-			kPopupMenu2.UpdateMenuItemsArrayInit();
+			UpdateMenuItemsArrayInit();
 			return;
 		}
 		foreach (PopupMenuItemStruct popupMenuItemStruct in items)
@@ -198,7 +197,7 @@ public class kPopupMenu : kGUIBase
 		}
 		// Scrolling is armed only by a fresh press over the menu while the wheel is still, so a
 		// press that starts outside the menu never drags it.
-		if (!canScroll && Input.GetAxis("Mouse ScrollWheel") == 0f && Input.GetButtonDown("Fire1") && kPopupMenu2.IsPositionOverMenu(Input.mousePosition))
+		if (!canScroll && Input.GetAxis("Mouse ScrollWheel") == 0f && Input.GetButtonDown("Fire1") && IsPositionOverMenu(Input.mousePosition))
 		{
 			canScroll = true;
 		}
@@ -207,7 +206,7 @@ public class kPopupMenu : kGUIBase
 			float num3 = 0f;
 			// Drag scrolling only moves while the button is held over a scrollable menu. Any such
 			// input restarts the idle timer, and actual movement closes the open submenu.
-			if (Input.GetButton("Fire1") && scrollable && kPopupMenu2.IsPositionOverMenu(Input.mousePosition))
+			if (Input.GetButton("Fire1") && scrollable && IsPositionOverMenu(Input.mousePosition))
 			{
 				num3 = GetInputAxisY();
 				desiredY += num3 * scrollSpeed;
@@ -244,11 +243,10 @@ public class kPopupMenu : kGUIBase
 
 	public override void Initialize()
 	{
-		kPopupMenu kPopupMenu2 = this;
 		base.Initialize();
 		if (!initialized)
 		{
-			kPopupMenu2.CreateItemsArray();
+			CreateItemsArray();
 		}
 	}
 
@@ -643,11 +641,10 @@ public class kPopupMenu : kGUIBase
 
 	public virtual void UpdateRects()
 	{
-		kPopupMenu kPopupMenu2 = this;
-		currentItemCount = kPopupMenu2.CalcMaxItemCount();
-		kPopupMenu2.UpdateMenuRects();
-		kPopupMenu2.UpdateItemsRects();
-		kPopupMenu2.KeepOnScreen();
+		currentItemCount = CalcMaxItemCount();
+		UpdateMenuRects();
+		UpdateItemsRects();
+		KeepOnScreen();
 		k.submenu.UpdateRects();
 	}
 
@@ -711,7 +708,6 @@ public class kPopupMenu : kGUIBase
 
 	private void UpdateMenuItemsArrayInit()
 	{
-		kPopupMenu kPopupMenu2 = this;
 		if (menuItemsInitInProgress)
 		{
 			// Update builds one menu item per frame from the keys gathered in CreateItemsArray.
@@ -735,7 +731,7 @@ public class kPopupMenu : kGUIBase
 				{
 					popupMenuItemStruct
 				});
-				kPopupMenu2.CreateSubmenuArray(popupMenuItemStruct, jsonData[menuItemJsonDataKeys[menuItemJsonDataKeyIndex]]);
+				CreateSubmenuArray(popupMenuItemStruct, jsonData[menuItemJsonDataKeys[menuItemJsonDataKeyIndex]]);
 				menuItemJsonDataKeyIndex++;
 			}
 			else
@@ -1043,7 +1039,6 @@ public class kPopupMenu : kGUIBase
 
 	public virtual void OnGUI()
 	{
-		kPopupMenu kPopupMenu2 = this;
 		if (!initialized)
 		{
 			return;
@@ -1061,11 +1056,11 @@ public class kPopupMenu : kGUIBase
 			// fades, between popupScale and 1.
 			GUIUtility.ScaleAroundPivot(Vector2.one * currentScale, new Vector2(menuRect.x + menuRect.width / 2f, menuRect.y + menuRect.height / 2f));
 			GUI.BeginGroup(menuRect, string.Empty, "Popup Menu");
-			kPopupMenu2.GUIDrawItems(isRTL, Event.current);
+			GUIDrawItems(isRTL, Event.current);
 			GUI.EndGroup();
 			if (scrollable)
 			{
-				kPopupMenu2.GUIDrawScrollShadows(isRTL, Event.current);
+				GUIDrawScrollShadows(isRTL, Event.current);
 			}
 			// Non-layout and non-repaint events inside the menu are consumed, so controls drawn
 			// later do not also react to them.
@@ -1081,7 +1076,6 @@ public class kPopupMenu : kGUIBase
 
 	private void GUIDrawItems(bool isRTL, Event _event)
 	{
-		kPopupMenu kPopupMenu2 = this;
 		GUIStyle style = GUI.skin.GetStyle("Popup Menu Item");
 		GUIStyle style2 = GUI.skin.GetStyle("Popup Menu Separator");
 		scrollPosition = GUI.BeginScrollView(scrollRect, scrollPosition, itemsRect, GUIStyle.none, GUIStyle.none);
@@ -1091,7 +1085,7 @@ public class kPopupMenu : kGUIBase
 			if (items[i].visible)
 			{
 				Rect rect = new Rect(0f, (style.fixedHeight + style2.fixedHeight) * (float)num, scrollRect.width, style.fixedHeight);
-				kPopupMenu2.GUIDrawItem(items[i], rect, isRTL, _event);
+				GUIDrawItem(items[i], rect, isRTL, _event);
 				GUI.Box(new Rect(0f, rect.y + rect.height, rect.width, style2.fixedHeight), string.Empty, style2);
 				num++;
 			}
@@ -1132,7 +1126,6 @@ public class kPopupMenu : kGUIBase
 
 	private void GUIDrawItem(PopupMenuItemStruct item, Rect rect, bool isRTL, Event _event)
 	{
-		kPopupMenu kPopupMenu2 = this;
 		GUIStyle style = GUI.skin.GetStyle("Popup Menu Item Icon");
 		GUIStyle style2 = GUI.skin.GetStyle("Popup Menu Item Submenu Icon");
 		int num = (int)(style.fixedWidth + style.margin.left + style.margin.right);
@@ -1209,7 +1202,7 @@ public class kPopupMenu : kGUIBase
 			// seen in that pass raises DoMenuItemChange.
 			if (!guiChangeHandled && GUI.changed)
 			{
-				kPopupMenu2.DoMenuItemChange(item, item.sliderValue);
+				DoMenuItemChange(item, item.sliderValue);
 				guiChangeHandled = true;
 			}
 			break;
@@ -1229,7 +1222,7 @@ public class kPopupMenu : kGUIBase
 				}
 				else if (_event.type == EventType.MouseUp && _event.button == 0 && clickedItem == item)
 				{
-					kPopupMenu2.DoMenuItemClick(item, _event.mousePosition);
+					DoMenuItemClick(item, _event.mousePosition);
 					clickedItem = null;
 				}
 			}

@@ -65,8 +65,7 @@ public class kTextGame : kAsset
 
     public virtual bool CanPlay()
     {
-        kTextGame textGame = this;
-        return (textGame.CollectAvailableItems().Length > 0);
+        return (CollectAvailableItems().Length > 0);
     }
 
     public virtual void PlayNext()
@@ -81,7 +80,6 @@ public class kTextGame : kAsset
 
     public virtual void PlayNext(bool ignoreHandler)
     {
-        kTextGame textGame = this;
         // If a handler is registered, it takes over "next". Passing true bypasses it, so the
         // handler can call back without looping.
         if (playNextHandler != null && !ignoreHandler)
@@ -94,28 +92,27 @@ public class kTextGame : kAsset
             ResetScores();
             SetSelectedItem(null);
             kService.textManager.ClearSelected();
-            textGame.HideAvailableItemsText();
+            HideAvailableItemsText();
             // availableItems are not recollected here. The previous round's set is reused, and any
             // items hidden as non-game items are made visible again.
-            textGame.ShowAvailableItems();
-            gameItems = textGame.GetRandomItems(maxQuestion);
+            ShowAvailableItems();
+            gameItems = GetRandomItems(maxQuestion);
             if (gameItems.Length < maxQuestion) realMaxQuestion = gameItems.Length;
-            textGame.ShowScores();
-            textGame.ShowWindow();
+            ShowScores();
+            ShowWindow();
             isPlaying = true;
         }
     }
 
     public virtual void Stop(bool hideImmediate)
     {
-        kTextGame textGame = this;
         SetSelectedItem(null);
         kService.textManager.ClearSelected();
         // Labels are made visible and shown again before ResetData empties availableItems. In the
         // reverse order the loops would find nothing to restore.
-        textGame.HideWindow(hideImmediate);
-        textGame.ShowAvailableItems();
-        textGame.ShowAvailableItemsText();
+        HideWindow(hideImmediate);
+        ShowAvailableItems();
+        ShowAvailableItemsText();
         ResetData();
         ResetScores();
         isPlaying = false;
@@ -128,10 +125,9 @@ public class kTextGame : kAsset
 
     public virtual void SetNongameItemsVisible(bool _state)
     {
-        kTextGame textGame = this;
         if (isPlaying)
         {
-            if (_state) textGame.ShowNongameItems(); else textGame.HideNongameItems();
+            if (_state) ShowNongameItems(); else HideNongameItems();
         }
     }
 
@@ -152,18 +148,17 @@ public class kTextGame : kAsset
 
     public virtual void DoCorrect()
     {
-        kTextGame textGame = this;
         scoreCorrect++;
         currentQuestion++;
-        textGame.ShowScores();
+        ShowScores();
         kTextGameWindow win = kService.textGameWindow;
         // The round ends when the window has no answer buttons left, because each correct answer
         // removes one button.
         if (win.GetButtonsCount() == 0)
         {
-            win.SetEvaluationIndex(textGame.GetScoreEvaluation());
+            win.SetEvaluationIndex(GetScoreEvaluation());
             win.SetEvaluation(true);
-            textGame.ShowAvailableItemsText();
+            ShowAvailableItemsText();
             isPlaying = false;
         }
         else
@@ -174,9 +169,8 @@ public class kTextGame : kAsset
 
     public virtual void DoWrong()
     {
-        kTextGame textGame = this;
         scoreWrong++;
-        textGame.ShowScores();
+        ShowScores();
     }
 
     void ResetScores()
@@ -255,23 +249,22 @@ public class kTextGame : kAsset
 
     TextGameItem[] GetRandomItems(int count)
     {
-        kTextGame textGame = this;
         // This retry cap stops the loop from spinning forever when no unused, unique label is
         // left. If it is hit, that question is skipped, so fewer items than count can be returned.
         int num = 300;
         TextGameItem[] array = new TextGameItem[0];
         // All used flags are cleared first, so each round can draw from the whole set.
-        textGame.ResetAvailableItems();
+        ResetAvailableItems();
         if (count > availableItems.Length) count = availableItems.Length;
         for (int i = 0; i < count; i++)
         {
-            if (textGame.AreAllAvailableItemsUsed()) textGame.ResetAvailableItems();
+            if (AreAllAvailableItemsUsed()) ResetAvailableItems();
             int num2 = ((int)(UnityEngine.Random.Range(0, availableItems.Length)));
             TextGameItem textGameItem = availableItems[num2];
             int j = 0;
             // Redraws until it finds an unused label whose text is not already chosen. Compared
             // case-insensitively, duplicate texts become one question.
-            for (; (textGameItem.used || textGame.IsStringInItems(textGameItem.label.GetText(), array) || kUtils.StringEmpty(textGameItem.label.GetText()) || textGameItem.label.GetText() == kConstants.STRING_TRIPLE_DOTS) && j < num; j++)
+            for (; (textGameItem.used || IsStringInItems(textGameItem.label.GetText(), array) || kUtils.StringEmpty(textGameItem.label.GetText()) || textGameItem.label.GetText() == kConstants.STRING_TRIPLE_DOTS) && j < num; j++)
             {
                 num2 = UnityEngine.Random.Range(0, availableItems.Length);
                 textGameItem = availableItems[num2];
@@ -291,7 +284,7 @@ public class kTextGame : kAsset
         // as separate questions.
         for (; itemIndex < num3; itemIndex++)
         {
-            if (textGame.IsStringInItems(array2[itemIndex].label.GetText(), array) && !array2[itemIndex].used)
+            if (IsStringInItems(array2[itemIndex].label.GetText(), array) && !array2[itemIndex].used)
             {
                 array2[itemIndex].used = true;
                 array2[itemIndex].done = false;
@@ -392,7 +385,6 @@ public class kTextGame : kAsset
 
     void HideNongameItems()
     {
-        kTextGame textGame = this;
         int i = 0;
         TextGameItem[] array = availableItems;
         int num = array.Length;
@@ -400,7 +392,7 @@ public class kTextGame : kAsset
         {
             // An item is a non-game item only if it is neither a drawn question nor shares a drawn
             // question's text. Duplicate labels of a question stay visible.
-            if (!RuntimeServices.op_Member(array[i], gameItems) && !textGame.IsStringInItems(array[i].label.GetText(), gameItems))
+            if (!RuntimeServices.op_Member(array[i], gameItems) && !IsStringInItems(array[i].label.GetText(), gameItems))
             {
                 if (array[i].IsText2D()) array[i].AsText2D().SetVisible(false, true); else if (array[i].IsText3D()) array[i].AsText3D().SetVisible(false, true);
                 // If a hidden item was selected, the selection is cleared, so an invisible label
@@ -416,13 +408,12 @@ public class kTextGame : kAsset
 
     void ShowNongameItems()
     {
-        kTextGame textGame = this;
         int i = 0;
         TextGameItem[] array = availableItems;
         int num = array.Length;
         for (; i < num; i++)
         {
-            if (!RuntimeServices.op_Member(array[i], gameItems) && !textGame.IsStringInItems(array[i].label.GetText(), gameItems))
+            if (!RuntimeServices.op_Member(array[i], gameItems) && !IsStringInItems(array[i].label.GetText(), gameItems))
             {
                 if (array[i].IsText2D()) array[i].AsText2D().SetVisible(true, true); else if (array[i].IsText3D()) array[i].AsText3D().SetVisible(true, true);
             }
@@ -689,12 +680,11 @@ public class kTextGame : kAsset
 
     public virtual void OnText2DClick(object[] @params)
     {
-        kTextGame textGame = this;
         if (isPlaying)
         {
             kText2D kText2D = @params[0] as kText2D;
             TextRegion textRegion = (TextRegion)(@params[1]);
-            TextGameItem item = textGame.GetItem(kText2D);
+            TextGameItem item = GetItem(kText2D);
             // The game reacts only to clicks on a label's text region for labels that belong to
             // the game. A click that leaves the label unselected also clears the button selection.
             if (item != null && textRegion == TextRegion.Text) if (kText2D.GetSelectedState() != TextSelectedState.None)
@@ -712,12 +702,11 @@ public class kTextGame : kAsset
 
     public virtual void OnText3DClick(object[] @params)
     {
-        kTextGame textGame = this;
         if (isPlaying)
         {
             kText3D kText3D = @params[0] as kText3D;
             TextRegion textRegion = (TextRegion)(@params[1]);
-            TextGameItem item = textGame.GetItem(kText3D);
+            TextGameItem item = GetItem(kText3D);
             if (item != null && textRegion == TextRegion.Text) if (kText3D.GetSelectedState() != TextSelectedState.None)
             {
                 SetSelectedItem(item);
