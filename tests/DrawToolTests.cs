@@ -18,7 +18,7 @@ public class DrawToolTests {
 		return output.Split('\n').Where(l => l.StartsWith("drawTool: ")).Select(l => l.Trim()).ToArray();
 	}
 
-	// Job 11 (and issue 6 job 6): the Draw icon opens the toolbar in fullscreen (the bars and the windows go), the chosen
+	// The Draw icon opens the toolbar in fullscreen (the bars and the windows go), the chosen
 	// colour and width make the stroke of a typed drag, and the camera stays still under it.
 	[Fact]
 	public void TheDrawIconOpensTheToolbarFullscreenAndADragDrawsInTheChosenColourAndWidth() {
@@ -63,7 +63,7 @@ public class DrawToolTests {
 		Assert.Equal(new[] { "drawTool: drawing, strokes none" }, DrawToolLines(output));
 	}
 
-	// Job 12 (and issue 6 job 6): the draw tool's screenshot button enters the screenshot mode (the toolbar hides, the
+	// The draw tool's screenshot button enters the screenshot mode (the toolbar hides, the
 	// panel with its button shows); the button saves the frame as Screenshot/SavedScreen_<date>_<time>.png beside the
 	// data folder, and the toolbar comes back.
 	[Fact]
@@ -91,7 +91,7 @@ public class DrawToolTests {
 		}
 	}
 
-	// Issue 11: on the OnGUI path the toolbar draws itself (icons by their image names); a palette colour and a width
+	// On the OnGUI path the toolbar draws itself (icons by their image names); a palette colour and a width
 	// from its panels make the stroke, undo works, and close brings the bars back.
 	[Fact]
 	public void OnGUIToolbarDrawsUndoesAndCloses() {

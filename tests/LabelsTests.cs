@@ -232,7 +232,7 @@ public class LabelsTests {
 	const string Census = "window[CensusWindow](WindowInfo): ";
 	const string OpenCensus = "frames 30\nset CensusWindow WindowInfo enabled true\nframes 30\n";
 
-	// Job 6: the census window (hidden at start, opened by its inspector check box) shows data.xml's <census> sheet as
+	// The census window (hidden at start, opened by its inspector check box) shows data.xml's <census> sheet as
 	// XMLDataConverter reshapes it: cim as the title, each paired field as header and text, the population
 	// filled into its template with the postfix, its number grouped by XMLNumberConverter.
 	[Fact]

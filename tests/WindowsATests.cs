@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 public class WindowsATests {
-	// Job 2: the Mountain label's scene link opens the related-scene dialog with its title, message
+	// The Mountain label's scene link opens the related-scene dialog with its title, message
 	// and Yes/No; Yes reaches the dialog manager, which opens the related scene and closes the dialog.
 	[Fact]
 	public void TheLinkDialogShowsAndItsYesButtonOpensTheRelatedScene() {
@@ -18,7 +18,7 @@ public class WindowsATests {
 		Assert.DoesNotContain("window[Dialog]", output.Substring(closed));
 	}
 
-	// Job 2: the dialog's row keeps Yes left of No in English and is mirrored in Hebrew (No left of Yes).
+	// The dialog's row keeps Yes left of No in English and is mirrored in Hebrew (No left of Yes).
 	[Fact]
 	public void TheDialogsYesAndNoSwapSidesInHebrew() {
 		const string open = "click link\nframes 20\nget yesButton RectTransform m_AnchoredPosition\nget noButton RectTransform m_AnchoredPosition\n";
@@ -29,7 +29,7 @@ public class WindowsATests {
 		Assert.DoesNotContain("Exception", output);
 	}
 
-	// Job 2: No closes the dialog without opening the related scene.
+	// No closes the dialog without opening the related scene.
 	[Fact]
 	public void TheDialogsNoButtonClosesItWithoutOpeningTheScene() {
 		string output = PlayerRun.Run("frames 40\nclick link\nframes 20\nclick window[Dialog](kWindowDialog)/noButton\nframes 30\nscreen\nquit\n");
@@ -46,7 +46,7 @@ public class WindowsATests {
 		Assert.DoesNotContain("Exception", output);
 	}
 
-	// Job 5: the gallery starts on its first picture with title and counter; >> steps to the second
+	// The gallery starts on its first picture with title and counter; >> steps to the second
 	// (title and counter follow, << appears, >> goes), << steps back. Its event handler takes the
 	// camera to the close-up at the cloud and back to the overview at the sea.
 	[Fact]
@@ -68,7 +68,7 @@ public class WindowsATests {
 		Assert.Contains("Main Camera", screens[3]);
 	}
 
-	// Job 5: a picture that is missing (the loader marks it Error) leaves its view waiting: the
+	// A picture that is missing (the loader marks it Error) leaves its view waiting: the
 	// gallery steps to it without an exception.
 	[Fact]
 	public void TheGalleryStepsToAMissingPictureWithoutAnException() {

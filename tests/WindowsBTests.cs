@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 
 public class WindowsBTests {
-	// Job 6: the scores that the game sets fill the evaluation window, which shows: the counts, the
+	// The scores that the game sets fill the evaluation window, which shows: the counts, the
 	// percent, the phrase of the score's band and the restart button.
 	[Fact]
 	public void TheEvaluationWindowShowsTheScoresPercentAndPhrase() {
@@ -56,7 +56,7 @@ public class WindowsBTests {
 		return output.Split("camera: ")[1..];
 	}
 
-	// Job 9: the "quiz" control button opens the quiz: its title, the first question with its
+	// The "quiz" control button opens the quiz: its title, the first question with its
 	// lettered answers and the score footer (question 1 of 2, nothing right or wrong yet).
 	[Fact]
 	public void TheQuizButtonOpensTheQuizWithLetteredAnswersAndTheScoreFooter() {

@@ -25,7 +25,7 @@ public class WindowsCTests {
 		return output.Substring(start).Split('\n').Skip(3).TakeWhile(l => l.StartsWith(TextGame + ": ")).Select(l => l.Substring(TextGame.Length + 2)).ToArray();
 	}
 
-	// Job 8: the menu window opens from its control button with its title and items from data.xml;
+	// The menu window opens from its control button with its title and items from data.xml;
 	// the submenu arrow cascades the "Labels" menu beside it.
 	[Fact]
 	public void TheMenuWindowShowsItsMenuAndCascadesTheSubmenu() {
@@ -39,7 +39,7 @@ public class WindowsCTests {
 		Assert.Contains(SubMenu + ": All labels", output);
 	}
 
-	// Jobs 4 and 8: the layout window's item toggles it (its template events): the page title, the
+	// The layout window's item toggles it (its template events): the page title, the
 	// rows' labels; a second click hides it again.
 	[Fact]
 	public void TheLayoutWindowOpensAndClosesFromItsMenuItem() {
@@ -51,7 +51,7 @@ public class WindowsCTests {
 		Assert.DoesNotContain(Layout + ": ", Last(output));
 	}
 
-	// Jobs 5 and 8: the labelled gallery opens from its menu item; its step buttons carry the labels
+	// The labelled gallery opens from its menu item; its step buttons carry the labels
 	// of the pictures beside (data.xml's button) and step it.
 	[Fact]
 	public void TheLabelledGalleryOpensFromItsMenuItemAndItsLabelledButtonsStepIt() {
@@ -72,7 +72,7 @@ public class WindowsCTests {
 		Assert.DoesNotContain("Exception", output);
 	}
 
-	// Job 8: the "Labels" items are radio buttons reported to the menu's handler: "Name the labels"
+	// The "Labels" items are radio buttons reported to the menu's handler: "Name the labels"
 	// starts the text game (labels hide, word buttons show), "All labels" ends it.
 	[Fact]
 	public void TheLabelsMenuStartsAndEndsTheTextGame() {
@@ -89,7 +89,7 @@ public class WindowsCTests {
 		Assert.DoesNotContain(TextGame + ": ", Last(output));
 	}
 
-	// Job 10: each word dropped on the labels in turn scores wrong on another label, right on its
+	// Each word dropped on the labels in turn scores wrong on another label, right on its
 	// own (which shows again); a solved label takes no more drops. The last word ends the game: the
 	// counts, the grade's phrase (the share of right drops) and Restart.
 	[Fact]
@@ -115,7 +115,7 @@ public class WindowsCTests {
 		foreach (string word in words.Where(w => w != "River")) Assert.Contains("label: " + word, end);
 	}
 
-	// Job 10: Restart deals new words; a word clicked is selected, and the compact mode shows it alone,
+	// Restart deals new words; a word clicked is selected, and the compact mode shows it alone,
 	// still after a drop that doesn't score; the help button hides the label that is not asked.
 	[Fact]
 	public void RestartCompactModeAndHelpToggle() {
@@ -190,7 +190,7 @@ public class WindowsCTests {
 		Assert.Contains("Button: Restart", end);
 	}
 
-	// Issue 8, job 1 (window frame). The windows' open and close clips run to their end: the info
+	// The windows' open and close clips run to their end: the info
 	// window is Opened after its open animation; its close button plays the close animation to Closed
 	// and the window leaves the screen.
 	[Fact]
@@ -202,7 +202,7 @@ public class WindowsCTests {
 		Assert.Contains("window[Map](Map): Map of the valley", Last(output));
 	}
 
-	// Job 1: a window dragged by its title with the pointer follows it; dragged near the top right
+	// A window dragged by its title with the pointer follows it; dragged near the top right
 	// corner it snaps its alignment to those edges (right and top), and stays inside the screen.
 	[Fact]
 	public void AWindowDraggedByItsTitleMovesAndSnapsToTheEdgeItComesNear() {
@@ -214,7 +214,7 @@ public class WindowsCTests {
 		Assert.Contains("horizontalAlign: Right\nverticalAlign: Top\nedgeOffset: left=1090 right=0 top=0 ", output);
 	}
 
-	// Job 1: a page change cross-fades the content (the window's contentVisibility) out and in while
+	// A page change cross-fades the content (the window's contentVisibility) out and in while
 	// the window stays; the gallery's next picture shows at the end.
 	[Fact]
 	public void AGalleryStepCrossFadesTheContentOutAndIn() {
@@ -230,7 +230,7 @@ public class WindowsCTests {
 		Assert.Contains("window[Gallery](WindowImages): A cloud", Last(output));
 	}
 
-	// Job 1 on the OnGUI path: the window dragged by its header follows the pointer; let go within its
+	// On the OnGUI path, the window dragged by its header follows the pointer; let go within its
 	// offset of the right edge it sticks to that edge.
 	[Fact]
 	public void OnGUIAWindowDraggedByItsHeaderMovesAndSticksToTheEdge() {

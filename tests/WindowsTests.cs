@@ -1,7 +1,7 @@
 using Xunit;
 
 public class WindowsTests {
-	// Job 1: the close button hides the window with its close animation, and it stays closed.
+	// The close button hides the window with its close animation, and it stays closed.
 	[Fact]
 	public void TheCloseButtonClosesTheWindow() {
 		string output = PlayerRun.Run("frames 30\nclick window[Data Window](WindowData)/closeButton\nframes 30\nscreen\nquit\n");
