@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-public class WindowsATests {
+public class DialogAndGalleryTests {
 	// The Mountain label's scene link opens the related-scene dialog with its title, message
 	// and Yes/No; Yes reaches the dialog manager, which opens the related scene and closes the dialog.
 	[Fact]

@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-public class WindowsCTests {
+public class MenuLayoutAndTextGameTests {
 	const string Menu = "window[MenuWindow](EventGUI)";
 	const string SubMenu = "window[MenuWindow](EventGUI)_subMenu_labels";
 	const string Layout = "window[LayoutWindow](WindowLayout)";

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-public class WindowsBTests {
+public class EvaluationAndQuizTests {
 	// The scores that the game sets fill the evaluation window, which shows: the counts, the
 	// percent, the phrase of the score's band and the restart button.
 	[Fact]
