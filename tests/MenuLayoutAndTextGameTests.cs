@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -65,9 +64,7 @@ public class MenuLayoutAndTextGameTests {
 	// buttons show their labels turned for right-to-left drawing ("הים", "שמיים").
 	[Fact]
 	public void InAHebrewProjectTheLabelledGalleryShowsItsTurnedLabels() {
-		string data = PlayerRun.CopyOfTheSampleData(), dbinit = Path.Combine(data, "dbinit.json");
-		File.WriteAllText(dbinit, File.ReadAllText(dbinit).Replace("\"allowedLanguages\": [\"en\", \"he\"]", "\"allowedLanguages\": [\"he\"]"));
-		string output = PlayerRun.Run(OpenMenu + "click button_2_gallery\nframes 40\nscreen\nquit\n", "--data " + data);
+		string output = PlayerRun.Run(OpenMenu + "click button_2_gallery\nframes 40\nscreen\nquit\n", "--data " + PlayerRun.CopyOfTheSampleDataInHebrewOnly());
 		Assert.Contains(Labeled + "םיה\n" + Labeled + "םיימש\n", output);
 		Assert.DoesNotContain("Exception", output);
 	}

@@ -42,9 +42,7 @@ public class OnGUITests {
 		Assert.Matches(@"Label: \d{2,}%", output);
 		Assert.Contains("fontSize: 30", output);
 		// In a Hebrew project the submenu texts are turned for right-to-left drawing, and the sizes keep their "%" after the number.
-		string data = PlayerRun.CopyOfTheSampleData(), dbinit = System.IO.Path.Combine(data, "dbinit.json");
-		System.IO.File.WriteAllText(dbinit, System.IO.File.ReadAllText(dbinit).Replace("\"allowedLanguages\": [\"en\", \"he\"]", "\"allowedLanguages\": [\"he\"]"));
-		output = PlayerRun.Run("frames 30\nmouse 640 360 right\nframes 20\nclick תויוות\nframes 20\nscreen\nclick טסקט לדוג\nframes 20\nscreen\nquit\n", "--ongui --data " + data);
+		output = PlayerRun.Run("frames 30\nmouse 640 360 right\nframes 20\nclick תויוות\nframes 20\nscreen\nclick טסקט לדוג\nframes 20\nscreen\nquit\n", "--ongui --data " + PlayerRun.CopyOfTheSampleDataInHebrewOnly());
 		Assert.Contains("Label: תויוותה לכ", output);
 		Assert.Contains("Label: 100%", output);
 	}

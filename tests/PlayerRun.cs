@@ -48,4 +48,11 @@ static class PlayerRun {
 		}
 		return data;
 	}
+
+	// A copy of the sample data whose only language is Hebrew, so the program starts right-to-left.
+	public static string CopyOfTheSampleDataInHebrewOnly() {
+		string data = CopyOfTheSampleData(), dbinit = Path.Combine(data, "dbinit.json");
+		File.WriteAllText(dbinit, File.ReadAllText(dbinit).Replace("\"allowedLanguages\": [\"en\", \"he\"]", "\"allowedLanguages\": [\"he\"]"));
+		return data;
+	}
 }
