@@ -36,6 +36,7 @@ public static partial class StartScene {
 		// "Close-up" control button through a fade to black.
 		var closeup = new GameObject("Closeup Camera");
 		closeup.AddComponent<Camera>();
+		closeup.AddComponent<GUILayer>();
 		closeup.transform.position = new Vector3(3f, 1f, -3f);
 		var fixedCamera = closeup.AddComponent<kCameraFixed>();
 		fixedCamera.target = globe.transform;
@@ -59,6 +60,7 @@ public static partial class StartScene {
 		// button through a fade over a picture.
 		var flight = new GameObject("Flight Camera");
 		flight.AddComponent<Camera>();
+		flight.AddComponent<GUILayer>();
 		flight.transform.position = new Vector3(-6f, 3f, -6f);
 		var flightClip = new AnimationClip();
 		flightClip.name = "Flight";

@@ -82,6 +82,7 @@ public static partial class StartScene {
 	static void AddJoystickCamera() {
 		var walk = new GameObject("Walk Camera");
 		walk.AddComponent<Camera>();
+		walk.AddComponent<GUILayer>();
 		walk.transform.position = new Vector3(0f, 2f, -8f);
 		var orbit = walk.AddComponent<kCameraOrbit>();
 		orbit.target = GameObject.Find("Globe").transform;

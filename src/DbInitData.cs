@@ -76,12 +76,11 @@ public class DbInitData : kAsset
             passedDbinit = GetDbinit(passedDbinitString);
             if (passedDbinit != null)
             {
-                // A passed configuration without "settings/languages" makes langList null, and the
-                // Contains call below then throws.
-                langList = passedDbinit["settings"]["languages"] as IList;
+                // A passed configuration without "settings/languages" leaves langList null.
+                langList = kJson.JsonContainsKey(passedDbinit, "settings/languages") && passedDbinit["settings"]["languages"].IsArray ? passedDbinit["settings"]["languages"] as IList : null;
                 // The Contains check runs before the Add, so parsing the same tree only once keeps
                 // the list from getting a second Latin entry.
-                if (langList.Contains(kConstants.LANGUAGE_SR))
+                if (langList != null && langList.Contains(kConstants.LANGUAGE_SR))
                 {
                     langList.Add(kConstants.LANGUAGE_SR_LA);
                 }
@@ -117,8 +116,9 @@ public class DbInitData : kAsset
                 if (dbinit != null)
                 {
                     dbinit = MergeAdditiveDbInit(dbinit);
-                    langList = dbinit["settings"]["languages"] as IList;
-                    if (langList.Contains(kConstants.LANGUAGE_SR))
+                    // A project file without "settings/languages" is reported by EndInitialization.
+                    langList = kJson.JsonContainsKey(dbinit, "settings/languages") && dbinit["settings"]["languages"].IsArray ? dbinit["settings"]["languages"] as IList : null;
+                    if (langList != null && langList.Contains(kConstants.LANGUAGE_SR))
                     {
                         langList.Add(kConstants.LANGUAGE_SR_LA);
                     }
@@ -171,8 +171,9 @@ public class DbInitData : kAsset
                 if (dbinit != null)
                 {
                     dbinit = MergeAdditiveDbInit(dbinit);
-                    langList = dbinit["settings"]["languages"] as IList;
-                    if (langList.Contains(kConstants.LANGUAGE_SR))
+                    // A project file without "settings/languages" is reported by EndInitialization.
+                    langList = kJson.JsonContainsKey(dbinit, "settings/languages") && dbinit["settings"]["languages"].IsArray ? dbinit["settings"]["languages"] as IList : null;
+                    if (langList != null && langList.Contains(kConstants.LANGUAGE_SR))
                     {
                         langList.Add(kConstants.LANGUAGE_SR_LA);
                     }

@@ -542,10 +542,8 @@ public class EventGUI : kWindow
 				}
 				menu[h].menuItems[i].settings.subMenuSettings.expanded = false;
 			}
-			// subMenuI keeps the value from the last submenu item seen, or 0 if none has been seen
-			// yet. So this block also runs for items that have no submenu and touches that menu
-			// again.
-			if (menu[h].settings.actionAtMenuChange)
+			// Only an item with a submenu resets that submenu's items.
+			if (menu[h].menuItems[i].settings.subMenuSettings.enabled && menu[h].settings.actionAtMenuChange)
 			{
 				j = 0;
 				while (j < menu[subMenuI].menuItems.Length)
@@ -554,7 +552,7 @@ public class EventGUI : kWindow
 					j++;
 				}
 			}
-			else
+			else if (menu[h].menuItems[i].settings.subMenuSettings.enabled)
 			{
 				j = 0;
 				while (j < menu[subMenuI].menuItems.Length)

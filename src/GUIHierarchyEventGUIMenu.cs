@@ -312,7 +312,7 @@ public class GUIHierarchyEventGUIMenu : GUIHierarchyWindowContent
 					// A secondary icon acts on the menu at its targetMenuIndex, not this one, and
 					// the icon's state is set to the opposite of the item's active flag after the
 					// click.
-					eventGUIMenuData = guiHierarchyEventGUI.menu[menuItems[num].menuItemData.GetSecondaryFunction(num2).targetMenuIndex].menuData;
+					eventGUIMenuData = guiHierarchyEventGUI.menu[menuItems[num].secondaryFunctions[num2].targetMenuIndex].menuData;
 					eventGUIMenuItemData = menuItems[num].menuItemData;
 					eventGUIMenuData.DoButtonClick(eventGUIMenuItemData);
 					guiHierarchyButton.SetActiveState(!eventGUIMenuItemData.active);

@@ -20,6 +20,9 @@ public class GUIHierarchyEventGUIMenuItem : GUIHierarchyImage
 	
 	public GUIHierarchyButton[] secondaryFunctionIcons = new GUIHierarchyButton[0];
 	
+	// The function of each icon, at the icon's index.
+	public EventGUIMenuItemSecondaryFunctionData[] secondaryFunctions = new EventGUIMenuItemSecondaryFunctionData[0];
+	
 	public float desiredVisibility = 1f;
 	
 	public EventGUIMenuItemData menuItemData;
@@ -136,9 +139,7 @@ public class GUIHierarchyEventGUIMenuItem : GUIHierarchyImage
 		while (i < secondaryFunctionIcons.Length)
 		{
 			secondaryFunctionIcons[i].visibility = visibility * desiredVisibility;
-			// The loop index is used as the secondary function index, so it assumes icons line up
-			// one-to-one with functions in order.
-			secondaryFunctionIcons[i].SetActiveState(menuItemData.GetSecondaryFunction(i).activeState);
+			secondaryFunctionIcons[i].SetActiveState(secondaryFunctions[i].activeState);
 			i += 1;
 		}
 	}
@@ -317,6 +318,10 @@ public class GUIHierarchyEventGUIMenuItem : GUIHierarchyImage
 			secondaryFunctionIcons = (GUIHierarchyButton[])RuntimeServices.AddArrays(typeof(GUIHierarchyButton), secondaryFunctionIcons, new GUIHierarchyButton[]
 			{
 				guiHierarchyButton
+			});
+			secondaryFunctions = (EventGUIMenuItemSecondaryFunctionData[])RuntimeServices.AddArrays(typeof(EventGUIMenuItemSecondaryFunctionData), secondaryFunctions, new EventGUIMenuItemSecondaryFunctionData[]
+			{
+				secondaryFunction
 			});
 		}
 	}

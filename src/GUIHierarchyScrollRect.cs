@@ -562,7 +562,8 @@ public class GUIHierarchyScrollRect: GUIHierarchyMask, IDragHandler, IBeginDragH
 
 	public virtual void OnEndDrag(PointerEventData eventData) {
 		if (!RuntimeServices.EqualityOperator(eventData, null)) {
-			if (manager.LeftMouseButtonDown() && dragDelegateObject != null) {
+			// The drag ends as the button is let go, so it is not asked whether it is held.
+			if (dragDelegateObject != null) {
 				dragDelegateObject.SendMessage("OnEndDrag", new PointerEventData[] { eventData, null }, SendMessageOptions.DontRequireReceiver);
 			}
 		}

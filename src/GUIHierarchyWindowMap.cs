@@ -80,13 +80,12 @@ public class GUIHierarchyWindowMap : GUIHierarchyWindow
 	}
 	public virtual void UpdateMapWrapperHeight()
 	{
-		if(mapWrapper != null)
+		if(mapWrapper != null && maps.Length > mapIndex)
 		{
 			float maxHeight = ((virtualScreenRectTransform.rect.height / manager.skinSize) - (verticalOffset * 2f) - headerHeight - footerHeight);
 			mapWrapper.layoutElementSettings = mapWrapper.GetBaseLayoutElement();
 			// Wrapper height is the sprite height at zoomMin, scaled by skinSize and capped to the
-			// virtual screen height minus the offsets, header and footer. maps[mapIndex] is not
-			// range-checked here, so an empty or short maps array throws.
+			// virtual screen height minus the offsets, header and footer.
 			mapWrapperHeight = Mathf.Clamp(((maps[mapIndex].textureRect.height * zoomMin) * manager.skinSize), 0, maxHeight);
 			// Width follows the image's width-to-height ratio at the clamped height, so the map
 			// keeps its proportions when the cap applies.

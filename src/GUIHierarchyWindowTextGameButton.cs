@@ -83,7 +83,7 @@ public class GUIHierarchyWindowTextGameButton : GUIHierarchyButton, IPointerEnte
         }
         // While scrolling is emulated the clone wrapper sits inside the masked wrapper parent;
         // otherwise it moves to the window canvas so the copy can leave the list area unclipped.
-        if (guiHierarchyWindowTextGame.buttonCloneWrapperParent != null && guiHierarchyWindowTextGame.buttonCloneWrapper != null && dragging)
+        if (guiHierarchyWindowTextGame != null && guiHierarchyWindowTextGame.buttonCloneWrapperParent != null && guiHierarchyWindowTextGame.buttonCloneWrapper != null && dragging)
         {
             if (emulateScroll == true)
             {
@@ -99,8 +99,8 @@ public class GUIHierarchyWindowTextGameButton : GUIHierarchyButton, IPointerEnte
                 if (guiHierarchyWindowTextGame.buttonCloneWrapper.transform.parent == guiHierarchyWindowTextGame.buttonCloneWrapperParent.transform)
                 {
                     guiHierarchyWindowTextGame.buttonCloneWrapper.transform.SetParent(guiHierarchyWindowTextGame.GetWindowCanvas().transform);
-                    guiHierarchyWindowTextGame.buttonCloneWrapperImage.enabled = true;
-                    guiHierarchyWindowTextGame.buttonCloneWrapperMask.enabled = true;
+                    guiHierarchyWindowTextGame.buttonCloneWrapperImage.enabled = false;
+                    guiHierarchyWindowTextGame.buttonCloneWrapperMask.enabled = false;
                 }
             }
         }

@@ -381,14 +381,13 @@ public class WindowImages : kWindow
 			}
 		}
 		
-		// Empty groups are never added to imageGroupData, yet the hierarchy still receives them,
-		// so its group indices can drift from imageGroupData.
+		// Empty groups are never added, so the hierarchy's group indices match imageGroupData.
 		if (group.imageData.Length > 0)
 		{
 			imageGroupData = (WindowImageGroupStruct[])RuntimeServices.AddArrays(typeof(WindowImageGroupStruct), imageGroupData, new WindowImageGroupStruct[1] { group });
 		}
 
-		if (guiHierarchyWindowImages != null)
+		if (guiHierarchyWindowImages != null && group.imageData.Length > 0)
 		{
 			guiHierarchyWindowImages.AddGroup(group);
 		}
@@ -639,12 +638,20 @@ public class WindowImages : kWindow
 			}
 		}
 
+		// The outgoing picture is taken as the current one is; one that is missing has no size, so
+		// the incoming one stands in for it.
+		Texture lastTexture = (imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].internalImageIndex > -1) ? internalImages[imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].internalImageIndex] : imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].image;
+		if (!lastTexture)
+		{
+			lastTexture = texture;
+		}
+
 		if ((bool)imageGroupData[imageGroupIndex].imageData[desiredImageIndex].image)
 		{
 			// Offsets center each image in the content width; both rects share the height so their
 			// widths follow each image's own aspect ratio.
 			desiredOffset = (contentSizeWidth - (float)(imageBorder * 2) - Mathf.Round((float)height * ((float)imageGroupData[imageGroupIndex].imageData[desiredImageIndex].image.width * 1f) / ((float)imageGroupData[imageGroupIndex].imageData[desiredImageIndex].image.height * 1f))) * 0.5f;
-			lastOffset = (contentSizeWidth - (float)(imageBorder * 2) - Mathf.Round((float)height * ((float)imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].image.width * 1f) / ((float)imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].image.height * 1f))) * 0.5f;
+			lastOffset = (contentSizeWidth - (float)(imageBorder * 2) - Mathf.Round((float)height * ((float)lastTexture.width * 1f) / ((float)lastTexture.height * 1f))) * 0.5f;
 			contentSizeWidth = Mathf.Max(new float[3]
 			{
 				minimumHeaderWidth,
@@ -654,7 +661,7 @@ public class WindowImages : kWindow
 			contentSizeHeight = (float)(height + imageBorder * 2 + buttonArea);
 			if (imageFadingState == WindowImagesFadingState.Fading)
 			{
-				imageRect = new Rect((float)imageBorder + lastOffset, imageBorder, Mathf.Round((float)height * ((float)imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].image.width * 1f) / ((float)imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].image.height * 1f)), height);
+				imageRect = new Rect((float)imageBorder + lastOffset, imageBorder, Mathf.Round((float)height * ((float)lastTexture.width * 1f) / ((float)lastTexture.height * 1f)), height);
 				desiredImageRect = new Rect((float)imageBorder + desiredOffset, imageBorder, Mathf.Round((float)height * ((float)imageGroupData[imageGroupIndex].imageData[desiredImageIndex].image.width * 1f) / ((float)imageGroupData[imageGroupIndex].imageData[desiredImageIndex].image.height * 1f)), height);
 			}
 			else
@@ -675,7 +682,7 @@ public class WindowImages : kWindow
 			}
 			else
 			{
-				GUI.DrawTexture(imageRect, internalImages[imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].internalImageIndex]);
+				GUI.DrawTexture(imageRect, lastTexture);
 			}
 
 			Color fadeColor = GUI.color;

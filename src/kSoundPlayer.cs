@@ -42,14 +42,11 @@ public class SoundListItem
 	}
 
 	/// <summary>
-	/// Zeroing the times and then pushing them to the sources leaves every clip at 0, so the next
-	/// SetupLength recomputes the span.
+	/// The sources stop and return to startTime; the span itself is kept for the next SetupLength.
 	/// </summary>
 	public virtual void ResetItem()
 	{
 		ResetSounds();
-		startTime	= 0;
-		endTime		= 0;
 		SetSoundsStartTime();
 	}
 
@@ -399,7 +396,7 @@ public class kSoundPlayer : kPlayer
 	}
 
 	/// <summary>
-	/// The previous item is reset before switching so its sources stop and its times return to 0.
+	/// The previous item is reset before switching so its sources stop and return to its start.
 	/// </summary>
 	protected virtual void SetCurrentItem(int itemIndex)
 	{

@@ -1013,7 +1013,7 @@ public class kTextManager : kAsset {
 		int layerMask = cam.GetComponent<Camera>().cullingMask;
 		TransitionStruct transition = k.cameraManager.GetCurrentTransition();
 		bool use2DGUI = false;
-		GUILayer guiLayer = (GUILayer)(currentCamera.GetComponent(typeof(GUILayer)));
+		GUILayer guiLayer = (GUILayer)(cam.GetComponent(typeof(GUILayer)));
 		if(guiLayer != null && guiLayer.enabled)
 			use2DGUI = true;
 		if(transition != null && (transition.transitionType == TransitionType.LayerMaskChange))

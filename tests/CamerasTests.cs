@@ -256,6 +256,13 @@ public class CamerasTests {
 		Assert.Contains("Label: 0:03\nLabel: /\nLabel: 0:04", output.Replace("\r", ""));
 	}
 
+	// An item given a span (1 s to 3 s of the 4 s narration) plays that span, 2 s long.
+	[Fact]
+	public void ASoundItemsSpanIsKeptWhenItBecomesCurrent() {
+		string output = PlayerRun.Run("set SoundPlayer kSoundPlayer soundList[0].startTime 1\nset SoundPlayer kSoundPlayer soundList[0].endTime 3\nclick Sounds\nframes 20\nscreen\nquit\n", "--ongui");
+		Assert.Contains("Label: /\nLabel: 0:02", output.Replace("\r", ""));
+	}
+
 	[Fact]
 	public void OnGUITheBarHidesAfterItsUptimeAndItsSliderSeeksAndItsButtonPauses() {
 		// The bar lies at the bottom centre (440..840), above the control bar; its slider from 775 to 840 (4 s), 77 above the bottom.

@@ -77,5 +77,17 @@ public class DialogAndGalleryTests {
 		string output = PlayerRun.Run("frames 40\nclick buttonRight\nframes 30\nscreen\nquit\n", "--data " + data);
 		Assert.Contains("window[Gallery](WindowImages): A cloud", output);
 		Assert.DoesNotContain("Exception", output);
+		// On OnGUI the gallery steps back from it to the sea.
+		output = PlayerRun.Run("frames 30\nclick Window Close Button\nframes 30\nclick »\nframes 60\nclick «\nframes 60\nscreen\nquit\n", "--ongui --data " + data);
+		Assert.Contains("Label: The sea\nButton: »", output);
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	// A language change reads the gallery's pictures again into the groups it has: the
+	// interface gets no second, empty group.
+	[Fact]
+	public void ALanguageChangeAddsNoEmptyGalleryGroup() {
+		string output = PlayerRun.Run("frames 40\nclick button_04(Settings)\nframes 30\nclick setting_Languages_he\nframes 60\nget window[Gallery](WindowImages) GUIHierarchyWindowImages groups\nquit\n");
+		Assert.Contains("groups: 1\n", output.Replace("\r", ""));
 	}
 }

@@ -69,6 +69,14 @@ public class MenuLayoutAndTextGameTests {
 		Assert.DoesNotContain("Exception", output);
 	}
 
+	// A change to the submenu, which holds no submenu items, leaves the first menu's items alone: the
+	// layout item chosen just before still opens its window once the item's delay has passed.
+	[Fact]
+	public void AMenuChangeKeepsAnotherMenusItemChangeThatIsStillWaiting() {
+		string output = PlayerRun.Run(OpenMenu + "set MenuWindow EventGUI activeChangeDelay 0.5\nclick button_0_layout\nset MenuWindow EventGUI menuIndex 1\nframes 40\nscreen\nquit\n");
+		Assert.Contains(Layout + ": Where the water is", Last(output));
+	}
+
 	// The "Labels" items are radio buttons reported to the menu's handler: "Name the labels"
 	// starts the text game (labels hide, word buttons show), "All labels" ends it.
 	[Fact]
@@ -209,6 +217,14 @@ public class MenuLayoutAndTextGameTests {
 		// 300 to the right and 130 up from its place at the bottom left (181): farther from the edges than the snap distance.
 		Assert.Contains("horizontalAlign: Left\nverticalAlign: Bottom\nedgeOffset: left=481 right=609 top=268 bottom=130", output);
 		Assert.Contains("horizontalAlign: Right\nverticalAlign: Top\nedgeOffset: left=1090 right=0 top=0 ", output);
+	}
+
+	// A map index past the window's maps leaves its layout passes (here on a language change)
+	// without an exception.
+	[Fact]
+	public void AMapIndexPastTheMapsLeavesTheLayoutWithoutAnException() {
+		string output = PlayerRun.Run("frames 40\nset window[Map](Map) GUIHierarchyWindowMap mapIndex 3\nclick button_04(Settings)\nframes 30\nclick setting_Languages_he\nframes 30\nquit\n");
+		Assert.DoesNotContain("Exception", output);
 	}
 
 	// A page change cross-fades the content (the window's contentVisibility) out and in while

@@ -45,6 +45,16 @@ public class StartTests {
 		Assert.DoesNotContain("Exception", output);
 	}
 
+	// A dbinit without its languages gives the missing-key error.
+	[Fact]
+	public void ADbinitWithoutLanguagesGivesTheMissingKeyError() {
+		string data = PlayerRun.CopyOfTheSampleData(), dbinit = Path.Combine(data, "dbinit.json");
+		File.WriteAllText(dbinit, File.ReadAllText(dbinit).Replace("\"languages\": [\"en\", \"he\"],", ""));
+		string output = PlayerRun.Run("frames 10\nquit\n", "--data " + data);
+		Assert.Contains(kLogMessages.ERR_DATA_MISSINGKEY_DBINIT, output);
+		Assert.DoesNotContain("Exception", output);
+	}
+
 	// A language's dbinit that fails to load is named in the log.
 	[Fact]
 	public void AMissingLanguageDbinitGivesTheLoadErrorWithItsAddress() {
