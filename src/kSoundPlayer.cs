@@ -23,6 +23,10 @@ public class SoundListItem
 	
 	[HideInInspector]
 	public AudioSource longestSound = null;
+	
+	// Set when SetupLength filled the times in from the whole longest clip.
+	[HideInInspector]
+	public bool wholeClip = false;
 
 	public virtual void ResetSound(AudioSource sound)
 	{
@@ -42,11 +46,18 @@ public class SoundListItem
 	}
 
 	/// <summary>
-	/// The sources stop and return to startTime; the span itself is kept for the next SetupLength.
+	/// Zeroing a span that SetupLength took from the whole clip, and then pushing the times to the
+	/// sources, lets the next SetupLength find it again for the clip then loaded; a span that was
+	/// given is kept.
 	/// </summary>
 	public virtual void ResetItem()
 	{
 		ResetSounds();
+		if(wholeClip)
+		{
+			startTime	= 0;
+			endTime		= 0;
+		}
 		SetSoundsStartTime();
 	}
 
@@ -396,7 +407,8 @@ public class kSoundPlayer : kPlayer
 	}
 
 	/// <summary>
-	/// The previous item is reset before switching so its sources stop and return to its start.
+	/// The previous item is reset before switching so its sources stop and a span taken from its
+	/// whole clip returns to 0.
 	/// </summary>
 	protected virtual void SetCurrentItem(int itemIndex)
 	{
@@ -505,6 +517,7 @@ public class kSoundPlayer : kPlayer
 	
 					currentItem.startTime 	= 0;
 					currentItem.endTime		= longestClipLength;
+					currentItem.wholeClip	= true;
 				}
 				
 				currentItem.longestSound = longestSound;
