@@ -541,24 +541,23 @@ public class EventGUI : kWindow
 					j++;
 				}
 				menu[h].menuItems[i].settings.subMenuSettings.expanded = false;
-			}
-			// Only an item with a submenu resets that submenu's items.
-			if (menu[h].menuItems[i].settings.subMenuSettings.enabled && menu[h].settings.actionAtMenuChange)
-			{
-				j = 0;
-				while (j < menu[subMenuI].menuItems.Length)
+				if (menu[h].settings.actionAtMenuChange)
 				{
-					menu[subMenuI].menuItems[j].lastActive = !menu[subMenuI].menuItems[j].active;
-					j++;
+					j = 0;
+					while (j < menu[subMenuI].menuItems.Length)
+					{
+						menu[subMenuI].menuItems[j].lastActive = !menu[subMenuI].menuItems[j].active;
+						j++;
+					}
 				}
-			}
-			else if (menu[h].menuItems[i].settings.subMenuSettings.enabled)
-			{
-				j = 0;
-				while (j < menu[subMenuI].menuItems.Length)
+				else
 				{
-					menu[subMenuI].menuItems[j].lastActive = menu[subMenuI].menuItems[j].active;
-					j++;
+					j = 0;
+					while (j < menu[subMenuI].menuItems.Length)
+					{
+						menu[subMenuI].menuItems[j].lastActive = menu[subMenuI].menuItems[j].active;
+						j++;
+					}
 				}
 			}
 			i++;
